@@ -1,0 +1,31 @@
+using Elnobex.Mobile.Core.Pages;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using System.Diagnostics.CodeAnalysis;
+namespace Elnobex.Mobile.CommonPages.Pages
+{ [ExcludeFromCodeCoverage]
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CollectionViewPage : ContentPageBase
+    {
+        public CollectionViewPage()
+        {
+            InitializeComponent();
+        }
+
+        protected override void OnOrientationChanged(Orientation newOrientation)
+        {
+            // Only a view model implementing IOrientationViewSelector triggers the swap; otherwise
+            // ParentLayout keeps its current content.
+            if (BindingContext is IOrientationViewSelector ovsSender)
+            {
+                var landscapePortrait = ovsSender.GetView(newOrientation, typeof(ListPageLandscapeView), typeof(ListPagePortraitView));
+                var mainStackPanel = (StackLayout) Content.FindByName("ParentLayout");
+                // Clear first so ParentLayout holds one orientation view, not both stacked.
+                mainStackPanel.Children.Clear();
+                mainStackPanel.Children.Add(landscapePortrait);
+            }
+
+            base.OnOrientationChanged(newOrientation);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Elnobex.Mobile.Communication.ResponseObjects
+{
+    /// <summary>
+    /// Handling restrictions of an item.
+    /// </summary>
+    public class Restrictions
+    {
+        public bool AgeRestricted { get; set; }
+    }
+}

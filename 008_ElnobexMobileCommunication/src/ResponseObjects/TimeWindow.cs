@@ -1,0 +1,15 @@
+using System;
+
+namespace Elnobex.Mobile.Communication.ResponseObjects
+{
+    /// <summary>
+    /// Response time span as UTC times plus offsets in minutes.
+    /// </summary>
+    public class TimeWindow
+    {
+        public DateTime StartDateTimeInUtc { get; set; }
+        public int StartDateTimeOffsetInMinutes { get; set; }
+        public DateTime EndDateTimeInUtc { get; set; }
+        public int EndDateTimeOffsetInMinutes { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Elnobex.Mobile.Core.Notifications
+{
+    public enum NotificationDuplicateBehaviour
+    {
+        /// <summary>
+        /// The only member: a duplicate notification replaces the existing one.
+        /// </summary>
+        ReplaceExisting
+    }
+}

@@ -1,0 +1,12 @@
+namespace Elnobex.Mobile.Core.Pages
+{
+    public enum Orientation
+    {
+        /// <summary>
+        /// As the first member, Unknown is the default value of an unset Orientation.
+        /// </summary>
+        Unknown,
+        Portrait,
+        Landscape
+    }
+}

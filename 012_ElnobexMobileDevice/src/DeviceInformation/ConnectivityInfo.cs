@@ -1,0 +1,48 @@
+namespace Elnobex.Mobile.Device.DeviceInformation
+{
+    using System.Linq;
+    using Xamarin.Essentials;
+
+    public class ConnectivityInfo : IConnectivityInfo
+    {
+        public ConnectionType GetConnectionType()
+        {
+            // A device can report several profiles at once; the checks below pick one by fixed
+            // priority.
+            var type = Connectivity.ConnectionProfiles.ToList();
+
+            // Wi-Fi wins over Ethernet, which wins over cellular; Bluetooth is never returned
+            // here.
+            if (type.Contains(ConnectionProfile.WiFi))
+                return ConnectionType.WiFi;
+
+            if (type.Contains(ConnectionProfile.Ethernet))
+                return ConnectionType.Ethernet;
+
+            if (type.Contains(ConnectionProfile.Cellular))
+                return ConnectionType.Cellular;
+
+            // Also returned when no profile is reported at all.
+            return ConnectionType.Other;
+        }
+
+        public NetworkAvailability GetNeworkAvailability()
+        {
+            // Maps each Essentials access level to the local enum of the same name.
+            switch (Connectivity.NetworkAccess)
+            {
+                case NetworkAccess.None:
+                    return NetworkAvailability.None;
+                case NetworkAccess.Local:
+                    return NetworkAvailability.Local;
+                case NetworkAccess.ConstrainedInternet:
+                    return NetworkAvailability.ConstrainedInternet;
+                case NetworkAccess.Internet:
+                    return NetworkAvailability.Internet;
+                // Any access value without a case here becomes Unknown.
+                default:
+                    return NetworkAvailability.Unknown;
+            }
+        }
+    }
+}

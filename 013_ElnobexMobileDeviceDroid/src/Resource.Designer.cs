@@ -1,0 +1,17 @@
+#pragma warning disable 1591
+
+namespace Elnobex.Mobile.Device.Droid
+{
+	public partial class Resource
+	{
+		
+		public partial class Style
+		{
+			
+			private Style()
+			{
+			}
+		}
+	}
+}
+#pragma warning restore 1591

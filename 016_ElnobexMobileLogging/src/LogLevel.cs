@@ -1,0 +1,16 @@
+namespace Elnobex.Mobile.Logging
+{
+    /// <summary>
+    /// Ordered by severity; Logger compares the integer values, so new members must be inserted in
+    /// severity order.
+    /// </summary>
+    public enum LogLevel
+    {
+        Trace,
+        Debug,
+        Info,
+        Warn,
+        Error,
+        Fatal
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using Elnobex.Mobile.Printing.Extensions;
+
+namespace Elnobex.Mobile.Printing.Zebra
+{
+    public class CpclPrintLinesHelper : ICpclPrintLinesHelper
+    {
+        public string[] GeneratePrintLines(string text, int requiredWidth, CpclPrintLineAlignment alignment)
+        {
+            // The text is wrapped to the width first, then each line is padded to exactly
+            // requiredWidth.
+            var etPrintLines = text.ConvertToMultiline(requiredWidth);
+
+            for (var i = 0; i < etPrintLines.Length; i++)
+            {
+                switch (alignment)
+                {
+                    case CpclPrintLineAlignment.Left:
+                        etPrintLines[i] = etPrintLines[i].PadRight(requiredWidth);
+                        break;
+                    case CpclPrintLineAlignment.Right:
+                        etPrintLines[i] = etPrintLines[i].PadLeft(requiredWidth);
+                        break;
+                    case CpclPrintLineAlignment.Center:
+                        // Odd leftover space goes to the right, e.g. width 10 and length 3 give
+                        // floor(5 - 1.5) = 3 left and 4 right.
+                        var amount = (int)Math.Floor((requiredWidth / 2d) - (etPrintLines[i].Length / 2d));
+                        etPrintLines[i] = etPrintLines[i].PadLeft(amount + etPrintLines[i].Length).PadRight(requiredWidth);
+                        break;
+                }
+            }
+
+            return etPrintLines;
+        }
+    }
+}

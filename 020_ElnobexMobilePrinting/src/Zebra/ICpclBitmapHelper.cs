@@ -1,0 +1,12 @@
+using Elnobex.Mobile.Printing.Services;
+
+namespace Elnobex.Mobile.Printing.Zebra
+{
+    public interface ICpclBitmapHelper
+    {
+        /// <summary>
+        /// Returns image data as hex; byteWidth gives the bytes per row.
+        /// </summary>
+        string ConvertBitmapToHex2(IBitmap bitmap, out int byteWidth);
+    }
+}

@@ -1,0 +1,8 @@
+namespace Elnobex.Mobile.Workflow
+{
+    public class Evaluation
+    {
+
+        public MethodInfo EvaluationHandler { get; set; }
+    }
+}

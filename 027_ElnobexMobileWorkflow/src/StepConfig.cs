@@ -1,0 +1,6 @@
+namespace Elnobex.Mobile.Workflow
+{
+    public abstract class StepConfig
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace Elnobex.SmartFlow.Admin
+{
+    public interface IAdminUtils
+    {
+        /// <summary>
+        /// Version strings for display in admin screens.
+        /// </summary>
+        string CommonVersion();
+        string AppVersion();
+        string AppBuildNumber();
+    }
+}

@@ -1,0 +1,19 @@
+using IdentityModel.Client;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Elnobex.SmartFlow.Communications.Http
+{
+    public interface ITokenClientWrapper
+    {
+        /// <summary>
+        /// Gets a token with client credentials for the given scope.
+        /// </summary>
+        Task<TokenResponse> RequestClientCredentialsAsync(string scope, object extra, CancellationToken cancellationToken);
+        /// <summary>
+        /// Exchanges a refresh token for a new token response.
+        /// </summary>
+        Task<TokenResponse> RequestRefreshTokenAsync(string refreshToken, object extra, CancellationToken cancellationToken);
+
+    }
+}

@@ -1,0 +1,83 @@
+namespace Elnobex.SmartFlow.Data
+{
+    using Realms;
+    using System.Reflection;
+    using Realms.Weaving;
+
+    /// <summary>
+    /// Realm object with a single string property and no primary key.
+    /// </summary>
+    [Woven(typeof(RealmString2.RealmHelper))]
+    [Preserve(AllMembers = true)]
+    public class RealmString2 : RealmObject, IReflectableType
+    {
+        private string dam;
+
+        [Preserve]
+        [WovenProperty]
+        public string Value
+        {
+            get
+            {
+                // While managed, the value is read from and written to the realm, and dam is
+                // ignored.
+                if (this.IsManaged) return this.GetStringValue("Value");
+                return this.dam;
+            }
+            set
+            {
+                if (!this.IsManaged)
+                {
+                    // When unmanaged, PropertyChanged is raised here by hand.
+                    this.dam = value;
+                    this.RaisePropertyChanged("Value");
+                }
+                else
+                {
+                    SetStringValue("Value", value);
+                }
+            }
+        }
+
+        [Preserve]
+        public RealmString2()
+        {
+        }
+
+        public TypeInfo GetTypeInfo()
+        {
+            return TypeInfoHelper.GetInfo<RealmString2>();
+        }
+
+        private class RealmHelper : IRealmObjectHelper
+        {
+            [Preserve]
+            public RealmHelper()
+            {
+            }
+
+            public RealmObject CreateInstance()
+            {
+                return new RealmString2();
+            }
+
+            [Preserve]
+            public void CopyToRealm(RealmObject instance, bool update, bool skipDefaults)
+            {
+                var typedInstance = (RealmString2)instance;
+                if (!skipDefaults || typedInstance.dam != null)
+                {
+                    typedInstance.Value = typedInstance.dam;
+                }
+
+            }
+
+            [Preserve]
+            public bool TryGetPrimaryKeyValue(RealmObject instance, out object value)
+            {
+                value = null;
+                return false;
+            }
+        }
+    }
+}

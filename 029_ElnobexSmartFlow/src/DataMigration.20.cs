@@ -1,0 +1,6 @@
+namespace Elnobex.SmartFlow
+{
+    public static partial class DataMigration
+    {
+    }
+}

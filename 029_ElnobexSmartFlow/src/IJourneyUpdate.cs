@@ -1,0 +1,21 @@
+using System.Threading.Tasks;
+using Elnobex.SmartFlow.Data.SmartFlow;
+using Elnobex.TMCRWSRequestMeta.Core.ResponseObjects;
+
+namespace Elnobex.SmartFlow
+{
+    public interface IJourneyUpdate
+    {
+        /// <summary>
+        /// Reads and applies a pending journey update; the result is later passed to
+        /// ProcessSiteVisitUpdate for each changed site visit.
+        /// </summary>
+        Task<JourneyUpdateResult> Process();
+        Task<Data.SmartFlow.Journey> RequestFullJourneyUpdate();
+        SiteVisitUpdate ProcessSiteVisitUpdate(SiteVisit updatedSiteVisit, JourneyUpdateResult journeyUpdateResult);
+        /// <summary>
+        /// Reports one site visit's update as failed, using the journey update it came from.
+        /// </summary>
+        Task<bool> FailJourneyUpdateForSiteVisit(JourneyUpdate ju, SiteVisit siteVisit);
+    }
+}

@@ -1,0 +1,8 @@
+namespace Elnobex.TMCRWSRequestMeta.Core.RequestObjects
+{
+	public class RequestDriverTagBody
+	{
+	    public string RouteId { get; set; }
+		public string HaulierId { get; set; }
+	}
+}

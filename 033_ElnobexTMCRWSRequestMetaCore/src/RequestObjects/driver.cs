@@ -1,0 +1,10 @@
+using Newtonsoft.Json;
+
+namespace Elnobex.TMCRWSRequestMeta.Core.RequestObjects
+{
+    public class Driver
+    {
+        [JsonProperty("ID")]
+        public string Id { get; set; }
+    }
+}

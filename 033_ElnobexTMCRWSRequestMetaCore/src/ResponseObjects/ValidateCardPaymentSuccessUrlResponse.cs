@@ -1,0 +1,7 @@
+namespace Elnobex.TMCRWSRequestMeta.Core.ResponseObjects
+{
+	public class ValidateCardPaymentSuccessUrlResponse
+	{
+		public bool IsValid { get; set; }
+	}
+}
