@@ -4,9 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Elnobex.Mobile.Ui.Themes
 {
-    [ExcludeFromCodeCoverage]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Themes\\DefaultTheme.xaml")]
     public partial class DefaultTheme : ResourceDictionary
     {
         /// <summary>

@@ -11,6 +11,16 @@ namespace Elnobex.Mobile.Logging
         Info,
         Warn,
         Error,
-        Fatal
+        Fatal,
+        Verbose = Trace,
+        DEBUG = Debug,
+        Inform = Info,
+        INFO = Info,
+        Information = Info,
+        Status = Info,
+        Warning = Warn,
+        ERROR = Error,
+        Critical = Fatal,
+        CRITICAL = Fatal
     }
 }

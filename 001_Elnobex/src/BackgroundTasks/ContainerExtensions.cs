@@ -1,7 +1,6 @@
 using Elnobex.Mobile.BackgroundTasks;
 using Elnobex.Mobile.BackgroundTasks.State;
 using Elnobex.Mobile.IocContainer.IoC;
-using Elnobex.Mobile.IocContainer.IoC.BindingTo;
 using System.Diagnostics.CodeAnalysis;
 using Xamarin.Forms;
 

@@ -8,6 +8,13 @@ namespace Elnobex.RequestMeta.Core
         Unknown,
         Basic,
         Bearer,
-        None
+        None,
+        Ssoid,
+        Ssbid,
+        RwsLogon = Basic,
+        Tmc = Basic,
+        AccessToken = Bearer,
+        DefaultAuth = Bearer,
+        Anonymous = None
     }
 }

@@ -9,6 +9,7 @@ namespace Elnobex.RequestMeta.Core
         Json,
         Xml,
         Raw,
-        BinaryOctetStream
+        BinaryOctetStream,
+        OctetStream = BinaryOctetStream
     }
 }

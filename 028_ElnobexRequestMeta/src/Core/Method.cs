@@ -9,6 +9,9 @@ namespace Elnobex.RequestMeta.Core
         Get,
         Put,
         Post,
-        Delete
+        Delete,
+        GET = Get,
+        PUT = Put,
+        POST = Post
     }
 }

@@ -2,6 +2,7 @@ using Elnobex.RequestMeta.Core;
 using Elnobex.TMCRWSRequestMeta.Core;
 using Elnobex.TMCRWSRequestMeta.Core.RequestObjects;
 using Elnobex.TMCRWSRequestMeta.Core.ResponseObjects;
+using TrailerSeals = Elnobex.TMCRWSRequestMeta.Core.ResponseObjects.TrailerSeals;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -5,6 +5,7 @@ using Elnobex.RequestMeta.Core;
 using Elnobex.TMCRWSRequestMeta.Core;
 using Elnobex.TMCRWSRequestMeta.Core.RequestObjects;
 using Elnobex.TMCRWSRequestMeta.Core.ResponseObjects;
+using TrailerSeals = Elnobex.TMCRWSRequestMeta.Core.ResponseObjects.TrailerSeals;
 using Elnobex.TMCRWSRequestMeta.Helpers;
 
 namespace Elnobex.TMCRWSRequestMeta

@@ -1,0 +1,49 @@
+// Stand-in for Xamarin.Essentials: the device and network facts of the phone, answered by the
+// host that runs the app (AndroidHost sets them; the defaults describe an idle Android phone).
+using System.Collections.Generic;
+
+namespace Xamarin.Essentials
+{
+    public enum DeviceType { Unknown, Physical, Virtual }
+
+    public enum NetworkAccess { Unknown, None, Local, ConstrainedInternet, Internet }
+
+    public enum ConnectionProfile { Unknown, Bluetooth, Cellular, Ethernet, WiFi }
+
+    public readonly struct DevicePlatform
+    {
+        readonly string name;
+
+        DevicePlatform(string name) => this.name = name;
+
+        public static DevicePlatform Android { get; } = new DevicePlatform("Android");
+
+        public static DevicePlatform Create(string name) => new DevicePlatform(name);
+
+        public override string ToString() => name ?? string.Empty;
+    }
+
+    public static class DeviceInfo
+    {
+        public static string Name { get; set; } = "Android Phone";
+
+        public static string Model { get; set; } = "Generic";
+
+        public static string Manufacturer { get; set; } = "Generic";
+
+        public static string VersionString { get; set; } = "13";
+
+        public static System.Version Version => System.Version.TryParse(VersionString.Contains(".") ? VersionString : VersionString + ".0", out var v) ? v : new System.Version(0, 0);
+
+        public static DevicePlatform Platform { get; set; } = DevicePlatform.Android;
+
+        public static DeviceType DeviceType { get; set; } = DeviceType.Virtual;
+    }
+
+    public static class Connectivity
+    {
+        public static NetworkAccess NetworkAccess { get; set; } = NetworkAccess.Internet;
+
+        public static IEnumerable<ConnectionProfile> ConnectionProfiles { get; set; } = new[] { ConnectionProfile.WiFi };
+    }
+}
