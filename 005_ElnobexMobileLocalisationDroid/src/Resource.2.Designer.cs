@@ -6,7 +6,6 @@ namespace Elnobex.Mobile.Localisation.Droid {
 	/// <summary>
 	///  Fake resource ID wrapper used only for previews and in-code references
 	/// </summary>
-	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.0.0.73")]
 	public partial class Resource {
 		
 		public partial class Styleable {

@@ -5,7 +5,9 @@ using Elnobex.Mobile.Device.DeviceInformation;
 using Elnobex.Mobile.Device.IO;
 using Xamarin.Essentials;
 using Environment = System.Environment;
+using DeviceInfo = Elnobex.Mobile.Device.DeviceInformation.DeviceInfo;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Elnobex.Mobile.Device.Droid.DeviceInfoAndroid))]
 namespace Elnobex.Mobile.Device.Droid
 {
     /// <summary>
@@ -25,7 +27,7 @@ namespace Elnobex.Mobile.Device.Droid
             // working directory.
             string filesDir =
 #pragma warning disable CA1416 // Validate platform compatibility
-                Platform.CurrentActivity.FilesDir?.AbsolutePath ?? string.Empty;
+                Xamarin.Essentials.Platform.CurrentActivity.FilesDir?.AbsolutePath ?? string.Empty;
 #pragma warning restore CA1416 // Validate platform compatibility
             _filePath = Path.Combine(filesDir, DeviceIdFilename);
         }
@@ -103,7 +105,7 @@ namespace Elnobex.Mobile.Device.Droid
         {
             try
             {
-                var telephonyManager = (Android.Telephony.TelephonyManager)Platform.CurrentActivity
+                var telephonyManager = (Android.Telephony.TelephonyManager)Xamarin.Essentials.Platform.CurrentActivity
                     .GetSystemService(Android.Content.Context.TelephonyService);
 
                 // Android 8 replaced DeviceId with GetImei(slot); slot 0 is the first SIM slot.

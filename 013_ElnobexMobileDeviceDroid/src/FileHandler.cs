@@ -11,6 +11,7 @@ using Environment = System.Environment;
 using File = System.IO.File;
 using FileMode = System.IO.FileMode;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Elnobex.Mobile.Device.Droid.FileHandler))]
 namespace Elnobex.Mobile.Device.Droid
 {
     /// <summary>

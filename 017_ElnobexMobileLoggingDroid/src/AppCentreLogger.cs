@@ -8,6 +8,7 @@ using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Elnobex.Mobile.Logging.Droid.AppCentreLogger))]
 namespace Elnobex.Mobile.Logging.Droid
 {
     [ExcludeFromCodeCoverage]

@@ -1,5 +1,6 @@
 using System;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Elnobex.Mobile.Logging.Droid.LogFileLogger))]
 namespace Elnobex.Mobile.Logging.Droid
 {
     public class LogFileLogger : FileLoggerBase

@@ -1,3 +1,5 @@
+[assembly: Xamarin.Forms.Dependency(typeof(Elnobex.Mobile.Payment.Droid.SmartPodLogger))]
+
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,5 @@
+[assembly: Xamarin.Forms.Dependency(typeof(Elnobex.Mobile.Payment.Droid.SmartPodPaymentDataProvider))]
+
 using System;
 using System.IO;
 using System.Reflection;
@@ -6,6 +8,7 @@ using Android.Database;
 using Android.Net;
 using Elnobex.Mobile.IocContainer;
 using Elnobex.Mobile.Logging;
+using Elnobex.Mobile.Payment.Exceptions;
 using Elnobex.Mobile.Payment.Model;
 using Newtonsoft.Json;
 using Debug = System.Diagnostics.Debug;

@@ -1,3 +1,5 @@
+[assembly: Xamarin.Forms.Dependency(typeof(Elnobex.Mobile.Printing.Droid.SmartPodPrintingDataProvider))]
+
 namespace Elnobex.Mobile.Printing.Droid
 {
     using System;

@@ -18,7 +18,6 @@ namespace Elnobex.SmartFlow
     using Communications.TmcService;
     using Data.Mappers;
     using Data.State;
-    using Data.TmcService;
     using Helpers;
     using Elnobex.Mobile.BackgroundTasks;
     using Elnobex.Mobile.Barcode;
@@ -47,7 +46,6 @@ namespace Elnobex.SmartFlow
     using Plugin.Permissions.Abstractions;
     using RequestMeta.Core.Client;
     using Replication;
-    using Replication.EventArgs;
     using Senders;
     using Services;
     using State;
@@ -826,7 +824,7 @@ namespace Elnobex.SmartFlow
         private void VehiclePlatformEnableQuickLaunch(bool enable)
         {
             // Skipped entirely when the platform type is None.
-            if (_vehiclePlatformController.VehiclePlatformType != Enums.VehiclePlatformType.None)
+            if (_vehiclePlatformController.VehiclePlatformType != VehiclePlatform.VehiclePlatformType.None)
             {
                 _vehiclePlatformController.EnableQuickLaunch(enable);
             }

@@ -27,11 +27,11 @@ namespace Xamarin.Essentials
     {
         public static string Name { get; set; } = "Android Phone";
 
-        public static string Model { get; set; } = "Generic";
+        public static string Model { get => Android.OS.Build.Model; set => Android.OS.Build.Model = value; }
 
-        public static string Manufacturer { get; set; } = "Generic";
+        public static string Manufacturer { get => Android.OS.Build.Manufacturer; set => Android.OS.Build.Manufacturer = value; }
 
-        public static string VersionString { get; set; } = "13";
+        public static string VersionString { get; set; } = Android.OS.Build.VERSION.Release;
 
         public static System.Version Version => System.Version.TryParse(VersionString.Contains(".") ? VersionString : VersionString + ".0", out var v) ? v : new System.Version(0, 0);
 

@@ -9,6 +9,7 @@ namespace Elnobex.Mobile.Payment.Helpers
     public enum WorldpayResultUrlType
     {
         None,
+        NotResult = None,
         Success,
         Cancelled,
         Failed,

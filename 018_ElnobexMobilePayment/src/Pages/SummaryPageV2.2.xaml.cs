@@ -10,8 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Elnobex.Mobile.Payment.Pages
 {
-    [ExcludeFromCodeCoverage]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SummaryPageV2 : ContentPage
     {
         public SummaryPageV2()

@@ -20,7 +20,7 @@ namespace Elnobex.Mobile.Printing.Models
         /// </summary>
         public bool IsPaired => Device.PairingStatus == PairingStatus.Paired;
 
-        public string Status => Resources.ResourceManager.GetString(Device.PairingStatus.ToString());
+        public string Status => Resources.Strings.ResourceManager.GetString(Device.PairingStatus.ToString());
 
         public string MacAddress { get; set; }
 

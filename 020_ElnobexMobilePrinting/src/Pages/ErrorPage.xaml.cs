@@ -7,7 +7,6 @@ namespace Elnobex.Mobile.Printing.Pages
 {
 	[ExcludeFromCodeCoverage]
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	[XamlFilePath("Pages\\ErrorPage.xaml")]
 	public partial class ErrorPage : ContentPage
 	{
 		public ErrorPage(ErrorPageViewModel viewModel)

@@ -63,7 +63,7 @@ namespace Elnobex.Mobile.RMQService.Core
             try {
                 // Any failure, such as a missing or unresolvable class name or a type that is not
                 // a validator, falls back to the default check below.
-                var validator = (IRmqResponseMessageValidator) Activator.CreateInstance(Type.GetType(SuccessValidatorClassName));
+                var validator = (IRmqResponseMessageValidator) Activator.CreateInstance(System.Type.GetType(SuccessValidatorClassName));
                 return validator.Validate(httpResponseMessage);
             } catch (Exception) {
                 // Same rule as RmqResponseMessageValidator: only 200 and 202 count as success.

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Security.Claims;
 using Elnobex.Mobile.Core.Data.Couchbase;
 
 namespace Elnobex.Mobile.SSO.Model

@@ -21,7 +21,7 @@ namespace Elnobex.Mobile.SSO.Pages
       _loginListener = loginListener;
       OnRetryCommand = new Command(async () => await StartLogin());
 
-      SetViewMode(WebViewMode.Loading);
+      SetViewMode(ViewModeBusy);
     }
 
     public override void StartFlow()
@@ -36,17 +36,19 @@ namespace Elnobex.Mobile.SSO.Pages
     /// </summary>
     private async Task StartLogin()
     {
-      SetViewMode(WebViewMode.Loading);
+      SetViewMode(ViewModeBusy);
 
       try
       {
         // Options are created on a worker thread to keep the UI thread free.
-        var options = await Task.Run(() => new OidcClientOptions(
-          SsoConfig.IdentityServerBaseUrl,
-          SsoConfig.ClientId,
-          SsoConfig.Secret,
-          SsoConfig.Scopes,
-          SsoConfig.RedirectUriLoggedIn));
+        var options = await Task.Run(() => new OidcClientOptions
+        {
+          Authority = SsoConfig.IdentityServerBaseUrl,
+          ClientId = SsoConfig.ClientId,
+          ClientSecret = SsoConfig.Secret,
+          Scope = SsoConfig.Scopes,
+          RedirectUri = SsoConfig.RedirectUriLoggedIn
+        });
 
         _client = new OidcClient(options);
 
@@ -93,23 +95,23 @@ namespace Elnobex.Mobile.SSO.Pages
       // The redirect page is not meant to be shown; the spinner stays until validation finishes.
       if (!url.StartsWith(SsoConfig.RedirectUriLoggedIn))
       {
-        SetViewMode(WebViewMode.View);
+        SetViewMode(ViewModeWebView);
       }
     }
 
     private async Task OnSuccessfulLogin(string uri)
     {
-      SetViewMode(WebViewMode.Loading);
+      SetViewMode(ViewModeBusy);
       try
       {
         // Failures of the redirect URL are suppressed while the response is being validated.
         IgnoreFailedUrls = true;
-        LoginResult result = await _client.ValidateResponseAsync(uri, _state);
+        LoginResult result = await _client.ProcessResponseAsync(uri, _state);
         // Reset on both the success path and the exception path so later failures are reported
         // again.
         IgnoreFailedUrls = false;
 
-        if (result.Success)
+        if (!result.IsError)
         {
           var authTokens = AuthTokens.Create(result);
           _loginListener.OnLoggedIn(authTokens);

@@ -31,11 +31,11 @@ namespace Elnobex.Mobile.SSO.Pages
 
     private void StartLogoff()
     {
-      SetViewMode(WebViewMode.Loading);
+      SetViewMode(ViewModeBusy);
 
       // Builds the end-session URL with the current identity token as a hint and the logged-out
       // redirect as the return address.
-      var request = new AuthorizeRequest(SsoConfig.EndSessionUrl);
+      var request = new RequestUrl(SsoConfig.EndSessionUrl);
       var values = new Dictionary<string, string>
       {
         {"id_token_hint", SsoService.CurrentTokens.IdentityToken},

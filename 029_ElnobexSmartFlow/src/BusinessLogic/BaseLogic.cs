@@ -9,7 +9,7 @@ using Xamarin.Forms;
 using System.Reflection;
 using System.Threading.Tasks;
 using Elnobex.Mobile.CommonPages.Interfaces;
-using Elnobex.Mobile.CommonPages.ViewModels.ListViewModel;
+using static Elnobex.Mobile.CommonPages.ViewModels.ListViewModel;
 using Elnobex.Mobile.Core.Extensions;
 using Elnobex.SmartFlow.Exceptions;
 using Elnobex.SmartFlow.Helpers;

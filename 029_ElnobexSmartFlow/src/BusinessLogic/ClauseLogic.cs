@@ -5,7 +5,7 @@ using Elnobex.Mobile.Core.Data.Couchbase;
 using Elnobex.Mobile.Workflow;
 using Elnobex.SmartFlow.Data.Tmc;
 using Elnobex.SmartFlow.Helpers;
-using Elnobex.SmartFlow.ViewModels.ClauseCodeViewModel;
+using static Elnobex.SmartFlow.ViewModels.ClauseCodeViewModel;
 using Elnobex.SmartFlow.Workflows;
 
 // ReSharper disable InconsistentNaming

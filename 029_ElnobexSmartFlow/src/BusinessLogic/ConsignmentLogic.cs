@@ -1,6 +1,6 @@
 using Elnobex.Mobile.CommonPages.ViewModels;
-using Elnobex.Mobile.CommonPages.ViewModels.ImageCaptureViewModel;
-using Elnobex.Mobile.CommonPages.ViewModels.SignaturePageViewModel;
+using static Elnobex.Mobile.CommonPages.ViewModels.ImageCaptureViewModel;
+using static Elnobex.Mobile.CommonPages.ViewModels.SignaturePageViewModel;
 using Elnobex.Mobile.Device.IO;
 using Elnobex.Mobile.IocContainer;
 using Elnobex.Mobile.Logging;
@@ -9,7 +9,6 @@ using Elnobex.Mobile.Workflow.StepResults;
 using Elnobex.SmartFlow.Data.SmartFlow;
 using Elnobex.SmartFlow.Data.Tmc;
 using Elnobex.SmartFlow.Helpers;
-using Elnobex.SmartFlow.Messaging;
 using Elnobex.SmartFlow.ViewModels;
 using Elnobex.SmartFlow.Workflows;
 using System;

@@ -1,7 +1,5 @@
 using Elnobex.Mobile.Workflow;
 using Elnobex.SmartFlow.Workflows;
-using Elnobex.SmartFlow.Workflows.DriverShiftLogOn;
-using Elnobex.SmartFlow.Workflows.DriverShiftLogOn.Task;
 
 namespace Elnobex.SmartFlow.BusinessLogic
 {

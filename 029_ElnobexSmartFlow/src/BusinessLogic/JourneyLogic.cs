@@ -11,7 +11,6 @@ using Elnobex.Mobile.IocContainer;
 using Elnobex.Mobile.Logging;
 using Elnobex.Mobile.Workflow;
 using Elnobex.SmartFlow.Communications.Http;
-using Elnobex.SmartFlow.Communications.Services;
 using Elnobex.SmartFlow.Data.SmartFlow;
 using Elnobex.SmartFlow.Helpers;
 using Elnobex.SmartFlow.Senders;

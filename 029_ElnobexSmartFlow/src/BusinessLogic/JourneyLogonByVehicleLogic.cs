@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Elnobex.Mobile.Logging;
 using Elnobex.Mobile.Workflow;
-using Elnobex.SmartFlow.BusinessLogic.Base;
 using Elnobex.SmartFlow.Data.Tmc;
 using Elnobex.SmartFlow.Helpers;
 using Elnobex.SmartFlow.Senders;

@@ -1,6 +1,5 @@
 using Elnobex.Mobile.Logging;
 using Elnobex.Mobile.Workflow;
-using Elnobex.SmartFlow.BusinessLogic.Base;
 using Elnobex.SmartFlow.Exceptions;
 using Elnobex.SmartFlow.Helpers;
 using Elnobex.SmartFlow.VehiclePlatform;

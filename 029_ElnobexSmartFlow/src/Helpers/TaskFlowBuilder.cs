@@ -9,7 +9,6 @@ using Elnobex.Mobile.Workflow.StepResults;
 using Elnobex.SmartFlow.BusinessLogic;
 using Elnobex.SmartFlow.Data.SmartFlow;
 using Elnobex.SmartFlow.Data.Tmc;
-using Elnobex.SmartFlow.Localisation;
 using Elnobex.SmartFlow.Workflows;
 
 namespace Elnobex.SmartFlow.Helpers

@@ -1,6 +1,5 @@
 using Elnobex.Mobile.Logging;
 using Elnobex.SmartFlow.Helpers;
-using Elnobex.SmartFlow.Senders.Interfaces;
 using Elnobex.TMCRWSRequestMeta.Core.RequestObjects;
 using System;
 using System.Collections.Generic;

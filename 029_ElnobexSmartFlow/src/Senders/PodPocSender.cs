@@ -4,7 +4,6 @@ using Elnobex.Mobile.Logging;
 using Elnobex.SmartFlow.Communications.TmcService.Data;
 using Elnobex.SmartFlow.Data.SmartFlow;
 using Elnobex.SmartFlow.Helpers;
-using Elnobex.SmartFlow.Model.ViewModels.Journey;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,6 +1,5 @@
 using Elnobex.Mobile.IocContainer;
 using Elnobex.Mobile.Logging;
-using Elnobex.SmartFlow.AppEvents.Enums;
 using Elnobex.SmartFlow.Communications.Http;
 using Elnobex.SmartFlow.Data.SmartFlow;
 using Elnobex.SmartFlow.Helpers;

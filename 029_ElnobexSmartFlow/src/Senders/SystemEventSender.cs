@@ -1,5 +1,4 @@
 using Elnobex.Mobile.Logging;
-using Elnobex.SmartFlow.Senders.Interfaces;
 using Elnobex.TMCRWSRequestMeta.Core.RequestObjects;
 using System;
 using System.Collections.Generic;

@@ -1,9 +1,7 @@
 using Elnobex.Mobile.Logging;
-using Elnobex.SmartFlow.AppEvents.Enums;
 using Elnobex.SmartFlow.Communications.Http;
 using Elnobex.SmartFlow.Data.SmartFlow;
 using Elnobex.SmartFlow.Helpers;
-using Elnobex.SmartFlow.Senders.Interfaces;
 using Elnobex.TMCRWSRequestMeta.Core.RequestObjects;
 using System;
 using System.Collections.Generic;

@@ -1,9 +1,5 @@
 using Realms;
-using Elnobex.SmartFlow.JourneyManagement;
-using Elnobex.SmartFlow.Ordering;
-using Elnobex.SmartFlow.Pod;
 using Realms.DataBinding;
-using Elnobex.SmartFlow.Modifications;
 
 namespace Elnobex.SmartFlow.State
 {

@@ -2,7 +2,7 @@ using System.Globalization;
 using System.Windows.Input;
 using Elnobex.Mobile.Core;
 using Elnobex.Mobile.Workflow;
-using Elnobex.SmartFlow.Workflows.BulkDeliveryWeightFlow;
+using static Elnobex.SmartFlow.Workflows.BulkDeliveryWeightFlow;
 using Xamarin.Forms;
 
 namespace Elnobex.SmartFlow.ViewModels

@@ -9,7 +9,6 @@ using Elnobex.Mobile.Core.Data.Couchbase;
 using Elnobex.Mobile.Logging;
 using Elnobex.Mobile.Workflow;
 using Elnobex.SmartFlow.Data.ClickAndCollect;
-using Elnobex.SmartFlow.Workflows.ClickAndCollectFlow;
 using Xamarin.Forms;
 using ReasonCode = Elnobex.SmartFlow.Data.ClickAndCollect.ReasonCode;
 

@@ -5,7 +5,7 @@ using Elnobex.Mobile.Barcode.Input;
 using Elnobex.Mobile.Core;
 using Elnobex.Mobile.Logging;
 using Elnobex.Mobile.Workflow;
-using Elnobex.SmartFlow.Workflows.JourneyLogonByVehicleFlow;
+using static Elnobex.SmartFlow.Workflows.JourneyLogonByVehicleFlow;
 using Xamarin.Forms;
 
 namespace Elnobex.SmartFlow.ViewModels

@@ -13,7 +13,7 @@ using Elnobex.SmartFlow.Communications.TmcService;
 using Elnobex.SmartFlow.Data.SmartFlow;
 using Elnobex.SmartFlow.Helpers;
 using Elnobex.SmartFlow.Workflows;
-using Elnobex.SmartFlow.Workflows.JourneyLogonByVehicleFlow;
+using static Elnobex.SmartFlow.Workflows.JourneyLogonByVehicleFlow;
 using Elnobex.TMCRWSRequestMeta.Core.RequestObjects;
 using Xamarin.Forms;
 using LogLevel = Elnobex.Mobile.Logging.LogLevel;

@@ -15,7 +15,6 @@ using Elnobex.SmartFlow.Data.ClickAndCollect;
 using Elnobex.SmartFlow.Data.ClickAndCollect.Enums;
 using Elnobex.SmartFlow.Helpers;
 using Elnobex.SmartFlow.Pages;
-using Elnobex.SmartFlow.ViewModels.Policies;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 

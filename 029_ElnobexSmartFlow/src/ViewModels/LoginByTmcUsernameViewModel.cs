@@ -13,7 +13,6 @@ using Elnobex.SmartFlow.Data;
 using Elnobex.SmartFlow.Helpers;
 using Elnobex.SmartFlow.Services;
 using Elnobex.SmartFlow.RmqService;
-using Elnobex.SmartFlow.SmartStock.FlowNet.Services.DistributionRegion.ResponseObjects;
 using Xamarin.Forms;
 using Xamarin.Essentials;
 

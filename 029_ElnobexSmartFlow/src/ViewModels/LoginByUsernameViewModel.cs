@@ -17,7 +17,6 @@ using Elnobex.SmartFlow.Communications.Sso;
 using Elnobex.SmartFlow.RmqService;
 using Elnobex.Mobile.Communication.ResponseObjects;
 using Xamarin.Essentials;
-using Elnobex.SmartFlow.ViewModels.Orders;
 
 namespace Elnobex.SmartFlow.ViewModels
 {

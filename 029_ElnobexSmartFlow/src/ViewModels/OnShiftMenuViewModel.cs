@@ -7,8 +7,6 @@ using Elnobex.Mobile.Workflow;
 using Elnobex.SmartFlow.BusinessLogic;
 using Elnobex.SmartFlow.Data.Tmc;
 using Elnobex.SmartFlow.Helpers;
-using Elnobex.SmartFlow.Messages;
-using Elnobex.SmartFlow.Models;
 using Elnobex.SmartFlow.Workflows;
 using Xamarin.Forms;
 

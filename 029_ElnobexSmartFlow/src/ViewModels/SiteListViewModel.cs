@@ -5,7 +5,6 @@ using System.Windows.Input;
 using Elnobex.Mobile.Core;
 using Elnobex.Mobile.Workflow;
 using Elnobex.SmartFlow.Data.SmartFlow;
-using Elnobex.SmartFlow.Factories;
 using Elnobex.SmartFlow.Workflows;
 using Xamarin.Forms;
 using System.Threading.Tasks;

@@ -2,7 +2,6 @@ using Elnobex.Mobile.Core;
 using Elnobex.Mobile.Workflow;
 using Elnobex.SmartFlow.BusinessLogic;
 using Elnobex.SmartFlow.Data.SmartFlow;
-using Elnobex.SmartFlow.GeoFence;
 using Elnobex.SmartFlow.ViewModels;
 
 namespace Elnobex.SmartFlow.Workflows

@@ -1,6 +1,5 @@
 using Elnobex.Mobile.Workflow;
 using Elnobex.SmartFlow.BusinessLogic;
-using Elnobex.SmartFlow.Device;
 using Elnobex.SmartFlow.Helpers;
 using Elnobex.SmartFlow.Location;
 

@@ -8,18 +8,14 @@ using Elnobex.Mobile.Workflow;
 using Elnobex.Mobile.Workflow.Exceptions;
 using Elnobex.Mobile.Workflow.StepResults;
 using Elnobex.SmartFlow.Admin;
-using Elnobex.SmartFlow.Admin.ViewModels;
 using Elnobex.SmartFlow.Data.SmartFlow;
 using Elnobex.SmartFlow.Helpers;
-using Elnobex.SmartFlow.Models.RWS;
-using Elnobex.SmartFlow.Views;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Elnobex.Mobile.Barcode;
 using Elnobex.Mobile.Workflow.Results.ScanningSteps;
-using Elnobex.SmartFlow.Helpers.NumberPadKeyboard;
 using Elnobex.SmartFlow.ViewModels;
 using Xamarin.Forms;
 

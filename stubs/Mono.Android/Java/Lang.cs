@@ -21,6 +21,13 @@ namespace Java.Lang
 			JNIEnv.Attach(this.handle, this);
 		}
 
+		private protected Object(IntPtr handle, bool attach)
+		{
+			this.handle = handle;
+			if (attach)
+				JNIEnv.Attach(handle, this);
+		}
+
 		public IntPtr Handle => handle;
 
 		public virtual JniPeerMembers JniPeerMembers => null;
@@ -71,25 +78,69 @@ namespace Java.Lang
 		public override string ToString() => value;
 	}
 
-	public class Throwable : Object
+	/// <summary>
+	/// A Java exception: a System.Exception (so it can be thrown and caught) with a peer handle. The
+	/// generated bindings reach that handle through a cast to Java.Lang.Object, which gives a peer of the
+	/// same handle.
+	/// </summary>
+	public class Throwable : System.Exception, IJavaObject, IJavaPeerable
 	{
-		public Throwable() { }
+		IntPtr handle;
 
-		public Throwable(string message) => Message = message;
+		public Throwable() : this((string)null) { }
 
-		public Throwable(string message, Throwable cause)
+		public Throwable(string message) : base(message)
 		{
-			Message = message;
-			Cause = cause;
+			handle = JNIEnv.Register(this);
 		}
 
-		public Throwable(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
+		public Throwable(string message, Throwable cause) : base(message, cause)
+		{
+			handle = JNIEnv.Register(this);
+		}
 
-		public virtual string Message { get; }
+		public Throwable(IntPtr handle, JniHandleOwnership transfer)
+		{
+			this.handle = handle == IntPtr.Zero ? JNIEnv.Register(this) : handle;
+			JNIEnv.Attach(this.handle, this);
+		}
 
-		public Throwable Cause { get; }
+		public IntPtr Handle => handle;
 
-		public override string ToString() => Message == null ? GetType().Name : GetType().Name + ": " + Message;
+		public virtual JniPeerMembers JniPeerMembers => null;
+
+		protected virtual IntPtr ThresholdClass => IntPtr.Zero;
+
+		protected virtual Type ThresholdType => GetType();
+
+		public JniObjectReference PeerReference => new JniObjectReference(handle);
+
+		public Throwable Cause => InnerException as Throwable;
+
+		protected void SetHandle(IntPtr value, JniHandleOwnership transfer)
+		{
+			if (value == IntPtr.Zero)
+				value = JNIEnv.Register(this);
+			handle = value;
+			JNIEnv.Attach(handle, this);
+		}
+
+		public static explicit operator Object(Throwable throwable) => throwable == null ? null : new ThrowablePeer(throwable.Handle);
+
+		public void Dispose()
+		{
+			Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+
+		protected virtual void Dispose(bool disposing)
+		{
+		}
+
+		sealed class ThrowablePeer : Object
+		{
+			public ThrowablePeer(IntPtr handle) : base(handle, false) { }
+		}
 	}
 
 	public class Exception : Throwable
@@ -117,6 +168,20 @@ namespace Java.Lang
 		public IllegalStateException(string message) : base(message) { }
 
 		public IllegalStateException(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
+	}
+
+	public class IllegalArgumentException : RuntimeException
+	{
+		public IllegalArgumentException(string message) : base(message) { }
+
+		public IllegalArgumentException(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
+	}
+
+	public class NullPointerException : RuntimeException
+	{
+		public NullPointerException(string message) : base(message) { }
+
+		public NullPointerException(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 	}
 
 	public sealed class Class : Object

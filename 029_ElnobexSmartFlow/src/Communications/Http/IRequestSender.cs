@@ -4,7 +4,6 @@ using Elnobex.RequestMeta.Core.Client;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Elnobex.Mobile.Device;
-using Elnobex.SmartFlow.Data.Services;
 
 namespace Elnobex.SmartFlow.Communications.Http
 {

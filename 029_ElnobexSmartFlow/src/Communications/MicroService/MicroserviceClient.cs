@@ -12,8 +12,6 @@ namespace Elnobex.SmartFlow.Communications.MicroService
     using Http;
     using Newtonsoft.Json;
     using RequestMeta.Core;
-    using SmartFlow.Communications.MicroService.Api;
-    using SmartFlow.Communications.MicroService.Api.MobileProvisioning;
     using SmartFlow.Helpers;
 
     /// <summary>

@@ -6,8 +6,6 @@ using Elnobex.RequestMeta.Clients.HttpClient.Extensions;
 using Elnobex.RequestMeta.Core;
 using Elnobex.SmartFlow.Communications.Http;
 using Elnobex.SmartFlow.Helpers;
-using Elnobex.SmartFlow.MicroServiceClientWrapper;
-using Elnobex.TMCRWSRequestMeta.Core.Clients;
 using System;
 using System.Threading.Tasks;
 

@@ -10,7 +10,6 @@ using Elnobex.Mobile.Logging;
 using Elnobex.Mobile.RMQService;
 using Elnobex.Mobile.RMQService.Core;
 using Elnobex.RequestMeta.Core;
-using Elnobex.RequestMeta.Core.Authorization;
 using Elnobex.RequestMeta.Core.Client;
 using Elnobex.RequestMeta.Clients.HttpClient.Extensions;
 using Elnobex.SmartFlow.Communications.Http;

@@ -178,7 +178,10 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Brarevo.Receipt
 
             var productColumnValues = lineItems.Select(x => x.Name).ToArray();
             var unitColumnValues = lineItems.Select(x => x.Units).ToArray();
-            var qtyColumnValues = lineItems.Select(x => x.ActualQty.ToString(CultureInfo.InvariantCulture)).ToArray();
+            // The group totals print in the quantity column too.
+            var qtyColumnValues = lineItems.Select(x => x.ActualQty)
+                .Concat(receiptData.LineItemGroups.Select(x => x.TotalActualQty))
+                .Select(x => x.ToString(CultureInfo.InvariantCulture)).ToArray();
 
             // The header length is passed along with a limit of 16 or 12, so each column can fit
             // its heading as well as its values.

@@ -142,6 +142,7 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Torbenor.DeliveryNote.Model
                 var combinedTaxPercentages = new List<string>();
 
                 CombinePriceValuesFromLineItems(combinedTaxPercentages);
+                CombinePriceValuesFromLineItemsGroups(combinedTaxPercentages);
                 CombinePriceValuesFromTaxOverview(combinedTaxPercentages);
                 CombinePriceValuesFromPaymentHeaders(combinedTaxPercentages);
 
@@ -159,6 +160,22 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Torbenor.DeliveryNote.Model
             {
                 if (!string.IsNullOrWhiteSpace(lineItem.PriceStr))
                     combinedPrices.Add(lineItem.PriceStr);
+            }
+        }
+
+        private void CombinePriceValuesFromLineItemsGroups(List<string> combinedPrices)
+        {
+            // Subtotal and group total rows print in the price column as well.
+            foreach (var lineItemsGroup in new[] { DeliveryItems, CollectionItems })
+            {
+                if (lineItemsGroup == null)
+                    continue;
+
+                foreach (var total in new[] { lineItemsGroup.ProductsSubTotalStr, lineItemsGroup.BillOfMaterialsSubTotalStr, lineItemsGroup.GroupTotalStr })
+                {
+                    if (!string.IsNullOrWhiteSpace(total))
+                        combinedPrices.Add(total);
+                }
             }
         }
 

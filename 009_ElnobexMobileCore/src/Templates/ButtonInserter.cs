@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using System.Linq;
+using Elnobex.Mobile.Logging;
+using Xamarin.Forms;
+
+namespace Elnobex.Mobile.Core.Templates
+{
+    /// <summary>
+    /// Builds buttons from their definitions and appends them to the page's layout named
+    /// ButtonLayout. A page without that layout is logged as an error and gets no buttons.
+    /// </summary>
+    public class ButtonInserter : IButtonInserter
+    {
+        private const string ButtonLayoutName = "ButtonLayout";
+
+        private readonly ILogger _logger;
+
+        public ButtonInserter(ILogger logger)
+        {
+            _logger = logger;
+        }
+
+        public void InsertButtons(Page page, IEnumerable<ButtonDefinition> definitions, LayoutOptions buttonsVerticalLayoutOptions)
+        {
+            if (definitions == null || !definitions.Any())
+            {
+                return;
+            }
+
+            var layout = page.FindByName<Layout<View>>(ButtonLayoutName);
+            if (layout == null)
+            {
+                _logger.LogMessage(LogLevel.Error, $"Layout {ButtonLayoutName} was not found on page {page.GetType().Name}.");
+                return;
+            }
+
+            layout.VerticalOptions = buttonsVerticalLayoutOptions;
+
+            foreach (var definition in definitions)
+            {
+                layout.Children.Add(definition.ToView());
+            }
+        }
+    }
+}

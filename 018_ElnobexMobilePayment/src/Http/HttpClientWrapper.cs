@@ -1,0 +1,23 @@
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace Elnobex.Mobile.Payment.Http
+{
+    /// <summary>
+    /// Sends requests through one shared HttpClient.
+    /// </summary>
+    public class HttpClientWrapper : IHttpClientWrapper
+    {
+        private readonly HttpClient _httpClient;
+
+        public HttpClientWrapper(HttpClient httpClient)
+        {
+            _httpClient = httpClient;
+        }
+
+        public Task<HttpResponseMessage> SendAsync(HttpRequestMessage request)
+        {
+            return _httpClient.SendAsync(request);
+        }
+    }
+}

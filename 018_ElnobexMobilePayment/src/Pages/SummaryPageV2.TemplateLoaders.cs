@@ -1,0 +1,54 @@
+using Xamarin.Forms;
+
+namespace Elnobex.Mobile.Payment.Pages
+{
+    /// <summary>
+    /// The row loaders InitializeComponent gives each list of the summary. Item lists show
+    /// quantity, description and price; charge and tax lists show description and price.
+    /// </summary>
+    public partial class SummaryPageV2
+    {
+        private abstract class TemplateLoader
+        {
+            public object[] parentValues;
+            public SummaryPageV2 root;
+
+            public object LoadDataTemplate()
+            {
+                return CreateTemplate().CreateContent();
+            }
+
+            protected abstract DataTemplate CreateTemplate();
+        }
+
+        private class DeliveredProductsTemplateLoader : TemplateLoader
+        {
+            protected override DataTemplate CreateTemplate() => CreateMyItemsTemplate();
+        }
+
+        private class DeliveredBomItemsTemplateLoader : TemplateLoader
+        {
+            protected override DataTemplate CreateTemplate() => CreateFirstSummaryItemTemplate();
+        }
+
+        private class CollectedProductsTemplateLoader : TemplateLoader
+        {
+            protected override DataTemplate CreateTemplate() => CreateSecondSummaryItemTemplate();
+        }
+
+        private class CollectedBomItemsTemplateLoader : TemplateLoader
+        {
+            protected override DataTemplate CreateTemplate() => CreateThirdSummaryItemTemplate();
+        }
+
+        private class AdditionalChargesTemplateLoader : TemplateLoader
+        {
+            protected override DataTemplate CreateTemplate() => CreateSectionTemplate();
+        }
+
+        private class TaxOverviewItemsTemplateLoader : TemplateLoader
+        {
+            protected override DataTemplate CreateTemplate() => CreateSecondSectionTemplate();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Elnobex.Mobile.Workflow.StepResults
+{
+    public class CompleteFlowStepResult : StepResult
+    {
+        public override void ExecuteResult(IWorkflow workflow)
+        {
+            workflow.CompleteFlow();
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Elnobex.SmartFlow.Admin
+{
+    public class AdminLoginPageViewModel : IAdminLogin
+    {
+    }
+}

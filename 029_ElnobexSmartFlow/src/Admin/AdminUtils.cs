@@ -1,0 +1,6 @@
+namespace Elnobex.SmartFlow.Admin
+{
+    public class AdminUtils : IAdminUtils
+    {
+    }
+}

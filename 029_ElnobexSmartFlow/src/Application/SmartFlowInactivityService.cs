@@ -1,0 +1,6 @@
+namespace Elnobex.SmartFlow.Application
+{
+    public class SmartFlowInactivityService : ISmartFlowInactivityService
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Elnobex.SmartFlow.BusinessLogic
+{
+    public class TmcLogoffLogic : ITmcLogoffLogic
+    {
+    }
+}

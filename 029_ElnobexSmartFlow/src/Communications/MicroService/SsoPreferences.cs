@@ -1,0 +1,11 @@
+namespace Elnobex.SmartFlow.Communications.MicroService
+{
+    /// <summary>
+    /// Secure storage keys of the micro service tokens.
+    /// </summary>
+    public enum SsoPreferences
+    {
+        MicroServiceAccessToken,
+        MicroServiceRefreshToken
+    }
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using FFImageLoading.Work;
+using Elnobex.SmartFlow.Data.SmartFlow;
+using Elnobex.SmartFlow.Data.Tmc;
+using Elnobex.SmartFlow.ViewModels;
+
+namespace Elnobex.SmartFlow.Helpers
+{
+    public interface IDetailSummaryViewModelBuilder
+    {
+        DetailSummaryViewModelBuilder WithConsignmentDetail(Detail detail);
+        DetailSummaryViewModelBuilder WithSiteVisit(SiteVisit siteVisit);
+        DetailSummaryViewModelBuilder WithConsignment(Consignment consignment);
+        DetailSummaryViewModelBuilder WithClauseCodes(IList<ClauseCode> clauseCodes);
+        DetailSummaryViewModelBuilder WithImageTransformations(IList<ITransformation> transformations);
+        DetailSummaryViewModel Build();
+    }
+}

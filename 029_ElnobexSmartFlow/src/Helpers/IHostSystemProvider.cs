@@ -1,0 +1,11 @@
+using Elnobex.SmartFlow.Data;
+
+namespace Elnobex.SmartFlow.Helpers
+{
+    public interface IHostSystemProvider
+    {
+        HostSystem GetActiveSystem();
+        string ActiveSystemId { get; }
+        ServiceConnection ActiveServiceConnection { get; }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Elnobex.SmartFlow.Helpers
+{
+    public interface IMupDataDownloader
+    {
+        Task DownloadOrdersAsync(CancellationToken cancellationToken);
+        Task DownloadReasonCodesAsync();
+    }
+}

@@ -1,0 +1,8 @@
+namespace Elnobex.SmartFlow.Helpers
+{
+    public interface ISettingsFileReader
+    {
+        bool IsSubContractor { get; }
+        SettingsFile ReadSettingsFile();
+    }
+}

@@ -1,0 +1,10 @@
+using Elnobex.TMCRWSRequestMeta.Core.RequestObjects;
+using System.Collections.Generic;
+
+namespace Elnobex.SmartFlow.Helpers
+{
+    public interface ISignatureConverter
+    {
+        Signature ConvertToTMCSignature(IEnumerable<IEnumerable<Point>> commonSignature);
+    }
+}

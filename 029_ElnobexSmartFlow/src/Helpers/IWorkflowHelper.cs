@@ -1,0 +1,10 @@
+using System.Threading.Tasks;
+
+namespace Elnobex.SmartFlow.Helpers
+{
+    public interface IWorkflowHelper
+    {
+        Task DownloadWorkflowForActiveSystem();
+        Task LoadWorkflowConfigForActiveSystem();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Elnobex.SmartFlow.Helpers
+{
+    public interface IWorkflowThemeLoader
+    {
+        void LoadThemeForSystem(string systemId);
+    }
+}

@@ -1,0 +1,6 @@
+namespace Elnobex.SmartFlow.Helpers
+{
+    public static class SiteVisitHelper
+    {
+    }
+}

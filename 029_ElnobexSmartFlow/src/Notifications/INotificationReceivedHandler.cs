@@ -1,0 +1,10 @@
+using System;
+
+namespace Elnobex.SmartFlow.Notifications
+{
+    public interface INotificationReceivedHandler
+    {
+        void OnNotificationReceived(object sender, EventArgs e);
+        void SetNotificationReceivedEventEnabled(bool enabled);
+    }
+}

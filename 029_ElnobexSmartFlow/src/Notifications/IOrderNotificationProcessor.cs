@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace Elnobex.SmartFlow.Notifications
+{
+    public interface IOrderNotificationProcessor
+    {
+        Task<bool> ProcessOrderForReceivedNotificationAsync(string consignmentRef);
+    }
+}

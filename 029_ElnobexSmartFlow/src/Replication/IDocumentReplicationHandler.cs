@@ -1,0 +1,7 @@
+namespace Elnobex.SmartFlow.Replication
+{
+    public interface IDocumentReplicationHandler
+    {
+        void OnDocumentReplication<T>(ReplicatedDocumentWrapper replicatedDocumentWrapper, IDocumentReplicationCallback callback);
+    }
+}

@@ -1,0 +1,8 @@
+namespace Elnobex.SmartFlow.RmqService
+{
+    public interface IRmqServiceController
+    {
+        void StartService();
+        void StopService();
+    }
+}

@@ -1,0 +1,10 @@
+namespace Elnobex.SmartFlow.Services
+{
+    public interface ICncNotificationService
+    {
+        void Start();
+        void Stop();
+        void BackgroundFetch();
+        NotificationServiceState ServiceState { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Elnobex.SmartFlow.Services
+{
+    public enum NotificationServiceState
+    {
+        None,
+        Started,
+        Paused,
+        Stopped
+    }
+}

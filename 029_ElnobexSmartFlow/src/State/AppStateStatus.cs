@@ -1,0 +1,10 @@
+namespace Elnobex.SmartFlow.State
+{
+    public enum AppStateStatus
+    {
+        LoggedOut,
+        LoggedInOnShift,
+        LoggedInOnJourney,
+        LoggedInOnOrder
+    }
+}

@@ -1,0 +1,9 @@
+namespace Elnobex.SmartFlow.State
+{
+    public enum GeofenceTrackingStatus
+    {
+        Disabled,
+        MonitoringForArrival,
+        MonitoringForDeparture
+    }
+}

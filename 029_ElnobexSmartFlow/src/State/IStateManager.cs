@@ -1,0 +1,11 @@
+using System;
+
+namespace Elnobex.SmartFlow.State
+{
+    public interface IStateManager
+    {
+        void SaveState();
+        void RestoreState();
+        bool UpdateHostSystemFromSettingsFileIfRequired(Action onUpdateComplete);
+    }
+}

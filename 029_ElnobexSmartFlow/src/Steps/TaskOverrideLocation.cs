@@ -1,0 +1,11 @@
+namespace Elnobex.SmartFlow.Steps
+{
+    public enum TaskOverrideLocation
+    {
+        StartOfJourney,
+        OnSite,
+        PreConsignment,
+        OnConsignment,
+        PostConsignment
+    }
+}

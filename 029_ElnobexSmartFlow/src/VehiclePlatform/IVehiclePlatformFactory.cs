@@ -1,0 +1,7 @@
+namespace Elnobex.SmartFlow.VehiclePlatform
+{
+    public interface IVehiclePlatformFactory
+    {
+        IVehiclePlatform GetVehiclePlatform(VehiclePlatformType vehiclePlatformType);
+    }
+}

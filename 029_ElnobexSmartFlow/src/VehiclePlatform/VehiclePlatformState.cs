@@ -1,0 +1,12 @@
+namespace Elnobex.SmartFlow.VehiclePlatform
+{
+    public enum VehiclePlatformState
+    {
+        Unknown,
+        NoPlatformExists,
+        Initialized,
+        Connected,
+        Disconnected,
+        Stopped
+    }
+}

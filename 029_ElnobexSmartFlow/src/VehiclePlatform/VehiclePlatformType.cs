@@ -1,0 +1,9 @@
+namespace Elnobex.SmartFlow.VehiclePlatform
+{
+    public enum VehiclePlatformType
+    {
+        None,
+        Calvarex,
+        Desktop
+    }
+}

@@ -1,0 +1,6 @@
+namespace Elnobex.SmartFlow
+{
+    public class WorkflowStartup : IWorkflowStartup
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Elnobex.SmartFlow.Workflows
+{
+    public enum ActivityCompletion
+    {
+        NotApplicable,
+        Passed,
+        Failed,
+        PreviouslyCompleted
+    }
+}

@@ -1,0 +1,6 @@
+namespace Elnobex.SmartFlow.Workflows
+{
+    public class TrailerAreaFlowData
+    {
+    }
+}

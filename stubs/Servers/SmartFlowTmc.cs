@@ -1,0 +1,227 @@
+// Stand-in for the TMC RWS back office that SmartFlow reaches at its host system's TMC URL,
+// /tmc/{system}/{version}/... here. It answers the device and logon calls from the system it holds:
+// add a device (the system's configuration and capabilities), driver logon by PIN or by id and
+// password (Basic auth), haulier PIN and driver tag, journey logon (by driver, trailer, route id or
+// journey id), next planned journey, and the matching log offs. The app builds its URLs with doubled
+// slashes (base + "/" + version + "/path"), so the path is read segment by segment.
+using System.Text;
+using System.Text.Json.Nodes;
+
+public static class SmartFlowTmc
+{
+    // The TMC's error codes, as the app's StatusCode list names them.
+    const int DriverPinDoesNotMatch = 4023;
+    const int UserDoesNotMatch = 4021;
+    const int NoJourneyExist = 4022;
+    const int HaulierDoesNotExist = 4063;
+    const int DriverDoesNotExist = 4064;
+
+    static readonly Dictionary<string, string> Sessions = new();
+
+    public static void Map(WebApplication app)
+    {
+        SmartFlowStore.Load(app);
+        app.MapMethods("/tmc/{**path}", new[] { "GET", "POST", "PUT", "DELETE" }, Handle);
+    }
+
+    static async Task<IResult> Handle(HttpRequest request, string path)
+    {
+        var segments = (path ?? "").Split('/', StringSplitOptions.RemoveEmptyEntries).Select(Uri.UnescapeDataString).ToArray();
+        if (segments.Length < 3)
+            return Results.NotFound();
+        var system = SmartFlowStore.Read(d => SmartFlowStore.Items(d, "tmcSystems")
+            .FirstOrDefault(s => SmartFlowStore.Same(SmartFlowStore.Text(s, "key"), segments[0])));
+        if (system == null || !SmartFlowStore.Same(SmartFlowStore.Text(system, "version"), segments[1]))
+            return Results.NotFound();
+
+        var route = segments[2..];
+        var body = await SmartFlowStore.ReadBody(request);
+        var method = request.Method;
+
+        return (method, route) switch
+        {
+            ("POST", ["device", var deviceId]) => AddDevice(system, deviceId, body),
+            ("POST", ["driverPIN", var pin, "device", var deviceId]) => LogonByPin(system, pin, deviceId, body),
+            ("POST", ["driver", var driverId, "device", var deviceId]) => LogonById(system, request, driverId, deviceId, body),
+            ("DELETE", ["driverPIN", _, "device", _]) or ("DELETE", ["driver", _, "device", _]) or ("DELETE", ["drivercard", _, "device", _])
+                => LogOff(request),
+            ("POST", ["haulierid", var haulierPin]) => HaulierId(system, haulierPin),
+            ("POST", ["driverTag", "haulierId", var haulierId]) => DriverTag(system, haulierId, body),
+            ("POST", ["driver", var driverId, "journeys", "MDT", "LoggedOnMDT"])
+                => MultiJourneyLogon(system, j => SmartFlowStore.Same(SmartFlowStore.Text(j, "driverId"), driverId)),
+            ("POST", ["trailer", var trailerId, "journeys", "MDT", "LoggedOnMDT"])
+                => MultiJourneyLogon(system, j => UsesResource(j, trailerId, true)),
+            ("POST", ["routeId", "journeys", "MDT", "LoggedOnMDT"])
+                => MultiJourneyLogon(system, j => SmartFlowStore.Same(SmartFlowStore.Text(j["journey"], "routeId"), SmartFlowStore.Text(body, "routeId"))),
+            ("POST", ["journey", var journeyId, "MDT", "LoggedOnMDT"]) => JourneyLogon(system, journeyId),
+            ("DELETE", ["journey", var journeyId, "MDT", "LoggedOnMDT"]) => Journey(system, journeyId) == null
+                ? SmartFlowStore.Error(400, NoJourneyExist, $"Journey {journeyId} does not exist")
+                : Results.Ok(),
+            ("GET", ["driver", var driverId, "nextPlannedJourney"]) => NextPlannedJourney(system, driverId),
+            _ => Results.NotFound()
+        };
+    }
+
+    static IResult AddDevice(JsonObject system, string deviceId, JsonObject body)
+    {
+        var answer = new JsonObject();
+        AddIfNewer(answer, system, body["device"], "configVersion", "configuration");
+        AddIfNewer(answer, system, body["device"], "capabilitiesVersion", "capabilities");
+        return SmartFlowStore.Json(answer);
+    }
+
+    static IResult LogonByPin(JsonObject system, string pin, string deviceId, JsonObject body)
+    {
+        var driver = SmartFlowStore.Items(system, "drivers").FirstOrDefault(d => SmartFlowStore.Text(d, "pin") == pin);
+        if (driver == null)
+            return SmartFlowStore.Error(400, DriverPinDoesNotMatch, "Driver PIN does not match a driver");
+        return Logon(system, driver, deviceId, body);
+    }
+
+    static IResult LogonById(JsonObject system, HttpRequest request, string driverId, string deviceId, JsonObject body)
+    {
+        var driver = SmartFlowStore.Items(system, "drivers").FirstOrDefault(d => SmartFlowStore.Same(SmartFlowStore.Text(d, "id"), driverId));
+        if (driver == null)
+            return SmartFlowStore.Error(400, DriverDoesNotExist, $"Driver {driverId} does not exist");
+        var (user, password) = Basic(request);
+        if (!SmartFlowStore.Same(user, driverId) || password != SmartFlowStore.Text(driver, "password"))
+            return SmartFlowStore.Error(401, UserDoesNotMatch, "User name and password do not match");
+        return Logon(system, driver, deviceId, body);
+    }
+
+    static IResult Logon(JsonObject system, JsonObject driver, string deviceId, JsonObject body)
+    {
+        var driverId = SmartFlowStore.Text(driver, "id");
+        var token = Convert.ToBase64String(Encoding.UTF8.GetBytes($"{driverId}:{Guid.NewGuid():N}"));
+        lock (Sessions)
+            Sessions[token] = driverId;
+
+        var answer = new JsonObject
+        {
+            ["authToken"] = token,
+            ["driver"] = new JsonObject
+            {
+                ["id"] = driverId,
+                ["fullName"] = SmartFlowStore.Text(driver, "fullName"),
+                ["cardId"] = SmartFlowStore.Text(driver, "cardId"),
+                ["driverRole"] = driver["driverRole"]?.DeepClone() ?? 0
+            }
+        };
+        var vehicleId = SmartFlowStore.Text(driver, "plannedVehicle");
+        var vehicle = SmartFlowStore.Items(system, "vehicles").FirstOrDefault(v => SmartFlowStore.Same(SmartFlowStore.Text(v, "id"), vehicleId));
+        if (vehicle != null)
+        {
+            answer["plannedVehicle"] = vehicle.DeepClone();
+            answer["tractor"] = vehicle.DeepClone();
+        }
+
+        var device = body["device"];
+        AddIfNewer(answer, system, device, "configVersion", "configuration");
+        AddIfNewer(answer, system, device, "capabilitiesVersion", "capabilities");
+        AddIfNewer(answer, system, device, "clauseCodeVersion", "clauseCodes");
+        AddIfNewer(answer, system, device, "taskDefinitionsVersion", "taskDefinitions");
+        AddIfNewer(answer, system, device, "vehicleProfilesVersion", "vehicleProfiles");
+        return SmartFlowStore.Json(answer);
+    }
+
+    static IResult LogOff(HttpRequest request)
+    {
+        var header = request.Headers.Authorization.ToString();
+        lock (Sessions)
+            Sessions.Remove(header.StartsWith("Basic ", StringComparison.OrdinalIgnoreCase) ? header[6..].Trim() : header);
+        return Results.Ok();
+    }
+
+    static IResult HaulierId(JsonObject system, string haulierPin)
+    {
+        var haulier = SmartFlowStore.Items(system, "hauliers").FirstOrDefault(h => SmartFlowStore.Text(h, "pin") == haulierPin);
+        return haulier == null
+            ? SmartFlowStore.Error(400, HaulierDoesNotExist, "Haulier PIN does not match a haulier")
+            : SmartFlowStore.Json(haulier["id"]!.DeepClone());
+    }
+
+    static IResult DriverTag(JsonObject system, string haulierId, JsonObject body)
+    {
+        var haulier = SmartFlowStore.Items(system, "hauliers").FirstOrDefault(h => SmartFlowStore.Text(h, "id") == haulierId);
+        if (haulier == null)
+            return SmartFlowStore.Error(400, HaulierDoesNotExist, $"Haulier {haulierId} does not exist");
+        var routeId = SmartFlowStore.Text(body, "routeId");
+        var journey = SmartFlowStore.Items(system, "journeys").FirstOrDefault(j =>
+            SmartFlowStore.Same(SmartFlowStore.Text(j["journey"], "routeId"), routeId) && SmartFlowStore.Text(j, "haulierId") == haulierId);
+        if (journey == null)
+            return SmartFlowStore.Error(400, NoJourneyExist, $"No journey for route {routeId}");
+        var driver = SmartFlowStore.Items(system, "drivers").First(d => SmartFlowStore.Same(SmartFlowStore.Text(d, "id"), SmartFlowStore.Text(journey, "driverId")));
+        return SmartFlowStore.Json(JsonValue.Create(SmartFlowStore.Text(driver, "pin")));
+    }
+
+    static IResult MultiJourneyLogon(JsonObject system, Func<JsonObject, bool> matches)
+    {
+        var journeys = SmartFlowStore.Items(system, "journeys").Where(matches).Select(j => j["journey"]!.DeepClone()).ToArray();
+        if (journeys.Length == 0)
+            return SmartFlowStore.Error(400, NoJourneyExist, "No journey exists");
+        var answer = new JsonObject
+        {
+            ["journeys"] = new JsonArray(journeys),
+            ["deletedJourneyIDs"] = new JsonArray()
+        };
+        AddClauseCodes(answer, system);
+        return SmartFlowStore.Json(answer);
+    }
+
+    static IResult JourneyLogon(JsonObject system, string journeyId)
+    {
+        var journey = Journey(system, journeyId);
+        if (journey == null)
+            return SmartFlowStore.Error(400, NoJourneyExist, $"Journey {journeyId} does not exist");
+        var answer = new JsonObject { ["journey"] = journey["journey"]!.DeepClone() };
+        AddClauseCodes(answer, system);
+        return SmartFlowStore.Json(answer);
+    }
+
+    static IResult NextPlannedJourney(JsonObject system, string driverId)
+    {
+        var journey = SmartFlowStore.Items(system, "journeys")
+            .Where(j => SmartFlowStore.Same(SmartFlowStore.Text(j, "driverId"), driverId))
+            .Select(j => j["journey"])
+            .OrderBy(j => SmartFlowStore.Text(j, "startTime"), StringComparer.Ordinal)
+            .FirstOrDefault();
+        if (journey == null)
+            return SmartFlowStore.Error(400, NoJourneyExist, $"No planned journey for driver {driverId}");
+        return SmartFlowStore.Json(new JsonObject
+        {
+            ["journey"] = new JsonObject { ["ID"] = journey["journeyId"]!.DeepClone(), ["routeID"] = SmartFlowStore.Text(journey, "routeId") }
+        });
+    }
+
+    static JsonObject Journey(JsonObject system, string journeyId) =>
+        SmartFlowStore.Items(system, "journeys").FirstOrDefault(j => SmartFlowStore.Text(j["journey"], "journeyId") == journeyId);
+
+    static bool UsesResource(JsonObject journey, string resourceId, bool trailer) =>
+        SmartFlowStore.Items(journey["journey"], "resources").Any(r =>
+            SmartFlowStore.Same(SmartFlowStore.Text(r, "id"), resourceId) && (r["isTrailer"]?.GetValue<bool>() ?? false) == trailer);
+
+    static void AddClauseCodes(JsonObject answer, JsonObject system)
+    {
+        answer["clauseCodeVersion"] = SmartFlowStore.Text(system, "clauseCodeVersion");
+        answer["clauseCodes"] = system["clauseCodes"]?.DeepClone() ?? new JsonArray();
+    }
+
+    // A part goes back only when the device holds another version of it than the system.
+    static void AddIfNewer(JsonObject answer, JsonObject system, JsonNode device, string versionName, string partName)
+    {
+        var version = SmartFlowStore.Text(system, versionName);
+        if (version == null || version == SmartFlowStore.Text(device, versionName))
+            return;
+        answer[versionName] = version;
+        answer[partName] = system[partName]?.DeepClone() ?? new JsonArray();
+    }
+
+    static (string, string) Basic(HttpRequest request)
+    {
+        var header = request.Headers.Authorization.ToString();
+        if (!header.StartsWith("Basic ", StringComparison.OrdinalIgnoreCase))
+            return (null, null);
+        var pair = Encoding.UTF8.GetString(Convert.FromBase64String(header[6..].Trim())).Split(':', 2);
+        return (pair[0], pair.Length > 1 ? pair[1] : "");
+    }
+}
