@@ -20,7 +20,6 @@ using Realms;
 
 namespace Elnobex.Mobile.Core
 {
-	[XamlFilePath("AppBase.xaml")]
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	[ExcludeFromCodeCoverage]
 	public partial class AppBase : Xamarin.Forms.Application, IApplication
@@ -39,8 +38,8 @@ namespace Elnobex.Mobile.Core
 
 		public AppBase(
 				ulong realmSchemaVersion = default,
-				RealmConfiguration realmConfiguration = null,
-				RealmConfiguration.MigrationCallbackDelegate realmMigrationCallback = null,
+				RealmConfiguration migrationConfiguration = null,
+				RealmConfiguration.MigrationCallbackDelegate onMigration = null,
 			  string realmDatabaseName = null,
 				string couchbaseDatabaseName = DefaultCouchbaseDatabaseName,
 				DatabaseConfiguration couchbaseDatabaseConfiguration = null)
@@ -55,7 +54,7 @@ namespace Elnobex.Mobile.Core
 
 			// Must follow container creation, as the data services are resolved through
 			// ServiceLocator.
-			InitializeDataServices(realmSchemaVersion, realmConfiguration, realmMigrationCallback,
+			InitializeDataServices(realmSchemaVersion, migrationConfiguration, onMigration,
 				                   realmDatabaseName, couchbaseDatabaseName, couchbaseDatabaseConfiguration);
 
 			Init();

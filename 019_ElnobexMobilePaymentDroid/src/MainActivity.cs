@@ -5,6 +5,7 @@ using Android.App;
 using Android.Content;
 using Android.Content.PM;
 using Android.OS;
+using Android.Runtime;
 using AndroidX.Core.App;
 using AndroidX.Core.Content;
 using Java.IO;

@@ -1,5 +1,3 @@
-[assembly: Xamarin.Forms.Dependency(typeof(Elnobex.Mobile.Payment.Droid.SmartPodLogger))]
-
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,6 +11,8 @@ using NLog.Targets;
 using Xamarin.Forms;
 using Debug = System.Diagnostics.Debug;
 using Uri = Android.Net.Uri;
+
+[assembly: Xamarin.Forms.Dependency(typeof(Elnobex.Mobile.Payment.Droid.SmartPodLogger))]
 
 namespace Elnobex.Mobile.Payment.Droid
 {

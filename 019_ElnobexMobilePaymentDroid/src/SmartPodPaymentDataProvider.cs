@@ -1,5 +1,3 @@
-[assembly: Xamarin.Forms.Dependency(typeof(Elnobex.Mobile.Payment.Droid.SmartPodPaymentDataProvider))]
-
 using System;
 using System.IO;
 using System.Reflection;
@@ -13,6 +11,8 @@ using Elnobex.Mobile.Payment.Model;
 using Newtonsoft.Json;
 using Debug = System.Diagnostics.Debug;
 using Uri = Android.Net.Uri;
+
+[assembly: Xamarin.Forms.Dependency(typeof(Elnobex.Mobile.Payment.Droid.SmartPodPaymentDataProvider))]
 
 namespace Elnobex.Mobile.Payment.Droid
 {

@@ -4,6 +4,8 @@ using Elnobex.Mobile.RMQService.Core;
 using Elnobex.Mobile.RMQService.HttpClient;
 using Elnobex.Mobile.RMQService.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Elnobex.Mobile.RMQService.Android.RmqProcessorAndroidImp))]
+
 namespace Elnobex.Mobile.RMQService.Android
 {
     /// <summary>

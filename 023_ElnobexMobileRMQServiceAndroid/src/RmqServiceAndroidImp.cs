@@ -2,6 +2,8 @@ using Elnobex.Mobile.IocContainer;
 using Elnobex.Mobile.Logging;
 using Elnobex.Mobile.RMQService.Core;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Elnobex.Mobile.RMQService.Android.RmqServiceAndroidImp))]
+
 namespace Elnobex.Mobile.RMQService.Android
 {
     /// <summary>

@@ -1,7 +1,9 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using Elnobex.Mobile.Tracking.Models;
+using Accuracy = Android.Locations.Accuracy;
 using Criteria = Android.Locations.Criteria;
+using Power = Android.Locations.Power;
 
 namespace Elnobex.Mobile.Tracking.Droid
 {
@@ -22,7 +24,7 @@ namespace Elnobex.Mobile.Tracking.Droid
 
             // HIGH is rejected outright, so callers must pick a lower accuracy level for the
             // overall Accuracy field.
-            if (locationCriteria.LocationAccuracy == LocationCriteria.Accuracy.HIGH)
+            if (locationCriteria.LocationAccuracy == LocationCriteria.Accuracy.High)
             {
                 throw new ArgumentException("LocationCriteria.LocationAccuracy cannot be set to HIGH");
             }
@@ -31,16 +33,16 @@ namespace Elnobex.Mobile.Tracking.Droid
             // matching Criteria property.
             return new Criteria
             {
-                Accuracy = locationCriteria.LocationAccuracy,
+                Accuracy = (Accuracy)locationCriteria.LocationAccuracy,
                 AltitudeRequired = locationCriteria.AltitudeRequired,
-                BearingAccuracy = locationCriteria.BearingAccuracy,
+                BearingAccuracy = (Accuracy)locationCriteria.BearingAccuracy,
                 BearingRequired = locationCriteria.BearingRequired,
                 CostAllowed = locationCriteria.CostAllowed,
-                HorizontalAccuracy = locationCriteria.HorizontalAccuracy,
-                PowerRequirement = locationCriteria.PowerRequirement,
-                SpeedAccuracy = locationCriteria.SpeedAccuracy,
+                HorizontalAccuracy = (Accuracy)locationCriteria.HorizontalAccuracy,
+                PowerRequirement = (Power)locationCriteria.PowerRequirement,
+                SpeedAccuracy = (Accuracy)locationCriteria.SpeedAccuracy,
                 SpeedRequired = locationCriteria.SpeedRequired,
-                VerticalAccuracy = locationCriteria.VerticalAccuracy
+                VerticalAccuracy = (Accuracy)locationCriteria.VerticalAccuracy
             };
         }
     }

@@ -17,6 +17,8 @@ using Xamarin.Forms;
 using AlertDialog = Android.App.AlertDialog;
 using Object = Java.Lang.Object;
 
+[assembly: Dependency(typeof(Elnobex.Mobile.Tracking.Droid.PlatformTrackingDroid))]
+
 namespace Elnobex.Mobile.Tracking.Droid
 {
     public partial class PlatformTrackingDroid : IPlatformTracking
@@ -62,11 +64,11 @@ namespace Elnobex.Mobile.Tracking.Droid
                 }
                 if (!_hardwareAvailable)
                 {
-                    return TrackingAvailabilty.Unavailable;
+                    return TrackingAvailabilty.UnavailableHardware;
                 }
                 if (!_permissionAvailable)
                 {
-                    return TrackingAvailabilty.RequiredPermissionUnavailable;
+                    return TrackingAvailabilty.PermissionRequired;
                 }
                 return TrackingAvailabilty.Available;
             }
@@ -86,11 +88,9 @@ namespace Elnobex.Mobile.Tracking.Droid
             _hardwareAvailable = CheckHardwareAvailable();
             _permissionAvailable = CheckPermissionAvailable();
             CheckLocationServices();
-            // Availability is only ever Unknown, Unavailable, RequiredPermissionUnavailable or
-            // Available, so the PromptToEnable test never matches. The callback fires only when
-            // both hardware and permissions are present. A declined GPS prompt does not block it,
-            // because the dialog is not awaited.
-            if (Availability == TrackingAvailabilty.Available || Availability == TrackingAvailabilty.PromptToEnable)
+            // The callback fires only when both hardware and permissions are present. A declined
+            // GPS prompt does not block it, because the dialog is not awaited.
+            if (Availability == TrackingAvailabilty.Available)
             {
                 parms.OnTrackingInitialised?.Invoke();
             }

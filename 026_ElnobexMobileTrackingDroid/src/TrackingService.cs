@@ -17,7 +17,7 @@ namespace Elnobex.Mobile.Tracking.Droid
     /// Declared with the location foreground type so it may keep receiving positions while the app
     /// is in the background.
     /// </summary>
-    [Service(Exported = false, Enabled = true, ForegroundServiceType = global::Android.Content.PM.ForegroundService.Location)]
+    [Service(Exported = false, Enabled = true, ForegroundServiceType = global::Android.Content.PM.ForegroundService.TypeLocation)]
     public class TrackingService : Service
     {
         public const int ServiceRunningNotificationId = 10001;

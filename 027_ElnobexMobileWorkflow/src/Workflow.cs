@@ -68,6 +68,8 @@ namespace Elnobex.Mobile.Workflow
 
         public string[] MenuTags { get; set; }
 
+        public string[] ToolbarTags { get; set; }
+
         public List<Step> Steps { get; set; }
 
         [JsonProperty]

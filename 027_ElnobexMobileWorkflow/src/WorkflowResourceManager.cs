@@ -27,10 +27,10 @@ namespace Elnobex.Mobile.Workflow
 
         public string GetString(string name, CultureInfo culture)
         {
-            var value = _preferencesWrapper?.Get<string>(name, null, "Resources." + culture.Name);
+            var value = _preferencesWrapper.Get<string>(name, null, "Resources." + culture.Name);
             if (string.IsNullOrEmpty(value))
             {
-                value = _preferencesWrapper?.Get<string>(name, null, "Resources." + culture.TwoLetterISOLanguageName);
+                value = _preferencesWrapper.Get<string>(name, null, "Resources." + culture.TwoLetterISOLanguageName);
             }
 
             return string.IsNullOrEmpty(value) ? _resourceManager.GetString(name, culture) : value;

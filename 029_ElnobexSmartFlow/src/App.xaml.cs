@@ -49,7 +49,6 @@ namespace Elnobex.SmartFlow
     using Senders;
     using Services;
     using State;
-    using TmcService.Sso.Responses;
     using VehiclePlatform;
     using Workflows;
     using Xamarin.Essentials;
@@ -413,7 +412,7 @@ namespace Elnobex.SmartFlow
             container.BindTo<IActivityTemplateBuilder, ActivityTemplateBuilder>();
             container.BindTo<IActivityResultBuilder, ActivityResultBuilder>();
             container.BindToSingleton<ITaskActivityValidator, TaskActivityValidator>();
-            container.BindToSingleton<IPermissionsLogger, PermissionsLogger>();
+            container.BindToSingleton<IPermissionsLogger, Helpers.PermissionsLogger>();
             container.BindTo<IMicroServiceClientWrapperHelper, MicroServiceClientWrapperHelper>();
             container.BindToSingleton<ILocalisation, Localisation>();
 
@@ -988,7 +987,7 @@ namespace Elnobex.SmartFlow
                     // the lowercased id.
                     switch (system.WorkflowId.ToLowerInvariant())
                     {
-                        case Data.HostSystem.WorkflowIds.Aggregates:
+                        case SupportedWorkflows.Aggregates:
                         case "melmemex":
                             Preferences.Set("Workflow.PrimaryFlow.Name", "AggregatesFlow", system.Id);
                             Preferences.Set("Workflow.Logon.Type", "DriverPin", system.Id);

@@ -7,6 +7,9 @@ using Elnobex.SmartFlow.Data.State;
 using Elnobex.SmartFlow.State;
 using Elnobex.SmartFlow.VehiclePlatform;
 using Realms;
+using AppState = Elnobex.SmartFlow.Data.State.AppState;
+using MicroServiceUserSessionState = Elnobex.SmartFlow.Data.State.MicroServiceUserSessionState;
+using VehicleState = Elnobex.SmartFlow.Data.State.VehicleState;
 
 namespace Elnobex.SmartFlow
 {

@@ -23,6 +23,7 @@ namespace Elnobex.SmartFlow
 	/// </summary>
 	public static class SupportedWorkflows
 	{
+		public const string Aggregates = "aggregates";
 		public const string Melmemex = "melmemex";
 		public const string Esl = "esl";
 		public const string Cnc = "cnc";

@@ -1,6 +1,7 @@
 using System.Threading.Tasks;
 using Elnobex.SmartFlow.Data.SmartFlow;
 using Elnobex.TMCRWSRequestMeta.Core.ResponseObjects;
+using SiteVisit = Elnobex.SmartFlow.Data.SmartFlow.SiteVisit;
 
 namespace Elnobex.SmartFlow
 {
@@ -16,6 +17,6 @@ namespace Elnobex.SmartFlow
         /// <summary>
         /// Reports one site visit's update as failed, using the journey update it came from.
         /// </summary>
-        Task<bool> FailJourneyUpdateForSiteVisit(JourneyUpdate ju, SiteVisit siteVisit);
+        Task<bool> FailJourneyUpdateForSiteVisit(TMCRWSRequestMeta.Core.ResponseObjects.JourneyUpdate ju, SiteVisit siteVisit);
     }
 }

@@ -1,5 +1,4 @@
 using System.Linq;
-using Elnobex.Mobile.Core.Extensions;
 using Elnobex.Mobile.IocContainer.IoC;
 using Elnobex.Mobile.RMQService;
 using Elnobex.SmartFlow.BusinessLogic;

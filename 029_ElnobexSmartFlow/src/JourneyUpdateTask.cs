@@ -16,6 +16,7 @@ namespace Elnobex.SmartFlow
     using SmartFlow.Senders;
     using SmartFlow.Workflows;
     using Xamarin.Forms;
+    using Device = Xamarin.Forms.Device;
 
     /// <summary>
     /// A background task that runs every RunInterval while a journey is in progress, and handles

@@ -1,11 +1,9 @@
 using System;
 using System.Threading.Tasks;
-using Elnobex.Mobile.Core.Data.Couchbase.Extensions;
 using Elnobex.Mobile.Core.Helpers;
 using Elnobex.Mobile.IocContainer.IoC;
 using Elnobex.Mobile.Localisation;
 using Elnobex.Mobile.Logging;
-using Elnobex.Mobile.Ui.Themeing;
 using Elnobex.Mobile.Workflow;
 using Elnobex.SmartFlow.Admin;
 using Elnobex.SmartFlow.Communications.MicroService;
@@ -14,7 +12,6 @@ using Elnobex.SmartFlow.Communications.TmcService;
 using Elnobex.SmartFlow.Data;
 using Elnobex.SmartFlow.Data.SmartFlow;
 using Elnobex.SmartFlow.VehiclePlatform;
-using Elnobex.TMCRWSRequestMeta.Core.Extensions;
 using IHostSystemHandler = Elnobex.SmartFlow.Data.SmartFlow.IHostSystemHandler;
 using TmcData = Elnobex.SmartFlow.Data.Tmc;
 

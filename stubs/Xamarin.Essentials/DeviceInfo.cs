@@ -25,7 +25,10 @@ namespace Xamarin.Essentials
 
     public static class DeviceInfo
     {
-        public static string Name { get; set; } = "Android Phone";
+        static string name;
+
+        /// <summary>The name the user gave the phone; Android falls back to the model.</summary>
+        public static string Name { get => name ?? Model; set => name = value; }
 
         public static string Model { get => Android.OS.Build.Model; set => Android.OS.Build.Model = value; }
 

@@ -1,3 +1,4 @@
+using Elnobex.Mobile.CommonPages.Views;
 using Elnobex.Mobile.Core.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

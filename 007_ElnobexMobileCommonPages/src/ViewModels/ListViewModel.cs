@@ -409,7 +409,7 @@ namespace Elnobex.Mobile.CommonPages.ViewModels
 		{
 			// The scanner callback may arrive off the UI thread. The scan is marshalled to the
 			// main thread because it updates bound properties.
-			Device.BeginInvokeOnMainThread(async () => { await OnBarcodeScanned(barcode); });
+			Xamarin.Forms.Device.BeginInvokeOnMainThread(async () => { await OnBarcodeScanned(barcode); });
 		}
 
 		public class ListPageConfig : StepConfig

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Elnobex.Mobile.Core;
 using Elnobex.Mobile.Core.Views;
 using Elnobex.Mobile.Workflow;
 

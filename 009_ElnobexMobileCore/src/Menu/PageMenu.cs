@@ -1,3 +1,4 @@
+using Elnobex.Mobile.Core.Pages;
 using Elnobex.Mobile.Logging;
 using System.Collections.Generic;
 using System.Linq;

@@ -59,7 +59,7 @@ namespace Elnobex.Mobile.Core.Notifications
 
         private void HandleDuplicates(Notification notification)
         {
-            if (notification.DuplicateBehavior == NotificationDuplicateBehaviour.ReplaceOtherNotifications)
+            if (notification.DuplicateBehavior == NotificationDuplicateBehaviour.ReplaceExisting)
             {
                 _repository.DeleteAll(notification.NotificationType, notification.NotificationTarget);
             }

@@ -7,6 +7,10 @@ namespace Elnobex.Mobile.Core.Pages
         /// </summary>
         Unknown,
         Portrait,
-        Landscape
+        Landscape,
+        /// <summary>
+        /// Not locked: the page turns with the device.
+        /// </summary>
+        FollowSystem
     }
 }

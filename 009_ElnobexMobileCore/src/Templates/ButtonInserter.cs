@@ -34,7 +34,12 @@ namespace Elnobex.Mobile.Core.Templates
                 return;
             }
 
-            layout.VerticalOptions = buttonsVerticalLayoutOptions;
+            // Start is treated as "not set", as in ViewDefinition, so the layout keeps its own
+            // placement.
+            if (!buttonsVerticalLayoutOptions.Equals(LayoutOptions.Start))
+            {
+                layout.VerticalOptions = buttonsVerticalLayoutOptions;
+            }
 
             foreach (var definition in definitions)
             {

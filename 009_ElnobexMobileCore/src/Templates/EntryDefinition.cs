@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using Elnobex.Mobile.Core.Behaviours;
-using Elnobex.Mobile.Core.Extensions;
 using Xamarin.Forms;
 
 namespace Elnobex.Mobile.Core.Templates

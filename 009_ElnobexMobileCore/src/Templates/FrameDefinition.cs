@@ -1,5 +1,4 @@
 using System;
-using Elnobex.Mobile.Core.Extensions;
 using Xamarin.Forms;
 
 namespace Elnobex.Mobile.Core.Templates

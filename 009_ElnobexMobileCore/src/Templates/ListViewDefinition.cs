@@ -91,7 +91,7 @@ namespace Elnobex.Mobile.Core.Templates
                 TapGestureRecognizer tapGestureRecognizer = new TapGestureRecognizer();
                 // Binds to ToggleCollapseCommand on the group item that is the header's binding
                 // context.
-                tapGestureRecognizer.SetBinding(TapGestureRecognizer.CommandProperty, new Binding(nameof(GroupedListViewModel.ToggleCollapseCommand)));
+                tapGestureRecognizer.SetBinding(TapGestureRecognizer.CommandProperty, new Binding(nameof(Views.CollapsibleGroup<object, object>.ToggleCollapseCommand)));
                 stackLayout.GestureRecognizers.Add(tapGestureRecognizer);
             }
 
@@ -239,7 +239,7 @@ namespace Elnobex.Mobile.Core.Templates
                 WidthRequest = 20,
                 HeightRequest = 20,
                 HorizontalOptions = LayoutOptions.End,
-                IsVisibleBindingPath = nameof(BaseListCellViewModel.Selected)
+                IsVisibleBindingPath = "Selected"
             }.ToView();
 
             StackLayout stackLayoutTick = new StackLayout { HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.Center, WidthRequest = 20 };

@@ -1,5 +1,4 @@
 using Elnobex.Mobile.Core;
-using Elnobex.Mobile.Core.Services;
 using Elnobex.Mobile.Device.IO;
 using Elnobex.Mobile.Logging;
 using Elnobex.SmartFlow.Helpers;

@@ -1,5 +1,4 @@
 using System;
-using Elnobex.Mobile.Core.Logging;
 using Elnobex.Mobile.Workflow;
 
 namespace Elnobex.SmartFlow.Application

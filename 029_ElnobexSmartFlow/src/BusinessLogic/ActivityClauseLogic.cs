@@ -84,7 +84,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
 
             // A single code still needs the user when it requires text or offers more than one
             // sub-clause.
-            if (filteredClauseCodes[0].TextRequired != ClauseCodeTextRequired.No)
+            if (filteredClauseCodes[0].TextRequired != Requirement.No)
                 return true;
 
             if (filteredClauseCodes[0].SubClauses.Count > 1)

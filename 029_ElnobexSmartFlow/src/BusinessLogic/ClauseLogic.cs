@@ -100,7 +100,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
                 case 1:
                     // A single code is still shown when it asks for text of any kind other than
                     // the default.
-                    if (filteredClauseCodes[0].TextRequired != default(NoteCaptureRequired))
+                    if (filteredClauseCodes[0].TextRequired != default(Requirement))
                     {
                         return true;
                     }
@@ -155,7 +155,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
         public bool EvaluationCheckIfImageCaptureRequired()
         {
             // Any value other than False, not just True, counts as requiring photos.
-            return App.TmcUserSession.JourneyFlowData.ClauseCodeResult.ImageCaptureRequired != ImageCaptureRequired.False;
+            return App.TmcUserSession.JourneyFlowData.ClauseCodeResult.ImageCaptureRequired != Requirement.No;
         }
 
         public bool EvaluationCheckIfClauseSelectionRequired()

@@ -77,7 +77,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
             }
         }
 
-        private static void SetupConsignmentImagesStep(Step step)
+        private void SetupConsignmentImagesStep(Step step)
         {
             string activeSystemId = HostSystemProvider.ActiveSystemId;
             // Image limits are read for the active host system, defaulting to 4 images at 80
@@ -274,7 +274,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
             // missing setting counts as not required.
             AutoCompleteConsignments(consignments.Where(consignment =>
                 //No Requirement for Signature Capture
-                (!consignment.SignatureCapture.HasValue || consignment.SignatureCapture.Value == Requirement.No) &&
+                (!consignment.SignatureCapture.HasValue || consignment.SignatureCapture.Value == SignatureCapture.Never) &&
                 //No Requirement for Images
                 (!consignment.ImageCapture.HasValue || !consignment.ImageCapture.Value)));
 

@@ -5,7 +5,6 @@ using System.Net;
 using System.Reflection;
 using System.Threading.Tasks;
 using Elnobex.Mobile.Core.Alerts;
-using Elnobex.Mobile.Device.Device;
 using Elnobex.Mobile.Device.IO;
 using Elnobex.Mobile.IocContainer;
 using Elnobex.Mobile.Logging;
@@ -20,6 +19,8 @@ using Elnobex.SmartFlow.Workflows;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Permissions = Xamarin.Essentials.Permissions;
+using Device = Xamarin.Forms.Device;
+using DeviceInfo = Xamarin.Essentials.DeviceInfo;
 
 namespace Elnobex.SmartFlow.BusinessLogic
 {
@@ -84,7 +85,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
                     siteStepGroup.AddStep(new ChildFlowStep
                     {
                         ChildWorkflow = siteFlow,
-                        Results = new Dictionary<string, Workflow.StepResults.StepResult> { { "Default", new Workflow.StepResults.StepResult() } }
+                        Results = new Dictionary<string, Mobile.Workflow.StepResults.StepResult> { { "Default", new Mobile.Workflow.StepResults.StepResult() } }
                     });
                 }
             }
@@ -594,7 +595,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
 
                 // When every remaining site step is completed, the current site visit is moved to
                 // the last one so completion logic reads the final drop.
-                if (!siteStepGroup.Steps.Any(x => x.Status == Step.StepStatus.NotStarted || x.Status == Step.StepStatus.Active))
+                if (!siteStepGroup.Steps.Any(x => x.Status == Step.StepStatus.Pending || x.Status == Step.StepStatus.Active))
                 {
                     SiteVisit lastSiteVisit = JourneyFlowData.Journey.SiteVisits.Last();
                     JourneyFlowData.CurrentSiteVisit = lastSiteVisit;
@@ -607,7 +608,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
         private void FindSiteFlowGroup(JourneyFlow workflow, SequentialStepGroupStep siteStepGroup)
         {
             // Remove all NotStarted sites so we can update with sites from the JourneyUpdate
-            siteStepGroup.Steps.RemoveAll(x => x.Status == Step.StepStatus.NotStarted);
+            siteStepGroup.Steps.RemoveAll(x => x.Status == Step.StepStatus.Pending);
 
             // If no sites have arrived yet then we can reset the journey with the sites from the JourneyUpdate
             if (siteStepGroup.Steps.Count == 0)
@@ -674,7 +675,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
 
             // A null trailerId means a plain pickup with nothing released. The swap path passes
             // the current trailer id instead.
-            var trailerResource = await _trailerManagementSender.PickupTrailerAsync(trailerId: null,
+            var trailerResource = await _trailerManagementSender.PickupTrailerAsync(oldTrailerId: null,
                 trailerAreaFlowData.EnteredTrailerId, App.TmcUserSession.Tractor?.Id,
                 JourneyFlowData?.Journey?.JourneyId, JourneyFlowData?.CurrentSiteVisit?.JourneyDropId);
 
@@ -754,7 +755,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
                     // Id is required to be the same as Steps added on workflow builder
                     Id = "SiteGroupStep",
                     ChildWorkflow = workflowBuilder.CreateStandardSiteFlow((StandardJourneyFlow)journeyFlow, siteVisit),
-                    Results = new Dictionary<string, Workflow.StepResults.StepResult> { { "Default", new Workflow.StepResults.StepResult() } }
+                    Results = new Dictionary<string, Mobile.Workflow.StepResults.StepResult> { { "Default", new Mobile.Workflow.StepResults.StepResult() } }
                 };
             }
 
@@ -773,7 +774,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
                 // Id is required to be the same as Steps added on workflow builder
                 Id = "SiteGroupStep",
                 ChildWorkflow = bulkDeliverySiteFlow,
-                Results = new Dictionary<string, Workflow.StepResults.StepResult> { { "Default", new Workflow.StepResults.StepResult() } }
+                Results = new Dictionary<string, Mobile.Workflow.StepResults.StepResult> { { "Default", new Mobile.Workflow.StepResults.StepResult() } }
             };
         }
     }

@@ -22,6 +22,7 @@ using Elnobex.SmartFlow.Workflows;
 using Newtonsoft.Json;
 using Elnobex.Mobile.Core.Helpers;
 using Elnobex.Mobile.Localisation;
+using ReasonCode = Elnobex.SmartFlow.Data.ClickAndCollect.ReasonCode;
 
 namespace Elnobex.SmartFlow.BusinessLogic
 {

@@ -10,6 +10,7 @@ using Elnobex.SmartFlow.Senders;
 using Elnobex.SmartFlow.Workflows;
 using Elnobex.TMCRWSRequestMeta.Core.RequestObjects;
 using Tmc = Elnobex.SmartFlow.Data.Tmc;
+using ActivityDefinition = Elnobex.SmartFlow.Data.Tmc.ActivityDefinition;
 
 namespace Elnobex.SmartFlow.BusinessLogic
 {

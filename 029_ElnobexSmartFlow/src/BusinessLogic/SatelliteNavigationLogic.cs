@@ -6,6 +6,7 @@ using Elnobex.SmartFlow.Workflows;
 using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
+using VehicleProfile = Elnobex.SmartFlow.Data.Tmc.VehicleProfile;
 
 namespace Elnobex.SmartFlow.BusinessLogic
 {

@@ -383,7 +383,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
                     // anything else is recorded as away.
                     var isLocationDefinitelyWithin = new LocationHelper().IsLocationDefinitelyWithin(locationUpdate, geofenceParmsList);
 
-                    JourneyFlowData.AtFirstSiteCheckResult = isLocationDefinitelyWithin ? SiteLocation.AtFirstSite : SiteLocation.AwayFromFirstSite;
+                    JourneyFlowData.AtFirstSiteCheckResult = isLocationDefinitelyWithin ? SiteLocation.AtFirstSite : SiteLocation.NotAtFirstSite;
 
                     Logger.LogMessage(LogLevel.Info,$"{nameof(EvaluationCheckIfCurrentLocationIsAtFirstSite)} GetLocationAsync latitude={location.Latitude} longitude={location.Longitude} accuracy={location.Accuracy} timestamp={location.Timestamp} withinGeofence={JourneyFlowData.AtFirstSiteCheckResult == SiteLocation.AtFirstSite}");
                 }

@@ -1,9 +1,113 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
+using Elnobex.Mobile.Device.DeviceInformation;
+using Elnobex.Mobile.Logging;
+using Elnobex.SmartFlow.Communications.Http;
+using Elnobex.SmartFlow.Communications.TmcService;
+using Elnobex.SmartFlow.Helpers;
+using Elnobex.TMCRWSRequestMeta.Core.RequestObjects;
+using Journey = Elnobex.SmartFlow.Data.SmartFlow.Journey;
+
 namespace Elnobex.SmartFlow.BusinessLogic
 {
+    /// <summary>
+    /// Logs the driver on to journeys that were not planned for the device: the journeys on offer
+    /// for the driver and the configured vehicle, and the logon to the one picked.
+    /// </summary>
     public class TmcLoginLogic : BaseLogic, ITmcLoginLogic
     {
-        public TmcLoginLogic(BaseLogicParameters parameters) : base(parameters)
+        private const string MaxAvailableJourneysKey = "Journey.MaxAvailableJourneys";
+
+        private readonly ITmcClient _tmcClient;
+        private readonly IDeviceInfo _deviceInfo;
+        private readonly IStatusCodeHelper _statusCodeHelper;
+
+        public TmcLoginLogic(BaseLogicParameters parameters, ITmcClient tmcClient, IDeviceInfo deviceInfo, IStatusCodeHelper statusCodeHelper) : base(parameters)
         {
+            _tmcClient = tmcClient;
+            _deviceInfo = deviceInfo;
+            _statusCodeHelper = statusCodeHelper;
+        }
+
+        /// <summary>
+        /// A vehicle counts as configured once it has an id.
+        /// </summary>
+        public static bool IsVehicleConfigured(ISmartflowApp app)
+        {
+            return !string.IsNullOrWhiteSpace(app.Vehicle?.VehicleId);
+        }
+
+        public async Task<bool> RefreshAvailableJourneysAsync()
+        {
+            try
+            {
+                var maxNumberOfJourneys = PreferencesWrapper.Get(MaxAvailableJourneysKey, 10, HostSystemProvider.ActiveSystemId);
+                var availableJourneys = await _tmcClient.GetAvailableJourneysAsync(App.TmcUserSession.Driver?.Id, App.Vehicle?.VehicleId, maxNumberOfJourneys);
+
+                App.TmcUserSession.LoginFlowData.AvailableJourneys = availableJourneys?.Journeys?.Select(x => new Journey(x)).ToList()
+                                                                     ?? new System.Collections.Generic.List<Journey>();
+                return true;
+            }
+            catch (Exception ex)
+            {
+                await ShowErrorAsync(ex);
+                return false;
+            }
+        }
+
+        public async Task<bool> LogonToUnplannedJourneyAsync(Journey journey)
+        {
+            try
+            {
+                var journeyLogon = new JourneyLogon
+                {
+                    DriverId = App.TmcUserSession.Driver?.Id,
+                    TractorId = App.Vehicle?.VehicleId,
+                    JourneyId = journey.JourneyId,
+                    RouteId = journey.RouteId,
+                    Device = new JourneyDevice { Id = _deviceInfo.DeviceId() },
+                    LogonTime = DateTime.UtcNow
+                };
+
+                var response = await _tmcClient.PerformUnplannedJourneyLogon(journeyLogon);
+                var loggedOnJourney = new Journey(response.Journey);
+
+                App.TmcUserSession.Tractor = loggedOnJourney.TractorResource;
+                App.TmcUserSession.Trailer = loggedOnJourney.TrailerResource;
+                App.TmcUserSession.JourneyFlowData = new JourneyFlowData(loggedOnJourney);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                await ShowErrorAsync(ex);
+                return false;
+            }
+        }
+
+        private async Task ShowErrorAsync(Exception exception)
+        {
+            Logger.LogException(LogLevel.Error, exception);
+
+            string message;
+            switch (exception)
+            {
+                case UnsuccessfulResponseException unsuccessfulResponse:
+                    message = unsuccessfulResponse.HttpStatusCode == HttpStatusCode.Unauthorized
+                        ? Strings.Unauthorized
+                        : _statusCodeHelper.GetErrorMessage(unsuccessfulResponse.ErrorCode);
+                    break;
+                case NoConnectionException _:
+                case TaskCanceledException _:
+                    message = Strings.ConnectionError;
+                    break;
+                default:
+                    message = Strings.UnexpectedError;
+                    break;
+            }
+
+            await AlertService.DisplayOKAlert(Strings.LogonFailed, message);
         }
     }
 }

@@ -9,6 +9,7 @@ using Elnobex.SmartFlow.Workflows;
 using System.Collections.Generic;
 using System.Linq;
 using MethodInfo = Elnobex.Mobile.Workflow.MethodInfo;
+using ActivityDefinition = Elnobex.SmartFlow.Data.Tmc.ActivityDefinition;
 
 namespace Elnobex.SmartFlow.Helpers
 {

@@ -4,6 +4,7 @@ using Elnobex.SmartFlow.Data.Tmc;
 using Plugin.InputKit.Shared.Controls;
 using System.Collections.Generic;
 using Xamarin.Forms;
+using ActivityDefinition = Elnobex.SmartFlow.Data.Tmc.ActivityDefinition;
 
 namespace Elnobex.SmartFlow.Helpers
 {

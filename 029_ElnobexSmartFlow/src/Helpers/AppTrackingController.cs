@@ -74,16 +74,16 @@ namespace Elnobex.SmartFlow.Helpers
         private int MaxStoppedSpeedInMetresPerSecond => (int)_preferencesWrapper.Get("Tracking.MaxStoppedSpeedInMetresPerSecond", 0d, SystemId);
         private int DistanceReportFrequencyInMetres => _preferencesWrapper.Get("Tracking.DistanceReportFrequencyInMetres", 0, SystemId);
         private bool GPSLocationAndroidUseLocationCriteria => _preferencesWrapper.Get("GPSLocation.Android.UseLocationCriteria", false, SystemId);
-        private LocationCriteria.Accuracy GPSLocationAndroidLocationAccuracy => _preferencesWrapper.Get("GPSLocation.Android.LocationAccuracy", LocationCriteria.Accuracy.HIGH, SystemId);
+        private LocationCriteria.Accuracy GPSLocationAndroidLocationAccuracy => _preferencesWrapper.Get("GPSLocation.Android.LocationAccuracy", LocationCriteria.Accuracy.High, SystemId);
         private bool GPSLocationAndroidAltitudeRequired => _preferencesWrapper.Get("GPSLocation.Android.AltitudeRequired", false, SystemId);
-        private LocationCriteria.Accuracy GPSLocationAndroidBearingAccuracy => _preferencesWrapper.Get("GPSLocation.Android.BearingAccuracy", LocationCriteria.Accuracy.NONE, SystemId);
+        private LocationCriteria.Accuracy GPSLocationAndroidBearingAccuracy => _preferencesWrapper.Get("GPSLocation.Android.BearingAccuracy", LocationCriteria.Accuracy.NoRequirement, SystemId);
         private bool GPSLocationAndroidBearingRequired => _preferencesWrapper.Get("GPSLocation.Android.BearingRequired", false, SystemId);
         private bool GPSLocationAndroidCostAllowed => _preferencesWrapper.Get("GPSLocation.Android.CostAllowed", false, SystemId);
-        private LocationCriteria.Accuracy GPSLocationAndroidHorizontalAccuracy => _preferencesWrapper.Get("GPSLocation.Android.HorizontalAccuracy", LocationCriteria.Accuracy.NONE, SystemId);
-        private LocationCriteria.Power GPSLocationAndroidPowerRequirement => _preferencesWrapper.Get("GPSLocation.Android.PowerRequirement", LocationCriteria.Power.NONE, SystemId);
-        private LocationCriteria.Accuracy GPSLocationAndroidSpeedAccuracy => _preferencesWrapper.Get("GPSLocation.Android.SpeedAccuracy", LocationCriteria.Accuracy.NONE, SystemId);
+        private LocationCriteria.Accuracy GPSLocationAndroidHorizontalAccuracy => _preferencesWrapper.Get("GPSLocation.Android.HorizontalAccuracy", LocationCriteria.Accuracy.NoRequirement, SystemId);
+        private LocationCriteria.Power GPSLocationAndroidPowerRequirement => _preferencesWrapper.Get("GPSLocation.Android.PowerRequirement", LocationCriteria.Power.NoRequirement, SystemId);
+        private LocationCriteria.Accuracy GPSLocationAndroidSpeedAccuracy => _preferencesWrapper.Get("GPSLocation.Android.SpeedAccuracy", LocationCriteria.Accuracy.NoRequirement, SystemId);
         private bool GPSLocationAndroidSpeedRequired => _preferencesWrapper.Get("GPSLocation.Android.SpeedRequired", false, SystemId);
-        private LocationCriteria.Accuracy GPSLocationAndroidVerticalAccuracy => _preferencesWrapper.Get("GPSLocation.Android.VerticalAccuracy", LocationCriteria.Accuracy.NONE, SystemId);
+        private LocationCriteria.Accuracy GPSLocationAndroidVerticalAccuracy => _preferencesWrapper.Get("GPSLocation.Android.VerticalAccuracy", LocationCriteria.Accuracy.NoRequirement, SystemId);
 
         /// <summary>
         /// With no active system an empty id is used, so settings fall back to whatever is stored
@@ -202,13 +202,13 @@ namespace Elnobex.SmartFlow.Helpers
             switch (trackingEvent.EventCode)                
             {
                 case EventCode.TimedReport:
-                case EventCode.SpeedAlert:
+                case EventCode.Stopped:
                     SendTrackingEvent(trackingEvent);
                     break;
-                case EventCode.InTransit:
-                case EventCode.DistanceReport:
+                case EventCode.Moving:
+                case EventCode.DistanceLog:
                     SendTrackingEvent(trackingEvent);
-                    // In-transit and distance reports also give queued background work a chance to
+                    // Moving and distance reports also give queued background work a chance to
                     // run.
                     _iosBackgroundProcessor.ProcessTasks();
                     break;

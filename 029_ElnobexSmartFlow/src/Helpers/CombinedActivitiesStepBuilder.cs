@@ -7,6 +7,7 @@ using Elnobex.SmartFlow.Data.Tmc;
 using Elnobex.SmartFlow.Workflows;
 using System.Collections.Generic;
 using Xamarin.Forms;
+using EventTrigger = Elnobex.Mobile.Workflow.EventTrigger;
 
 namespace Elnobex.SmartFlow.Helpers
 {
@@ -42,7 +43,7 @@ namespace Elnobex.SmartFlow.Helpers
 
             return new Step
             {
-                Id = nameof(TaskActivityStep),
+                Id = nameof(TaskFlowBuilder.StepIds.TaskActivityStep),
                 Title = taskDefinition.Name,
                 ViewModelType = typeof(EmptyPageViewModel),
                 PageDefinition = new PageDefinition

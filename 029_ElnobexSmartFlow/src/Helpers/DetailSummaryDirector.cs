@@ -6,6 +6,7 @@ using Elnobex.SmartFlow.Data.SmartFlow;
 using Elnobex.SmartFlow.Data.Tmc;
 using Elnobex.SmartFlow.ViewModels;
 using System.Collections.Generic;
+using ClauseCode = Elnobex.SmartFlow.Data.Tmc.ClauseCode;
 
 namespace Elnobex.SmartFlow.Helpers
 {

@@ -8,6 +8,7 @@ using Elnobex.SmartFlow.Data.SmartFlow;
 using Elnobex.SmartFlow.Data.Tmc;
 using Elnobex.SmartFlow.Exceptions;
 using Elnobex.SmartFlow.ViewModels;
+using ClauseCode = Elnobex.SmartFlow.Data.Tmc.ClauseCode;
 
 namespace Elnobex.SmartFlow.Helpers
 {

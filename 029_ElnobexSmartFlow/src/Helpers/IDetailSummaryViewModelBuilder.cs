@@ -3,6 +3,7 @@ using FFImageLoading.Work;
 using Elnobex.SmartFlow.Data.SmartFlow;
 using Elnobex.SmartFlow.Data.Tmc;
 using Elnobex.SmartFlow.ViewModels;
+using ClauseCode = Elnobex.SmartFlow.Data.Tmc.ClauseCode;
 
 namespace Elnobex.SmartFlow.Helpers
 {

@@ -1,5 +1,6 @@
 using Elnobex.TMCRWSRequestMeta.Core.RequestObjects;
 using System.Collections.Generic;
+using Xamarin.Forms;
 
 namespace Elnobex.SmartFlow.Helpers
 {

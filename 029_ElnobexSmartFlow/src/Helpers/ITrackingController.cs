@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Elnobex.TMCRWSRequestMeta.Core.ResponseObjects;
+using Elnobex.SmartFlow.Data.SmartFlow;
 
 namespace Elnobex.SmartFlow.Helpers
 {

@@ -9,6 +9,7 @@ using Elnobex.Mobile.Logging;
 using Elnobex.SmartFlow.Data.ClickAndCollect;
 using Elnobex.SmartFlow.Services;
 using Elnobex.SmartFlow.Communications.MicroService;
+using ReasonCode = Elnobex.SmartFlow.Data.ClickAndCollect.ReasonCode;
 
 namespace Elnobex.SmartFlow.Helpers
 {

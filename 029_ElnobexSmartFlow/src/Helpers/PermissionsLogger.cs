@@ -1,4 +1,5 @@
 using Elnobex.Mobile.Logging;
+using Elnobex.Mobile.Tracking;
 using Plugin.Permissions.Abstractions;
 using System.Collections.Generic;
 

@@ -62,8 +62,8 @@ namespace Elnobex.SmartFlow.Helpers
             {
                 case SiteVisitStatus.Refused:
                     return app.GetColourResource(RefusedSiteVisitBackgroundColorResourceName);
-                case SiteVisitStatus.Arrived:
-                case SiteVisitStatus.Departed:
+                case SiteVisitStatus.Complete:
+                case SiteVisitStatus.PreviouslyComplete:
                     return app.GetColourResource(CompletedSiteVisitBackgroundColorResourceName);
                 // Statuses with no case of their own, Outstanding among them, get no background
                 // colour.

@@ -10,6 +10,8 @@ using Elnobex.SmartFlow.BusinessLogic;
 using Elnobex.SmartFlow.Data.SmartFlow;
 using Elnobex.SmartFlow.Data.Tmc;
 using Elnobex.SmartFlow.Workflows;
+using ActivityDefinition = Elnobex.SmartFlow.Data.Tmc.ActivityDefinition;
+using TaskDefinition = Elnobex.SmartFlow.Data.Tmc.TaskDefinition;
 
 namespace Elnobex.SmartFlow.Helpers
 {

@@ -5,6 +5,8 @@ using Elnobex.TMCRWSRequestMeta.Core.ResponseObjects;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ActivityDefinition = Elnobex.SmartFlow.Data.Tmc.ActivityDefinition;
+using TaskDefinition = Elnobex.SmartFlow.Data.Tmc.TaskDefinition;
 
 namespace Elnobex.SmartFlow.Helpers
 {

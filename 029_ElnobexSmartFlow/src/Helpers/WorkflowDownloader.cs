@@ -58,7 +58,7 @@ namespace Elnobex.SmartFlow.Helpers
         /// </summary>
         public async Task DownloadWorkflow()
         {
-            _logger.LogMessage(LogLevel.Info);
+            _logger.LogMessage(LogLevel.Info, nameof(DownloadWorkflow));
 
             var hostSystem = _hostSystemProvider.GetActiveSystem();
 

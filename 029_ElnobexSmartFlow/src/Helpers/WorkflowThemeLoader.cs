@@ -34,7 +34,7 @@ namespace Elnobex.SmartFlow.Helpers
         }
 
         /// <summary>
-        /// Any failure, including a missing override, is only logged. Application.Current.Resources
+        /// Any failure, including a missing override, is only logged. Xamarin.Forms.Application.Current.Resources
         /// is then left as it was, not reset to the default theme.
         /// </summary>
         public void LoadThemeForSystem(string systemId)
@@ -68,7 +68,7 @@ namespace Elnobex.SmartFlow.Helpers
                     }
                 }
 
-                Application.Current.Resources = theme;
+                Xamarin.Forms.Application.Current.Resources = theme;
             }
             catch (Exception ex)
             {

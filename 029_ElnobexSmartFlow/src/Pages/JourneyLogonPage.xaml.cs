@@ -1,4 +1,3 @@
-using Elnobex.Mobile.Barcode.Models;
 using Elnobex.Mobile.Core.Pages;
 using Elnobex.Mobile.Workflow;
 using Elnobex.SmartFlow.ViewModels;

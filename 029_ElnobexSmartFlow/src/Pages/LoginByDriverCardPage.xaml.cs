@@ -1,7 +1,6 @@
 using System.Resources;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Elnobex.Mobile.Core.Services;
 using Elnobex.Mobile.Core.UI;
 using Elnobex.Mobile.Localisation;
 

@@ -28,7 +28,7 @@ namespace Elnobex.SmartFlow.Senders
 				};
 
 				// Suspension time is taken in UTC at the moment of sending.
-				await TmcClient.SuspendJourney(journeyId.ToString(), journeyDevice, DateTime.UtcNow, pauseJourney: pauseJourney, removeDeviceResourceOnly: removeDeviceResourceOnly);
+				await TmcClient.SuspendJourney(journeyId.ToString(), journeyDevice, DateTime.UtcNow, newDriverCardId: null, pauseJourney: pauseJourney, latitude: null, longitude: null, removeDeviceResourceOnly: removeDeviceResourceOnly);
 				Logger.CompleteTimedEvent(logMonitorId, LoggingPhrases.Processing, new Dictionary<string, object> { { "Method", "SuspendJourneySender.SuspendJourneyAsync" } });
 			}
 			catch (UnsuccessfulResponseException exception)

@@ -25,7 +25,7 @@ namespace Elnobex.SmartFlow.Senders
 				ConnectionHelper.CheckIfConnected();
 
 				var logMonitorId = Logger.StartTimedEvent();
-				await TmcClient.TrailerDropAsync(trailerId, tractorId, journeyId);
+				await TmcClient.TrailerDropAsync(trailerId, tractorId, journeyId, null, null);
 				Logger.CompleteTimedEvent(logMonitorId, LoggingPhrases.Processing, new Dictionary<string, object> { { "Method", "TrailerManagementSender.DropTrailerAsync" }, { "Info", $"Dropping trailer {trailerId}" } });
 
 				return true;

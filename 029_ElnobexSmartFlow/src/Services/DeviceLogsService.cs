@@ -9,7 +9,6 @@ using Elnobex.SmartFlow.Communications.MicroService;
 using Elnobex.SmartFlow.Communications.TmcService;
 using Elnobex.SmartFlow.Data;
 using Elnobex.SmartFlow.Helpers;
-using IoC = Elnobex.Mobile.IocContainer.IoC;
 using DeviceLog = Elnobex.Mobile.Communication.RequestObjects.DeviceLog;
 
 namespace Elnobex.SmartFlow.Services

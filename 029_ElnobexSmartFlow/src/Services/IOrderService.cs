@@ -4,6 +4,7 @@ using Elnobex.Mobile.Communication.RequestObjects;
 using Elnobex.Mobile.Communication.ResponseObjects;
 using Elnobex.SmartFlow.Data.ClickAndCollect;
 using ConsignmentRequestsFilter = Elnobex.Mobile.Communication.RequestObjects.ConsignmentRequestsFilter;
+using Task = System.Threading.Tasks.Task;
 
 namespace Elnobex.SmartFlow.Services
 {

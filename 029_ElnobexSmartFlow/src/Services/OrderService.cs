@@ -6,6 +6,7 @@ using Elnobex.SmartFlow.Communications.MicroService;
 using Elnobex.SmartFlow.Data.ClickAndCollect;
 using Elnobex.SmartFlow.Data.Mappers;
 using ConsignmentRequestsFilter = Elnobex.Mobile.Communication.RequestObjects.ConsignmentRequestsFilter;
+using Task = System.Threading.Tasks.Task;
 
 namespace Elnobex.SmartFlow.Services
 {

@@ -20,7 +20,6 @@ using Elnobex.SmartFlow.ViewModels;
 using Elnobex.SmartFlow.VehiclePlatform;
 using Elnobex.SmartFlow.Workflows;
 using Elnobex.TMCRWSRequestMeta.Core.ResponseObjects;
-using Elnobex.Mobile.IocContainer.Extensions;
 using Newtonsoft.Json;
 
 namespace Elnobex.SmartFlow.State
@@ -117,7 +116,7 @@ namespace Elnobex.SmartFlow.State
             try
             {
                 // Build app state
-                var state = new AppState
+                var state = new Data.State.AppState
                 {
                     CurrentCulture = _localisation.CurrentLocale.Name,
                     Status = _app.IsLoggedIn ? AppStateStatus.LoggedInOnShift : AppStateStatus.LoggedOut,
@@ -156,13 +155,13 @@ namespace Elnobex.SmartFlow.State
         {
             _logger.LogTraceMessage();
 
-            AppState state = null;
+            Data.State.AppState state = null;
 
             try
             {
                 // A read failure is only logged; a default AppState is used instead, which leaves
                 // the app logged out.
-                state = _couchbaseDataService.Get<AppState>(AppState.KeyForId("AppState"));
+                state = _couchbaseDataService.Get<Data.State.AppState>(Data.State.AppState.KeyForId("AppState"));
             }
             catch (Exception exception)
             {
@@ -171,7 +170,7 @@ namespace Elnobex.SmartFlow.State
 
             if (state == null)
             {
-                state = new AppState();
+                state = new Data.State.AppState();
             }
 
             try
@@ -297,11 +296,11 @@ namespace Elnobex.SmartFlow.State
 
         #region Save State
 
-        private VehicleState GetVehicleState()
+        private Data.State.VehicleState GetVehicleState()
         {
             if (_app.Vehicle == null) return null;
 
-            return new VehicleState
+            return new Data.State.VehicleState
             {
                 VehicleId = _app.Vehicle.VehicleId,
                 VehicleProfileName = _app.Vehicle.VehicleProfileName,
@@ -335,11 +334,11 @@ namespace Elnobex.SmartFlow.State
             };
         }
 
-        private MicroServiceUserSessionState GetMicroServiceUserSessionState()
+        private Data.State.MicroServiceUserSessionState GetMicroServiceUserSessionState()
         {
             if (_app.MicroServiceUserSession == null) return null;
 
-            return new MicroServiceUserSessionState
+            return new Data.State.MicroServiceUserSessionState
             {
                 Username = _app.MicroServiceUserSession.Username,
                 UsersFullName = _app.MicroServiceUserSession.UsersFullName,
@@ -352,7 +351,7 @@ namespace Elnobex.SmartFlow.State
         /// Looks for a journey in the current workflow or at the end of the workflow stack, where a
         /// journey sits under a pushed subflow.
         /// </summary>
-        private void SetJourneyState(AppState state)
+        private void SetJourneyState(Data.State.AppState state)
         {
             JourneyFlow journeyFlow = null;
 
@@ -384,7 +383,7 @@ namespace Elnobex.SmartFlow.State
             state.CurrentWorkflowType = journeyFlow.GetType().ToString();
         }
 
-        private void SetOrderState(AppState state)
+        private void SetOrderState(Data.State.AppState state)
         {
             if (_app.CurrentWorkflow != null)
             {
@@ -408,7 +407,7 @@ namespace Elnobex.SmartFlow.State
 
         #region Restore State
 
-        private void InitializeVehiclePlatformIfRequired(AppState state)
+        private void InitializeVehiclePlatformIfRequired(Data.State.AppState state)
         {
             try
             {
@@ -452,7 +451,7 @@ namespace Elnobex.SmartFlow.State
         /// <summary>
         /// Subcontractor status comes from the current settings file, not from the saved state.
         /// </summary>
-        private void RestoreAppValues(AppState state)
+        private void RestoreAppValues(Data.State.AppState state)
         {
             _app.IsLoggedIn = state.Status != AppStateStatus.LoggedOut;
             _app.HaulierId = state.HaulierId;
@@ -471,7 +470,7 @@ namespace Elnobex.SmartFlow.State
             }
         }
 
-        private void RestoreVehicleValues(AppState state)
+        private void RestoreVehicleValues(Data.State.AppState state)
         {
             if (state.VehicleState == null) return;
 
@@ -486,7 +485,7 @@ namespace Elnobex.SmartFlow.State
             };
         }
 
-        private void RestoreSessionValues(AppState state)
+        private void RestoreSessionValues(Data.State.AppState state)
         {
             RestoreTmcUserSessionValues(state);
             RestoreMicroServiceUserSessionValues(state);
@@ -496,7 +495,7 @@ namespace Elnobex.SmartFlow.State
         /// A logged-in state is expected to carry a saved TMC session; a null session state throws
         /// and sends restore to the fallback path.
         /// </summary>
-        private void RestoreTmcUserSessionValues(AppState state)
+        private void RestoreTmcUserSessionValues(Data.State.AppState state)
         {
             _app.TmcUserSession.Username = state.TmcUserSessionState.Username;
             _app.TmcUserSession.Driver = JsonConvert.DeserializeObject<DriverLogon>(state.TmcUserSessionState.DriverJson);
@@ -513,7 +512,7 @@ namespace Elnobex.SmartFlow.State
             }
         }
 
-        private void RestoreMicroServiceUserSessionValues(AppState state)
+        private void RestoreMicroServiceUserSessionValues(Data.State.AppState state)
         {
             _app.MicroServiceUserSession.Username = state.MicroServiceUserSessionState.Username;
             _app.MicroServiceUserSession.UsersFullName = state.MicroServiceUserSessionState.UsersFullName;
@@ -523,7 +522,7 @@ namespace Elnobex.SmartFlow.State
             _app.MicroServiceUserSession.SiteIds = state.MicroServiceUserSessionState.SiteIds?.Split(',').ToList();
         }
 
-        private void RestoreJourneyValues(AppState state)
+        private void RestoreJourneyValues(Data.State.AppState state)
         {
             // A placeholder journey is set before deserialization so code reached during it sees
             // non-null journey data.
@@ -552,7 +551,7 @@ namespace Elnobex.SmartFlow.State
             _app.SetWorkflow(workflow, false);
         }
 
-        private void RestoreOrderValues(AppState state)
+        private void RestoreOrderValues(Data.State.AppState state)
         {
             // The saved order is swapped for the stored order with the same number, so steps see
             // the stored copy; it becomes null if none matches.

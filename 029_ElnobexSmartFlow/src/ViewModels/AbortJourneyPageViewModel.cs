@@ -1,14 +1,9 @@
 using Elnobex.Mobile.Core;
 using Elnobex.Mobile.Core.Alerts;
-using Elnobex.Mobile.Core.BackNavigation;
 using Elnobex.Mobile.Core.Helpers;
 using Elnobex.Mobile.Core.Navigation;
 using Elnobex.Mobile.Core.Templates;
 using Elnobex.Mobile.CommonPages.ViewModels;
-using Elnobex.Mobile.Core.ViewModelLogic;
-using Elnobex.Mobile.Device.Helpers;
-using Elnobex.Mobile.Device.LocalNotifications;
-using Elnobex.Mobile.Device.Sound;
 using Elnobex.Mobile.IocContainer.IoC;
 using Elnobex.Mobile.Localisation;
 using Elnobex.Mobile.Logging;

@@ -11,6 +11,7 @@ using Elnobex.SmartFlow.Data.SmartFlow;
 using Elnobex.SmartFlow.VehiclePlatform;
 using Elnobex.SmartFlow.Workflows;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
 
 namespace Elnobex.SmartFlow.ViewModels
 {

@@ -7,7 +7,6 @@ using System.Windows.Input;
 using Elnobex.Mobile.Barcode.Input;
 using Elnobex.Mobile.Core;
 using Elnobex.Mobile.Core.Data.Couchbase;
-using Elnobex.Mobile.Core.Formatting;
 using Elnobex.Mobile.IocContainer.IoC;
 using Elnobex.Mobile.Logging;
 using Elnobex.Mobile.Workflow;
@@ -17,6 +16,7 @@ using Elnobex.SmartFlow.Helpers;
 using Elnobex.SmartFlow.Pages;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
+using Container = Elnobex.SmartFlow.Data.ClickAndCollect.Container;
 
 namespace Elnobex.SmartFlow.ViewModels
 {

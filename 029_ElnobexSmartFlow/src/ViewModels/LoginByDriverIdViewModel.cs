@@ -109,12 +109,12 @@ namespace Elnobex.SmartFlow.ViewModels
         {
             // One wait of 1000 ms gives the scanner a chance to become ready; if it is still not
             // supported after that, scanning stays off for this appearance.
-            if(_barcodeScanner.IsScannerSupported != BarcodeScannerSupported.Yes)
+            if(_barcodeScanner.IsScannerSupported != BarcodeScannerSupported.Supported)
             {
                 await Task.Delay(1000);
             }
 
-            if(_barcodeScanner.IsScannerSupported == BarcodeScannerSupported.Yes)
+            if(_barcodeScanner.IsScannerSupported == BarcodeScannerSupported.Supported)
             {
                 _barcodeScanner.EnableScanner(ExecuteBarcodeScan);
             }

@@ -10,7 +10,6 @@ using Elnobex.SmartFlow.RmqService;
 using System.Windows.Input;
 using Elnobex.Mobile.Core;
 using Elnobex.Mobile.Barcode.Input;
-using Elnobex.Mobile.Barcode.Input.Zebra;
 using Xamarin.Forms;
 
 namespace Elnobex.SmartFlow.ViewModels
@@ -137,12 +136,12 @@ namespace Elnobex.SmartFlow.ViewModels
         private async Task WaitForBarcodeScanner()
         {
             // Same single 1000 ms wait for the scanner as the driver logon page.
-            if (_barcodeScanner.IsScannerSupported != BarcodeScannerSupported.Yes)
+            if (_barcodeScanner.IsScannerSupported != BarcodeScannerSupported.Supported)
             {
                 await Task.Delay(1000);
             }
 
-            if (_barcodeScanner.IsScannerSupported == BarcodeScannerSupported.Yes)
+            if (_barcodeScanner.IsScannerSupported == BarcodeScannerSupported.Supported)
             {
                 _barcodeScanner.EnableScanner(ExecuteBarcodeScan);
             }

@@ -17,6 +17,7 @@ using Elnobex.SmartFlow.Communications.Sso;
 using Elnobex.SmartFlow.RmqService;
 using Elnobex.Mobile.Communication.ResponseObjects;
 using Xamarin.Essentials;
+using Task = System.Threading.Tasks.Task;
 
 namespace Elnobex.SmartFlow.ViewModels
 {

@@ -1,7 +1,6 @@
 using Elnobex.Mobile.Core;
 using Elnobex.Mobile.IocContainer;
 using Elnobex.Mobile.Workflow;
-using Elnobex.SmartFlow.Data.Couchbase;
 using Elnobex.SmartFlow.Helpers;
 using System;
 using System.Collections.Generic;

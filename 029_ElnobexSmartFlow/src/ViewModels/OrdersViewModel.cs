@@ -617,7 +617,7 @@ namespace Elnobex.SmartFlow.ViewModels
             {
                 // Reading the page width can fail or give no page early in startup. Both cases
                 // count as width 0, which selects the small layout.
-                width = Application.Current.MainPage?.Width ?? 0;
+                width = Xamarin.Forms.Application.Current.MainPage?.Width ?? 0;
             }
             catch
             {

@@ -4,6 +4,7 @@ using System.Windows.Input;
 using Elnobex.Mobile.Core;
 using Elnobex.Mobile.Communication.ResponseObjects;
 using Xamarin.Forms;
+using Task = System.Threading.Tasks.Task;
 
 namespace Elnobex.SmartFlow.ViewModels
 {

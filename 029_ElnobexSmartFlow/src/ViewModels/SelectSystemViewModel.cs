@@ -11,6 +11,8 @@ using Elnobex.SmartFlow.Data.SmartFlow;
 using Elnobex.SmartFlow.Data.Tmc;
 using Elnobex.Mobile.IocContainer;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
+using MenuItem = Elnobex.Mobile.Core.Menu.MenuItem;
 
 namespace Elnobex.SmartFlow.ViewModels
 {

@@ -15,6 +15,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Task = System.Threading.Tasks.Task;
 
 namespace Elnobex.SmartFlow.ViewModels
 {
@@ -151,6 +152,16 @@ namespace Elnobex.SmartFlow.ViewModels
 
             // Runs only after the lookup succeeds, because the catch block returns.
             await ExecuteSaveAsync();
+        }
+
+        /// <summary>
+        /// Opens the camera to read a system QR code; OnScanListener takes the result.
+        /// </summary>
+        private async Task ExecuteReadQrCodeAsync()
+        {
+            _logger.LogMessage(LogLevel.Info, "Scan QR Code button clicked");
+
+            await _nativeBarcodeCameraScanner.ScanAsync(OnScanListener);
         }
 
         private void OnScanListener(BarcodeScanResult result)

@@ -2,9 +2,10 @@ namespace Elnobex.SmartFlow.Workflows
 {
     public enum ActivityCompletion
     {
-        NotApplicable,
+        None,
         Passed,
         Failed,
+        NotApplicable,
         PreviouslyCompleted
     }
 }

@@ -75,11 +75,11 @@ namespace Elnobex.SmartFlow.Workflows
                     Title = resource.GetString("GrossWeight"),
                     ViewModelType = typeof(FinalWeightViewModel),
                     Config = new FinalWeightViewModel.FinalWeightViewModelConfig(Data),
-                    Results = new Dictionary<string, StepResults.StepResult>
+                    Results = new Dictionary<string, Mobile.Workflow.StepResults.StepResult>
                     {
                         {
                             "Default",
-                            new StepResults.CompleteFlowStepResult()
+                            new Mobile.Workflow.StepResults.CompleteFlowStepResult()
                         }
                     },
                     DataSource = Data,
@@ -129,7 +129,7 @@ namespace Elnobex.SmartFlow.Workflows
                                             new EntryDefinition
                                             {
                                                 ViewName = "Entry",
-                                                Keyboard = EntryDefinition.KeyboardType.Decimal,
+                                                Keyboard = EntryDefinition.KeyboardType.Numeric,
                                                 MaxLength = 5,
                                                 UseDecimal = true,
                                                 DecimalPlace = 2,

@@ -28,11 +28,11 @@ namespace Elnobex.SmartFlow.Workflows
                 steps.Add(new ChildFlowStep
                 {
                     ChildWorkflow = new BulkDeliveryWeightFlow(_deliveries[index], WeightModes[index]),
-                    Results = new Dictionary<string, StepResults.StepResult>
+                    Results = new Dictionary<string, Mobile.Workflow.StepResults.StepResult>
                     {
                         {
                             "Default",
-                            new StepResults.StepResult()
+                            new Mobile.Workflow.StepResults.StepResult()
                         }
                     }
                 });

@@ -2,7 +2,6 @@ using System;
 using Elnobex.Mobile.CommonPages.ViewModels;
 using Elnobex.Mobile.Core;
 using Elnobex.Mobile.IocContainer;
-using Elnobex.Mobile.Localisation.Resource;
 using Elnobex.Mobile.Workflow;
 using Elnobex.SmartFlow.Data.SmartFlow;
 

@@ -1,5 +1,4 @@
 using System;
-using Elnobex.Mobile.Core.Extensions;
 using Elnobex.Mobile.Core.Templates;
 using Elnobex.Mobile.IocContainer;
 using Elnobex.Mobile.Workflow;

@@ -1,4 +1,3 @@
-using Elnobex.Mobile.Core.Extensions;
 using Elnobex.Mobile.Core.Templates;
 using Elnobex.Mobile.IocContainer;
 using Elnobex.Mobile.Workflow;

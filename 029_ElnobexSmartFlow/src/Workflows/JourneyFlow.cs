@@ -1,5 +1,4 @@
 using BackgroundTasks;
-using Elnobex.Mobile.Core.Extensions;
 using Elnobex.Mobile.Core.Helpers;
 using Elnobex.Mobile.Core.Templates;
 using Elnobex.Mobile.IocContainer;

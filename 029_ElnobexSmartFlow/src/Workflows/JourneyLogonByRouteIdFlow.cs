@@ -1,5 +1,4 @@
 using Elnobex.Mobile.CommonPages.ViewModels;
-using Elnobex.Mobile.Core.Extensions;
 using Elnobex.Mobile.Core.Templates;
 using Elnobex.Mobile.IocContainer;
 using Elnobex.Mobile.Workflow;

@@ -146,11 +146,10 @@ namespace Elnobex.SmartFlow.Workflows
                     {
                         new ButtonDefinition
                         {
-                            // The command is bound by name. Renaming ContinueCommand on the logic
-                            // class breaks this binding without any compile error.
+                            // The command is bound by name on the step's view model.
                             Text = resourceManager.GetString("Continue"),
                             StyleClass = "PrimaryButton",
-                            CommandBindingPath = nameof(JourneyLogonByVehicleLogic.ContinueCommand)
+                            CommandBindingPath = nameof(JourneyLogonForTrailerViewModel.ContinueCommand)
                         }
                     }
                 },
@@ -234,7 +233,7 @@ namespace Elnobex.SmartFlow.Workflows
                             // this exact name.
                             Text = resourceManager.GetString("Logon"),
                             StyleClass = "PrimaryButton",
-                            CommandBindingPath = nameof(JourneyLogonByVehicleLogic.LogonCommand)
+                            CommandBindingPath = nameof(JourneyLogonViewModel.LogonCommand)
                         }
                     }
                 },

@@ -1,7 +1,6 @@
 using Elnobex.Mobile.Workflow;
 using Elnobex.SmartFlow.BusinessLogic;
 using Elnobex.SmartFlow.Helpers;
-using Elnobex.SmartFlow.Location;
 
 namespace Elnobex.SmartFlow.Workflows
 {

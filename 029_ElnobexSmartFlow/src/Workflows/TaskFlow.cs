@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using Elnobex.Mobile.IocContainer;
 using Elnobex.Mobile.Workflow;
-using Elnobex.Mobile.Workflow.Ui.ViewModels.Json;
 using Elnobex.SmartFlow.BusinessLogic;
 using Elnobex.SmartFlow.Data.SmartFlow;
 using Elnobex.SmartFlow.Data.Tmc;
 using Elnobex.SmartFlow.Helpers;
 using Newtonsoft.Json;
+using TaskDefinition = Elnobex.SmartFlow.Data.Tmc.TaskDefinition;
 
 namespace Elnobex.SmartFlow.Workflows
 {

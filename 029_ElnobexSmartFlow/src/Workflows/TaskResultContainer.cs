@@ -1,9 +1,9 @@
 using Elnobex.Mobile.CommonPages.ViewModels;
-using Elnobex.Mobile.Core.Serialisaton;
 using Elnobex.SmartFlow.Data.SmartFlow;
 using Elnobex.SmartFlow.Data.Tmc;
 using Newtonsoft.Json;
 using System.Collections.Generic;
+using TaskDefinition = Elnobex.SmartFlow.Data.Tmc.TaskDefinition;
 
 namespace Elnobex.SmartFlow.Workflows
 {

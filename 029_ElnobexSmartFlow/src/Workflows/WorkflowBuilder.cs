@@ -2,10 +2,8 @@ using Elnobex.Mobile.CommonPages.ViewModels;
 using Elnobex.Mobile.Core;
 using Elnobex.Mobile.Core.Helpers;
 using Elnobex.Mobile.Core.Templates;
-using Elnobex.Mobile.Device.Barcode;
 using Elnobex.Mobile.IocContainer.IoC;
 using Elnobex.Mobile.Workflow;
-using Elnobex.Mobile.Workflow.Exceptions;
 using Elnobex.Mobile.Workflow.StepResults;
 using Elnobex.SmartFlow.Admin;
 using Elnobex.SmartFlow.Data.SmartFlow;
@@ -15,7 +13,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Elnobex.Mobile.Barcode;
-using Elnobex.Mobile.Workflow.Results.ScanningSteps;
 using Elnobex.SmartFlow.ViewModels;
 using Xamarin.Forms;
 

@@ -626,6 +626,11 @@ namespace Android.Runtime
 
 		// Devices
 
+		/// <summary>The phone's hardware scan key was pressed over this barcode; the scanner device that owns the key reads it.</summary>
+		public static void PressScanTrigger(string barcode) => ScanTriggered?.Invoke(barcode);
+
+		public static event Action<string> ScanTriggered;
+
 		/// <summary>A GPS fix: the location manager hands it to the app's listeners.</summary>
 		public static void SetLocation(double latitude, double longitude, float accuracy = 5, float speed = 0, float bearing = 0)
 			=> LocationManager.Report(new Location(LocationManager.GpsProvider)

@@ -174,6 +174,21 @@ namespace Android.Runtime
 			return ctor?.Invoke(new object[] { handle, JniHandleOwnership.DoNotTransfer }) as T;
 		}
 
+		/// <summary>
+		/// A new Java object of the peer type, with its managed peer: what a static factory or an enum
+		/// constant of a Java class answers.
+		/// </summary>
+		internal static IntPtr NewPeer(Type peerType)
+		{
+			var handle = Register(null);
+			var ctor = peerType.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null,
+				new[] { typeof(IntPtr), typeof(JniHandleOwnership) }, null);
+			if (ctor == null || peerType.IsAbstract)
+				return IntPtr.Zero;
+			ctor.Invoke(new object[] { handle, JniHandleOwnership.DoNotTransfer });
+			return handle;
+		}
+
 		public static IntPtr GetMethodID(IntPtr kls, string name, string signature) => IntPtr.Zero;
 
 		public static IntPtr GetStaticMethodID(IntPtr kls, string name, string signature) => IntPtr.Zero;

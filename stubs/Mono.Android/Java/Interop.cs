@@ -138,7 +138,26 @@ namespace Java.Interop
 
 			public unsafe long InvokeInt64Method(string encodedMember, JniArgumentValue* parameters) => 0;
 
-			public unsafe JniObjectReference InvokeObjectMethod(string encodedMember, JniArgumentValue* parameters) => default;
+			/// <summary>
+			/// A no-argument static method that answers its own class (getInstance) answers the class's
+			/// one instance; any other answers null.
+			/// </summary>
+			public unsafe JniObjectReference InvokeObjectMethod(string encodedMember, JniArgumentValue* parameters)
+			{
+				if (!encodedMember.EndsWith(".()L" + members.JniPeerTypeName + ";"))
+					return default;
+				lock (members)
+				{
+					var key = members.JniPeerType.PeerReference.Handle;
+					var instance = JNIEnv.GetField(key, "<instance>");
+					if (instance == IntPtr.Zero)
+					{
+						instance = JNIEnv.NewPeer(members.ManagedPeerType);
+						JNIEnv.SetField(key, "<instance>", instance);
+					}
+					return new JniObjectReference(instance);
+				}
+			}
 		}
 
 		public sealed class JniInstanceFields
@@ -166,7 +185,20 @@ namespace Java.Interop
 
 			IntPtr Key => members.JniPeerType.PeerReference.Handle;
 
-			public JniObjectReference GetObjectValue(string encodedMember) => new JniObjectReference(JNIEnv.GetField(Key, encodedMember));
+			/// <summary>A static field of the class's own type (an enum constant) holds its own instance.</summary>
+			public JniObjectReference GetObjectValue(string encodedMember)
+			{
+				lock (members)
+				{
+					var value = JNIEnv.GetField(Key, encodedMember);
+					if (value == IntPtr.Zero && encodedMember.EndsWith(".L" + members.JniPeerTypeName + ";"))
+					{
+						value = JNIEnv.NewPeer(members.ManagedPeerType);
+						JNIEnv.SetField(Key, encodedMember, value);
+					}
+					return new JniObjectReference(value);
+				}
+			}
 
 			public bool GetBooleanValue(string encodedMember) => JNIEnv.GetField(Key, encodedMember) != IntPtr.Zero;
 

@@ -6,6 +6,7 @@ using Elnobex.Mobile.Device.DeviceInformation;
 using Elnobex.Mobile.Logging;
 using Elnobex.Mobile.IocContainer;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Elnobex.Mobile.Barcode.Droid.DependencyServices.Barcode.BarcodeScannerService))]
 namespace Elnobex.Mobile.Barcode.Droid.DependencyServices.Barcode
 {
 	[ExcludeFromCodeCoverage]

@@ -45,10 +45,10 @@ namespace Elnobex.Mobile.Core.Templates.Svg
                 imageButton.CommandParameter = CommandParameter;
             }
 
-            imageButton.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Auto) });
+            imageButton.ColumnDefinitions.Add(new Xamarin.Forms.ColumnDefinition() { Width = new GridLength(1, GridUnitType.Auto) });
             // Only row 0 is declared. Row 1 for the label is added implicitly by Grid with its
             // default height.
-            imageButton.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(1, GridUnitType.Star) });
+            imageButton.RowDefinitions.Add(new Xamarin.Forms.RowDefinition() { Height = new GridLength(1, GridUnitType.Star) });
 
             // Both ImageDefinition and LabelDefinition must be non-null, otherwise this throws.
             View image = ImageDefinition.ToView();

@@ -1,4 +1,3 @@
-using Elnobex.Mobile.Core.AppInsights;
 using Elnobex.RequestMeta.Core;
 using Elnobex.RequestMeta.Core.Client;
 using System.Net.Http;

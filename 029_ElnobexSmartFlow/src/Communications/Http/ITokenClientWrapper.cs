@@ -9,11 +9,11 @@ namespace Elnobex.SmartFlow.Communications.Http
         /// <summary>
         /// Gets a token with client credentials for the given scope.
         /// </summary>
-        Task<TokenResponse> RequestClientCredentialsAsync(string scope, object extra, CancellationToken cancellationToken);
+        Task<TokenResponse> RequestClientCredentialsAsync(string scope, object extra = null, CancellationToken cancellationToken = default(CancellationToken));
         /// <summary>
         /// Exchanges a refresh token for a new token response.
         /// </summary>
-        Task<TokenResponse> RequestRefreshTokenAsync(string refreshToken, object extra, CancellationToken cancellationToken);
+        Task<TokenResponse> RequestRefreshTokenAsync(string refreshToken, object extra = null, CancellationToken cancellationToken = default(CancellationToken));
 
     }
 }

@@ -25,17 +25,17 @@ namespace Elnobex.SmartFlow.Communications.Http
         public async Task<TokenResponse> RequestClientCredentialsAsync(string scope, object extra = null, CancellationToken cancellationToken = default(CancellationToken))
         {
             var eventId = _logger.StartTimedEvent();
-            var response = await _tokenClient.RequestClientCredentialsAsync(scope, extra, cancellationToken);
+            var response = await _tokenClient.RequestClientCredentialsTokenAsync(scope, extra as IDictionary<string, string>, cancellationToken);
             // The status is recorded even on success, when it may not reflect an error.
-            CompleteTimedEvent(eventId, nameof(RequestClientCredentialsAsync), response.HttpErrorStatusCode);
+            CompleteTimedEvent(eventId, nameof(RequestClientCredentialsAsync), response.HttpStatusCode);
             return response;
         }
 
         public async Task<TokenResponse> RequestRefreshTokenAsync(string refreshToken, object extra = null, CancellationToken cancellationToken = default(CancellationToken))
         {
             var eventId = _logger.StartTimedEvent();
-            var response = await _tokenClient.RequestRefreshTokenAsync(refreshToken, extra, cancellationToken);
-            CompleteTimedEvent(eventId, nameof(RequestRefreshTokenAsync), response.HttpErrorStatusCode);
+            var response = await _tokenClient.RequestRefreshTokenAsync(refreshToken, null, extra as IDictionary<string, string>, cancellationToken);
+            CompleteTimedEvent(eventId, nameof(RequestRefreshTokenAsync), response.HttpStatusCode);
             return response;
         }
 

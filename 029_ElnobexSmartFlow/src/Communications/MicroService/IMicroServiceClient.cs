@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Elnobex.Mobile.Communication.RequestObjects;
 using Elnobex.Mobile.Communication.ResponseObjects;
+using Task = System.Threading.Tasks.Task;
 
 
 

@@ -62,7 +62,7 @@ namespace Elnobex.SmartFlow.Communications.MicroService
             var httpMessageHandler = _networkConnection.GetHttpMessageHandler();
             // The token client uses the network connection's message handler, so token requests
             // follow the same transport setup as the rest of the app.
-            var tokenClientWrapper = new TokenClientWrapper(new TokenClient(ssoUrl, serviceConnection.SSOClientId, serviceConnection.SSOSecret, httpMessageHandler));
+            var tokenClientWrapper = new TokenClientWrapper(new TokenClient(new HttpClient(httpMessageHandler), new TokenClientOptions { Address = ssoUrl, ClientId = serviceConnection.SSOClientId, ClientSecret = serviceConnection.SSOSecret }));
 
             _appClientWrapper = new MicroServiceClientWrapper(_httpClientWrapper, tokenClientWrapper, _ssoClient, serviceConnection.SSOScopes, _secureStorageWrapper, _app, _appInsightHelper);
         }

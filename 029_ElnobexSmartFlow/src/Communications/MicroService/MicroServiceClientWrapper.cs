@@ -235,9 +235,9 @@ namespace Elnobex.SmartFlow.Communications.MicroService
 
             // Transport errors report status and reason, for example "401 - Unauthorized";
             // protocol errors report error_description from the raw JSON body, or an empty string.
-            if (tokenResponse.IsHttpError)
+            if (tokenResponse.ErrorType == ResponseErrorType.Http)
                 throw new ApiException(
-                    $"{(int)tokenResponse.HttpErrorStatusCode} - {tokenResponse.HttpErrorReason}");
+                    $"{(int)tokenResponse.HttpStatusCode} - {tokenResponse.HttpErrorReason}");
 
             var error = new
             {

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Elnobex.SmartFlow.Communications.TmcService.Data;
 using Elnobex.TMCRWSRequestMeta.Core.ResponseObjects;
 using Elnobex.TMCRWSRequestMeta.Core.RequestObjects;
+using TrailerSeals = Elnobex.TMCRWSRequestMeta.Core.RequestObjects.TrailerSeals;
 
 namespace Elnobex.SmartFlow.Communications.TmcService
 {

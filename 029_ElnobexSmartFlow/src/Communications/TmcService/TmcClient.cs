@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Elnobex.Mobile.Core.Helpers;
-using Elnobex.Mobile.Core.Helpers.CouchbaseStorage;
 using Elnobex.Mobile.IocContainer;
 using Elnobex.Mobile.Logging;
 using Elnobex.Mobile.RMQService;
@@ -20,6 +19,7 @@ using Elnobex.TMCRWSRequestMeta;
 using Elnobex.TMCRWSRequestMeta.Core;
 using Elnobex.TMCRWSRequestMeta.Core.RequestObjects;
 using Elnobex.TMCRWSRequestMeta.Core.ResponseObjects;
+using TrailerSeals = Elnobex.TMCRWSRequestMeta.Core.RequestObjects.TrailerSeals;
 
 namespace Elnobex.SmartFlow.Communications.TmcService
 {

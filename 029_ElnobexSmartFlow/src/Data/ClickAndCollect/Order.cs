@@ -207,7 +207,7 @@ namespace Elnobex.SmartFlow.Data.ClickAndCollect
         public bool AllContainersActioned
         {
             // True for an order with no containers; throws if Containers is null.
-            get { return Containers.All(x => x.Status != ContainerStatus.None); }
+            get { return Containers.All(x => x.Status != ContainerStatus.Ready); }
         }
 
         [JsonIgnore]
@@ -246,7 +246,7 @@ namespace Elnobex.SmartFlow.Data.ClickAndCollect
                 container.Status = status;
 
                 // Other statuses keep existing clauses untouched.
-                if (status == ContainerStatus.None)
+                if (status == ContainerStatus.Ready)
                 {
                     foreach (var item in container.Items)
                     {

@@ -4,6 +4,7 @@ using System.Linq;
 using Elnobex.Mobile.Communication.RequestObjects;
 using Elnobex.Mobile.Workflow.Metrics;
 using Elnobex.SmartFlow.Data.ClickAndCollect;
+using ReasonCode = Elnobex.Mobile.Communication.RequestObjects.ReasonCode;
 
 namespace Elnobex.SmartFlow.Data.Mappers
 {

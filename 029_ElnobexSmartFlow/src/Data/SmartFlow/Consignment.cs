@@ -238,9 +238,9 @@ namespace Elnobex.SmartFlow.Data.SmartFlow
             {
                 switch (Status)
                 {
-                    case ConsignmentStatus.Arrived:
-                    case ConsignmentStatus.Exception:
-                    case ConsignmentStatus.SignatureRequired:
+                    case ConsignmentStatus.Outstanding:
+                    case ConsignmentStatus.Partial:
+                    case ConsignmentStatus.Complete:
                         return Color.White;
                     default:
                         return Color.Black;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Elnobex.Mobile.Core.Helpers;
+using Elnobex.SmartFlow.Helpers;
 using Elnobex.Mobile.IocContainer;
 using Elnobex.TMCRWSRequestMeta.Core.RequestObjects;
 using Elnobex.TMCRWSRequestMeta.Core.ResponseObjects;

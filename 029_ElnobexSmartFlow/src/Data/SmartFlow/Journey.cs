@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Elnobex.SmartFlow.Helpers;
+using Elnobex.TMCRWSRequestMeta.Core.ResponseObjects;
 using Newtonsoft.Json;
 
 namespace Elnobex.SmartFlow.Data.SmartFlow
@@ -18,6 +19,7 @@ namespace Elnobex.SmartFlow.Data.SmartFlow
             Resources = new List<Resource>();
             Notes = new List<string>();
             StartOfJourneyTaskOverrides = new List<TaskOverride>();
+            ContractsClauseCodes = new List<ContractClauseCodes>();
         }
 
         public Journey(TMCRWSRequestMeta.Core.ResponseObjects.Journey journey) : this()
@@ -38,6 +40,7 @@ namespace Elnobex.SmartFlow.Data.SmartFlow
             UpdateType = (JourneyUpdateType)journey.UpdateType;
             LateSiteVisitToleranceInMinutes = journey.LateSiteVisitToleranceInMinutes;
             Notes = journey.Notes ?? new List<string>();
+            ContractsClauseCodes = journey.ContractsClauseCodes ?? new List<ContractClauseCodes>();
             Paused = journey.Paused;
             StartOfJourneyTaskOverrides = TaskHelper.GetTaskOverrides(journey.StartOfJourneyTaskOverrides);
 
@@ -86,6 +89,11 @@ namespace Elnobex.SmartFlow.Data.SmartFlow
         public int LateSiteVisitToleranceInMinutes { get; set; }
 
         public List<string> Notes { get; set; }
+
+        /// <summary>
+        /// The clause codes each contract allows.
+        /// </summary>
+        public List<ContractClauseCodes> ContractsClauseCodes { get; set; }
 
         public bool Paused { get; set; }
 

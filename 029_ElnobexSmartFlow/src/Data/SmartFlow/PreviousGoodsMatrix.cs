@@ -31,7 +31,7 @@ namespace Elnobex.SmartFlow.Data.SmartFlow
         /// Returns the outer keys in the dictionary's enumeration order; an empty matrix gives an
         /// empty list.
         /// </summary>
-        public IList GetPreviousGoodsList()
+        public List<string> GetPreviousGoodsList()
         {
             return Keys.ToList();
         }

@@ -11,7 +11,7 @@ namespace Elnobex.SmartFlow.Data.SmartFlow
         public string Type { get; set; }
         public bool IsTrailer { get; set; }
         public bool HasTrackingUnit { get; set; }
-        public VehicleProfile Profile { get; set; }
+        public Tmc.VehicleProfile Profile { get; set; }
         public string Registration { get; set; }
         public string PhoneNumber { get; set; }
 

@@ -483,7 +483,7 @@ namespace Elnobex.SmartFlow.Data.SmartFlow
         public bool ClauseAllowed => Site != null && !Site.IsDepot && !IsFirstOrLastSiteVisit;
 
         [Newtonsoft.Json.JsonIgnore]
-        public Color StatusBackgroundColour => _siteVisitColourHelper.GetBackgroundColourBasedOnStatus(Application.Current as ISmartflowApp, this);
+        public Color StatusBackgroundColour => _siteVisitColourHelper.GetBackgroundColourBasedOnStatus(Xamarin.Forms.Application.Current as ISmartflowApp, this);
 
         [Newtonsoft.Json.JsonIgnore]
         public Color StatusForegroundColour
@@ -706,7 +706,7 @@ namespace Elnobex.SmartFlow.Data.SmartFlow
             get
             {
                 
-                var siteVisitImageTransformation = _siteVisitColourHelper.GetSvgImageColourHexCodeBasedOnStatus(Application.Current as ISmartflowApp, this);
+                var siteVisitImageTransformation = _siteVisitColourHelper.GetSvgImageColourHexCodeBasedOnStatus(Xamarin.Forms.Application.Current as ISmartflowApp, this);
                 // An empty colour code means no tint, so the SVG keeps its own colours.
                 if (string.IsNullOrEmpty(siteVisitImageTransformation))
                 {

@@ -1,5 +1,6 @@
 using System;
 using Android.Runtime;
+using Java.Interop;
 
 namespace Com.Calvarex.Sdk.Lib.Android.Distraction {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.calvarex.sdk.lib.android.distraction']/class[@name='IDriverDistractionFrontEndListener.Stub']"

@@ -7,6 +7,7 @@ namespace Elnobex.SmartFlow.Data.ClickAndCollect.Enums
         /// </summary>
         Ready = 0,
         Picked = 1,
-        Missing = 2
+        Missing = 2,
+        NeedsAgeCheck = 3
     }
 }

@@ -6,6 +6,7 @@ using Elnobex.Mobile.IocContainer;
 using Elnobex.Mobile.Logging;
 using BackgroundTasks;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Elnobex.Mobile.BackgroundTasks.Droid.BackgroundTaskServiceAndroid))]
 namespace Elnobex.Mobile.BackgroundTasks.Droid
 {
     using global::BackgroundTasks;

@@ -132,8 +132,8 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Torbenor.DeliveryNote.Model
         }
 
         /// <summary>
-        /// Same sources as CombinedTaxPercentages, but tax overview rows give their formatted tax
-        /// amount instead of a string.
+        /// Same sources as CombinedTaxPercentages plus the groups' subtotals and totals, but tax
+        /// overview rows give their formatted tax amount instead of a string.
         /// </summary>
         public IList<string> CombinedPrices
         {

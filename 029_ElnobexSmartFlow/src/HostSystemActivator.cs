@@ -2,8 +2,9 @@ using System.Linq;
 using Elnobex.Mobile.Core.Data.Couchbase;
 using Elnobex.SmartFlow.Data;
 using Elnobex.SmartFlow.Data.SmartFlow;
+using Elnobex.SmartFlow.Helpers;
 
-namespace Elnobex.SmartFlow.Helpers
+namespace Elnobex.SmartFlow
 {
     /// <summary>
     /// Makes one host system the active one and hands it to the host system handler, which resets

@@ -1,6 +1,0 @@
-namespace Elnobex.SmartFlow.Workflows
-{
-    public class TrailerAreaFlowData
-    {
-    }
-}

@@ -1,0 +1,189 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Couchbase.Lite;
+using Elnobex.Mobile.Core.Data.Couchbase;
+using Elnobex.Mobile.IocContainer.IoC;
+using Elnobex.Mobile.Logging;
+using Elnobex.Mobile.RMQService;
+using Elnobex.Mobile.RMQService.Android;
+using Elnobex.Mobile.RMQService.Core;
+using Elnobex.Mobile.RMQService.HttpClient;
+using Elnobex.Mobile.RMQService.Services;
+using Elnobex.Tests.Tracking;
+using Xunit;
+
+namespace Elnobex.Tests.Queue
+{
+    public class RmqQueueTests : IDisposable
+    {
+        private class FakeServer : IHttpClientProvider, IHttpClientWrapper
+        {
+            private readonly Queue<HttpStatusCode> _answers;
+            public readonly List<(HttpMethod Method, Uri Uri, string Body)> Requests = new List<(HttpMethod, Uri, string)>();
+
+            public FakeServer(params HttpStatusCode[] answers)
+            {
+                _answers = new Queue<HttpStatusCode>(answers);
+            }
+
+            public IHttpClientWrapper GetHttpClient() => this;
+
+            public Task<HttpRequestMessage> CreateRequestAsync()
+            {
+                var request = new HttpRequestMessage();
+                request.Headers.TryAddWithoutValidation("Authorization", "Basic ZHJpdmVyOnNlY3JldA==");
+                return Task.FromResult(request);
+            }
+
+            public async Task<HttpResponseMessage> SendAsync(HttpRequestMessage httpRequestMessage, string eventName = null)
+            {
+                var body = httpRequestMessage.Content == null ? null : await httpRequestMessage.Content.ReadAsStringAsync();
+                lock (Requests)
+                {
+                    Requests.Add((httpRequestMessage.Method, httpRequestMessage.RequestUri, body));
+                }
+
+                return new HttpResponseMessage(_answers.Dequeue());
+            }
+        }
+
+        private class RecordingArchive : IArchiveService
+        {
+            public readonly List<(IRmqMessage Message, string AuthToken)> Archived = new List<(IRmqMessage, string)>();
+
+            public void ArchiveMessage(IRmqMessage message, string authToken) => Archived.Add((message, authToken));
+        }
+
+        private readonly string _directory = Path.Combine(Path.GetTempPath(), "rmq-tests-" + Guid.NewGuid().ToString("N"));
+        private readonly List<CouchbaseDataService> _databases = new List<CouchbaseDataService>();
+        private readonly Container _container = new Container();
+
+        public RmqQueueTests()
+        {
+            Directory.CreateDirectory(_directory);
+            _container.BindToConstant<ILogger>(new TestLogger());
+            ServiceLocator.SetContainer(_container);
+        }
+
+        public void Dispose()
+        {
+            _databases.ForEach(x => x.Database?.Close());
+            Directory.Delete(_directory, true);
+        }
+
+        private RmqDataStore OpenStore()
+        {
+            var database = new CouchbaseDataService();
+            database.Init("rmq", new DatabaseConfiguration { Directory = _directory });
+            _databases.Add(database);
+            return new RmqDataStore(database, new TestLogger());
+        }
+
+        private static RmqMessage Message(string url, string json = null) => new RmqMessage
+        {
+            Url = url,
+            Method = HttpMethod.Post,
+            Content = json == null ? null : Encoding.UTF8.GetBytes(json),
+            EventName = "TrackedEvent"
+        };
+
+        private RmqProcessorAndroidImp Processor(IRmqData store, FakeServer server, IArchiveService archive)
+        {
+            _container.BindToConstant<IRmqData>(store);
+            _container.BindToConstant<IHttpClientProvider>(server);
+            _container.BindToConstant<IArchiveService>(archive);
+            return new RmqProcessorAndroidImp();
+        }
+
+        [Fact]
+        public void QueuedMessageIsSentAndLeavesTheQueueWhenTheServerAccepts()
+        {
+            var store = OpenStore();
+            var server = new FakeServer(HttpStatusCode.OK);
+            store.Add(Message("http://localhost/api/journeys/7/status", "{\"status\":\"Started\"}"));
+
+            var processor = Processor(store, server, new RecordingArchive());
+            processor.Process(CancellationToken.None);
+
+            var request = Assert.Single(server.Requests);
+            Assert.Equal(HttpMethod.Post, request.Method);
+            Assert.Equal("http://localhost/api/journeys/7/status", request.Uri.ToString());
+            Assert.Equal("{\"status\":\"Started\"}", request.Body);
+            Assert.Equal(0, store.Count());
+            Assert.Equal(RmqProcessorState.Stopped, processor.State);
+        }
+
+        [Fact]
+        public async Task ServerErrorKeepsTheMessageAndRetriesAfterAGrowingDelay()
+        {
+            var store = OpenStore();
+            var server = new FakeServer(HttpStatusCode.ServiceUnavailable, HttpStatusCode.Accepted);
+            store.Add(Message("http://localhost/api/events"));
+            var processor = Processor(store, server, new RecordingArchive());
+            var unexpected = new List<HttpStatusCode>();
+            processor.UnexpectedResponseEvent += (sender, e) => unexpected.Add(e.Response.StatusCode);
+
+            var run = Task.Run(() => processor.Process(CancellationToken.None));
+            var waited = 0;
+            while (processor.State != RmqProcessorState.Idle && waited++ < 200)
+            {
+                await Task.Delay(25);
+            }
+
+            Assert.Equal(RmqProcessorState.Idle, processor.State);
+            Assert.Single(server.Requests);
+            Assert.Equal(1, store.Count());
+            Assert.Equal(new[] { HttpStatusCode.ServiceUnavailable }, unexpected);
+
+            processor.Notify();
+            await run.WaitAsync(TimeSpan.FromSeconds(10));
+
+            Assert.Equal(2, server.Requests.Count);
+            Assert.Equal(0, store.Count());
+
+            var delays = new DelayPatternState();
+            Assert.Equal(new[] { 6, 6, 12, 20, 40, 60, 80, 110, 130, 150, 150 }, Enumerable.Range(0, 11).Select(x => delays.NextInMs() / 1000));
+        }
+
+        [Fact]
+        public void BadRequestIsArchivedWithItsAuthorisationAndRemoved()
+        {
+            var store = OpenStore();
+            var archive = new RecordingArchive();
+            store.Add(Message("http://localhost/api/consignments/3", "{}"));
+
+            Processor(store, new FakeServer(HttpStatusCode.BadRequest), archive).Process(CancellationToken.None);
+
+            var archived = Assert.Single(archive.Archived);
+            Assert.Equal("http://localhost/api/consignments/3", archived.Message.Url);
+            Assert.Equal("Basic ZHJpdmVyOnNlY3JldA==", archived.AuthToken);
+            Assert.Equal(0, store.Count());
+        }
+
+        [Fact]
+        public void QueuedMessagesAreKeptAcrossARestart()
+        {
+            var store = OpenStore();
+            store.Add(Message("http://localhost/api/a", "{\"n\":1}"));
+            store.Add(Message("http://localhost/api/b"));
+            _databases.ForEach(x => x.Database.Close());
+            _databases.Clear();
+
+            var reopened = OpenStore();
+            var next = reopened.GetNext();
+            reopened.Add(Message("http://localhost/api/c"));
+
+            Assert.Equal("http://localhost/api/a", next.Url);
+            Assert.Equal("{\"n\":1}", Encoding.UTF8.GetString(next.Content));
+            Assert.Equal(HttpMethod.Post, next.Method);
+            Assert.Equal(new[] { "1", "2", "3" }, reopened.GetAllMessages().Select(x => x.Id));
+        }
+    }
+}
