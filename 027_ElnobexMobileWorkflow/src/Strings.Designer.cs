@@ -25,7 +25,7 @@ namespace Elnobex.Mobile.Workflow {
         ///   Returns the cached ResourceManager instance used by this class.
         /// </summary>
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
-        public static global::System.Resources.ResourceManager ResourceManager {
+        internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
                     global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Elnobex.Mobile.Workflow.Strings", typeof(Strings).Assembly);
@@ -40,7 +40,7 @@ namespace Elnobex.Mobile.Workflow {
         ///   resource lookups using this strongly typed resource class.
         /// </summary>
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
-        public static global::System.Globalization.CultureInfo Culture {
+        internal static global::System.Globalization.CultureInfo Culture {
             get {
                 return resourceCulture;
             }
@@ -52,117 +52,9 @@ namespace Elnobex.Mobile.Workflow {
         /// <summary>
         ///   Looks up a localized string similar to Do you want to cancel the workflow?.
         /// </summary>
-        public static string CancelWorkflow {
+        internal static string CancelWorkflow {
             get {
                 return ResourceManager.GetString("CancelWorkflow", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to Do you want to delete this image?.
-        /// </summary>
-        public static string MessageDeleteImageConfirmation {
-            get {
-                return ResourceManager.GetString("MessageDeleteImageConfirmation", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to No camera is available..
-        /// </summary>
-        public static string MessageNoCameraAvailable {
-            get {
-                return ResourceManager.GetString("MessageNoCameraAvailable", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to Permission to use the camera is required..
-        /// </summary>
-        public static string MessagePermissionRequired {
-            get {
-                return ResourceManager.GetString("MessagePermissionRequired", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to No.
-        /// </summary>
-        public static string No {
-            get {
-                return ResourceManager.GetString("No", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to OK.
-        /// </summary>
-        public static string OK {
-            get {
-                return ResourceManager.GetString("OK", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to A printed name is required..
-        /// </summary>
-        public static string PrintedNameIsRequired {
-            get {
-                return ResourceManager.GetString("PrintedNameIsRequired", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to A signature is required..
-        /// </summary>
-        public static string SignatureIsRequired {
-            get {
-                return ResourceManager.GetString("SignatureIsRequired", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to Delete image.
-        /// </summary>
-        public static string TitleDeleteConfirmation {
-            get {
-                return ResourceManager.GetString("TitleDeleteConfirmation", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to Error.
-        /// </summary>
-        public static string TitleError {
-            get {
-                return ResourceManager.GetString("TitleError", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to Permission required.
-        /// </summary>
-        public static string TitlePermissionRequired {
-            get {
-                return ResourceManager.GetString("TitlePermissionRequired", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to {0} of {1}.
-        /// </summary>
-        public static string TotalImageCount {
-            get {
-                return ResourceManager.GetString("TotalImageCount", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to Yes.
-        /// </summary>
-        public static string Yes {
-            get {
-                return ResourceManager.GetString("Yes", resourceCulture);
             }
         }
     }

@@ -58,7 +58,7 @@ namespace Elnobex.SmartFlow
 
             // Deletion happens only after every order has been saved. Child records go first and
             // Order goes last.
-            RealmRemoveAll(migration.NewRealm, nameof(Item.ItemClause));
+            RealmRemoveAll(migration.NewRealm, nameof(ItemClause));
             RealmRemoveAll(migration.NewRealm, nameof(Item));
             RealmRemoveAll(migration.NewRealm, nameof(ContactNumber));
             RealmRemoveAll(migration.NewRealm, nameof(TaskResult));

@@ -4,10 +4,6 @@ using Elnobex.Mobile.Core.Data;
 using Elnobex.SmartFlow.Data;
 using Elnobex.SmartFlow.Data.ClickAndCollect;
 using Realms;
-using Account = Elnobex.SmartFlow.Data.ClickAndCollect.User;
-using Collection = Elnobex.SmartFlow.Data.ClickAndCollect.Collection;
-using Consignment = Elnobex.SmartFlow.Data.ClickAndCollect.Consignment;
-using Hub = Elnobex.SmartFlow.Data.ClickAndCollect.Hub;
 
 namespace Elnobex.SmartFlow
 {

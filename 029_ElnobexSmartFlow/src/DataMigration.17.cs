@@ -2,15 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
-using Elnobex.Mobile.Common.Logging;
 using Elnobex.Mobile.Core.Data.Couchbase;
-using Elnobex.Mobile.Core.Data.Couchbase.Model;
-using Elnobex.Mobile.Core.Data.Couchbase.Mvm;
-using Elnobex.SmartFlow.Data.Deliveries;
-using Elnobex.SmartFlow.Data.Movements;
 using Elnobex.SmartFlow.Data.Tmc;
 using Realms;
-using File = Elnobex.SmartFlow.Data.Tmc.File;
 using Type = System.Type;
 
 namespace Elnobex.SmartFlow

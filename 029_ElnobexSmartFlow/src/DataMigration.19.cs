@@ -4,10 +4,6 @@ using Elnobex.Mobile.IocContainer;
 using Elnobex.Mobile.Logging;
 using Elnobex.Mobile.RMQService;
 using Elnobex.Mobile.RMQService.Core;
-using Elnobex.SmartFlow.State.SmartFlowDto;
-using Elnobex.SmartFlow.Support.Utils.Device;
-using Elnobex.SmartFlow.Workflow.DataMigration.PersistedData;
-using Elnobex.SmartFlow.Workflow.Support;
 using Realms;
 using System;
 using System.Collections.Generic;
@@ -17,7 +13,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Security.Cryptography;
 using Xamarin.Essentials;
-using static Elnobex.SmartFlow.Support.Constants.GlobalConstants;
 
 #endregion
 
@@ -25,6 +20,8 @@ namespace Elnobex.SmartFlow
 {
     public static partial class DataMigration
     {
+        private const string Tag = nameof(DataMigration);
+
         [Obsolete("RMQ has moved to Couchbase")]
         [SuppressMessage("ReSharper", "RedundantAssignment")]
         [SuppressMessage("ReSharper", "UseObjectOrCollectionInitializer")]
@@ -92,7 +89,7 @@ namespace Elnobex.SmartFlow
 
         #region DataAccess
 
-        private static IQueryable<dynamic> RealmGetAll(Realm realm, string className)
+        private static IQueryable<dynamic> RealmGetAll(this Realm realm, string className)
         {
             try
             {

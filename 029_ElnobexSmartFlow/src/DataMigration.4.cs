@@ -4,6 +4,7 @@ using Elnobex.SmartFlow.Data;
 using Elnobex.SmartFlow.Data.SmartFlow;
 using Elnobex.SmartFlow.State;
 using Realms;
+using HostSystem = Elnobex.SmartFlow.Data.Legacy.HostSystem;
 
 namespace Elnobex.SmartFlow
 {

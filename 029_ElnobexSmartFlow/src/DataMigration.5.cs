@@ -6,6 +6,8 @@ using Realms;
 using System;
 using System.Diagnostics;
 using System.Linq;
+using HostSystem = Elnobex.SmartFlow.Data.Legacy.HostSystem;
+using ServiceConnection = Elnobex.SmartFlow.Data.Legacy.ServiceConnection;
 
 namespace Elnobex.SmartFlow
 {

@@ -7,7 +7,7 @@ namespace Elnobex.SmartFlow
     using Elnobex.SmartFlow.Data;
     using Elnobex.SmartFlow.Data.Tmc;
     using Realms;
-    using Entities = Elnobex.SmartFlow.Data.SmartFlow;
+    using Entities = Elnobex.SmartFlow.Data.Legacy;
 
     public static partial class DataMigration
     {

@@ -8,6 +8,7 @@ using Elnobex.SmartFlow.Data.SmartFlow;
 using Elnobex.SmartFlow.Data.Tmc;
 using Realms;
 using TaskLocation = Elnobex.SmartFlow.Data.Tmc.TaskLocation;
+using HostSystem = Elnobex.SmartFlow.Data.Legacy.HostSystem;
 
 namespace Elnobex.SmartFlow
 {
@@ -21,6 +22,11 @@ namespace Elnobex.SmartFlow
     /// </summary>
     public static partial class DataMigration
     {
+        private static class Log
+        {
+            public const string SfDataMigration = nameof(DataMigration);
+        }
+
         [System.Obsolete("SSO has moved to Couchbase")]
         private static void MigrateSsoToCouchbase(ulong oldSchemaVersion, Migration migration, ILogger logger)
         {

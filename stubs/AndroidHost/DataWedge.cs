@@ -19,6 +19,8 @@ namespace AndroidHost
 
 		public DataWedge() => PhoneHost.ScanTriggered += OnScan;
 
+		public void Detach() => PhoneHost.ScanTriggered -= OnScan;
+
 		static bool OnThisPhone
 			=> string.Equals(Android.OS.Build.Manufacturer, "Zebra Technologies", StringComparison.OrdinalIgnoreCase)
 				|| string.Equals(Android.OS.Build.Manufacturer, "Motorola", StringComparison.OrdinalIgnoreCase);

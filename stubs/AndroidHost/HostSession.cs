@@ -172,7 +172,7 @@ namespace AndroidHost
 						answer = Wait(rest);
 						break;
 					case "quit":
-						Dispose();
+						closed = true;
 						return "bye";
 					default:
 						answer = "Unknown command. Use: tap <text>, type <field> <text>, back, show, scan <barcode>, gps <lat> <lon>, wait <seconds>, quit";
@@ -429,13 +429,16 @@ namespace AndroidHost
 
 		static bool Same(string a, string b) => a != null && string.Equals(a.Trim(), b.Trim(), StringComparison.OrdinalIgnoreCase);
 
+		/// <summary>Quits: the app's process stops with the session.</summary>
 		public void Dispose()
 		{
+			PhoneHost.KillApp();
 			PhoneHost.NotificationPosted -= OnNotification;
 			PhoneHost.ActivityStarted -= OnActivityStarted;
 			PhoneHost.ActivityFinished -= OnActivityFinished;
 			PhoneHost.Crashed -= OnCrash;
 			PhoneHost.BroadcastSent -= dataWedge.OnBroadcast;
+			dataWedge.Detach();
 			MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
 			MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName);
 			MessagingCenter.Unsubscribe<Page, PromptArguments>(this, Page.PromptSignalName);

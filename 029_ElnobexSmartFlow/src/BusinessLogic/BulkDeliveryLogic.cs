@@ -246,7 +246,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
             // parsed number.
             if (string.IsNullOrEmpty(siteFlow.Data.VehicleGrossWeight))
             {
-                await AlertService.DisplayOKAlert(string.Empty, Mobile.Localisation.Strings.InvalidGrossWeight);
+                await AlertService.DisplayOKAlert(string.Empty, Strings.InvalidGrossWeight);
                 return false;
             }
 
@@ -260,14 +260,14 @@ namespace Elnobex.SmartFlow.BusinessLogic
 
             if (!success)
             {
-                await AlertService.DisplayOKAlert(string.Empty, Mobile.Localisation.Strings.InvalidGrossWeight);
+                await AlertService.DisplayOKAlert(string.Empty, Strings.InvalidGrossWeight);
                 return false;
             }
 
             // Negative values get their own message, and this check runs before the limit checks.
             if (grossWgt < 0)
             {
-                await AlertService.DisplayOKAlert(string.Empty, Mobile.Localisation.Strings.GrossWeightCanNotContainNegativeValue);
+                await AlertService.DisplayOKAlert(string.Empty, Strings.GrossWeightCanNotContainNegativeValue);
                 return false;
             }
 
@@ -276,13 +276,13 @@ namespace Elnobex.SmartFlow.BusinessLogic
             // limit passes.
             if (siteFlow.Data.MinimumWeightAvailable && grossWgt < siteFlow.Data.MinimumWeight)
             {
-                await AlertService.DisplayOKAlert(string.Empty, Mobile.Localisation.Strings.InvalidGrossWeight);
+                await AlertService.DisplayOKAlert(string.Empty, Strings.InvalidGrossWeight);
                 return false;
             }
 
             if (siteFlow.Data.MaximumWeightAvailable && grossWgt > siteFlow.Data.MaximumWeight)
             {
-                await AlertService.DisplayOKAlert(string.Empty, Mobile.Localisation.Strings.InvalidGrossWeight);
+                await AlertService.DisplayOKAlert(string.Empty, Strings.InvalidGrossWeight);
                 return false;
             }
 

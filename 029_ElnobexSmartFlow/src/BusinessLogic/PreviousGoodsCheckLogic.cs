@@ -11,6 +11,7 @@ using Elnobex.SmartFlow.Workflows;
 using Elnobex.TMCRWSRequestMeta.Core.RequestObjects;
 using Tmc = Elnobex.SmartFlow.Data.Tmc;
 using ActivityDefinition = Elnobex.SmartFlow.Data.Tmc.ActivityDefinition;
+using Clause = Elnobex.TMCRWSRequestMeta.Core.RequestObjects.Clause;
 
 namespace Elnobex.SmartFlow.BusinessLogic
 {

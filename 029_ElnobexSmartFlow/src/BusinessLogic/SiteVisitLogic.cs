@@ -516,7 +516,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
                 JourneyFlowData.Journey.TrailerResource.Id,
                 JourneyFlowData.Journey.JourneyId,
                 _dateTimeProvider.GetCurrentDateTimeOffsetUtc().UtcDateTime,
-                new TMCRWSRequestMeta.Core.RequestObjects.TrailerSeals
+                new TMCRWSRequestMeta.Core.ResponseObjects.TrailerSeals
                 {
                     TrailerSeal1 = seal1.Length > 0 ? seal1 : null,
                     TrailerSeal2 = seal2.Length > 0 ? seal2 : null,

@@ -1,6 +1,7 @@
 using Elnobex.Mobile.Core.Templates;
 using Elnobex.SmartFlow.Data.SmartFlow;
 using Elnobex.SmartFlow.Data.Tmc;
+using Elnobex.SmartFlow.Workflows;
 using Plugin.InputKit.Shared.Controls;
 using System.Collections.Generic;
 using Xamarin.Forms;

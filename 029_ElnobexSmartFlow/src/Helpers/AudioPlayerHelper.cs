@@ -1,4 +1,5 @@
 using Elnobex.Mobile.Barcode;
+using Elnobex.Mobile.Core.Notifications;
 using Elnobex.Mobile.IocContainer;
 
 namespace Elnobex.SmartFlow.Helpers

@@ -7,6 +7,7 @@ using Elnobex.SmartFlow.Data.Tmc;
 using Elnobex.SmartFlow.Workflows;
 using System.Collections.Generic;
 using Xamarin.Forms;
+using Elnobex.Mobile.Core.Converters;
 using EventTrigger = Elnobex.Mobile.Workflow.EventTrigger;
 
 namespace Elnobex.SmartFlow.Helpers
@@ -198,14 +199,14 @@ namespace Elnobex.SmartFlow.Helpers
                         new ButtonDefinition
                         {
                             Text = Strings.Fail,
-                            CommandBindingPath = $"{nameof(ISmartflowWorkflow.CompleteStepWithResultCommand)}",
+                            CommandBindingPath = $"{nameof(StepViewModelBase.CompleteStepWithResultCommand)}",
                             CommandParameter = $"{nameof(TaskLogic.FailActivity)}_{activity.Id}",
                             StyleClass = "WarningButton",
                         },
                         new ButtonDefinition
                         {
                             Text = Strings.Pass,
-                            CommandBindingPath = $"{nameof(ISmartflowWorkflow.CompleteStepWithResultCommand)}",
+                            CommandBindingPath = $"{nameof(StepViewModelBase.CompleteStepWithResultCommand)}",
                             CommandParameter = $"{nameof(TaskLogic.PassActivity)}_{activity.Id}",
                             StyleClass = "PositiveButton",
                         }
@@ -228,7 +229,7 @@ namespace Elnobex.SmartFlow.Helpers
                         new ButtonDefinition
                         {
                             Text = Strings.NA,
-                            CommandBindingPath = $"{nameof(ISmartflowWorkflow.CompleteStepWithResultCommand)}",
+                            CommandBindingPath = $"{nameof(StepViewModelBase.CompleteStepWithResultCommand)}",
                             CommandParameter = $"{nameof(TaskLogic.NotApplicableActivity)}_{activity.Id}",
                             StyleClass = "FlatButton",
                         });

@@ -54,7 +54,7 @@ namespace Elnobex.SmartFlow.Helpers
             var neworkAvailability = _connectivityInfo.GetNeworkAvailability();
 
             // Unknown availability counts as not connected, so only a known network state passes.
-            var isConnected = neworkAvailability != NetworkAvailability.NoNetwork && neworkAvailability != NetworkAvailability.Unknown;
+            var isConnected = neworkAvailability != NetworkAvailability.None && neworkAvailability != NetworkAvailability.Unknown;
 
             var properties = new Dictionary<string, object>
             {

@@ -51,7 +51,7 @@ namespace Elnobex.SmartFlow.Helpers
                 cancelSource.CancelAfter(25000);
 
                 await processor
-                    .RunTasks(ApplicationState.BackgroundFetch, cancelSource.Token);
+                    .RunTasks(ApplicationState.Background, cancelSource.Token);
                 // State is saved only after RunTasks completes. An exception skips the save and is
                 // logged.
                 new ProcessorStateSaver().SaveProcessorState(processor);

@@ -18,5 +18,15 @@ namespace Elnobex.TMCRWSRequestMeta.Core.ResponseObjects
         /// </summary>
         [JsonProperty("payloadUOM")]
         public string PayloadUom { get; set; }
+        public bool? IsSecureDoors { get; set; }
+        public double? HeightInMetres { get; set; }
+        public double? WidthInMetres { get; set; }
+        public double? LengthInMetres { get; set; }
+        public byte? HazmatType { get; set; }
+
+        /// <summary>
+        /// Settings for the CoPilot navigation app, such as the speed limit.
+        /// </summary>
+        public CopilotSettings Copilot { get; set; }
     }
 }

@@ -201,6 +201,19 @@ namespace Android.Runtime
 			return false;
 		}
 
+		/// <summary>Runs another component's callback; its failure is that component's crash, not the caller's.</summary>
+		static void Guard(Action action)
+		{
+			try
+			{
+				action();
+			}
+			catch (Exception ex)
+			{
+				ReportCrash(ex);
+			}
+		}
+
 		internal static void ReportCrash(Exception ex)
 		{
 			var handler = Crashed;
@@ -229,15 +242,35 @@ namespace Android.Runtime
 				var previous = CurrentActivity;
 				lock (gate)
 					activities.Add(activity);
-				previous?.PerformPause();
+				Guard(() => previous?.PerformPause());
 				activity.PerformCreate(null);
 				if (activity.IsFinishing)
 					return;
 				activity.PerformStart();
 				activity.PerformResume();
-				previous?.PerformStop();
+				Guard(() => previous?.PerformStop());
 			});
 			return activity;
+		}
+
+		/// <summary>
+		/// The app's process is stopped (force stop, or the host quits): its activities, services,
+		/// receivers, alarms, dialogs and notifications go with it, with no lifecycle calls.
+		/// </summary>
+		public static void KillApp()
+		{
+			lock (gate)
+			{
+				activities.Clear();
+				services.Clear();
+				bindings.Clear();
+				receivers.Clear();
+				pendingIntents.Clear();
+				alarms.Clear();
+				dialogs.Clear();
+				notifications.Clear();
+				channels.Clear();
+			}
 		}
 
 		/// <summary>The user leaves the app (home button): the current activity is paused and stopped.</summary>

@@ -50,8 +50,8 @@ namespace Elnobex.Tests.Workflow
   ""Steps"": [
     {
       ""Id"": ""Scan"",
-      ""Title"": ""Resource.Yes"",
-      ""PageDefinition"": { ""Buttons"": [ { ""Text"": ""Resource.No"" } ] },
+      ""Title"": ""Resource.CancelWorkflow"",
+      ""PageDefinition"": { ""Buttons"": [ { ""Text"": ""Next"" } ] },
       ""Results"": { ""Default"": {} }
     },
     {
@@ -105,9 +105,9 @@ namespace Elnobex.Tests.Workflow
             var confirm = flow.Steps[1];
 
             Assert.Equal("TwoStepFlow", flow.Name);
-            Assert.Equal("Yes", scan.Title);
+            Assert.Equal("Do you want to cancel the workflow?", scan.Title);
             Assert.Null(scan.PageDefinition);
-            Assert.Equal("No", _cache.Get<PageDefinition>(_systemId + "::TwoStepFlow::Scan").Buttons.Single().Text);
+            Assert.Equal("Next", _cache.Get<PageDefinition>(_systemId + "::TwoStepFlow::Scan").Buttons.Single().Text);
 
             flow.StartFlow();
             Assert.Same(scan, flow.CurrentStep);

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using Elnobex.SmartFlow.Communications.TmcService.Data;
 using Elnobex.TMCRWSRequestMeta.Core.ResponseObjects;
 using Elnobex.TMCRWSRequestMeta.Core.RequestObjects;
-using TrailerSeals = Elnobex.TMCRWSRequestMeta.Core.RequestObjects.TrailerSeals;
+using TrailerSeals = Elnobex.TMCRWSRequestMeta.Core.ResponseObjects.TrailerSeals;
 
 namespace Elnobex.SmartFlow.Communications.TmcService
 {

@@ -19,7 +19,7 @@ using Elnobex.TMCRWSRequestMeta;
 using Elnobex.TMCRWSRequestMeta.Core;
 using Elnobex.TMCRWSRequestMeta.Core.RequestObjects;
 using Elnobex.TMCRWSRequestMeta.Core.ResponseObjects;
-using TrailerSeals = Elnobex.TMCRWSRequestMeta.Core.RequestObjects.TrailerSeals;
+using TrailerSeals = Elnobex.TMCRWSRequestMeta.Core.ResponseObjects.TrailerSeals;
 
 namespace Elnobex.SmartFlow.Communications.TmcService
 {
@@ -158,7 +158,7 @@ namespace Elnobex.SmartFlow.Communications.TmcService
             
             var metaFactory = GetRwsRequestMetaFactory();
             
-            var token = metaFactory.GetAuthorizationToken(LogonMethod.Pin, pin);
+            var token = metaFactory.GetAuthorizationToken(LogonMethod.DriverPin, pin);
             
             // This must finish before the request is sent, because the sender picks up the stored
             // token.
@@ -230,10 +230,10 @@ namespace Elnobex.SmartFlow.Communications.TmcService
             UserLogonDevice device)
         {
             var metaFactory = GetRwsRequestMetaFactory();
-            var token = metaFactory.GetAuthorizationToken(LogonMethod.Username, username, password);
+            var token = metaFactory.GetAuthorizationToken(LogonMethod.DriverId, username, password);
             await StoreAuthToken(token);
 
-            var logonRequestMeta = metaFactory.CreateSmartPodLogOnToDeviceRequestMeta(username, deviceId, device);
+            var logonRequestMeta = metaFactory.CreateSmartPodLogOnToDeviceRequestMeta(username, deviceId, device, null);
 
             var response = await _requestSender.SendRequestAsync<RwsLogon, BadRequest>(logonRequestMeta, _appClientProvider, "PerformLogonByUsername");
             _logger.LogMessage(LogLevel.Debug, $"{nameof(PerformLogonByUsername)} StatusCode={response.Response.StatusCode}");
@@ -291,13 +291,13 @@ namespace Elnobex.SmartFlow.Communications.TmcService
             switch (logonType.ToLowerInvariant())
             {
                 case "username":
-                    logonRequestMeta = metaFactory.CreateSmartPodLogOffDeviceRequestMeta(username, deviceId, DateTime.UtcNow);
+                    logonRequestMeta = metaFactory.CreateSmartPodLogOffDeviceRequestMeta(username, deviceId, DateTime.UtcNow, null);
                     break;
                 case "drivercard":
-                    logonRequestMeta = metaFactory.CreateLogDriverCardOffDeviceRequestMeta(username, deviceId, DateTime.UtcNow);
+                    logonRequestMeta = metaFactory.CreateLogDriverCardOffDeviceRequestMeta(username, deviceId, DateTime.UtcNow, null);
                     break;
                 default:
-                    logonRequestMeta = metaFactory.CreateDriverPinLogOffDeviceRequestMeta(username, deviceId, DateTime.UtcNow);
+                    logonRequestMeta = metaFactory.CreateDriverPinLogOffDeviceRequestMeta(username, deviceId, DateTime.UtcNow, null);
                     break;
             }
             
@@ -388,7 +388,7 @@ namespace Elnobex.SmartFlow.Communications.TmcService
 
         public async Task<JourneyLogonResponse> PerformUnplannedJourneyLogon(JourneyLogon journeyLogon)
         {
-            var postJourneyLogonRequestMeta = GetRwsRequestMetaFactory().CreateUnplannedJourneyLogon(journeyLogon);
+            var postJourneyLogonRequestMeta = GetRwsRequestMetaFactory().CreateJourneyLogonByJourneyIdRequestMeta(journeyLogon);
             postJourneyLogonRequestMeta.AdditionalHeaders = IncludePinLogonTypeHeaderIfRequired(postJourneyLogonRequestMeta.AdditionalHeaders);
             
             var response = await _requestSender.SendRequestAsync<JourneyLogonResponse, BadRequest>(postJourneyLogonRequestMeta, _appClientProvider, "PerformUnplannedJourneyLogon");
@@ -602,7 +602,7 @@ namespace Elnobex.SmartFlow.Communications.TmcService
         /// </summary>
         public async Task<Message> GetAllMessages(string driverId, string deviceId, int journeyId = 0)
         {
-            var getAllMessagesMeta = GetRwsRequestMetaFactory().CreateGetAllMessagesRequestMeta(driverId, deviceId, journeyId);
+            var getAllMessagesMeta = GetRwsRequestMetaFactory().CreateGetAllMessagesRequestMeta(driverId, deviceId);
             getAllMessagesMeta.AdditionalHeaders = IncludePinLogonTypeHeaderIfRequired(getAllMessagesMeta.AdditionalHeaders);
 
             var response = await _requestSender.SendRequestAsync<Message, BadRequest>(getAllMessagesMeta, _appClientProvider, "GetAllMessages", false);
@@ -706,7 +706,7 @@ namespace Elnobex.SmartFlow.Communications.TmcService
         /// </summary>
         public async Task<Journey> GetJourneyUpdate(string journeyId, string updateId, string currentJourneyId = "0")
         {
-            var getJourneyUpdateRequestMeta = GetRwsRequestMetaFactory().CreateGetJourneyUpdateRequestMeta(journeyId, updateId, currentJourneyId);
+            var getJourneyUpdateRequestMeta = GetRwsRequestMetaFactory().CreateGetJourneyUpdateRequestMeta(journeyId, updateId);
             getJourneyUpdateRequestMeta.AdditionalHeaders = IncludePinLogonTypeHeaderIfRequired(getJourneyUpdateRequestMeta.AdditionalHeaders);
             
             var response = await _requestSender.SendRequestAsync<Journey, BadRequest>(getJourneyUpdateRequestMeta, _appClientProvider, "GetJourneyUpdate");
@@ -727,8 +727,7 @@ namespace Elnobex.SmartFlow.Communications.TmcService
             var updateReceivedRequestMeta = GetRwsRequestMetaFactory().CreateMarkJourneyUpdateReceivedRequestMeta(
                 journeyId,
                 updateId,
-                receivedTime,
-                currentJourneyId);
+                receivedTime);
             updateReceivedRequestMeta.AdditionalHeaders = IncludePinLogonTypeHeaderIfRequired(updateReceivedRequestMeta.AdditionalHeaders);
             
             await QueueRequest(updateReceivedRequestMeta, "TmcClient-MarkJourneyUpdateReceived");

@@ -35,16 +35,13 @@ namespace Elnobex.SmartFlow.Data.Mappers
         {
             switch (shape)
             {
-                // The codes are case-sensitive: 'P' means polygon, 'C' means circle, and any other
-                // character, including lower case, maps to None.
+                // The codes are case-sensitive: 'P' means polygon, and 'C' (circle) and any other
+                // character, including lower case, map to a radial fence.
                 case 'P':
-                    return GeofenceShape.Polygon;
-
-                case 'C':
-                    return GeofenceShape.Circle;
+                    return GeofenceShape.P;
 
                 default:
-                    return GeofenceShape.None;
+                    return GeofenceShape.R;
             }
         }
 

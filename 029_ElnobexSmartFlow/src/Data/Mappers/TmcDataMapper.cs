@@ -113,7 +113,7 @@ namespace Elnobex.SmartFlow.Data.Mappers
             locallyStoredActivityDefinition.Description = activityDefinition.Description;
             locallyStoredActivityDefinition.AppliesToAllVehicles = activityDefinition.AppliesToAllVehicles;
             locallyStoredActivityDefinition.Mandatory = activityDefinition.Mandatory;
-            locallyStoredActivityDefinition.EntryMethod = activityDefinition.EntryMethod;
+            locallyStoredActivityDefinition.EntryMethod = (Data.SmartFlow.EntryMethod)activityDefinition.EntryMethod;
             locallyStoredActivityDefinition.FailOrPass = Map(activityDefinition.FailOrPass);
             locallyStoredActivityDefinition.DisplayDateOffsetInYears = activityDefinition.DisplayDateOffsetInYears;
             locallyStoredActivityDefinition.ImageSource = activityDefinition.ImageSource;
@@ -182,9 +182,9 @@ namespace Elnobex.SmartFlow.Data.Mappers
                     ConsignmentDetailLevel = clauseCode.ConsignmentDetailLevel,
                     WarningText = clauseCode.WarningText ?? string.Empty,
                     SubClauses = new List<SubClause>(),
-                    TextRequired = clauseCode.TextRequired,
+                    TextRequired = (Requirement)clauseCode.TextRequired,
                     TextPrompt = clauseCode.TextPrompt ?? string.Empty,
-                    ImageRequired = clauseCode.ImageRequired,
+                    ImageRequired = (Requirement)clauseCode.ImageRequired,
                     Overage = clauseCode.Overage,
                     Groups = new List<string>(),
                     ClauseGroups = new List<ClauseGroup>(),

@@ -413,5 +413,24 @@ namespace Elnobex.TMCRWSRequestMeta
         IRequestMeta<object, BadRequest> CreateInsertTrailerSealsClauseMeta(string trailerId, int journeyId,
             DateTime sealClauseCapturedDateUtc, Clause trailerSealsClause, int? journeyDropId,
             int journeyDropIdForCapturedSeal, string signatory, string signature);
+
+        /// <summary>
+        /// Logs the driver on to the device by driver card.
+        /// </summary>
+        IRequestMeta<RwsLogon, BadRequest> CreateDriverCardLogOnToDevice(string driverCardId, string deviceId, UserLogonDevice userLogonDevice);
+
+        /// <summary>
+        /// Looks up a vehicle by its id.
+        /// </summary>
+        IRequestMeta<Resource, BadRequest> CreateGetVehicleRequestMeta(string vehicleId);
+
+        /// <summary>
+        /// Lists the journeys the driver can log on to, at most maxNumberOfJourneys.
+        /// </summary>
+        IRequestMeta<AvailableJourneys, BadRequest> CreateGetAvailableJourneys(string driverId, string tractorId, int maxNumberOfJourneys);
+
+        IRequestMeta<object, BadRequest> CreateTrailerDropRequest(string trailerId, string tractorId, int? journeyId, double? latitude, double? longitude);
+
+        IRequestMeta<Resource, BadRequest> CreateTrailerPickupRequest(string trailerId, TrailerPickupRequestBody trailerPickupRequestBody);
     }
 }

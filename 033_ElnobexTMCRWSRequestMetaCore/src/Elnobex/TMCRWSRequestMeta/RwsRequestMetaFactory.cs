@@ -697,5 +697,59 @@ namespace Elnobex.TMCRWSRequestMeta
 
             return _requestMetaHelper.CreateRequest<object, BadRequest>(url, requestObject, Method.Post);
         }
+
+        public IRequestMeta<RwsLogon, BadRequest> CreateDriverCardLogOnToDevice(string driverCardId, string deviceId, UserLogonDevice userLogonDevice)
+        {
+            // Logon POSTs to the same drivercard path that the card logoff DELETEs.
+            var url = _baseSvcUrl + "/drivercard/" + Uri.EscapeDataString(driverCardId) + "/device/" + Uri.EscapeDataString(deviceId);
+            var requestObject = new LogonToDeviceBody
+            {
+                Device = userLogonDevice
+            };
+            var headers = new Dictionary<string, string> { { "LogonType", "DriverCard" } };
+
+            return _requestMetaHelper.CreateRequest<RwsLogon, BadRequest>(url, requestObject, Method.Post, headers);
+        }
+
+        public IRequestMeta<Resource, BadRequest> CreateGetVehicleRequestMeta(string vehicleId)
+        {
+            var url = _baseSvcUrl + "/vehicle/" + Uri.EscapeDataString(vehicleId);
+
+            return _requestMetaHelper.CreateRequest<Resource, BadRequest>(url, Method.Get);
+        }
+
+        public IRequestMeta<AvailableJourneys, BadRequest> CreateGetAvailableJourneys(string driverId, string tractorId, int maxNumberOfJourneys)
+        {
+            // The tractor is optional and is left out of the query string when not given.
+            var url = _baseSvcUrl + "/driver/" + Uri.EscapeDataString(driverId) + "/availableJourneys?maxNumberOfJourneys=" + maxNumberOfJourneys;
+            if (!string.IsNullOrEmpty(tractorId))
+            {
+                url += "&tractorId=" + Uri.EscapeDataString(tractorId);
+            }
+
+            return _requestMetaHelper.CreateRequest<AvailableJourneys, BadRequest>(url, Method.Get);
+        }
+
+        public IRequestMeta<object, BadRequest> CreateTrailerDropRequest(string trailerId, string tractorId, int? journeyId, double? latitude, double? longitude)
+        {
+            var url = _baseSvcUrl + "/trailer/" + Uri.EscapeDataString(trailerId) + "/drop";
+            var requestObject = new TrailerDropRequestBody
+            {
+                TractorId = tractorId,
+                JourneyId = journeyId,
+                Latitude = latitude,
+                Longitude = longitude
+            };
+
+            return _requestMetaHelper.CreateRequest<object, BadRequest>(url, requestObject, Method.Post);
+        }
+
+        public IRequestMeta<Resource, BadRequest> CreateTrailerPickupRequest(string trailerId, TrailerPickupRequestBody trailerPickupRequestBody)
+        {
+            // Returns the trailer picked up, with its profile and seals.
+            var url = _baseSvcUrl + "/trailer/" + Uri.EscapeDataString(trailerId) + "/pickup";
+
+            return _requestMetaHelper.CreateRequest<Resource, BadRequest>(url, trailerPickupRequestBody, Method.Post);
+        }
     }
 }
