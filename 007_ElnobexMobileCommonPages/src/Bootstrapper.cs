@@ -18,6 +18,8 @@ namespace Elnobex.Mobile.CommonPages
             pageFactory.RegisterView<NotesPageViewModel, NotesPage>();
             pageFactory.RegisterView<QuestionPageViewModel, QuestionPage>();
             pageFactory.RegisterView<PinValidationViewModel, PinValidationPage>();
+            pageFactory.RegisterView<BarcodeEntryViewModel, BarcodeEntryPage>();
+            pageFactory.RegisterView<BarcodeValidationPageViewModel, BarcodeValidationPage>();
             pageFactory.RegisterView<SignaturePageViewModel, SignaturePage>();
             pageFactory.RegisterView<ImageCaptureViewModel, ImageCapturePage>();
             // Both list view models show on the generic collection page, whose list comes from

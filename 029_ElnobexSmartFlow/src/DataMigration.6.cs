@@ -7,7 +7,7 @@ namespace Elnobex.SmartFlow
     using Elnobex.SmartFlow.Data;
     using Elnobex.SmartFlow.Data.Tmc;
     using Realms;
-    using Entities = Elnobex.SmartFlow.Data.Legacy;
+    using Entities = Elnobex.SmartFlow.Data.SmartFlow;
 
     public static partial class DataMigration
     {
@@ -53,7 +53,7 @@ namespace Elnobex.SmartFlow
             // already be registered before this runs.
             var couchbaseDataService = IoC.ServiceLocator.Resolve<ICouchbaseDataService>();
 
-            var hostSystems = migration.NewRealm.All<Entities.HostSystem>();
+            var hostSystems = migration.NewRealm.All<Data.Legacy.HostSystem>();
 
             // Returns early without logging success, so a missing result shows in the log only as
             // a start message with no matching completion.
@@ -104,7 +104,7 @@ namespace Elnobex.SmartFlow
 
             var couchbaseDataService = IoC.ServiceLocator.Resolve<ICouchbaseDataService>();
 
-            var hostSystems = migration.NewRealm.All<Entities.HostSystem>();
+            var hostSystems = migration.NewRealm.All<Data.Legacy.HostSystem>();
 
             if (hostSystems == null)
             {

@@ -95,6 +95,14 @@ namespace Xamarin.Essentials
             };
         }
 
+        public class StorageRead : BasePlatformPermission
+        {
+            public override (string androidPermission, bool isRuntime)[] RequiredPermissions => new[]
+            {
+                (Android.Manifest.Permission.ReadExternalStorage, true),
+            };
+        }
+
         public class LocationAlways : BasePlatformPermission
         {
             public override (string androidPermission, bool isRuntime)[] RequiredPermissions => new[]

@@ -18,9 +18,19 @@ namespace Xamarin.Essentials
 
         public static DevicePlatform Android { get; } = new DevicePlatform("Android");
 
+        public static DevicePlatform iOS { get; } = new DevicePlatform("iOS");
+
         public static DevicePlatform Create(string name) => new DevicePlatform(name);
 
         public override string ToString() => name ?? string.Empty;
+
+        public override bool Equals(object obj) => obj is DevicePlatform other && name == other.name;
+
+        public override int GetHashCode() => name?.GetHashCode() ?? 0;
+
+        public static bool operator ==(DevicePlatform left, DevicePlatform right) => left.Equals(right);
+
+        public static bool operator !=(DevicePlatform left, DevicePlatform right) => !left.Equals(right);
     }
 
     public static class DeviceInfo

@@ -1,6 +1,7 @@
 // Stand-in for Xamarin.Forms.Platform.Android's FormsAppCompatActivity: the activity that holds a
 // Xamarin.Forms Application, forwarding the activity lifecycle to it.
 using System;
+using System.Linq;
 using Android.App;
 using Android.OS;
 using XFApplication = Xamarin.Forms.Application;
@@ -63,7 +64,8 @@ namespace Xamarin.Forms.Platform.Android
 		/// <summary>The back button goes to the page first; when it does not handle it, the activity closes.</summary>
 		public override void OnBackPressed()
 		{
-			var page = application?.MainPage;
+			// The top modal page first, as the platform's navigation model does: a modal page pops itself.
+			var page = application?.MainPage?.Navigation.ModalStack.LastOrDefault() ?? application?.MainPage;
 			if (page != null && page.SendBackButtonPressed())
 				return;
 			base.OnBackPressed();

@@ -2,30 +2,21 @@ using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Elnobex.Mobile.Core;
-using Elnobex.Mobile.Core.Helpers;
+using Elnobex.Mobile.CommonPages.ViewModels;
 using Elnobex.Mobile.Logging;
-using Elnobex.SmartFlow.Helpers;
 using Xamarin.Forms;
 
 namespace Elnobex.SmartFlow.Admin
 {
     /// <summary>
-    /// Asks for the admin PIN, the per-system Admin.Pin setting. With no PIN configured nobody can
-    /// log in as admin.
+    /// Asks for the admin PIN, the same daily PIN as the supervisor override.
     /// </summary>
     public class AdminLoginPageViewModel : ViewModelBase, IAdminLogin
     {
-        private const string AdminPinKey = "Admin.Pin";
-
-        private readonly IPreferencesWrapper _preferencesWrapper;
-        private readonly IHostSystemProvider _hostSystemProvider;
         private string _pin;
 
-        public AdminLoginPageViewModel(ViewModelParameter parms, IPreferencesWrapper preferencesWrapper, IHostSystemProvider hostSystemProvider) : base(parms)
+        public AdminLoginPageViewModel(ViewModelParameter parms) : base(parms)
         {
-            _preferencesWrapper = preferencesWrapper;
-            _hostSystemProvider = hostSystemProvider;
-
             Title = Strings.AdminMenu;
             LoginCommand = new Command(async () => await ExecuteLoginAsync());
         }
@@ -42,9 +33,9 @@ namespace Elnobex.SmartFlow.Admin
 
         private async Task ExecuteLoginAsync()
         {
-            var adminPin = _preferencesWrapper.Get(AdminPinKey, string.Empty, _hostSystemProvider.ActiveSystemId);
+            var adminPin = new PinValidationViewModel.MdtPinGenerator().GeneratePin();
 
-            if (string.IsNullOrEmpty(adminPin) || Pin != adminPin)
+            if (Pin != adminPin)
             {
                 Logger.LogMessage(LogLevel.Warning, "Admin login failed");
                 await AlertService.DisplayOKAlert(Title, Strings.LoginError);
