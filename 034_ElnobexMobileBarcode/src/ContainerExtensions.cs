@@ -10,9 +10,11 @@ namespace Elnobex.Mobile.Barcode
     {
         public static void AddDefaultBarcodeBindings(this IContainer container)
         {
-            // The platform scanner comes from the Xamarin.Forms DependencyService. It is fetched on
-            // first resolve, as it resolves its own dependencies through ServiceLocator.
+            // The platform scanners come from the Xamarin.Forms DependencyService. They are fetched
+            // on first resolve, as the hardware scanner resolves its own dependencies through
+            // ServiceLocator.
             container.BindToSingleton(() => DependencyService.Get<IBarcodeScanner>());
+            container.BindTo(() => DependencyService.Get<INativeCameraBarcodeScanner>());
         }
     }
 }

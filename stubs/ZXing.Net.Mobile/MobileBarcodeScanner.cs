@@ -4,7 +4,7 @@ using Android.App;
 
 namespace ZXing.Mobile
 {
-	public class MobileBarcodeScanner
+	public partial class MobileBarcodeScanner
 	{
 		public static Application Application { get; private set; }
 

@@ -56,7 +56,7 @@ namespace Elnobex.Mobile.CommonPages.ViewModels
 
         private void OnScanned(string barcode)
         {
-            Device.BeginInvokeOnMainThread(() => Barcode = barcode);
+            Xamarin.Forms.Device.BeginInvokeOnMainThread(() => Barcode = barcode);
         }
 
         public class BarcodeEntryPageData

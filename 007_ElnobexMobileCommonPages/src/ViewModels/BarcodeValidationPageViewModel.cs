@@ -64,7 +64,7 @@ namespace Elnobex.Mobile.CommonPages.ViewModels
 
         private void OnScanned(string barcode)
         {
-            Device.BeginInvokeOnMainThread(async () =>
+            Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
             {
                 EnteredBarcode = barcode;
                 await ValidateAsync(barcode);

@@ -185,6 +185,12 @@ namespace Elnobex.SmartFlow.Droid.VehiclePlatform.Calvarex
             _vehiclePlatformCallbacks.OnDisconnected?.Invoke();
         }
 
+        public void OnError(IVehicleError vehicleError)
+        {
+            _vehiclePlatformCallbacks.OnError?.Invoke(
+                new Exceptions.VehiclePlatformException($"{vehicleError.ErrorCode} {vehicleError.ErrorMessage}"));
+        }
+
         private static void SendIntent(string action)
         {
             var intent = new Intent(AppContext, typeof(VehiclePlatformService)).SetAction(action);
