@@ -15,7 +15,7 @@ namespace Elnobex.SmartFlow.Droid.RmqService
     {
         private RmqServiceConnection _rmqServiceConnection;
 
-        public static Context AppContext => Application.Context;
+        public static Context AppContext => Android.App.Application.Context;
 
         public void StartService()
         {

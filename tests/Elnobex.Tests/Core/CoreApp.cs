@@ -30,6 +30,7 @@ namespace Elnobex.Tests.Core
             PhoneHost.AppDataDirectory = phone;
             Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", files);
 
+            ClearAppState();
             _activity = (CoreActivity)PhoneHost.LaunchActivity(typeof(CoreActivity), null);
             App = (AppBase)_activity.FormsApplication;
 
@@ -50,11 +51,18 @@ namespace Elnobex.Tests.Core
         public void Dispose()
         {
             UI.Run(() => _activity.Finish());
-            // The container and databases are kept per process; cleared so that an app started
-            // by later tests builds its own.
+            ClearAppState();
+            Application.Current = null;
+        }
+
+        /// <summary>
+        /// AppBase keeps its container and opened databases per process; cleared so that each app
+        /// started in the test run builds its own, as a new process would.
+        /// </summary>
+        private static void ClearAppState()
+        {
             typeof(AppBase).GetProperty("Container", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(AppBase).GetField("_dataServicesInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-            Application.Current = null;
         }
     }
 

@@ -14,5 +14,8 @@ namespace Elnobex.SmartFlow.Data.Tmc
     Inhalants = 3,
     Radioactive = 4,
     Caustic = 5,
-    Flammable = 6}
+    Flammable = 6,
+    CorrosiveGasesInFlammable = 7,
+    CorrosiveFlammableLiquids = 8,
+    Toxic = 9}
 }

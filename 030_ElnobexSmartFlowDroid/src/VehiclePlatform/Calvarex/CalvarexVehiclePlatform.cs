@@ -21,7 +21,7 @@ namespace Elnobex.SmartFlow.Droid.VehiclePlatform.Calvarex
     [ExcludeFromCodeCoverage]
     public class CalvarexVehiclePlatform : Java.Lang.Object, IVehiclePlatform, IVehicleClientCallback
     {
-        public static Context AppContext => Application.Context;
+        public static Context AppContext => Android.App.Application.Context;
 
         private const string EnableQuickLaunchAction = "tomtom.intent.action.SET_QUICKLAUNCHBUTTON";
         private const string DisableQuickLaunchAction = "tomtom.intent.action.CLEAR_QUICKLAUNCHBUTTON";

@@ -1,0 +1,75 @@
+using System.Diagnostics.CodeAnalysis;
+using Android.App;
+using Android.Content;
+using Android.Content.PM;
+using Android.OS;
+using Android.Runtime;
+using Elnobex.Mobile.BackgroundTasks.Droid;
+using Elnobex.Mobile.Barcode.Droid;
+using Elnobex.Mobile.Logging.Droid;
+using Elnobex.Mobile.Tracking.Droid;
+using Elnobex.SmartFlow.Droid.VehicleNavigation;
+using Elnobex.SmartFlow.Droid.VehiclePlatform;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+namespace Elnobex.SmartFlow.Droid
+{
+    [ExcludeFromCodeCoverage]
+    [Activity(Label = "SmartFlow", Theme = "@style/MainTheme.Splash", MainLauncher = true,
+        ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation)]
+    public class MainActivity : FormsAppCompatActivity
+    {
+        private const string NotificationChannelId = "SmartFlow";
+
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+
+            Xamarin.Essentials.Platform.Init(this, savedInstanceState);
+            Forms.Init(this, savedInstanceState);
+
+            AppCentreLogger.Init(Application, this, "APP_CENTER_SECRET_PLACEHOLDER");
+            NativeBarcodeScanner.Init(Application);
+            PlatformTrackingDroid.Init(this);
+            SetNotificationSettings();
+
+            LoadApplication(new App());
+
+            TomTomClient.Init(this);
+        }
+
+        /// <summary>
+        /// The foreground services show these in their notification; a tap brings the app back.
+        /// </summary>
+        private void SetNotificationSettings()
+        {
+            var intent = PendingIntent.GetActivity(this, 0, new Intent(this, typeof(MainActivity)), PendingIntentFlags.Immutable);
+
+            TrackingService.NotificationChannelId = NotificationChannelId;
+            TrackingService.NotificationChannelName = Strings.AppName;
+            TrackingService.NotificationTitle = Strings.AppName;
+            TrackingService.NotificationText = "Tracking your location";
+            TrackingService.NotificationIntent = intent;
+
+            VehiclePlatformService.NotificationChannelId = NotificationChannelId;
+            VehiclePlatformService.NotificationChannelName = Strings.AppName;
+            VehiclePlatformService.NotificationTitle = Strings.AppName;
+            VehiclePlatformService.NotificationText = "Connected to the vehicle";
+            VehiclePlatformService.NotificationIntent = intent;
+
+            BackgroundTaskServiceAndroid.NotificationChannelId = NotificationChannelId;
+            BackgroundTaskServiceAndroid.NotificationChannelName = Strings.AppName;
+            BackgroundTaskServiceAndroid.NotificationTitle = Strings.AppName;
+            BackgroundTaskServiceAndroid.NotificationText = "Checking for updates";
+            BackgroundTaskServiceAndroid.NotificationIntent = intent;
+        }
+
+        public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
+        {
+            Xamarin.Essentials.Platform.OnRequestPermissionsResult(requestCode, permissions, grantResults);
+
+            base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
+        }
+    }
+}
