@@ -412,6 +412,7 @@ namespace Elnobex.SmartFlow
             container.BindTo<IActivityTemplateBuilder, ActivityTemplateBuilder>();
             container.BindTo<IActivityResultBuilder, ActivityResultBuilder>();
             container.BindToSingleton<ITaskActivityValidator, TaskActivityValidator>();
+            container.RemoveBinding<IPermissionsLogger>();
             container.BindToSingleton<IPermissionsLogger, Helpers.PermissionsLogger>();
             container.BindTo<IMicroServiceClientWrapperHelper, MicroServiceClientWrapperHelper>();
             container.BindToSingleton<ILocalisation, Localisation>();

@@ -20,6 +20,7 @@ namespace Elnobex.SmartFlow.Droid
         ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation)]
     public class MainActivity : FormsAppCompatActivity
     {
+        private const string AppName = "SmartFlow";
         private const string NotificationChannelId = "SmartFlow";
 
         protected override void OnCreate(Bundle savedInstanceState)
@@ -47,20 +48,20 @@ namespace Elnobex.SmartFlow.Droid
             var intent = PendingIntent.GetActivity(this, 0, new Intent(this, typeof(MainActivity)), PendingIntentFlags.Immutable);
 
             TrackingService.NotificationChannelId = NotificationChannelId;
-            TrackingService.NotificationChannelName = Strings.AppName;
-            TrackingService.NotificationTitle = Strings.AppName;
+            TrackingService.NotificationChannelName = AppName;
+            TrackingService.NotificationTitle = AppName;
             TrackingService.NotificationText = "Tracking your location";
             TrackingService.NotificationIntent = intent;
 
             VehiclePlatformService.NotificationChannelId = NotificationChannelId;
-            VehiclePlatformService.NotificationChannelName = Strings.AppName;
-            VehiclePlatformService.NotificationTitle = Strings.AppName;
+            VehiclePlatformService.NotificationChannelName = AppName;
+            VehiclePlatformService.NotificationTitle = AppName;
             VehiclePlatformService.NotificationText = "Connected to the vehicle";
             VehiclePlatformService.NotificationIntent = intent;
 
             BackgroundTaskServiceAndroid.NotificationChannelId = NotificationChannelId;
-            BackgroundTaskServiceAndroid.NotificationChannelName = Strings.AppName;
-            BackgroundTaskServiceAndroid.NotificationTitle = Strings.AppName;
+            BackgroundTaskServiceAndroid.NotificationChannelName = AppName;
+            BackgroundTaskServiceAndroid.NotificationTitle = AppName;
             BackgroundTaskServiceAndroid.NotificationText = "Checking for updates";
             BackgroundTaskServiceAndroid.NotificationIntent = intent;
         }

@@ -1,5 +1,5 @@
 // The phone as a console: starts an app's MainActivity on the phone stand-in, shows its screen as text and
-// takes the user's input lines (tap, type, back, show, quit) and the devices' lines (scan, gps, wait).
+// takes the user's input lines (tap, type, back, show, quit) and the devices' lines (scan, qr, gps, wait).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,8 +11,12 @@ using System.Threading;
 using Android.App;
 using Android.Content;
 using Android.Runtime;
+using Plugin.Media;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using ZXing.Mobile;
+using MotionEvent = Android.Views.MotionEvent;
+using MotionEventActions = Android.Views.MotionEventActions;
 using XFApplication = Xamarin.Forms.Application;
 
 namespace AndroidHost
@@ -62,6 +66,7 @@ namespace AndroidHost
 		readonly List<string> events = new List<string>();
 		readonly List<object> alerts = new List<object>();
 		readonly DataWedge dataWedge = new DataWedge();
+		readonly Camera camera = new Camera();
 		List<Page> shownPages = new List<Page>();
 		Activity activity;
 		bool closed;
@@ -92,6 +97,12 @@ namespace AndroidHost
 			PhoneHost.ActivityFinished += OnActivityFinished;
 			PhoneHost.Crashed += OnCrash;
 			PhoneHost.BroadcastSent += dataWedge.OnBroadcast;
+			CrossMedia.CameraCapture = cameraOptions => camera.TakePicture();
+			MobileBarcodeScanner.Camera = () =>
+			{
+				AddEvent("camera scanner open: qr <text> shows it a code, back closes it");
+				return camera.Scan();
+			};
 			MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, args) => AddAlert(args));
 			MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, args) => AddAlert(args));
 			MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (page, args) => AddAlert(args));
@@ -154,6 +165,11 @@ namespace AndroidHost
 						answer = TypeInto(rest);
 						break;
 					case "back":
+						if (camera.Cancel())
+						{
+							answer = null;
+							break;
+						}
 						PhoneHost.RunOnMainThread(() =>
 						{
 							if (PhoneHost.CurrentActivity is Activity current)
@@ -165,6 +181,9 @@ namespace AndroidHost
 						PhoneHost.PressScanTrigger(rest);
 						answer = null;
 						break;
+					case "qr":
+						answer = rest.Length == 0 ? "Use: qr <text>" : camera.Show(rest) ? null : "No camera scanner is open.";
+						break;
 					case "gps":
 						answer = Gps(rest);
 						break;
@@ -175,7 +194,7 @@ namespace AndroidHost
 						closed = true;
 						return "bye";
 					default:
-						answer = "Unknown command. Use: tap <text>, type <field> <text>, back, show, scan <barcode>, gps <lat> <lon>, wait <seconds>, quit";
+						answer = "Unknown command. Use: tap <text>, type <field> <text>, back, show, scan <barcode>, qr <text>, gps <lat> <lon>, wait <seconds>, quit";
 						break;
 				}
 			}
@@ -342,8 +361,24 @@ namespace AndroidHost
 			if (string.IsNullOrWhiteSpace(text))
 				return "Use: tap <text>";
 			string answer = null;
-			PhoneHost.RunOnMainThread(() => answer = TapOnUi(text));
+			PhoneHost.RunOnMainThread(() =>
+			{
+				Touch();
+				answer = TapOnUi(text);
+			});
 			return answer;
+		}
+
+		/// <summary>The finger on the screen: the activity in front gets its touch down and up before the tap acts.</summary>
+		static void Touch()
+		{
+			var current = PhoneHost.CurrentActivity;
+			if (current == null)
+				return;
+			// Where the tapped view lies is not known without a layout: the middle of the screen.
+			var now = Android.OS.SystemClock.UptimeMillis();
+			current.DispatchTouchEvent(MotionEvent.Obtain(now, now, MotionEventActions.Down, 540, 960, 0));
+			current.DispatchTouchEvent(MotionEvent.Obtain(now, now, MotionEventActions.Up, 540, 960, 0));
 		}
 
 		string TapOnUi(string text)
@@ -439,6 +474,9 @@ namespace AndroidHost
 			PhoneHost.Crashed -= OnCrash;
 			PhoneHost.BroadcastSent -= dataWedge.OnBroadcast;
 			dataWedge.Detach();
+			camera.Cancel();
+			CrossMedia.CameraCapture = null;
+			MobileBarcodeScanner.Camera = null;
 			MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
 			MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName);
 			MessagingCenter.Unsubscribe<Page, PromptArguments>(this, Page.PromptSignalName);

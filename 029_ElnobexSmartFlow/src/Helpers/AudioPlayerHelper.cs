@@ -14,7 +14,7 @@ namespace Elnobex.SmartFlow.Helpers
         {
             var audioPlayer = IoC.ServiceLocator.Resolve<IAudioPlayer>();
             // The resource name must match the embedded audio file exactly, or no stream is found.
-            var stream = audioPlayer.GetAudioFileStream("Elnobex.Mobile.Barcode.AudioFiles.InvalidBarcodeScan.wav");
+            var stream = audioPlayer.GetAudioFileStream("Elnobex.Mobile.Barcode.AudioFiles.InvalidBarcodeScan.wav", typeof(ContainerExtensions).Assembly);
             audioPlayer.Play(stream);
         }
     }

@@ -28,7 +28,7 @@ namespace Android.App
 		FirstUser = 1,
 	}
 
-	public class Activity : ContextWrapper
+	public partial class Activity : ContextWrapper
 	{
 		public Intent Intent { get; set; }
 

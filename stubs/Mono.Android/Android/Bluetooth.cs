@@ -1,8 +1,10 @@
 // Stand-in for Mono.Android's Android.Bluetooth: the phone's Bluetooth radio with the host's printer paired
 // to it. The printer takes RFCOMM connections and writes every byte it receives to the host's printer file.
+// A second printer is paired too but switched off (out of range): connecting to it fails as on the phone.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using Android.Runtime;
 
@@ -45,6 +47,11 @@ namespace Android.Bluetooth
 
 		public static string PrinterAddress { get; set; } = "00:11:22:33:44:55";
 
+		/// <summary>The name and address of the paired printer that is switched off.</summary>
+		public static string SwitchedOffPrinterName { get; set; } = "Printer (switched off)";
+
+		public static string SwitchedOffPrinterAddress { get; set; } = "00:11:22:33:44:66";
+
 		public bool IsEnabled { get; private set; } = true;
 
 		public State State => IsEnabled ? State.On : State.Off;
@@ -79,18 +86,22 @@ namespace Android.Bluetooth
 			return true;
 		}
 
-		/// <summary>The printer, when the host has one (it names a printer file).</summary>
+		/// <summary>The printers, when the host has one (it names a printer file).</summary>
 		public ICollection<BluetoothDevice> BondedDevices
 			=> IsEnabled && !string.IsNullOrEmpty(PhoneHost.PrinterOutputFile)
-				? new List<BluetoothDevice> { new BluetoothDevice(PrinterAddress, PrinterName, Bond.Bonded) }
+				? new List<BluetoothDevice>
+				{
+					new BluetoothDevice(PrinterAddress, PrinterName, Bond.Bonded),
+					new BluetoothDevice(SwitchedOffPrinterAddress, SwitchedOffPrinterName, Bond.Bonded),
+				}
 				: new List<BluetoothDevice>();
 
 		public BluetoothDevice GetRemoteDevice(string address)
 		{
 			if (!CheckBluetoothAddress(address))
 				throw new Java.Lang.IllegalArgumentException(address + " is not a valid Bluetooth address");
-			var isPrinter = string.Equals(address, PrinterAddress, StringComparison.OrdinalIgnoreCase) && !string.IsNullOrEmpty(PhoneHost.PrinterOutputFile);
-			return new BluetoothDevice(address.ToUpperInvariant(), isPrinter ? PrinterName : null, isPrinter ? Bond.Bonded : Bond.None);
+			var paired = BondedDevices.FirstOrDefault(d => string.Equals(d.Address, address, StringComparison.OrdinalIgnoreCase));
+			return new BluetoothDevice(address.ToUpperInvariant(), paired?.Name, paired != null ? Bond.Bonded : Bond.None);
 		}
 
 		public static bool CheckBluetoothAddress(string address)
@@ -131,7 +142,7 @@ namespace Android.Bluetooth
 		public override string ToString() => Address;
 	}
 
-	/// <summary>An RFCOMM link to a device; only the host's printer answers a connection.</summary>
+	/// <summary>An RFCOMM link to a device; only the host's printer answers a connection, the switched-off one does not.</summary>
 	public sealed class BluetoothSocket : Java.Lang.Object
 	{
 		Stream output;

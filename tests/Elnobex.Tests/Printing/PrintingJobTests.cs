@@ -203,6 +203,22 @@ namespace Elnobex.Tests.Printing
         }
 
         [Fact]
+        public void APairedPrinterThatIsSwitchedOffFailsThePrintAsUnreachableWithARetry()
+        {
+            Provide("visit-8", "00:11:22:33:44:66", "Brarevo", Receipt);
+
+            var screen = Start("visit-8");
+            Assert.Contains("Unable to connect with device.", screen);
+
+            screen = _phone.Send("tap Ok");
+
+            Assert.Contains("=== Printing Failed ===", screen);
+            Assert.Contains("Unable to connect with device.", screen);
+            Assert.Contains("(Retry)", screen);
+            Assert.False(File.Exists(PrinterFile));
+        }
+
+        [Fact]
         public void AnInstanceWithNoPrintLayoutFailsTheReceipt()
         {
             Provide("visit-7", PrinterAddress, "Acme", Receipt);
