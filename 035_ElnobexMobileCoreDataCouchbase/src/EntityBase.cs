@@ -8,6 +8,14 @@ namespace Elnobex.Mobile.Core.Data.Couchbase
     /// </summary>
     public abstract class EntityBase<T>
     {
+        /// <summary>
+        /// A new entity has its id from the start, so it can be referred to before its first save.
+        /// </summary>
+        protected EntityBase()
+        {
+            Id = Guid.NewGuid().ToString();
+        }
+
         public string Id { get; set; }
 
         public string Key { get; set; }

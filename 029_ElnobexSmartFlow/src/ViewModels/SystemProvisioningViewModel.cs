@@ -140,6 +140,10 @@ namespace Elnobex.SmartFlow.ViewModels
                 Name = provisioningInfo.TmcSystemName;
                 Url = provisioningInfo.TmcSystemUrl;
                 WorkflowId = provisioningInfo.WorkflowId;
+                // The organisation is the system's InstanceGuid, which the workflow download asks
+                // for.
+                Mobile.IocContainer.IoC.ServiceLocator.Resolve<Mobile.Core.Helpers.IPreferencesWrapper>()
+                    .Set("InstanceGuid", provisioningInfo.OrganisationId, HostSystem.Id);
             }
             catch (Exception exception)
             {
