@@ -27,7 +27,9 @@ namespace Elnobex.Mobile.Workflow
         /// </summary>
         public Dictionary<string, Dictionary<string, string>> ReadWorkflowConfig(string path, string supportedSystem = "")
         {
-            var json = _jsonFileReader.ReadJson(path, ConfigFileName, typeof(WorkflowConfigReader).Assembly);
+            // Without a downloaded config, the one shipped with the app is read.
+            var appAssembly = Xamarin.Forms.Application.Current?.GetType().Assembly ?? typeof(WorkflowConfigReader).Assembly;
+            var json = _jsonFileReader.ReadJson(path, ConfigFileName, appAssembly);
             if (string.IsNullOrWhiteSpace(json))
             {
                 return null;

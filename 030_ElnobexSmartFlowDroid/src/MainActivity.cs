@@ -4,8 +4,10 @@ using Android.Content;
 using Android.Content.PM;
 using Android.OS;
 using Android.Runtime;
+using Android.Views;
 using Elnobex.Mobile.BackgroundTasks.Droid;
 using Elnobex.Mobile.Barcode.Droid;
+using Elnobex.Mobile.Core.Droid;
 using Elnobex.Mobile.Logging.Droid;
 using Elnobex.Mobile.Tracking.Droid;
 using Elnobex.SmartFlow.Droid.VehicleNavigation;
@@ -64,6 +66,13 @@ namespace Elnobex.SmartFlow.Droid
             BackgroundTaskServiceAndroid.NotificationTitle = AppName;
             BackgroundTaskServiceAndroid.NotificationText = "Checking for updates";
             BackgroundTaskServiceAndroid.NotificationIntent = intent;
+        }
+
+        public override bool DispatchTouchEvent(MotionEvent ev)
+        {
+            // Every touch on the screen counts as activity for the inactivity service.
+            GlobalTouchService.OnDispatchTouchEvent(ev);
+            return base.DispatchTouchEvent(ev);
         }
 
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)

@@ -9,6 +9,7 @@
 //   ANDROIDHOST_PROVIDERS  SmartPOD's content providers, one <DataId>.json a file; default ./phone/providers
 //   ANDROIDHOST_PRINTER    the file the Bluetooth printer writes what it receives to; default ./phone/printer.out
 //   ANDROIDHOST_DEVICE     the handset's maker and model, e.g. "CipherLab RS31" or "Zebra Technologies TC52"
+//   ANDROIDHOST_HOSTS      the phone's hosts file: lines "<address the app calls> <server on this machine>"
 // Input lines: tap <text>, type <field> <text>, back, show, quit, scan <barcode>, gps <lat> <lon>,
 // wait <seconds> (time passes: alarms come due), qr <text> (a QR code held up to the open camera scanner;
 // back closes the scanner instead). A picture taken with the camera is a blank image.

@@ -4,17 +4,21 @@ using System.Net;
 using System.Threading.Tasks;
 using Elnobex.Mobile.Device.DeviceInformation;
 using Elnobex.Mobile.Logging;
+using Elnobex.Mobile.Workflow;
 using Elnobex.SmartFlow.Communications.Http;
 using Elnobex.SmartFlow.Communications.TmcService;
+using Elnobex.SmartFlow.Data;
+using Elnobex.SmartFlow.Data.SmartFlow;
 using Elnobex.SmartFlow.Helpers;
+using Elnobex.SmartFlow.RmqService;
 using Elnobex.TMCRWSRequestMeta.Core.RequestObjects;
 using Journey = Elnobex.SmartFlow.Data.SmartFlow.Journey;
 
 namespace Elnobex.SmartFlow.BusinessLogic
 {
     /// <summary>
-    /// Logs the driver on to journeys that were not planned for the device: the journeys on offer
-    /// for the driver and the configured vehicle, and the logon to the one picked.
+    /// Logs the driver on: by PIN, and to journeys that were not planned for the device (the
+    /// journeys on offer for the driver and the configured vehicle, and the logon to the one picked).
     /// </summary>
     public class TmcLoginLogic : BaseLogic, ITmcLoginLogic
     {
@@ -23,12 +27,17 @@ namespace Elnobex.SmartFlow.BusinessLogic
         private readonly ITmcClient _tmcClient;
         private readonly IDeviceInfo _deviceInfo;
         private readonly IStatusCodeHelper _statusCodeHelper;
+        private readonly ISystems _systems;
+        private readonly IRmqServiceController _rmqServiceController;
 
-        public TmcLoginLogic(BaseLogicParameters parameters, ITmcClient tmcClient, IDeviceInfo deviceInfo, IStatusCodeHelper statusCodeHelper) : base(parameters)
+        public TmcLoginLogic(BaseLogicParameters parameters, ITmcClient tmcClient, IDeviceInfo deviceInfo, IStatusCodeHelper statusCodeHelper,
+            ISystems systems, IRmqServiceController rmqServiceController) : base(parameters)
         {
             _tmcClient = tmcClient;
             _deviceInfo = deviceInfo;
             _statusCodeHelper = statusCodeHelper;
+            _systems = systems;
+            _rmqServiceController = rmqServiceController;
         }
 
         /// <summary>
@@ -37,6 +46,37 @@ namespace Elnobex.SmartFlow.BusinessLogic
         public static bool IsVehicleConfigured(ISmartflowApp app)
         {
             return !string.IsNullOrWhiteSpace(app.Vehicle?.VehicleId);
+        }
+
+        /// <summary>
+        /// Logs the driver on with the PIN the logon step holds and keeps the logon in the session.
+        /// A refused logon shows why and leaves the driver on the step.
+        /// </summary>
+        public async Task<bool> TriggerLogonByPinAsync(EventTriggerArgs eventTriggerArgs)
+        {
+            var pin = ((LoginDetails)eventTriggerArgs.Workflow.CurrentStep.DataSource).Pin;
+            try
+            {
+                var system = HostSystemProvider.GetActiveSystem();
+                var rwsLogon = await _tmcClient.PerformLogonByPin(pin, _deviceInfo.DeviceId(), Systems.GetUserLogonDeviceFromSystem(system), App.UserIsSubcontractor);
+                _systems.AddLogonResponseToSystem(system, rwsLogon);
+
+                // The PIN is the session's username, as in the route id logon.
+                App.TmcUserSession.Username = pin;
+                App.TmcUserSession.Driver = rwsLogon.Driver;
+                App.TmcUserSession.PlannedVehicle = rwsLogon.PlannedVehicle;
+                App.TmcUserSession.Tractor = new Resource(rwsLogon.Tractor);
+                App.IsLoggedIn = true;
+                App.SaveState();
+
+                _rmqServiceController.StartService();
+                return true;
+            }
+            catch (Exception ex)
+            {
+                await ShowErrorAsync(ex);
+                return false;
+            }
         }
 
         public async Task<bool> RefreshAvailableJourneysAsync()

@@ -3,6 +3,9 @@ using Android.App;
 using Android.Content;
 using Elnobex.Mobile.RMQService.Android;
 using Elnobex.SmartFlow.RmqService;
+using Xamarin.Forms;
+
+[assembly: Dependency(typeof(Elnobex.SmartFlow.Droid.RmqService.RmqServiceController))]
 
 namespace Elnobex.SmartFlow.Droid.RmqService
 {

@@ -1,6 +1,9 @@
 using Elnobex.SmartFlow.VehiclePlatform;
 using Elnobex.SmartFlow.Droid.VehiclePlatform.Calvarex;
 using Elnobex.SmartFlow.Exceptions;
+using Xamarin.Forms;
+
+[assembly: Dependency(typeof(Elnobex.SmartFlow.Droid.VehiclePlatform.VehiclePlatformFactory))]
 
 namespace Elnobex.SmartFlow.Droid.VehiclePlatform
 {
