@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+using Android.Runtime;
+using AndroidHost;
+using Couchbase.Lite;
+using Elnobex.Mobile.Core.Data.Couchbase;
+using Elnobex.Mobile.IocContainer.IoC;
+using Elnobex.Mobile.Logging;
+using Elnobex.Mobile.RMQService;
+using Elnobex.Mobile.RMQService.Android;
+using Elnobex.Mobile.RMQService.Core;
+using Elnobex.Mobile.RMQService.HttpClient;
+using Elnobex.Mobile.RMQService.Services;
+using Elnobex.SmartFlow.Droid.RmqService;
+using Elnobex.Tests.Tracking;
+using Xunit;
+
+namespace Elnobex.Tests.Queue
+{
+    public class AndroidRmqServiceTests
+    {
+        [Fact]
+        public void StartingRunsTheServiceInTheForegroundAndStoppingEndsIt()
+        {
+            using var session = new HostSession(new HostOptions { AppDataDirectory = Path.Combine(Path.GetTempPath(), "elnobex-phone-" + Guid.NewGuid()) });
+            var database = new CouchbaseDataService();
+            database.Init("rmq", new DatabaseConfiguration { Directory = Path.Combine(PhoneHost.AppDataDirectory, "db") });
+            var container = new Container();
+            container.BindToConstant<ILogger>(new TestLogger());
+            container.BindToConstant<IRmqData>(new RmqDataStore(database, new TestLogger()));
+            container.BindToConstant<IHttpClientProvider>(null);
+            container.BindToConstant<IArchiveService>(null);
+            ServiceLocator.SetContainer(container);
+            container.BindToConstant<IRmqProcessor>(new RmqProcessorAndroidImp());
+            var rmqService = new RmqServiceAndroidImp();
+            container.BindToConstant<IRmqService>(rmqService);
+            var controller = new RmqServiceController();
+
+            controller.StartService();
+            PhoneHost.WaitForIdle(TimeSpan.FromMilliseconds(200), TimeSpan.FromSeconds(10));
+
+            var service = Assert.IsType<AndroidRmqService>(Assert.Single(PhoneHost.RunningServices));
+            Assert.True(service.IsForeground);
+            Assert.Single(PhoneHost.Notifications);
+            Assert.Same(service, rmqService.Service);
+
+            controller.StopService();
+            PhoneHost.WaitForIdle(TimeSpan.FromMilliseconds(200), TimeSpan.FromSeconds(10));
+
+            Assert.Empty(PhoneHost.RunningServices);
+            database.Database.Close();
+        }
+    }
+}
