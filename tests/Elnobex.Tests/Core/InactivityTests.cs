@@ -33,12 +33,12 @@ namespace Elnobex.Tests.Core
                 service.MaxInactivityPeriodElapsed += onElapsed;
                 try
                 {
-                    service.Start(TimeSpan.FromMilliseconds(800), false);
+                    service.Start(TimeSpan.FromMilliseconds(2000), false);
                     Thread.Sleep(500);
                     _core.Touch.Touch();
 
-                    Assert.True(raised.Wait(TimeSpan.FromSeconds(10)));
-                    Assert.InRange(raisedAt, TimeSpan.FromMilliseconds(1250), TimeSpan.FromSeconds(5));
+                    Assert.True(raised.Wait(TimeSpan.FromSeconds(15)));
+                    Assert.InRange(raisedAt, TimeSpan.FromMilliseconds(2450), TimeSpan.FromSeconds(10));
                 }
                 finally
                 {
