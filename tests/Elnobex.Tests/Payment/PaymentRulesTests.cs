@@ -8,8 +8,7 @@ using Elnobex.Mobile.Payment.Factories;
 using Elnobex.Mobile.Payment.Helpers;
 using Elnobex.Mobile.Payment.Model;
 using Elnobex.Mobile.Payment.Validators;
-using NLog.Config;
-using NLog.Targets;
+using Elnobex.Tests.Tracking;
 using Xunit;
 
 namespace Elnobex.Tests.Payment
@@ -45,7 +44,7 @@ namespace Elnobex.Tests.Payment
             flow.ModalAnswers.Enqueue(true);   // clause again
             flow.ModalAnswers.Enqueue(true);   // wallet
 
-            await new PaymentCompletionHandlerFactory(flow, new NullLogger()).Create().CompletePaymentAsync();
+            await new PaymentCompletionHandlerFactory(flow, new TestLogger()).Create().CompletePaymentAsync();
 
             Assert.Equal(new[] { "clause", "wallet", "clause", "wallet", "complete" }, flow.Steps);
             Assert.Null(flow.PaymentModel.CashPayment.PaymentReferenceNumber);
@@ -64,7 +63,7 @@ namespace Elnobex.Tests.Payment
                 CapturePaymentReference = true
             });
 
-            await new PaymentCompletionHandlerFactory(flow, new NullLogger()).Create().CompletePaymentAsync();
+            await new PaymentCompletionHandlerFactory(flow, new TestLogger()).Create().CompletePaymentAsync();
 
             Assert.Equal(new[] { "complete" }, flow.Steps);
         }
@@ -127,24 +126,6 @@ namespace Elnobex.Tests.Payment
             public void SavePaymentModel() => throw new NotSupportedException();
             public void ResetCardPaymentAppState() => throw new NotSupportedException();
             public void CompleteCurrentPageWithResult() => throw new NotSupportedException();
-        }
-
-        private class NullLogger : ILogger
-        {
-            public bool UseEncryption { get; set; }
-            public void LogMessage(LogLevel level, string text, string fileName = "", params object[] args) { }
-            public void LogException(LogLevel level, Exception ex) { }
-            public void LogEvent(string text) { }
-            public void LogEvent(string text, Dictionary<string, object> properties) { }
-            public void AddOrReplaceEventProperty(string name, object value) { }
-            public void RemoveEventProperty(string name) { }
-            public void CompleteTimedEvent(Guid eventId, string text, Dictionary<string, object> properties = null) { }
-            public string EncryptWithLogFileKey(string plainText) => plainText;
-            public Task RunTimedEvent(Func<Task> func, string eventText, Dictionary<string, object> properties = null) => func();
-            public Task<T> RunTimedEvent<T>(Func<Task<T>> func, string eventText, Dictionary<string, object> properties = null) => func();
-            public Guid StartTimedEvent() => Guid.NewGuid();
-            public void AddTarget(Target target, LoggingRule loggingRule) { }
-            public Task LogInfoAsync(string text) => Task.CompletedTask;
         }
     }
 }
