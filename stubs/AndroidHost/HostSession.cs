@@ -170,6 +170,13 @@ namespace AndroidHost
 							answer = null;
 							break;
 						}
+						// As on Android, back cancels an open action sheet: it closes with no choice.
+						if (OpenAlerts().OfType<ActionSheetArguments>().LastOrDefault() is ActionSheetArguments sheet)
+						{
+							sheet.SetResult(null);
+							answer = null;
+							break;
+						}
 						PhoneHost.RunOnMainThread(() =>
 						{
 							if (PhoneHost.CurrentActivity is Activity current)
@@ -182,7 +189,7 @@ namespace AndroidHost
 						answer = null;
 						break;
 					case "qr":
-						answer = rest.Length == 0 ? "Use: qr <text>" : camera.Show(rest) ? null : "No camera scanner is open.";
+						answer = rest.Length == 0 ? "Use: qr <text>" : camera.Show(rest.Replace("\\n", "\n")) ? null : "No camera scanner is open.";
 						break;
 					case "gps":
 						answer = Gps(rest);

@@ -4,6 +4,7 @@
 // password (Basic auth), haulier PIN and driver tag, journey logon (by driver, trailer, route id or
 // journey id), next planned journey, and the matching log offs. The app builds its URLs with doubled
 // slashes (base + "/" + version + "/path"), so the path is read segment by segment.
+using System.IO.Compression;
 using System.Text;
 using System.Text.Json.Nodes;
 
@@ -17,11 +18,18 @@ public static class SmartFlowTmc
     const int DriverDoesNotExist = 4064;
 
     static readonly Dictionary<string, string> Sessions = new();
+    static readonly List<JsonObject> DeviceLogs = new();
 
     public static void Map(WebApplication app)
     {
         SmartFlowStore.Load(app);
         app.MapMethods("/tmc/{**path}", new[] { "GET", "POST", "PUT", "DELETE" }, Handle);
+        // The logs that devices upload, as kept.
+        app.MapGet("/tmc-device-logs", () =>
+        {
+            lock (DeviceLogs)
+                return SmartFlowStore.Json(new JsonArray(DeviceLogs.Select(l => l.DeepClone()).ToArray()));
+        });
     }
 
     static async Task<IResult> Handle(HttpRequest request, string path)
@@ -35,6 +43,8 @@ public static class SmartFlowTmc
             return Results.NotFound();
 
         var route = segments[2..];
+        if (request.Method == "PUT" && route is ["device", var logDeviceId, "uploadLog"])
+            return await UploadLog(segments[0], logDeviceId, request);
         var body = await SmartFlowStore.ReadBody(request);
         var method = request.Method;
 
@@ -129,6 +139,26 @@ public static class SmartFlowTmc
         var header = request.Headers.Authorization.ToString();
         lock (Sessions)
             Sessions.Remove(header.StartsWith("Basic ", StringComparison.OrdinalIgnoreCase) ? header[6..].Trim() : header);
+        return Results.Ok();
+    }
+
+    // A device's zipped log: kept with its subject and the files in the zip.
+    static async Task<IResult> UploadLog(string system, string deviceId, HttpRequest request)
+    {
+        var zip = new MemoryStream();
+        await request.Body.CopyToAsync(zip);
+        JsonArray files;
+        try
+        {
+            using var archive = new ZipArchive(zip, ZipArchiveMode.Read);
+            files = new JsonArray(archive.Entries.Select(e => (JsonNode)new JsonObject { ["name"] = e.FullName, ["length"] = e.Length }).ToArray());
+        }
+        catch (InvalidDataException)
+        {
+            return SmartFlowStore.Error(400, 400, "The log is not a zip file");
+        }
+        lock (DeviceLogs)
+            DeviceLogs.Add(new JsonObject { ["system"] = system, ["deviceId"] = deviceId, ["subject"] = (string)request.Query["subject"], ["files"] = files });
         return Results.Ok();
     }
 

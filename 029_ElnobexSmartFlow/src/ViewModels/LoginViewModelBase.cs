@@ -70,6 +70,14 @@ namespace Elnobex.SmartFlow.ViewModels
 
         public ICommand SelectLanguageCommand { get; }
 
+        public override void OnAppearing()
+        {
+            base.OnAppearing();
+            // The flag of the app's language; one with no flag leaves the language as it is.
+            LanguageFlag = flags.TryGetValue(System.Globalization.CultureInfo.CurrentUICulture.Name, out var flag) ? flag : null;
+            OnPropertyChanged(nameof(CanChangeLanguage));
+        }
+
         private async Task SelectLanguageAsync(object flag)
         {
             // Ignores taps while busy or while one is still being handled, so only one language

@@ -71,6 +71,8 @@ namespace Elnobex.SmartFlow.ViewModels
                     // runs on it after the menu has closed.
                     Menu.MenuTitle = _lastSelectedSystem.Name;
                     Menu.OpenMenuAsync();
+                    // The list reads the selection back as null, so the same row can be tapped again.
+                    OnPropertyChanged(nameof(SelectedSystem));
                 }
             }
         }
