@@ -41,8 +41,11 @@ namespace Elnobex.SmartFlow
             foreach (dynamic hostSystem in hostSystems)
             {
                 if (hostSystem == null) continue;
+                // The system keeps its id: its service connection, vehicle profiles, task
+                // definitions, clauses and preferences are all stored under it.
                 var newHostSystem = new HostSystem
                 {
+                    Id = hostSystem.Id,
                     Name = hostSystem.Name,
                     IsActive = hostSystem.IsActive,
                     WorkflowId = hostSystem.WorkflowId,

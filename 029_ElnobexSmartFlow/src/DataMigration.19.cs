@@ -35,7 +35,6 @@ namespace Elnobex.SmartFlow
             }
 
             logger.LogMessage(LogLevel.Debug, $"{Tag} - Migrating RmqMessages to couchbase");
-            var rmqService = IoC.ServiceLocator.Resolve<IRmqService>();
             var rmqMessageModels = RealmGetAll(migration.NewRealm, "RMQMessage");
             
             // The null check is a guard only, since RealmGetAll never returns null; on failure it
@@ -46,6 +45,9 @@ namespace Elnobex.SmartFlow
                 return;
             }
             logger.LogMessage(LogLevel.Debug, $"{Tag} - Migrating {rmqMessageModels.Count()} RmqMessages to couchbase");
+            // Resolved only when there are messages to move: the migration runs while the app is
+            // being built, before the queue's HTTP client is bound.
+            var rmqService = IoC.ServiceLocator.Resolve<IRmqService>();
             foreach (var modelObj in rmqMessageModels)
             {
                 var rmqMessage = new RmqMessage()

@@ -61,6 +61,11 @@ namespace Elnobex.Tests.SmartFlowStart
         }
 
         /// <summary>
+        /// The back office goes down: the phone's calls to the servers are refused from now on.
+        /// </summary>
+        protected Task StopServers() => _servers.StopAsync();
+
+        /// <summary>
         /// The lines that provision the phone with a code of stubs/Servers/data.
         /// </summary>
         protected static string[] Provision(string code) => new[] { "type Provisioning code " + code, "tap Continue" };

@@ -46,5 +46,20 @@ namespace Elnobex.SmartFlow.Data.Legacy
 
         [Preserve]
         public string VehicleProfilesVersion { get; set; }
+
+        [Preserve]
+        public string WorkflowVersion { get; set; }
+
+        [Preserve]
+        public string ConfigurationVersion { get; set; }
+
+        [Preserve]
+        public string CapabilitiesVersion { get; set; }
+
+        [Preserve]
+        public IList<SmartFlow.ClauseCode> ClauseCodes { get; } = new List<SmartFlow.ClauseCode>();
+
+        [Preserve]
+        public string ClauseCodeVersion { get; set; }
     }
 }
