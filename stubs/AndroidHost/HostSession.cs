@@ -67,6 +67,7 @@ namespace AndroidHost
 		readonly List<object> alerts = new List<object>();
 		readonly DataWedge dataWedge = new DataWedge();
 		readonly Camera camera = new Camera();
+		readonly Vehicle vehicle;
 		List<Page> shownPages = new List<Page>();
 		Activity activity;
 		bool closed;
@@ -97,6 +98,8 @@ namespace AndroidHost
 			PhoneHost.ActivityFinished += OnActivityFinished;
 			PhoneHost.Crashed += OnCrash;
 			PhoneHost.BroadcastSent += dataWedge.OnBroadcast;
+			vehicle = new Vehicle(AddEvent);
+			PhoneHost.BroadcastSent += vehicle.OnBroadcast;
 			CrossMedia.CameraCapture = cameraOptions => camera.TakePicture();
 			MobileBarcodeScanner.Camera = () =>
 			{
@@ -193,6 +196,17 @@ namespace AndroidHost
 						break;
 					case "gps":
 						answer = Gps(rest);
+						break;
+					// The in-vehicle tablet: its vehicle unit, the home button, the navigation app's quick-launch button.
+					case "vehicle":
+						answer = vehicle.Switch(rest);
+						break;
+					case "home":
+						PhoneHost.SendToBackground();
+						answer = "(the app is in the background)";
+						break;
+					case "quicklaunch":
+						answer = vehicle.TapQuickLaunch();
 						break;
 					case "wait":
 						answer = Wait(rest);
@@ -481,6 +495,8 @@ namespace AndroidHost
 			PhoneHost.Crashed -= OnCrash;
 			PhoneHost.BroadcastSent -= dataWedge.OnBroadcast;
 			dataWedge.Detach();
+			PhoneHost.BroadcastSent -= vehicle.OnBroadcast;
+			vehicle.Detach();
 			camera.Cancel();
 			CrossMedia.CameraCapture = null;
 			MobileBarcodeScanner.Camera = null;
@@ -535,7 +551,7 @@ namespace AndroidHost
 				}
 				var toolbar = pages.SelectMany(p => p.ToolbarItems).Where(t => !string.IsNullOrEmpty(t.Text)).ToList();
 				if (toolbar.Count > 0)
-					sb.AppendLine("toolbar: " + string.Join(" ", toolbar.Select(t => "(" + t.Text + ")")));
+					sb.AppendLine("toolbar: " + string.Join(" ", toolbar.Select(t => StatusIcon(t) is string icon ? "[" + icon + "]" : "(" + t.Text + ")")));
 				if (top.IsBusy)
 					sb.AppendLine("(busy)");
 				WriteElement(top, 0);
@@ -552,6 +568,12 @@ namespace AndroidHost
 				}
 				return sb.ToString().TrimEnd();
 			}
+
+			/// <summary>A toolbar item that does nothing when tapped is a status icon: its picture is what it shows.</summary>
+			static string StatusIcon(ToolbarItem item)
+				=> item.Command == null && typeof(MenuItem).GetField(nameof(MenuItem.Clicked), BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(item) == null
+					? (item.IconImageSource as FileImageSource)?.File
+					: null;
 
 			void WriteDialog(string title, string message, IEnumerable<string> buttons)
 			{

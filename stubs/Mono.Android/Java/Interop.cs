@@ -43,6 +43,8 @@ namespace Java.Interop
 		public JniArgumentValue(double value) => this.value = BitConverter.DoubleToInt64Bits(value);
 
 		public JniArgumentValue(JniObjectReference value) => this.value = (long)value.Handle;
+
+		internal long Value => value;
 	}
 
 	public sealed class JniType
@@ -99,17 +101,20 @@ namespace Java.Interop
 			{
 			}
 
-			public unsafe void InvokeVirtualVoidMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) { }
+			public unsafe void InvokeVirtualVoidMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters)
+				=> JavaServices.Call(members, encodedMember, self, parameters);
 
 			public unsafe void InvokeAbstractVoidMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) { }
 
 			public unsafe void InvokeNonvirtualVoidMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) { }
 
-			public unsafe bool InvokeVirtualBooleanMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => false;
+			public unsafe bool InvokeVirtualBooleanMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters)
+				=> JavaServices.Call(members, encodedMember, self, parameters) is true;
 
 			public unsafe bool InvokeAbstractBooleanMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => false;
 
-			public unsafe int InvokeVirtualInt32Method(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => 0;
+			public unsafe int InvokeVirtualInt32Method(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters)
+				=> Convert.ToInt32(JavaServices.Call(members, encodedMember, self, parameters) ?? 0);
 
 			public unsafe int InvokeAbstractInt32Method(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => 0;
 
@@ -144,6 +149,8 @@ namespace Java.Interop
 			/// </summary>
 			public unsafe JniObjectReference InvokeObjectMethod(string encodedMember, JniArgumentValue* parameters)
 			{
+				if (JavaServices.Call(members, encodedMember, null, parameters) is object answer)
+					return JavaServices.Reference(answer);
 				if (!encodedMember.EndsWith(".()L" + members.JniPeerTypeName + ";"))
 					return default;
 				lock (members)

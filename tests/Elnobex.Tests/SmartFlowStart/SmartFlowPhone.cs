@@ -29,6 +29,11 @@ namespace Elnobex.Tests.SmartFlowStart
 
         protected HttpClient Servers { get; private set; }
 
+        /// <summary>
+        /// The handset's maker and model (ANDROIDHOST_DEVICE), when the phone is a particular one.
+        /// </summary>
+        protected string Device { get; set; }
+
         protected string AppData => Path.Combine(PhoneFolder, "smartflow");
 
         private string Hosts => Path.Combine(PhoneFolder, "hosts");
@@ -87,6 +92,8 @@ namespace Elnobex.Tests.SmartFlowStart
             start.ArgumentList.Add("smartflow");
             start.Environment["ANDROIDHOST_APPDATA"] = AppData;
             start.Environment["ANDROIDHOST_HOSTS"] = Hosts;
+            if (Device != null)
+                start.Environment["ANDROIDHOST_DEVICE"] = Device;
 
             using var phone = Process.Start(start);
             var output = phone.StandardOutput.ReadToEndAsync();

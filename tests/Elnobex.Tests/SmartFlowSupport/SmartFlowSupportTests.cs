@@ -126,6 +126,18 @@ namespace Elnobex.Tests.SmartFlowSupport
         }
 
         [Fact]
+        public void VehiclePlatform_TheIndicatorFollowsTheVehicleUnitAndQuickLaunchBringsTheAppBack()
+        {
+            Device = "Calvarex VT3";
+            Run(Lines(Provision("TRIAL24"), new[] { "type Driver id 4711", "tap Logon" }));
+
+            var screens = Run("show", "vehicle off", "home", "quicklaunch");
+
+            var connected = After(After(screens, "=== On shift menu ==="), "[ic_vehicleplatform_connected.png]");
+            After(After(After(connected, "[ic_vehicleplatform_disconnected.png]"), "quick-launch button set"), "quick-launch button cleared");
+        }
+
+        [Fact]
         public void Migration_AnOlderRealmDatabaseMovesIntoCouchbaseOnTheFirstStart()
         {
             var files = Path.Combine(AppData, "files");
