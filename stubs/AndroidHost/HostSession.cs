@@ -67,6 +67,7 @@ namespace AndroidHost
 		readonly List<object> alerts = new List<object>();
 		readonly DataWedge dataWedge = new DataWedge();
 		readonly Camera camera = new Camera();
+		readonly VehicleUnit vehicleUnit = new VehicleUnit();
 		List<Page> shownPages = new List<Page>();
 		Activity activity;
 		bool closed;
@@ -190,11 +191,14 @@ namespace AndroidHost
 					case "wait":
 						answer = Wait(rest);
 						break;
+					case "card":
+						answer = vehicleUnit.Card(rest);
+						break;
 					case "quit":
 						closed = true;
 						return "bye";
 					default:
-						answer = "Unknown command. Use: tap <text>, type <field> <text>, back, show, scan <barcode>, qr <text>, gps <lat> <lon>, wait <seconds>, quit";
+						answer = "Unknown command. Use: tap <text>, type <field> <text>, back, show, scan <barcode>, qr <text>, gps <lat> <lon>, wait <seconds>, card <slot> [number], quit";
 						break;
 				}
 			}

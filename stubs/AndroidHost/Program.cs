@@ -12,7 +12,8 @@
 //   ANDROIDHOST_HOSTS      the phone's hosts file: lines "<address the app calls> <server on this machine>"
 // Input lines: tap <text>, type <field> <text>, back, show, quit, scan <barcode>, gps <lat> <lon>,
 // wait <seconds> (time passes: alarms come due), qr <text> (a QR code held up to the open camera scanner;
-// back closes the scanner instead). A picture taken with the camera is a blank image.
+// back closes the scanner instead), card <slot> [number] (a driver card put into or taken out of the
+// vehicle unit's tachograph slot 1 or 2). A picture taken with the camera is a blank image.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,7 +1,7 @@
 // Stand-in for the TMC RWS back office that SmartFlow reaches at its host system's TMC URL,
 // /tmc/{system}/{version}/... here. It answers the device and logon calls from the system it holds:
 // add a device (the system's configuration and capabilities), driver logon by PIN or by id and
-// password (Basic auth), haulier PIN and driver tag, journey logon (by driver, trailer, route id or
+// password (Basic auth) or by driver card, a vehicle by id, a driver's calendar entries, haulier PIN and driver tag, journey logon (by driver, trailer, route id or
 // journey id), next planned journey, and the matching log offs. The app builds its URLs with doubled
 // slashes (base + "/" + version + "/path"), so the path is read segment by segment.
 using System.Text;
@@ -15,6 +15,7 @@ public static class SmartFlowTmc
     const int NoJourneyExist = 4022;
     const int HaulierDoesNotExist = 4063;
     const int DriverDoesNotExist = 4064;
+    const int VehicleNotRecognised = 50108;
 
     static readonly Dictionary<string, string> Sessions = new();
 
@@ -43,6 +44,9 @@ public static class SmartFlowTmc
             ("POST", ["device", var deviceId]) => AddDevice(system, deviceId, body),
             ("POST", ["driverPIN", var pin, "device", var deviceId]) => LogonByPin(system, pin, deviceId, body),
             ("POST", ["driver", var driverId, "device", var deviceId]) => LogonById(system, request, driverId, deviceId, body),
+            ("POST", ["drivercard", var cardId, "device", var deviceId]) => LogonByCard(system, request, cardId, deviceId, body),
+            ("GET", ["vehicle", var vehicleId]) => Vehicle(system, vehicleId),
+            ("POST", ["driver", var driverId, "startCalendarEntry" or "calendarEntries"]) => CalendarEntry(system, driverId),
             ("DELETE", ["driverPIN", _, "device", _]) or ("DELETE", ["driver", _, "device", _]) or ("DELETE", ["drivercard", _, "device", _])
                 => LogOff(request),
             ("POST", ["haulierid", var haulierPin]) => HaulierId(system, haulierPin),
@@ -88,6 +92,32 @@ public static class SmartFlowTmc
             return SmartFlowStore.Error(401, UserDoesNotMatch, "User name and password do not match");
         return Logon(system, driver, deviceId, body);
     }
+
+    // The card logon's Basic password is the card id with its HMAC appended.
+    static IResult LogonByCard(JsonObject system, HttpRequest request, string cardId, string deviceId, JsonObject body)
+    {
+        var driver = SmartFlowStore.Items(system, "drivers").FirstOrDefault(d => SmartFlowStore.Same(SmartFlowStore.Text(d, "cardId"), cardId));
+        if (driver == null)
+            return SmartFlowStore.Error(400, DriverDoesNotExist, $"No driver holds card {cardId}");
+        var (_, password) = Basic(request);
+        if (password == null || !password.StartsWith(cardId + "_", StringComparison.Ordinal))
+            return SmartFlowStore.Error(401, UserDoesNotMatch, "Card token does not match the card");
+        return Logon(system, driver, deviceId, body);
+    }
+
+    static IResult Vehicle(JsonObject system, string vehicleId)
+    {
+        var vehicle = SmartFlowStore.Items(system, "vehicles").FirstOrDefault(v => SmartFlowStore.Same(SmartFlowStore.Text(v, "id"), vehicleId));
+        return vehicle == null
+            ? SmartFlowStore.Error(400, VehicleNotRecognised, $"Vehicle not recognised: {vehicleId}")
+            : SmartFlowStore.Json(vehicle.DeepClone());
+    }
+
+    // A task started or done by a driver goes into the driver's calendar.
+    static IResult CalendarEntry(JsonObject system, string driverId) =>
+        SmartFlowStore.Items(system, "drivers").Any(d => SmartFlowStore.Same(SmartFlowStore.Text(d, "id"), driverId))
+            ? Results.Ok()
+            : SmartFlowStore.Error(400, DriverDoesNotExist, $"Driver {driverId} does not exist");
 
     static IResult Logon(JsonObject system, JsonObject driver, string deviceId, JsonObject body)
     {

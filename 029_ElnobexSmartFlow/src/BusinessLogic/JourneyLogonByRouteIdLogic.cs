@@ -13,6 +13,7 @@ using Elnobex.SmartFlow.Helpers;
 using Elnobex.SmartFlow.RmqService;
 using Elnobex.SmartFlow.Workflows;
 using Elnobex.TMCRWSRequestMeta.Core.RequestObjects;
+using RwsLogon = Elnobex.TMCRWSRequestMeta.Core.ResponseObjects.RwsLogon;
 
 namespace Elnobex.SmartFlow.BusinessLogic
 {
@@ -173,16 +174,17 @@ namespace Elnobex.SmartFlow.BusinessLogic
 
         /// <summary>
         /// Logs the driver on by PIN and stores the result in the app session. Returns false after
-        /// an alert on any failure.
+        /// an alert on any failure. The logon flows share it: a user name or card logon passes its
+        /// own TMC call, given the device id and device, and its user name or card id as the PIN.
         /// </summary>
-        private async Task<bool> TryDriverLogon(string driverPin)
+        public async Task<bool> TryDriverLogon(string driverPin, Func<string, UserLogonDevice, Task<RwsLogon>> logon = null)
         {
             try
             {
                 var eventId = Logger.StartTimedEvent();
                 var deviceId = _deviceInfo.DeviceId();
                 var userLogonDevice = Systems.GetUserLogonDeviceFromSystem(_currentSystem);
-                var rwslogon = await _tmcClient.PerformLogonByPin(driverPin, deviceId, userLogonDevice, App.UserIsSubcontractor);
+                var rwslogon = await (logon?.Invoke(deviceId, userLogonDevice) ?? _tmcClient.PerformLogonByPin(driverPin, deviceId, userLogonDevice, App.UserIsSubcontractor));
                 // The logon response is attached to the active host system before the session is
                 // updated.
                 _systems.AddLogonResponseToSystem(_currentSystem, rwslogon);

@@ -27,17 +27,17 @@ namespace Elnobex.SmartFlow.BusinessLogic
         private readonly ITmcClient _tmcClient;
         private readonly IDeviceInfo _deviceInfo;
         private readonly IStatusCodeHelper _statusCodeHelper;
-        private readonly ISystems _systems;
         private readonly IRmqServiceController _rmqServiceController;
+        private readonly JourneyLogonByRouteIdLogic _journeyLogonByRouteIdLogic;
 
         public TmcLoginLogic(BaseLogicParameters parameters, ITmcClient tmcClient, IDeviceInfo deviceInfo, IStatusCodeHelper statusCodeHelper,
-            ISystems systems, IRmqServiceController rmqServiceController) : base(parameters)
+            IRmqServiceController rmqServiceController, JourneyLogonByRouteIdLogic journeyLogonByRouteIdLogic) : base(parameters)
         {
             _tmcClient = tmcClient;
             _deviceInfo = deviceInfo;
             _statusCodeHelper = statusCodeHelper;
-            _systems = systems;
             _rmqServiceController = rmqServiceController;
+            _journeyLogonByRouteIdLogic = journeyLogonByRouteIdLogic;
         }
 
         /// <summary>
@@ -52,31 +52,45 @@ namespace Elnobex.SmartFlow.BusinessLogic
         /// Logs the driver on with the PIN the logon step holds and keeps the logon in the session.
         /// A refused logon shows why and leaves the driver on the step.
         /// </summary>
-        public async Task<bool> TriggerLogonByPinAsync(EventTriggerArgs eventTriggerArgs)
+        public Task<bool> TriggerLogonByPinAsync(EventTriggerArgs eventTriggerArgs)
         {
             var pin = ((LoginDetails)eventTriggerArgs.Workflow.CurrentStep.DataSource).Pin;
-            try
-            {
-                var system = HostSystemProvider.GetActiveSystem();
-                var rwsLogon = await _tmcClient.PerformLogonByPin(pin, _deviceInfo.DeviceId(), Systems.GetUserLogonDeviceFromSystem(system), App.UserIsSubcontractor);
-                _systems.AddLogonResponseToSystem(system, rwsLogon);
+            return LogonAsync(_journeyLogonByRouteIdLogic.TryDriverLogon(pin));
+        }
 
-                // The PIN is the session's username, as in the route id logon.
-                App.TmcUserSession.Username = pin;
-                App.TmcUserSession.Driver = rwsLogon.Driver;
-                App.TmcUserSession.PlannedVehicle = rwsLogon.PlannedVehicle;
-                App.TmcUserSession.Tractor = new Resource(rwsLogon.Tractor);
-                App.IsLoggedIn = true;
-                App.SaveState();
+        /// <summary>
+        /// Logs the driver on with the TMC user name and password the logon step holds.
+        /// </summary>
+        public Task<bool> TriggerLogonByUsernameAsync(EventTriggerArgs eventTriggerArgs)
+        {
+            var details = (LoginDetails)eventTriggerArgs.Workflow.CurrentStep.DataSource;
+            return LogonAsync(_journeyLogonByRouteIdLogic.TryDriverLogon(details.Username,
+                (deviceId, device) => _tmcClient.PerformLogonByUsername(details.Username, details.Password, deviceId, device)));
+        }
 
-                _rmqServiceController.StartService();
-                return true;
-            }
-            catch (Exception ex)
+        /// <summary>
+        /// Logs the driver on with the driver card inserted in the vehicle unit; the step holds its
+        /// card id as the PIN.
+        /// </summary>
+        public Task<bool> TriggerLogonByDriverCardAsync(EventTriggerArgs eventTriggerArgs)
+        {
+            var cardId = ((LoginDetails)eventTriggerArgs.Workflow.CurrentStep.DataSource).Pin;
+            return LogonAsync(_journeyLogonByRouteIdLogic.TryDriverLogon(cardId,
+                (deviceId, device) => _tmcClient.PerformLogonByDriverCard(cardId, deviceId, device)));
+        }
+
+        /// <summary>
+        /// The messaging service starts once the driver is logged on.
+        /// </summary>
+        private async Task<bool> LogonAsync(Task<bool> logon)
+        {
+            if (!await logon)
             {
-                await ShowErrorAsync(ex);
                 return false;
             }
+
+            _rmqServiceController.StartService();
+            return true;
         }
 
         public async Task<bool> RefreshAvailableJourneysAsync()

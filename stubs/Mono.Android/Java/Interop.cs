@@ -43,6 +43,8 @@ namespace Java.Interop
 		public JniArgumentValue(double value) => this.value = BitConverter.DoubleToInt64Bits(value);
 
 		public JniArgumentValue(JniObjectReference value) => this.value = (long)value.Handle;
+
+		internal long Value => value;
 	}
 
 	public sealed class JniType
@@ -99,17 +101,20 @@ namespace Java.Interop
 			{
 			}
 
-			public unsafe void InvokeVirtualVoidMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) { }
+			public unsafe void InvokeVirtualVoidMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters)
+				=> JavaLibrary.Invoke(members, encodedMember, self, parameters);
 
 			public unsafe void InvokeAbstractVoidMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) { }
 
 			public unsafe void InvokeNonvirtualVoidMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) { }
 
-			public unsafe bool InvokeVirtualBooleanMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => false;
+			public unsafe bool InvokeVirtualBooleanMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters)
+				=> JavaLibrary.Invoke(members, encodedMember, self, parameters) != 0;
 
 			public unsafe bool InvokeAbstractBooleanMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => false;
 
-			public unsafe int InvokeVirtualInt32Method(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => 0;
+			public unsafe int InvokeVirtualInt32Method(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters)
+				=> (int)JavaLibrary.Invoke(members, encodedMember, self, parameters);
 
 			public unsafe int InvokeAbstractInt32Method(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => 0;
 
@@ -144,6 +149,9 @@ namespace Java.Interop
 			/// </summary>
 			public unsafe JniObjectReference InvokeObjectMethod(string encodedMember, JniArgumentValue* parameters)
 			{
+				var implemented = JavaLibrary.Invoke(members, encodedMember, null, parameters);
+				if (implemented != 0)
+					return new JniObjectReference((IntPtr)implemented);
 				if (!encodedMember.EndsWith(".()L" + members.JniPeerTypeName + ";"))
 					return default;
 				lock (members)
