@@ -896,8 +896,9 @@ namespace Elnobex.SmartFlow
 
         private void AutoLogoutFromTmcJourney()
         {
-            // An active journey is never logged off for inactivity.
-            if (this.TmcUserSession.JourneyFlowData.Journey.IsActive)
+            // An active journey is never logged off for inactivity; a driver on no journey (on shift)
+            // has none to keep.
+            if (this.TmcUserSession.JourneyFlowData?.Journey.IsActive == true)
             {
                 return;
             }

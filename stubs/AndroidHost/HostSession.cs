@@ -225,7 +225,9 @@ namespace AndroidHost
 		{
 			if (!double.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var seconds))
 				return "Use: wait <seconds>";
-			PhoneHost.AdvanceClock(TimeSpan.FromSeconds(seconds));
+			// Time passes for the whole phone: its alarms come due on the phone's clock as it runs, and the
+			// app's own timers run on this machine's clock, so the wait is a real one.
+			Thread.Sleep(TimeSpan.FromSeconds(seconds));
 			return null;
 		}
 

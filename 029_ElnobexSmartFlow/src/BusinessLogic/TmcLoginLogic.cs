@@ -9,6 +9,7 @@ using Elnobex.SmartFlow.Communications.Http;
 using Elnobex.SmartFlow.Communications.TmcService;
 using Elnobex.SmartFlow.Data;
 using Elnobex.SmartFlow.Data.SmartFlow;
+using Elnobex.SmartFlow.Application;
 using Elnobex.SmartFlow.Helpers;
 using Elnobex.SmartFlow.RmqService;
 using Elnobex.TMCRWSRequestMeta.Core.RequestObjects;
@@ -29,15 +30,18 @@ namespace Elnobex.SmartFlow.BusinessLogic
         private readonly IStatusCodeHelper _statusCodeHelper;
         private readonly IRmqServiceController _rmqServiceController;
         private readonly JourneyLogonByRouteIdLogic _journeyLogonByRouteIdLogic;
+        private readonly ISmartFlowInactivityService _smartFlowInactivityService;
 
         public TmcLoginLogic(BaseLogicParameters parameters, ITmcClient tmcClient, IDeviceInfo deviceInfo, IStatusCodeHelper statusCodeHelper,
-            IRmqServiceController rmqServiceController, JourneyLogonByRouteIdLogic journeyLogonByRouteIdLogic) : base(parameters)
+            IRmqServiceController rmqServiceController, JourneyLogonByRouteIdLogic journeyLogonByRouteIdLogic,
+            ISmartFlowInactivityService smartFlowInactivityService) : base(parameters)
         {
             _tmcClient = tmcClient;
             _deviceInfo = deviceInfo;
             _statusCodeHelper = statusCodeHelper;
             _rmqServiceController = rmqServiceController;
             _journeyLogonByRouteIdLogic = journeyLogonByRouteIdLogic;
+            _smartFlowInactivityService = smartFlowInactivityService;
         }
 
         /// <summary>
@@ -72,21 +76,30 @@ namespace Elnobex.SmartFlow.BusinessLogic
         /// Logs the driver on with the driver card inserted in the vehicle unit; the step holds its
         /// card id as the PIN.
         /// </summary>
-        public Task<bool> TriggerLogonByDriverCardAsync(EventTriggerArgs eventTriggerArgs)
+        public async Task<bool> TriggerLogonByDriverCardAsync(EventTriggerArgs eventTriggerArgs)
         {
             var cardId = ((LoginDetails)eventTriggerArgs.Workflow.CurrentStep.DataSource).Pin;
-            return LogonAsync(_journeyLogonByRouteIdLogic.TryDriverLogon(cardId,
+            var loggedOn = await LogonAsync(_journeyLogonByRouteIdLogic.TryDriverLogon(cardId,
                 (deviceId, device) => _tmcClient.PerformLogonByDriverCard(cardId, deviceId, device)));
+            // The journey follows the card: taking it out resets the journey.
+            App.TmcUserSession.LoggedOnViaDriverCard = loggedOn;
+            return loggedOn;
         }
 
         /// <summary>
-        /// The messaging service starts once the driver is logged on.
+        /// The messaging service, and the inactivity service where the system has it, start once
+        /// the driver is logged on.
         /// </summary>
         private async Task<bool> LogonAsync(Task<bool> logon)
         {
             if (!await logon)
             {
                 return false;
+            }
+
+            if (_smartFlowInactivityService.IsInactivityServiceEnabled)
+            {
+                _smartFlowInactivityService.StartInactivityService(false);
             }
 
             _rmqServiceController.StartService();
