@@ -1,8 +1,9 @@
 // Stand-in for the TMC RWS back office that SmartFlow reaches at its host system's TMC URL,
 // /tmc/{system}/{version}/... here. It answers the device and logon calls from the system it holds:
 // add a device (the system's configuration and capabilities), driver logon by PIN or by id and
-// password (Basic auth) or by driver card, a vehicle by id, a driver's calendar entries, haulier PIN and driver tag, journey logon (by driver, trailer, route id or
-// journey id), next planned journey, and the matching log offs. The app builds its URLs with doubled
+// password (Basic auth) or by driver card, a vehicle by id, a driver's calendar entries, haulier
+// PIN and driver tag, journey logon (by driver, trailer, route id or journey id), next planned
+// journey, and the matching log offs. The app builds its URLs with doubled
 // slashes (base + "/" + version + "/path"), so the path is read segment by segment.
 using System.Text;
 using System.Text.Json.Nodes;

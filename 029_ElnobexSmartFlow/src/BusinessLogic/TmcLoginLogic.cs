@@ -18,8 +18,9 @@ using Journey = Elnobex.SmartFlow.Data.SmartFlow.Journey;
 namespace Elnobex.SmartFlow.BusinessLogic
 {
     /// <summary>
-    /// Logs the driver on: by PIN, and to journeys that were not planned for the device (the
-    /// journeys on offer for the driver and the configured vehicle, and the logon to the one picked).
+    /// Logs the driver on: by PIN, TMC user name or driver card, and to journeys that were not
+    /// planned for the device (the journeys on offer for the driver and the configured vehicle, and
+    /// the logon to the one picked).
     /// </summary>
     public class TmcLoginLogic : BaseLogic, ITmcLoginLogic
     {
