@@ -480,6 +480,7 @@ namespace AndroidHost
 			PhoneHost.Crashed -= OnCrash;
 			PhoneHost.BroadcastSent -= dataWedge.OnBroadcast;
 			dataWedge.Detach();
+			vehicleUnit.Detach();
 			camera.Cancel();
 			CrossMedia.CameraCapture = null;
 			MobileBarcodeScanner.Camera = null;

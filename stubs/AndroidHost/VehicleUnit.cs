@@ -16,6 +16,8 @@ namespace AndroidHost
 	{
 		const string Sdk = "com/calvarex/sdk/lib/android/common/SDKInitializer";
 		const string Client = "com/calvarex/sdk/lib/android/vehicle/VehicleClient";
+		const string VersionUtils = "com/calvarex/sdk/lib/android/version/SdkVersionUtils";
+		const string SdkVersionClass = "com/calvarex/sdk/lib/version/SdkVersion";
 		const int PlatformVersion = 3;
 		const int LibVersion = 2;
 		// The topics of the tachograph's card slots 1 and 2.
@@ -50,11 +52,18 @@ namespace AndroidHost
 			JavaLibrary.Implement(Client, "registerForTopics.([I)V", (self, args) => Do(() => topics.UnionWith(JNIEnv.GetArray<int>((IntPtr)args[0]))));
 			JavaLibrary.Implement(Client, "unregisterFromTopic.(I)V", (self, args) => Do(() => topics.Remove((int)args[0])));
 			JavaLibrary.Implement(Client, "unregisterFromAllTopics.()V", (self, args) => Do(topics.Clear));
-			JavaLibrary.Implement("com/calvarex/sdk/lib/android/version/SdkVersionUtils",
-				"getPlatformVersion.(Landroid/content/Context;)Lcom/calvarex/sdk/lib/version/SdkVersion;", (self, args) => (long)Version(PlatformVersion));
-			JavaLibrary.Implement("com/calvarex/sdk/lib/android/version/SdkVersionUtils",
-				"getLibVersion.(Landroid/content/Context;)Lcom/calvarex/sdk/lib/version/SdkVersion;", (self, args) => (long)Version(LibVersion));
-			JavaLibrary.Implement("com/calvarex/sdk/lib/version/SdkVersion", "getVersionCode.()I", (self, args) => versions[self]);
+			JavaLibrary.Implement(VersionUtils, "getPlatformVersion.(Landroid/content/Context;)Lcom/calvarex/sdk/lib/version/SdkVersion;",
+				(self, args) => (long)NewVersion(PlatformVersion));
+			JavaLibrary.Implement(VersionUtils, "getLibVersion.(Landroid/content/Context;)Lcom/calvarex/sdk/lib/version/SdkVersion;",
+				(self, args) => (long)NewVersion(LibVersion));
+			JavaLibrary.Implement(SdkVersionClass, "getVersionCode.()I", (self, args) => versions[self]);
+		}
+
+		/// <summary>The unit goes with the phone.</summary>
+		public void Detach()
+		{
+			foreach (var jniClass in new[] { Sdk, Client, VersionUtils, SdkVersionClass })
+				JavaLibrary.Forget(jniClass);
 		}
 
 		/// <summary>
@@ -87,7 +96,7 @@ namespace AndroidHost
 				PhoneHost.Post(() => JavaLibrary.CallManaged(client, typeof(IVehicleClientCallback), callbackName));
 		}
 
-		IntPtr Version(int code)
+		IntPtr NewVersion(int code)
 		{
 			var version = JavaLibrary.NewObject(typeof(SdkVersion));
 			versions[version] = code;

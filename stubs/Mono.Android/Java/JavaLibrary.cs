@@ -21,6 +21,13 @@ namespace Java.Interop
 		public static void Implement(string jniClassName, string encodedMember, Method method)
 			=> methods[jniClassName + "/" + encodedMember] = method;
 
+		/// <summary>The library's class goes away with its device: its methods answer as an idle peer's again.</summary>
+		public static void Forget(string jniClassName)
+		{
+			foreach (var key in methods.Keys.Where(k => k.StartsWith(jniClassName + "/", StringComparison.Ordinal)))
+				methods.TryRemove(key, out _);
+		}
+
 		/// <summary>A new Java object of the bound type, with its managed peer.</summary>
 		public static IntPtr NewObject(Type peerType) => JNIEnv.NewPeer(peerType);
 
