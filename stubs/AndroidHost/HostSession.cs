@@ -211,11 +211,14 @@ namespace AndroidHost
 					case "wait":
 						answer = Wait(rest);
 						break;
+					case "card":
+						answer = vehicle.Card(rest);
+						break;
 					case "quit":
 						closed = true;
 						return "bye";
 					default:
-						answer = "Unknown command. Use: tap <text>, type <field> <text>, back, show, scan <barcode>, qr <text>, gps <lat> <lon>, wait <seconds>, quit";
+						answer = "Unknown command. Use: tap <text>, type <field> <text>, back, show, scan <barcode>, qr <text>, gps <lat> <lon>, wait <seconds>, card <slot> [number], quit";
 						break;
 				}
 			}
@@ -242,7 +245,9 @@ namespace AndroidHost
 		{
 			if (!double.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var seconds))
 				return "Use: wait <seconds>";
-			PhoneHost.AdvanceClock(TimeSpan.FromSeconds(seconds));
+			// Time passes for the whole phone: its alarms come due on the phone's clock as it runs, and the
+			// app's own timers run on this machine's clock, so the wait is a real one.
+			Thread.Sleep(TimeSpan.FromSeconds(seconds));
 			return null;
 		}
 

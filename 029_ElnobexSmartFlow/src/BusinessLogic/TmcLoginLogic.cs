@@ -9,6 +9,7 @@ using Elnobex.SmartFlow.Communications.Http;
 using Elnobex.SmartFlow.Communications.TmcService;
 using Elnobex.SmartFlow.Data;
 using Elnobex.SmartFlow.Data.SmartFlow;
+using Elnobex.SmartFlow.Application;
 using Elnobex.SmartFlow.Helpers;
 using Elnobex.SmartFlow.RmqService;
 using Elnobex.TMCRWSRequestMeta.Core.RequestObjects;
@@ -17,8 +18,9 @@ using Journey = Elnobex.SmartFlow.Data.SmartFlow.Journey;
 namespace Elnobex.SmartFlow.BusinessLogic
 {
     /// <summary>
-    /// Logs the driver on: by PIN, and to journeys that were not planned for the device (the
-    /// journeys on offer for the driver and the configured vehicle, and the logon to the one picked).
+    /// Logs the driver on: by PIN, TMC user name or driver card, and to journeys that were not
+    /// planned for the device (the journeys on offer for the driver and the configured vehicle, and
+    /// the logon to the one picked).
     /// </summary>
     public class TmcLoginLogic : BaseLogic, ITmcLoginLogic
     {
@@ -27,17 +29,20 @@ namespace Elnobex.SmartFlow.BusinessLogic
         private readonly ITmcClient _tmcClient;
         private readonly IDeviceInfo _deviceInfo;
         private readonly IStatusCodeHelper _statusCodeHelper;
-        private readonly ISystems _systems;
         private readonly IRmqServiceController _rmqServiceController;
+        private readonly JourneyLogonByRouteIdLogic _journeyLogonByRouteIdLogic;
+        private readonly ISmartFlowInactivityService _smartFlowInactivityService;
 
         public TmcLoginLogic(BaseLogicParameters parameters, ITmcClient tmcClient, IDeviceInfo deviceInfo, IStatusCodeHelper statusCodeHelper,
-            ISystems systems, IRmqServiceController rmqServiceController) : base(parameters)
+            IRmqServiceController rmqServiceController, JourneyLogonByRouteIdLogic journeyLogonByRouteIdLogic,
+            ISmartFlowInactivityService smartFlowInactivityService) : base(parameters)
         {
             _tmcClient = tmcClient;
             _deviceInfo = deviceInfo;
             _statusCodeHelper = statusCodeHelper;
-            _systems = systems;
             _rmqServiceController = rmqServiceController;
+            _journeyLogonByRouteIdLogic = journeyLogonByRouteIdLogic;
+            _smartFlowInactivityService = smartFlowInactivityService;
         }
 
         /// <summary>
@@ -52,31 +57,54 @@ namespace Elnobex.SmartFlow.BusinessLogic
         /// Logs the driver on with the PIN the logon step holds and keeps the logon in the session.
         /// A refused logon shows why and leaves the driver on the step.
         /// </summary>
-        public async Task<bool> TriggerLogonByPinAsync(EventTriggerArgs eventTriggerArgs)
+        public Task<bool> TriggerLogonByPinAsync(EventTriggerArgs eventTriggerArgs)
         {
             var pin = ((LoginDetails)eventTriggerArgs.Workflow.CurrentStep.DataSource).Pin;
-            try
-            {
-                var system = HostSystemProvider.GetActiveSystem();
-                var rwsLogon = await _tmcClient.PerformLogonByPin(pin, _deviceInfo.DeviceId(), Systems.GetUserLogonDeviceFromSystem(system), App.UserIsSubcontractor);
-                _systems.AddLogonResponseToSystem(system, rwsLogon);
+            return LogonAsync(_journeyLogonByRouteIdLogic.TryDriverLogon(pin));
+        }
 
-                // The PIN is the session's username, as in the route id logon.
-                App.TmcUserSession.Username = pin;
-                App.TmcUserSession.Driver = rwsLogon.Driver;
-                App.TmcUserSession.PlannedVehicle = rwsLogon.PlannedVehicle;
-                App.TmcUserSession.Tractor = new Resource(rwsLogon.Tractor);
-                App.IsLoggedIn = true;
-                App.SaveState();
+        /// <summary>
+        /// Logs the driver on with the TMC user name and password the logon step holds.
+        /// </summary>
+        public Task<bool> TriggerLogonByUsernameAsync(EventTriggerArgs eventTriggerArgs)
+        {
+            var details = (LoginDetails)eventTriggerArgs.Workflow.CurrentStep.DataSource;
+            return LogonAsync(_journeyLogonByRouteIdLogic.TryDriverLogon(details.Username,
+                (deviceId, device) => _tmcClient.PerformLogonByUsername(details.Username, details.Password, deviceId, device)));
+        }
 
-                _rmqServiceController.StartService();
-                return true;
-            }
-            catch (Exception ex)
+        /// <summary>
+        /// Logs the driver on with the driver card inserted in the vehicle unit; the step holds its
+        /// card id as the PIN.
+        /// </summary>
+        public async Task<bool> TriggerLogonByDriverCardAsync(EventTriggerArgs eventTriggerArgs)
+        {
+            var cardId = ((LoginDetails)eventTriggerArgs.Workflow.CurrentStep.DataSource).Pin;
+            var loggedOn = await LogonAsync(_journeyLogonByRouteIdLogic.TryDriverLogon(cardId,
+                (deviceId, device) => _tmcClient.PerformLogonByDriverCard(cardId, deviceId, device)));
+            // The journey follows the card: taking it out resets the journey.
+            App.TmcUserSession.LoggedOnViaDriverCard = loggedOn;
+            return loggedOn;
+        }
+
+        /// <summary>
+        /// The messaging service, and the inactivity service where the system has it, start once
+        /// the driver is logged on.
+        /// </summary>
+        private async Task<bool> LogonAsync(Task<bool> logon)
+        {
+            if (!await logon)
             {
-                await ShowErrorAsync(ex);
                 return false;
             }
+
+            if (_smartFlowInactivityService.IsInactivityServiceEnabled)
+            {
+                _smartFlowInactivityService.StartInactivityService(false);
+            }
+
+            _rmqServiceController.StartService();
+            return true;
         }
 
         public async Task<bool> RefreshAvailableJourneysAsync()
