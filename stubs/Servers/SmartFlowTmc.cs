@@ -2,8 +2,14 @@
 // /tmc/{system}/{version}/... here. It answers the device and logon calls from the system it holds:
 // add a device (the system's configuration and capabilities), driver logon by PIN or by id and
 // password (Basic auth), haulier PIN and driver tag, journey logon (by driver, trailer, route id or
-// journey id), next planned journey, and the matching log offs. The app builds its URLs with doubled
-// slashes (base + "/" + version + "/path"), so the path is read segment by segment.
+// journey id), next planned journey, and the matching log offs; the journeys on offer and the logon to
+// an unplanned one; the journey's activation, suspension (pause), resumption, completion and reset,
+// with the site events, calendar entries and system events that the device sends on the way. The
+// office side posts a site visit for a journey (POST .../office/journey/{id}/siteVisits): the visit
+// joins the journey and an update waits for the driver's device, which polls allMessages, fetches the
+// update and marks it received, acknowledged or failed. Every call that sends something is kept, in
+// order, and GET /tmc-received lists them. The app builds its URLs with doubled slashes (base + "/" +
+// version + "/path"), so the path is read segment by segment.
 using System.Text;
 using System.Text.Json.Nodes;
 
@@ -17,11 +23,19 @@ public static class SmartFlowTmc
     const int DriverDoesNotExist = 4064;
 
     static readonly Dictionary<string, string> Sessions = new();
+    static readonly List<JsonObject> Received = new();
 
     public static void Map(WebApplication app)
     {
         SmartFlowStore.Load(app);
+        lock (Received)
+            Received.Clear();
         app.MapMethods("/tmc/{**path}", new[] { "GET", "POST", "PUT", "DELETE" }, Handle);
+        app.MapGet("/tmc-received", () =>
+        {
+            lock (Received)
+                return SmartFlowStore.Json(new JsonArray(Received.Select(r => (JsonNode)r.DeepClone()).ToArray()));
+        });
     }
 
     static async Task<IResult> Handle(HttpRequest request, string path)
@@ -37,6 +51,11 @@ public static class SmartFlowTmc
         var route = segments[2..];
         var body = await SmartFlowStore.ReadBody(request);
         var method = request.Method;
+        if (method != "GET")
+        {
+            lock (Received)
+                Received.Add(new JsonObject { ["method"] = method, ["path"] = string.Join('/', route), ["body"] = body.DeepClone() });
+        }
 
         return (method, route) switch
         {
@@ -58,6 +77,22 @@ public static class SmartFlowTmc
                 ? SmartFlowStore.Error(400, NoJourneyExist, $"Journey {journeyId} does not exist")
                 : Results.Ok(),
             ("GET", ["driver", var driverId, "nextPlannedJourney"]) => NextPlannedJourney(system, driverId),
+            ("GET", ["driver", var driverId, "availableJourneys"]) => AvailableJourneys(system, driverId, request),
+            ("POST", ["journey", var journeyId, "MDT", "UnplannedLoggedOnMDT"]) => UnplannedJourneyLogon(system, journeyId, body),
+            ("POST", ["journey", var journeyId, "MDT", "activation" or "completion"]) => Taken(system, journeyId),
+            ("POST", ["journey", var journeyId, "siteVisit", _, "MDT", "arrival" or "enroute" or "PODPOC"]) => Taken(system, journeyId),
+            ("PUT", ["rule", _, "journey", var journeyId, "sendSystemEvent"]) => Taken(system, journeyId),
+            ("POST", ["journey", var journeyId, "MDT", "suspension"]) => Paused(system, journeyId, body["pauseJourney"]?.GetValue<bool>() ?? false),
+            ("POST", ["journey", var journeyId, "MDT", "resumeJourney"]) => Paused(system, journeyId, false),
+            ("POST", ["driver", var driverId, "startCalendarEntry" or "calendarEntries"]) => Driver(system, driverId) == null
+                ? SmartFlowStore.Error(400, DriverDoesNotExist, $"Driver {driverId} does not exist")
+                : Results.Ok(),
+            ("POST", ["office", "journey", var journeyId, "siteVisits"]) => AddSiteVisit(system, journeyId, body),
+            ("GET", [_, "allMessages"]) => AllMessages(system, request.Query["driver"]),
+            ("GET", ["journey", var journeyId, "update", var updateId]) => Update(system, journeyId, updateId) is JsonObject update
+                ? SmartFlowStore.Json(update["journey"]!.DeepClone())
+                : SmartFlowStore.Error(400, NoJourneyExist, $"No update {updateId} for journey {journeyId}"),
+            ("PUT", ["journey", var journeyId, "update", var updateId, "received" or "acknowledged" or "failed"]) => MarkUpdate(system, journeyId, updateId, route[^1]),
             _ => Results.NotFound()
         };
     }
@@ -192,6 +227,93 @@ public static class SmartFlowTmc
             ["journey"] = new JsonObject { ["ID"] = journey["journeyId"]!.DeepClone(), ["routeID"] = SmartFlowStore.Text(journey, "routeId") }
         });
     }
+
+    static IResult AvailableJourneys(JsonObject system, string driverId, HttpRequest request)
+    {
+        if (Driver(system, driverId) == null)
+            return SmartFlowStore.Error(400, DriverDoesNotExist, $"Driver {driverId} does not exist");
+        var tractorId = (string)request.Query["tractorId"];
+        var max = int.TryParse(request.Query["maxNumberOfJourneys"], out var m) ? m : 10;
+        // On offer: the journeys of no driver or of this one, with the driver's tractor when one is named.
+        var journeys = SmartFlowStore.Read(d => SmartFlowStore.Items(system, "journeys")
+            .Where(j => SmartFlowStore.Text(j, "driverId") == null || SmartFlowStore.Same(SmartFlowStore.Text(j, "driverId"), driverId))
+            .Where(j => string.IsNullOrEmpty(tractorId) || UsesResource(j, tractorId, false))
+            .Take(max)
+            .Select(j => j["journey"]!.DeepClone())
+            .ToArray());
+        return SmartFlowStore.Json(new JsonObject { ["journeys"] = new JsonArray(journeys) });
+    }
+
+    static IResult UnplannedJourneyLogon(JsonObject system, string journeyId, JsonObject body)
+    {
+        var driverId = SmartFlowStore.Text(body["driver"], "id");
+        if (Driver(system, driverId) == null)
+            return SmartFlowStore.Error(400, DriverDoesNotExist, $"Driver {driverId} does not exist");
+        var journey = Journey(system, journeyId);
+        var holder = SmartFlowStore.Text(journey, "driverId");
+        if (journey == null || (holder != null && !SmartFlowStore.Same(holder, driverId)))
+            return SmartFlowStore.Error(400, NoJourneyExist, $"Journey {journeyId} is not on offer");
+        SmartFlowStore.Read(d => journey["driverId"] = driverId);
+        return JourneyLogon(system, journeyId);
+    }
+
+    static IResult Taken(JsonObject system, string journeyId) =>
+        Journey(system, journeyId) == null ? SmartFlowStore.Error(400, NoJourneyExist, $"Journey {journeyId} does not exist") : Results.Ok();
+
+    static IResult Paused(JsonObject system, string journeyId, bool paused)
+    {
+        var journey = Journey(system, journeyId);
+        if (journey == null)
+            return SmartFlowStore.Error(400, NoJourneyExist, $"Journey {journeyId} does not exist");
+        SmartFlowStore.Read(d => journey["journey"]!["paused"] = paused);
+        return Results.Ok();
+    }
+
+    // The office adds a site visit: it joins the journey, and the update that carries it waits for the driver.
+    static IResult AddSiteVisit(JsonObject system, string journeyId, JsonObject siteVisit)
+    {
+        var journey = Journey(system, journeyId);
+        if (journey == null)
+            return SmartFlowStore.Error(400, NoJourneyExist, $"Journey {journeyId} does not exist");
+        var update = SmartFlowStore.Read(d =>
+        {
+            ((JsonArray)journey["journey"]!["siteVisits"]!).Add(siteVisit.DeepClone());
+            var updates = system["journeyUpdates"] as JsonArray ?? (JsonArray)(system["journeyUpdates"] = new JsonArray());
+            var changed = (JsonObject)journey["journey"]!.DeepClone();
+            changed["siteVisits"] = new JsonArray(siteVisit.DeepClone());
+            var added = new JsonObject { ["journeyID"] = int.Parse(journeyId), ["updateID"] = updates.Count + 1, ["journey"] = changed };
+            updates.Add(added);
+            return added;
+        });
+        return SmartFlowStore.Json(new JsonObject { ["journeyID"] = update["journeyID"]!.DeepClone(), ["updateID"] = update["updateID"]!.DeepClone() });
+    }
+
+    // The updates that the driver's device has not yet taken, for the journeys the driver holds.
+    static IResult AllMessages(JsonObject system, string driverId)
+    {
+        var updates = SmartFlowStore.Read(d => SmartFlowStore.Items(system, "journeyUpdates")
+            .Where(u => u["state"] == null)
+            .Where(u => SmartFlowStore.Same(SmartFlowStore.Text(Journey(system, SmartFlowStore.Text(u, "journeyID")), "driverId"), driverId))
+            .Select(u => (JsonNode)new JsonObject { ["journeyID"] = u["journeyID"]!.DeepClone(), ["updateID"] = u["updateID"]!.DeepClone() })
+            .ToArray());
+        return SmartFlowStore.Json(new JsonObject { ["messages"] = new JsonArray(), ["journeyUpdates"] = new JsonArray(updates) });
+    }
+
+    static JsonObject Update(JsonObject system, string journeyId, string updateId) =>
+        SmartFlowStore.Read(d => SmartFlowStore.Items(system, "journeyUpdates")
+            .FirstOrDefault(u => SmartFlowStore.Text(u, "journeyID") == journeyId && SmartFlowStore.Text(u, "updateID") == updateId));
+
+    static IResult MarkUpdate(JsonObject system, string journeyId, string updateId, string state)
+    {
+        var update = Update(system, journeyId, updateId);
+        if (update == null)
+            return SmartFlowStore.Error(400, NoJourneyExist, $"No update {updateId} for journey {journeyId}");
+        SmartFlowStore.Read(d => update["state"] = state);
+        return Results.Ok();
+    }
+
+    static JsonObject Driver(JsonObject system, string driverId) =>
+        SmartFlowStore.Items(system, "drivers").FirstOrDefault(d => SmartFlowStore.Same(SmartFlowStore.Text(d, "id"), driverId));
 
     static JsonObject Journey(JsonObject system, string journeyId) =>
         SmartFlowStore.Items(system, "journeys").FirstOrDefault(j => SmartFlowStore.Text(j["journey"], "journeyId") == journeyId);

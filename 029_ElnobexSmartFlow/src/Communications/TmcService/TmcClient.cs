@@ -388,7 +388,7 @@ namespace Elnobex.SmartFlow.Communications.TmcService
 
         public async Task<JourneyLogonResponse> PerformUnplannedJourneyLogon(JourneyLogon journeyLogon)
         {
-            var postJourneyLogonRequestMeta = GetRwsRequestMetaFactory().CreateJourneyLogonByJourneyIdRequestMeta(journeyLogon);
+            var postJourneyLogonRequestMeta = GetRwsRequestMetaFactory().CreateUnplannedJourneyLogon(journeyLogon);
             postJourneyLogonRequestMeta.AdditionalHeaders = IncludePinLogonTypeHeaderIfRequired(postJourneyLogonRequestMeta.AdditionalHeaders);
             
             var response = await _requestSender.SendRequestAsync<JourneyLogonResponse, BadRequest>(postJourneyLogonRequestMeta, _appClientProvider, "PerformUnplannedJourneyLogon");

@@ -429,6 +429,11 @@ namespace Elnobex.TMCRWSRequestMeta
         /// </summary>
         IRequestMeta<AvailableJourneys, BadRequest> CreateGetAvailableJourneys(string driverId, string tractorId, int maxNumberOfJourneys);
 
+        /// <summary>
+        /// Logs the driver on to a journey that was not planned for them.
+        /// </summary>
+        IRequestMeta<JourneyLogonResponse, BadRequest> CreateUnplannedJourneyLogon(JourneyLogon journeyLogon);
+
         IRequestMeta<object, BadRequest> CreateTrailerDropRequest(string trailerId, string tractorId, int? journeyId, double? latitude, double? longitude);
 
         IRequestMeta<Resource, BadRequest> CreateTrailerPickupRequest(string trailerId, TrailerPickupRequestBody trailerPickupRequestBody);

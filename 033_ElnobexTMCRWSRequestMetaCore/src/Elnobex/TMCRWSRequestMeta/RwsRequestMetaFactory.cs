@@ -730,6 +730,23 @@ namespace Elnobex.TMCRWSRequestMeta
             return _requestMetaHelper.CreateRequest<AvailableJourneys, BadRequest>(url, Method.Get);
         }
 
+        public IRequestMeta<JourneyLogonResponse, BadRequest> CreateUnplannedJourneyLogon(JourneyLogon journeyLogon)
+        {
+            // Same body as the journey-id logon, for a journey that was not planned for the driver.
+            var url = _baseSvcUrl + "/journey/" + Uri.EscapeDataString(journeyLogon.JourneyId.ToString()) + "/MDT/UnplannedLoggedOnMDT";
+            var requestObject = new JourneyLogonByJourneyIdBody
+            {
+                Device = journeyLogon.Device,
+                Driver = new Driver { Id = journeyLogon.DriverId },
+                Tractor = new Tractor { Id = journeyLogon.TractorId },
+                JourneyId = journeyLogon.JourneyId.ToString(),
+                TrailerId = journeyLogon.TrailerId,
+                LogonTime = journeyLogon.LogonTime
+            };
+
+            return _requestMetaHelper.CreateRequest<JourneyLogonResponse, BadRequest>(url, requestObject, Method.Post);
+        }
+
         public IRequestMeta<object, BadRequest> CreateTrailerDropRequest(string trailerId, string tractorId, int? journeyId, double? latitude, double? longitude)
         {
             var url = _baseSvcUrl + "/trailer/" + Uri.EscapeDataString(trailerId) + "/drop";
