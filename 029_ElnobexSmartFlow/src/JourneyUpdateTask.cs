@@ -124,6 +124,9 @@ namespace Elnobex.SmartFlow
                                 await _alertService.DisplayOKAlert(string.Empty, Strings.JourneyUpdateReceived);
                             }
 
+                            // The driver has seen the update once the alert is dismissed.
+                            await _tmcClient.AcknowledgeJourneyUpdate(ju.journeyID.ToString(), ju.updateID.ToString(), DateTime.UtcNow);
+
                             // The system notification is cancelled only once the driver has
                             // dismissed the in-app alert.
                             _platformNotificationService.Cancel(JourneyUpdateNotificationId);

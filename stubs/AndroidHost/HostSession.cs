@@ -35,6 +35,9 @@ namespace AndroidHost
 		/// <summary>The phone's maker and model, e.g. "CipherLab RS31" or "Zebra Technologies TC52".</summary>
 		public string Device { get; set; }
 
+		/// <summary>The permissions the phone's user has turned down, comma-separated, e.g. "android.permission.ACCESS_BACKGROUND_LOCATION".</summary>
+		public string DeniedPermissions { get; set; }
+
 		/// <summary>How long the UI thread must be quiet before a screen counts as shown.</summary>
 		public TimeSpan Quiet { get; set; } = TimeSpan.FromMilliseconds(300);
 
@@ -89,6 +92,8 @@ namespace AndroidHost
 				Android.OS.Build.Manufacturer = split < 0 ? parts : parts.Substring(0, split);
 				Android.OS.Build.Model = split < 0 ? parts : parts.Substring(split + 1);
 			}
+			foreach (var permission in (options.DeniedPermissions ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+				PhoneHost.DeniedPermissions.Add(permission);
 			if (PhoneHost.ProviderDirectory != null)
 				PhoneHost.InstallApp("com.elnobex.smartpod");
 

@@ -10,6 +10,7 @@
 //   ANDROIDHOST_PRINTER    the file the Bluetooth printer writes what it receives to; default ./phone/printer.out
 //   ANDROIDHOST_DEVICE     the handset's maker and model, e.g. "CipherLab RS31" or "Zebra Technologies TC52"
 //   ANDROIDHOST_HOSTS      the phone's hosts file: lines "<address the app calls> <server on this machine>"
+//   ANDROIDHOST_DENIED     the permissions the user has turned down, e.g. android.permission.ACCESS_BACKGROUND_LOCATION
 // Input lines: tap <text>, type <field> <text>, back, show, quit, scan <barcode>, gps <lat> <lon>,
 // wait <seconds> (time passes: alarms come due), qr <text> (a QR code held up to the open camera scanner;
 // back closes the scanner instead). A picture taken with the camera is a blank image.
@@ -44,6 +45,7 @@ namespace AndroidHost
 				ProviderDirectory = Environment.GetEnvironmentVariable("ANDROIDHOST_PROVIDERS") ?? Path.Combine(phone, "providers"),
 				PrinterOutputFile = Environment.GetEnvironmentVariable("ANDROIDHOST_PRINTER") ?? Path.Combine(phone, "printer.out"),
 				Device = Environment.GetEnvironmentVariable("ANDROIDHOST_DEVICE"),
+				DeniedPermissions = Environment.GetEnvironmentVariable("ANDROIDHOST_DENIED"),
 			};
 			using (var session = new HostSession(options))
 			{

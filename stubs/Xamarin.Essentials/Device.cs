@@ -1,6 +1,6 @@
 // Stand-in for Xamarin.Essentials AppInfo, Battery, Permissions, Geolocation and Location on the phone:
 // read from the running app's assembly and from the phone's Mono.Android stand-in (permissions answered
-// granted, GPS fixes from the host).
+// as the phone's user answers them, GPS fixes from the host).
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -79,9 +79,22 @@ namespace Xamarin.Essentials
 
             public override Task<PermissionStatus> CheckStatusAsync() => Task.FromResult(Status());
 
-            public override Task<PermissionStatus> RequestAsync() => Task.FromResult(Status());
+            public override Task<PermissionStatus> RequestAsync()
+            {
+                foreach (var (permission, _) in RequiredPermissions)
+                    PhoneHost.AskUser(permission);
+                return Task.FromResult(Status());
+            }
 
-            public override bool ShouldShowRationale() => false;
+            public override bool ShouldShowRationale()
+            {
+                foreach (var (permission, _) in RequiredPermissions)
+                {
+                    if (Platform.CurrentActivity?.ShouldShowRequestPermissionRationale(permission) == true)
+                        return true;
+                }
+                return false;
+            }
 
             public override void EnsureDeclared() { }
         }

@@ -90,6 +90,8 @@ namespace Android.App
 		/// <summary>The phone answers every runtime permission request granted.</summary>
 		public void RequestPermissions(string[] permissions, int requestCode) => PhoneHost.RequestPermissions(this, permissions, requestCode);
 
+		public bool ShouldShowRequestPermissionRationale(string permission) => PhoneHost.ShouldShowRationale(permission);
+
 		public void RunOnUiThread(Action action) => PhoneHost.Post(action);
 
 		public virtual void StartActivityForResult(Intent intent, int requestCode) => PhoneHost.StartActivity(intent, this);

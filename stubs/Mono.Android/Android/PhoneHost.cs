@@ -46,6 +46,13 @@ namespace Android.Runtime
 
 		public static string PackageName { get; set; } = "com.elnobex.app";
 
+		/// <summary>
+		/// The permissions that the user has turned down once (Android names, e.g.
+		/// android.permission.ACCESS_BACKGROUND_LOCATION); every other permission is granted. Asked again,
+		/// the user refuses again, and Android then shows no more rationale for it.
+		/// </summary>
+		public static ISet<string> DeniedPermissions { get; } = new HashSet<string>();
+
 		/// <summary>The assembly of the running app (its MainActivity's), for its name and version.</summary>
 		public static Assembly AppAssembly { get; set; }
 
@@ -153,7 +160,20 @@ namespace Android.Runtime
 			}
 		}
 
-		internal static Permission CheckPermission(string permission) => Permission.Granted;
+		static readonly HashSet<string> refusedAgain = new HashSet<string>();
+
+		internal static Permission CheckPermission(string permission) => DeniedPermissions.Contains(permission) ? Permission.Denied : Permission.Granted;
+
+		internal static bool ShouldShowRationale(string permission) => DeniedPermissions.Contains(permission) && !refusedAgain.Contains(permission);
+
+		/// <summary>The user's answer when the app asks for a permission.</summary>
+		public static Permission AskUser(string permission)
+		{
+			var answer = CheckPermission(permission);
+			if (answer == Permission.Denied)
+				refusedAgain.Add(permission);
+			return answer;
+		}
 
 		// The UI thread
 
@@ -332,7 +352,7 @@ namespace Android.Runtime
 
 		internal static void RequestPermissions(Activity activity, string[] permissions, int requestCode)
 		{
-			var results = permissions.Select(CheckPermission).ToArray();
+			var results = permissions.Select(AskUser).ToArray();
 			Post(() => activity.OnRequestPermissionsResult(requestCode, permissions, results));
 		}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -66,9 +67,9 @@ namespace Elnobex.Tests.SmartFlowStart
         protected static string[] Provision(string code) => new[] { "type Provisioning code " + code, "tap Continue" };
 
         /// <summary>
-        /// Starts the app, types these lines and quits; answers everything the phone showed.
+        /// Starts the app, types these lines, each as it comes, and quits; answers everything the phone showed.
         /// </summary>
-        protected string Run(params string[] lines)
+        protected string Run(params IEnumerable<string> lines)
         {
             var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
             {
