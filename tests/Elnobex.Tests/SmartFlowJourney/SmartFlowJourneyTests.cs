@@ -95,18 +95,18 @@ namespace Elnobex.Tests.SmartFlowJourney
         }
 
         [Fact]
-        public void JourneyControl_SwapDriverAndAbort_SendTheirCallsAndEndTheJourney()
+        public void JourneyControl_ResetSwapDriverAndAbort_SendTheirCallsAndEndTheJourney()
         {
             var screens = RunOn(ScanningPhone, null, LogOnToJourney.Concat(new[]
             {
+                "back", "tap Yes", "tap Journey execution", "scan TL07", "scan TR01",
                 "tap Accept journey", "tap Depart", "tap Swap driver", "tap Confirm",
                 "tap Journey execution", "scan TL07", "scan TR01", "tap Accept journey", "tap Abort journey", "tap Abort journey"
             }));
 
-            After(After(screens, "=== Abort journey ==="), "=== On shift menu ===");
-            var received = Received();
-            Assert.Contains("POST journey/3001/MDT/suspension", received);
-            Assert.Contains("DELETE journey/3001/MDT/LoggedOnMDT", received);
+            After(After(After(screens, "Reset the journey and go back?"), "=== Abort journey ==="), "=== On shift menu ===");
+            var journeyCalls = Received().Where(r => r.Contains(" journey/3001/MDT/")).Select(r => r.Split('/').Last()).ToArray();
+            Assert.Equal(new[] { "LoggedOnMDT", "activation", "suspension", "LoggedOnMDT" }, journeyCalls);
         }
 
         [Fact]
