@@ -134,9 +134,20 @@ namespace Elnobex.TMCRWSRequestMeta
 
         public IRequestMeta<JourneyLogonResponse, BadRequest> CreateJourneyLogonByJourneyIdRequestMeta(JourneyLogon journeyLogon)
         {
+            return CreateJourneyLogonByJourneyIdRequestMeta(journeyLogon, "LoggedOnMDT");
+        }
+
+        public IRequestMeta<JourneyLogonResponse, BadRequest> CreateUnplannedJourneyLogon(JourneyLogon journeyLogon)
+        {
+            // The same body, for a journey that was not planned for the driver.
+            return CreateJourneyLogonByJourneyIdRequestMeta(journeyLogon, "UnplannedLoggedOnMDT");
+        }
+
+        private IRequestMeta<JourneyLogonResponse, BadRequest> CreateJourneyLogonByJourneyIdRequestMeta(JourneyLogon journeyLogon, string logon)
+        {
             // The same JourneyId.ToString() text is used in the path and in the body, so both
             // always match.
-            var url = _baseSvcUrl + "/journey/" + Uri.EscapeDataString(journeyLogon.JourneyId.ToString()) + "/MDT/LoggedOnMDT";
+            var url = _baseSvcUrl + "/journey/" + Uri.EscapeDataString(journeyLogon.JourneyId.ToString()) + "/MDT/" + logon;
             var requestObject = new JourneyLogonByJourneyIdBody
             {
                 Device = journeyLogon.Device,
@@ -728,23 +739,6 @@ namespace Elnobex.TMCRWSRequestMeta
             }
 
             return _requestMetaHelper.CreateRequest<AvailableJourneys, BadRequest>(url, Method.Get);
-        }
-
-        public IRequestMeta<JourneyLogonResponse, BadRequest> CreateUnplannedJourneyLogon(JourneyLogon journeyLogon)
-        {
-            // Same body as the journey-id logon, for a journey that was not planned for the driver.
-            var url = _baseSvcUrl + "/journey/" + Uri.EscapeDataString(journeyLogon.JourneyId.ToString()) + "/MDT/UnplannedLoggedOnMDT";
-            var requestObject = new JourneyLogonByJourneyIdBody
-            {
-                Device = journeyLogon.Device,
-                Driver = new Driver { Id = journeyLogon.DriverId },
-                Tractor = new Tractor { Id = journeyLogon.TractorId },
-                JourneyId = journeyLogon.JourneyId.ToString(),
-                TrailerId = journeyLogon.TrailerId,
-                LogonTime = journeyLogon.LogonTime
-            };
-
-            return _requestMetaHelper.CreateRequest<JourneyLogonResponse, BadRequest>(url, requestObject, Method.Post);
         }
 
         public IRequestMeta<object, BadRequest> CreateTrailerDropRequest(string trailerId, string tractorId, int? journeyId, double? latitude, double? longitude)
