@@ -3,13 +3,14 @@
 // add a device (the system's configuration and capabilities), driver logon by PIN or by id and
 // password (Basic auth), haulier PIN and driver tag, journey logon (by driver, trailer, route id or
 // journey id), next planned journey, and the matching log offs; the journeys on offer and the logon to
-// an unplanned one; the journey's activation, suspension (pause), resumption, completion and reset,
-// with the site events, calendar entries and system events that the device sends on the way. The
-// office side posts a site visit for a journey (POST .../office/journey/{id}/siteVisits): the visit
-// joins the journey and an update waits for the driver's device, which polls allMessages, fetches the
-// update and marks it received, acknowledged or failed. Every call that sends something is kept, in
-// order, and GET /tmc-received lists them. The app builds its URLs with doubled slashes (base + "/" +
-// version + "/path"), so the path is read segment by segment.
+// an unplanned one; the journey's activation, suspension (pause), resumption, completion (a completed
+// journey is offered no more) and reset, with the site events, calendar entries and system events that
+// the device sends on the way. The office side posts a site visit for a journey (POST
+// .../office/journey/{id}/siteVisits): the visit joins the journey and an update waits for the
+// driver's device, which polls allMessages, fetches the update and marks it received, acknowledged or
+// failed. Every call that sends something is kept, in order, and GET /tmc-received lists them. The app
+// builds its URLs with doubled slashes (base + "/" + version + "/path"), so the path is read segment
+// by segment.
 using System.Text;
 using System.Text.Json.Nodes;
 
@@ -79,11 +80,12 @@ public static class SmartFlowTmc
             ("GET", ["driver", var driverId, "nextPlannedJourney"]) => NextPlannedJourney(system, driverId),
             ("GET", ["driver", var driverId, "availableJourneys"]) => AvailableJourneys(system, driverId, request),
             ("POST", ["journey", var journeyId, "MDT", "UnplannedLoggedOnMDT"]) => UnplannedJourneyLogon(system, journeyId, body),
-            ("POST", ["journey", var journeyId, "MDT", "activation" or "completion"]) => Taken(system, journeyId),
+            ("POST", ["journey", var journeyId, "MDT", "activation"]) => Taken(system, journeyId),
+            ("POST", ["journey", var journeyId, "MDT", "completion"]) => Mark(system, journeyId, "completed", true),
             ("POST", ["journey", var journeyId, "siteVisit", _, "MDT", "arrival" or "enroute" or "PODPOC"]) => Taken(system, journeyId),
             ("PUT", ["rule", _, "journey", var journeyId, "sendSystemEvent"]) => Taken(system, journeyId),
-            ("POST", ["journey", var journeyId, "MDT", "suspension"]) => Paused(system, journeyId, body["pauseJourney"]?.GetValue<bool>() ?? false),
-            ("POST", ["journey", var journeyId, "MDT", "resumeJourney"]) => Paused(system, journeyId, false),
+            ("POST", ["journey", var journeyId, "MDT", "suspension"]) => Mark(system, journeyId, "paused", body["pauseJourney"]?.GetValue<bool>() ?? false),
+            ("POST", ["journey", var journeyId, "MDT", "resumeJourney"]) => Mark(system, journeyId, "paused", false),
             ("POST", ["driver", var driverId, "startCalendarEntry" or "calendarEntries"]) => Driver(system, driverId) == null
                 ? SmartFlowStore.Error(400, DriverDoesNotExist, $"Driver {driverId} does not exist")
                 : Results.Ok(),
@@ -191,7 +193,7 @@ public static class SmartFlowTmc
 
     static IResult MultiJourneyLogon(JsonObject system, Func<JsonObject, bool> matches)
     {
-        var journeys = SmartFlowStore.Items(system, "journeys").Where(matches).Select(j => j["journey"]!.DeepClone()).ToArray();
+        var journeys = SmartFlowStore.Items(system, "journeys").Where(matches).Where(j => !Completed(j)).Select(j => j["journey"]!.DeepClone()).ToArray();
         if (journeys.Length == 0)
             return SmartFlowStore.Error(400, NoJourneyExist, "No journey exists");
         var answer = new JsonObject
@@ -238,6 +240,7 @@ public static class SmartFlowTmc
         var journeys = SmartFlowStore.Read(d => SmartFlowStore.Items(system, "journeys")
             .Where(j => SmartFlowStore.Text(j, "driverId") == null || SmartFlowStore.Same(SmartFlowStore.Text(j, "driverId"), driverId))
             .Where(j => string.IsNullOrEmpty(tractorId) || UsesResource(j, tractorId, false))
+            .Where(j => !Completed(j))
             .Take(max)
             .Select(j => j["journey"]!.DeepClone())
             .ToArray());
@@ -260,12 +263,12 @@ public static class SmartFlowTmc
     static IResult Taken(JsonObject system, string journeyId) =>
         Journey(system, journeyId) == null ? SmartFlowStore.Error(400, NoJourneyExist, $"Journey {journeyId} does not exist") : Results.Ok();
 
-    static IResult Paused(JsonObject system, string journeyId, bool paused)
+    static IResult Mark(JsonObject system, string journeyId, string state, bool value)
     {
         var journey = Journey(system, journeyId);
         if (journey == null)
             return SmartFlowStore.Error(400, NoJourneyExist, $"Journey {journeyId} does not exist");
-        SmartFlowStore.Read(d => journey["journey"]!["paused"] = paused);
+        SmartFlowStore.Read(d => journey["journey"]![state] = value);
         return Results.Ok();
     }
 
@@ -311,6 +314,8 @@ public static class SmartFlowTmc
         SmartFlowStore.Read(d => update["state"] = state);
         return Results.Ok();
     }
+
+    static bool Completed(JsonObject journey) => journey["journey"]?["completed"]?.GetValue<bool>() ?? false;
 
     static JsonObject Driver(JsonObject system, string driverId) =>
         SmartFlowStore.Items(system, "drivers").FirstOrDefault(d => SmartFlowStore.Same(SmartFlowStore.Text(d, "id"), driverId));
