@@ -87,7 +87,7 @@ namespace Android.App
 			PhoneHost.Post(() => PhoneHost.FinishActivity(this));
 		}
 
-		/// <summary>The phone answers every runtime permission request granted.</summary>
+		/// <summary>The phone answers runtime permission requests as its user does: granted, unless turned down.</summary>
 		public void RequestPermissions(string[] permissions, int requestCode) => PhoneHost.RequestPermissions(this, permissions, requestCode);
 
 		public bool ShouldShowRequestPermissionRationale(string permission) => PhoneHost.ShouldShowRationale(permission);
