@@ -35,6 +35,9 @@ namespace AndroidHost
 		/// <summary>The phone's maker and model, e.g. "CipherLab RS31" or "Zebra Technologies TC52".</summary>
 		public string Device { get; set; }
 
+		/// <summary>The permissions the phone's user has turned down, comma-separated, e.g. "android.permission.ACCESS_BACKGROUND_LOCATION".</summary>
+		public string DeniedPermissions { get; set; }
+
 		/// <summary>How long the UI thread must be quiet before a screen counts as shown.</summary>
 		public TimeSpan Quiet { get; set; } = TimeSpan.FromMilliseconds(300);
 
@@ -90,6 +93,8 @@ namespace AndroidHost
 				Android.OS.Build.Manufacturer = split < 0 ? parts : parts.Substring(0, split);
 				Android.OS.Build.Model = split < 0 ? parts : parts.Substring(split + 1);
 			}
+			foreach (var permission in (options.DeniedPermissions ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+				PhoneHost.DeniedPermissions.Add(permission);
 			if (PhoneHost.ProviderDirectory != null)
 				PhoneHost.InstallApp("com.elnobex.smartpod");
 
@@ -370,7 +375,12 @@ namespace AndroidHost
 			var now = VisiblePages();
 			// A page on screen has its platform view: what it queued for the platform (alerts) goes out now.
 			foreach (var page in now)
+			{
 				page.IsPlatformEnabled = true;
+				// The platform gives a page that comes on screen the screen's size (portrait, in dp).
+				if (page.Width <= 0)
+					page.Layout(new Rectangle(0, 0, 360, 640));
+			}
 			foreach (var gone in shownPages.Where(p => !now.Contains(p)).Reverse().ToList())
 				gone.SendDisappearing();
 			foreach (var page in now.Where(p => !shownPages.Contains(p)).ToList())

@@ -1,10 +1,17 @@
 // Stand-in for the TMC RWS back office that SmartFlow reaches at its host system's TMC URL,
 // /tmc/{system}/{version}/... here. It answers the device and logon calls from the system it holds:
 // add a device (the system's configuration and capabilities), driver logon by PIN or by id and
-// password (Basic auth) or by driver card, a vehicle by id, a driver's calendar entries, haulier
-// PIN and driver tag, journey logon (by driver, trailer, route id or journey id), next planned
-// journey, and the matching log offs. The app builds its URLs with doubled
-// slashes (base + "/" + version + "/path"), so the path is read segment by segment.
+// password (Basic auth) or by driver card, a vehicle by id, haulier PIN and driver tag, journey logon
+// (by driver, trailer, route id or journey id), next planned journey, and the matching log offs; the
+// journeys on offer and the logon to an unplanned one; the journey's activation, suspension (pause),
+// resumption, completion (a completed journey is offered no more) and reset, with the site events,
+// calendar entries and system events that the device sends on the way; the logs that devices upload
+// (the zip's file list is kept). The office side posts a site visit for a journey (POST
+// .../office/journey/{id}/siteVisits): the visit joins the journey and an update waits for the
+// driver's device, which polls allMessages, fetches the update and marks it received, acknowledged or
+// failed. Every call that sends something is kept, in order, and GET /tmc-received lists them. The app
+// builds its URLs with doubled slashes (base + "/" + version + "/path"), so the path is read segment
+// by segment.
 using System.IO.Compression;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -20,17 +27,18 @@ public static class SmartFlowTmc
     const int VehicleNotRecognised = 50108;
 
     static readonly Dictionary<string, string> Sessions = new();
-    static readonly List<JsonObject> DeviceLogs = new();
+    static readonly List<JsonObject> Received = new();
 
     public static void Map(WebApplication app)
     {
         SmartFlowStore.Load(app);
+        lock (Received)
+            Received.Clear();
         app.MapMethods("/tmc/{**path}", new[] { "GET", "POST", "PUT", "DELETE" }, Handle);
-        // The logs that devices upload, as kept.
-        app.MapGet("/tmc-device-logs", () =>
+        app.MapGet("/tmc-received", () =>
         {
-            lock (DeviceLogs)
-                return SmartFlowStore.Json(new JsonArray(DeviceLogs.Select(l => l.DeepClone()).ToArray()));
+            lock (Received)
+                return SmartFlowStore.Json(new JsonArray(Received.Select(r => (JsonNode)r.DeepClone()).ToArray()));
         });
     }
 
@@ -49,6 +57,11 @@ public static class SmartFlowTmc
             return await UploadLog(segments[0], logDeviceId, request);
         var body = await SmartFlowStore.ReadBody(request);
         var method = request.Method;
+        if (method != "GET")
+        {
+            lock (Received)
+                Received.Add(new JsonObject { ["system"] = segments[0], ["method"] = method, ["path"] = string.Join('/', route), ["body"] = body.DeepClone() });
+        }
 
         return (method, route) switch
         {
@@ -73,6 +86,20 @@ public static class SmartFlowTmc
                 ? SmartFlowStore.Error(400, NoJourneyExist, $"Journey {journeyId} does not exist")
                 : Results.Ok(),
             ("GET", ["driver", var driverId, "nextPlannedJourney"]) => NextPlannedJourney(system, driverId),
+            ("GET", ["driver", var driverId, "availableJourneys"]) => AvailableJourneys(system, driverId, request),
+            ("POST", ["journey", var journeyId, "MDT", "UnplannedLoggedOnMDT"]) => UnplannedJourneyLogon(system, journeyId, body),
+            ("POST", ["journey", var journeyId, "MDT", "activation"]) => Taken(system, journeyId),
+            ("POST", ["journey", var journeyId, "MDT", "completion"]) => Mark(system, journeyId, "completed", true),
+            ("POST", ["journey", var journeyId, "siteVisit", _, "MDT", "arrival" or "enroute" or "PODPOC"]) => Taken(system, journeyId),
+            ("PUT", ["rule", _, "journey", var journeyId, "sendSystemEvent"]) => Taken(system, journeyId),
+            ("POST", ["journey", var journeyId, "MDT", "suspension"]) => Mark(system, journeyId, "paused", body["pauseJourney"]?.GetValue<bool>() ?? false),
+            ("POST", ["journey", var journeyId, "MDT", "resumeJourney"]) => Mark(system, journeyId, "paused", false),
+            ("POST", ["office", "journey", var journeyId, "siteVisits"]) => AddSiteVisit(system, journeyId, body),
+            ("GET", [_, "allMessages"]) => AllMessages(system, request.Query["driver"]),
+            ("GET", ["journey", var journeyId, "update", var updateId]) => Update(system, journeyId, updateId) is JsonObject update
+                ? SmartFlowStore.Json(update["journey"]!.DeepClone())
+                : SmartFlowStore.Error(400, NoJourneyExist, $"No update {updateId} for journey {journeyId}"),
+            ("PUT", ["journey", var journeyId, "update", var updateId, "received" or "acknowledged" or "failed"]) => MarkUpdate(system, journeyId, updateId, route[^1]),
             _ => Results.NotFound()
         };
     }
@@ -126,7 +153,7 @@ public static class SmartFlowTmc
 
     // A task started or done by a driver goes into the driver's calendar.
     static IResult CalendarEntry(JsonObject system, string driverId) =>
-        SmartFlowStore.Items(system, "drivers").Any(d => SmartFlowStore.Same(SmartFlowStore.Text(d, "id"), driverId))
+        Driver(system, driverId) != null
             ? Results.Ok()
             : SmartFlowStore.Error(400, DriverDoesNotExist, $"Driver {driverId} does not exist");
 
@@ -188,8 +215,12 @@ public static class SmartFlowTmc
         {
             return SmartFlowStore.Error(400, 400, "The log is not a zip file");
         }
-        lock (DeviceLogs)
-            DeviceLogs.Add(new JsonObject { ["system"] = system, ["deviceId"] = deviceId, ["subject"] = (string)request.Query["subject"], ["files"] = files });
+        lock (Received)
+            Received.Add(new JsonObject
+            {
+                ["system"] = system, ["method"] = "PUT", ["path"] = $"device/{deviceId}/uploadLog",
+                ["body"] = new JsonObject { ["subject"] = (string)request.Query["subject"], ["files"] = files }
+            });
         return Results.Ok();
     }
 
@@ -217,7 +248,7 @@ public static class SmartFlowTmc
 
     static IResult MultiJourneyLogon(JsonObject system, Func<JsonObject, bool> matches)
     {
-        var journeys = SmartFlowStore.Items(system, "journeys").Where(matches).Select(j => j["journey"]!.DeepClone()).ToArray();
+        var journeys = SmartFlowStore.Items(system, "journeys").Where(matches).Where(j => !Completed(j)).Select(j => j["journey"]!.DeepClone()).ToArray();
         if (journeys.Length == 0)
             return SmartFlowStore.Error(400, NoJourneyExist, "No journey exists");
         var answer = new JsonObject
@@ -253,6 +284,96 @@ public static class SmartFlowTmc
             ["journey"] = new JsonObject { ["ID"] = journey["journeyId"]!.DeepClone(), ["routeID"] = SmartFlowStore.Text(journey, "routeId") }
         });
     }
+
+    static IResult AvailableJourneys(JsonObject system, string driverId, HttpRequest request)
+    {
+        if (Driver(system, driverId) == null)
+            return SmartFlowStore.Error(400, DriverDoesNotExist, $"Driver {driverId} does not exist");
+        var tractorId = (string)request.Query["tractorId"];
+        var max = int.TryParse(request.Query["maxNumberOfJourneys"], out var m) ? m : 10;
+        // On offer: the journeys of no driver or of this one, with the driver's tractor when one is named.
+        var journeys = SmartFlowStore.Read(d => SmartFlowStore.Items(system, "journeys")
+            .Where(j => SmartFlowStore.Text(j, "driverId") == null || SmartFlowStore.Same(SmartFlowStore.Text(j, "driverId"), driverId))
+            .Where(j => string.IsNullOrEmpty(tractorId) || UsesResource(j, tractorId, false))
+            .Where(j => !Completed(j))
+            .Take(max)
+            .Select(j => j["journey"]!.DeepClone())
+            .ToArray());
+        return SmartFlowStore.Json(new JsonObject { ["journeys"] = new JsonArray(journeys) });
+    }
+
+    static IResult UnplannedJourneyLogon(JsonObject system, string journeyId, JsonObject body)
+    {
+        var driverId = SmartFlowStore.Text(body["driver"], "id");
+        if (Driver(system, driverId) == null)
+            return SmartFlowStore.Error(400, DriverDoesNotExist, $"Driver {driverId} does not exist");
+        var journey = Journey(system, journeyId);
+        var holder = SmartFlowStore.Text(journey, "driverId");
+        if (journey == null || (holder != null && !SmartFlowStore.Same(holder, driverId)))
+            return SmartFlowStore.Error(400, NoJourneyExist, $"Journey {journeyId} is not on offer");
+        SmartFlowStore.Read(d => journey["driverId"] = driverId);
+        return JourneyLogon(system, journeyId);
+    }
+
+    static IResult Taken(JsonObject system, string journeyId) =>
+        Journey(system, journeyId) == null ? SmartFlowStore.Error(400, NoJourneyExist, $"Journey {journeyId} does not exist") : Results.Ok();
+
+    static IResult Mark(JsonObject system, string journeyId, string state, bool value)
+    {
+        var journey = Journey(system, journeyId);
+        if (journey == null)
+            return SmartFlowStore.Error(400, NoJourneyExist, $"Journey {journeyId} does not exist");
+        SmartFlowStore.Read(d => journey["journey"]![state] = value);
+        return Results.Ok();
+    }
+
+    // The office adds a site visit: it joins the journey, and the update that carries it waits for the driver.
+    static IResult AddSiteVisit(JsonObject system, string journeyId, JsonObject siteVisit)
+    {
+        var journey = Journey(system, journeyId);
+        if (journey == null)
+            return SmartFlowStore.Error(400, NoJourneyExist, $"Journey {journeyId} does not exist");
+        var update = SmartFlowStore.Read(d =>
+        {
+            ((JsonArray)journey["journey"]!["siteVisits"]!).Add(siteVisit.DeepClone());
+            var updates = system["journeyUpdates"] as JsonArray ?? (JsonArray)(system["journeyUpdates"] = new JsonArray());
+            var changed = (JsonObject)journey["journey"]!.DeepClone();
+            changed["siteVisits"] = new JsonArray(siteVisit.DeepClone());
+            var added = new JsonObject { ["journeyID"] = int.Parse(journeyId), ["updateID"] = updates.Count + 1, ["journey"] = changed };
+            updates.Add(added);
+            return added;
+        });
+        return SmartFlowStore.Json(new JsonObject { ["journeyID"] = update["journeyID"]!.DeepClone(), ["updateID"] = update["updateID"]!.DeepClone() });
+    }
+
+    // The updates that the driver's device has not yet taken, for the journeys the driver holds.
+    static IResult AllMessages(JsonObject system, string driverId)
+    {
+        var updates = SmartFlowStore.Read(d => SmartFlowStore.Items(system, "journeyUpdates")
+            .Where(u => u["state"] == null)
+            .Where(u => SmartFlowStore.Same(SmartFlowStore.Text(Journey(system, SmartFlowStore.Text(u, "journeyID")), "driverId"), driverId))
+            .Select(u => (JsonNode)new JsonObject { ["journeyID"] = u["journeyID"]!.DeepClone(), ["updateID"] = u["updateID"]!.DeepClone() })
+            .ToArray());
+        return SmartFlowStore.Json(new JsonObject { ["messages"] = new JsonArray(), ["journeyUpdates"] = new JsonArray(updates) });
+    }
+
+    static JsonObject Update(JsonObject system, string journeyId, string updateId) =>
+        SmartFlowStore.Read(d => SmartFlowStore.Items(system, "journeyUpdates")
+            .FirstOrDefault(u => SmartFlowStore.Text(u, "journeyID") == journeyId && SmartFlowStore.Text(u, "updateID") == updateId));
+
+    static IResult MarkUpdate(JsonObject system, string journeyId, string updateId, string state)
+    {
+        var update = Update(system, journeyId, updateId);
+        if (update == null)
+            return SmartFlowStore.Error(400, NoJourneyExist, $"No update {updateId} for journey {journeyId}");
+        SmartFlowStore.Read(d => update["state"] = state);
+        return Results.Ok();
+    }
+
+    static bool Completed(JsonObject journey) => journey["journey"]?["completed"]?.GetValue<bool>() ?? false;
+
+    static JsonObject Driver(JsonObject system, string driverId) =>
+        SmartFlowStore.Items(system, "drivers").FirstOrDefault(d => SmartFlowStore.Same(SmartFlowStore.Text(d, "id"), driverId));
 
     static JsonObject Journey(JsonObject system, string journeyId) =>
         SmartFlowStore.Items(system, "journeys").FirstOrDefault(j => SmartFlowStore.Text(j["journey"], "journeyId") == journeyId);

@@ -19,14 +19,10 @@ namespace Elnobex.Tests.SmartFlowLogon
         [Fact]
         public void HaulierPin_ThenARouteIdLogsOnToItsJourney()
         {
-            var screens = Run(Lines("HAULIER24", "type Haulier pin 1234", "tap Logon", "tap OK", "type Haulier pin 9090", "tap Logon",
+            var screens = Run(Lines("HAULIER24", "type Haulier pin 1234", "tap OK", "type Haulier pin 9090",
                 "type Route id R999", "tap Continue", "tap OK", "type Route id R100", "tap Continue"));
 
-            After(After(After(screens, "Haulier does not exist (4063)"), "=== Journey logon ==="), "No journey exist (4022)");
-            // The route's journey goes to the primary flow: the route id page is left, with no alert.
-            var last = screens.Substring(screens.LastIndexOf("=== ", System.StringComparison.Ordinal));
-            Assert.DoesNotContain("Journey logon", last);
-            Assert.DoesNotContain("(OK)", last);
+            After(After(After(After(screens, "Haulier does not exist (4063)"), "=== Journey logon ==="), "No journey exist (4022)"), "=== Site list ===");
         }
 
         [Fact]

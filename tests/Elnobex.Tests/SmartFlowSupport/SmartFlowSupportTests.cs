@@ -109,9 +109,10 @@ namespace Elnobex.Tests.SmartFlowSupport
 
             After(After(screens, "Invalid description"), "Send device logs success response");
             var deviceId = File.ReadAllText(Path.Combine(AppData, "files", "DeviceId.txt")).Trim();
-            var logs = JArray.Parse(Servers.GetStringAsync("/tmc-device-logs").Result);
-            var log = logs.Single(l => ((string)l["subject"]).Contains(deviceId));
-            Assert.Equal("north", (string)log["system"]);
+            var upload = JArray.Parse(Servers.GetStringAsync("/tmc-received").Result).Single(r => ((string)r["path"]).EndsWith("/uploadLog"));
+            Assert.Equal("north", (string)upload["system"]);
+            var log = upload["body"];
+            Assert.Contains(deviceId, (string)log["subject"]);
             Assert.Contains("North Depot", (string)log["subject"]);
             Assert.Equal("Log.txt", (string)log["files"][0]["name"]);
         }

@@ -134,9 +134,20 @@ namespace Elnobex.TMCRWSRequestMeta
 
         public IRequestMeta<JourneyLogonResponse, BadRequest> CreateJourneyLogonByJourneyIdRequestMeta(JourneyLogon journeyLogon)
         {
+            return CreateJourneyLogonByJourneyIdRequestMeta(journeyLogon, "LoggedOnMDT");
+        }
+
+        public IRequestMeta<JourneyLogonResponse, BadRequest> CreateUnplannedJourneyLogon(JourneyLogon journeyLogon)
+        {
+            // The same body, for a journey that was not planned for the driver.
+            return CreateJourneyLogonByJourneyIdRequestMeta(journeyLogon, "UnplannedLoggedOnMDT");
+        }
+
+        private IRequestMeta<JourneyLogonResponse, BadRequest> CreateJourneyLogonByJourneyIdRequestMeta(JourneyLogon journeyLogon, string logon)
+        {
             // The same JourneyId.ToString() text is used in the path and in the body, so both
             // always match.
-            var url = _baseSvcUrl + "/journey/" + Uri.EscapeDataString(journeyLogon.JourneyId.ToString()) + "/MDT/LoggedOnMDT";
+            var url = _baseSvcUrl + "/journey/" + Uri.EscapeDataString(journeyLogon.JourneyId.ToString()) + "/MDT/" + logon;
             var requestObject = new JourneyLogonByJourneyIdBody
             {
                 Device = journeyLogon.Device,
