@@ -1,5 +1,6 @@
 // The phone as a console: starts an app's MainActivity on the phone stand-in, shows its screen as text and
-// takes the user's input lines (tap, type, back, show, quit) and the devices' lines (scan, qr, gps, wait).
+// takes the user's input lines (tap, type, back, show, quit, sign, pull, scroll) and the devices' lines (scan, qr,
+// gps, wait).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -190,11 +191,21 @@ namespace AndroidHost
 					case "wait":
 						answer = Wait(rest);
 						break;
+					case "sign":
+						answer = OnScreen<SignaturePad.Forms.SignaturePadView>("No signature pad on screen.", pad =>
+							pad.Strokes = new[] { new[] { new Point(10, 40), new Point(30, 10), new Point(50, 40), new Point(70, 10) } });
+						break;
+					case "pull":
+						answer = OnScreen<ListView>("No list to pull down.", list => list.BeginRefresh());
+						break;
+					case "scroll":
+						answer = OnScreen<ListView>("No list to scroll.", ScrollToEnd);
+						break;
 					case "quit":
 						closed = true;
 						return "bye";
 					default:
-						answer = "Unknown command. Use: tap <text>, type <field> <text>, back, show, scan <barcode>, qr <text>, gps <lat> <lon>, wait <seconds>, quit";
+						answer = "Unknown command. Use: tap <text>, type <field> <text>, back, show, sign, pull, scroll, scan <barcode>, qr <text>, gps <lat> <lon>, wait <seconds>, quit";
 						break;
 				}
 			}
@@ -215,6 +226,42 @@ namespace AndroidHost
 				return "Use: gps <latitude> <longitude>";
 			PhoneHost.SetLocation(lat, lon);
 			return null;
+		}
+
+		/// <summary>
+		/// The finger on the first view of this kind on screen: drawing a signature on a signature pad, pulling a list
+		/// down (it refreshes) or scrolling it to its end (each of its rows comes into view on the way).
+		/// </summary>
+		string OnScreen<T>(string none, Action<T> act) where T : View
+		{
+			string answer = none;
+			PhoneHost.RunOnMainThread(() =>
+			{
+				var view = Descendants(TopPage).OfType<T>().FirstOrDefault(v => v.IsVisible);
+				if (view == null)
+					return;
+				act(view);
+				answer = null;
+			});
+			return answer;
+		}
+
+		static void ScrollToEnd(ListView list)
+		{
+			ITemplatedItemsList<Cell> items = list.TemplatedItems;
+			var cells = list.IsGroupingEnabled ? Enumerable.Range(0, items.Count).SelectMany(g => items.GetGroup(g)) : items;
+			foreach (var cell in cells.ToList())
+				list.SendCellAppearing(cell);
+		}
+
+		static IEnumerable<Element> Descendants(Element element)
+		{
+			if (element == null)
+				yield break;
+			yield return element;
+			foreach (var child in ((IElementController)element).LogicalChildren)
+				foreach (var descendant in Descendants(child))
+					yield return descendant;
 		}
 
 		string Wait(string rest)
@@ -566,6 +613,8 @@ namespace AndroidHost
 				if (element is VisualElement ve && !ve.IsVisible)
 					return;
 				var depthHere = depth;
+				if (element is SignaturePad.Forms.SignaturePadView pad)
+					Line(depth, "[signature: " + (pad.IsBlank ? "blank" : "signed") + "]");
 				switch (element)
 				{
 					case Label label:
@@ -658,7 +707,7 @@ namespace AndroidHost
 						}
 						return;
 				}
-				if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+				if (element is View view && (view.GestureRecognizers.OfType<TapGestureRecognizer>().Any() || TapEffect(view) != null))
 				{
 					var start = Tappables.Count;
 					var mark = sb.Length;
@@ -686,8 +735,29 @@ namespace AndroidHost
 				return label.Text;
 			}
 
+			/// <summary>
+			/// A tap on a view with a tap effect (the routing effect TapEffect) runs the effect's tap command.
+			/// </summary>
+			static Action TapEffect(View view)
+			{
+				var effect = view.Effects.FirstOrDefault(e => e.GetType().Name == "TapEffect");
+				if (effect == null)
+					return null;
+				BindableProperty Property(string name) => (BindableProperty)effect.GetType().GetField(name, BindingFlags.Public | BindingFlags.Static)?.GetValue(null);
+				var command = view.GetValue(Property("TapCommandProperty")) as System.Windows.Input.ICommand;
+				var parameter = view.GetValue(Property("TapCommandParameterProperty"));
+				return command == null ? null : () =>
+				{
+					if (command.CanExecute(parameter))
+						command.Execute(parameter);
+				};
+			}
+
 			void AddTapGesture(View view, string text)
 			{
+				var effect = TapEffect(view);
+				if (effect != null)
+					Tappables.Add(new Tappable { Text = text, Enabled = view.IsEnabled, Tap = effect });
 				foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>())
 				{
 					var recognizer = tap;

@@ -185,7 +185,7 @@ public static class SmartFlowMicroServices
         return (form["client_id"], form["client_secret"]);
     }
 
-    static bool Authorised(HttpRequest request)
+    internal static bool Authorised(HttpRequest request)
     {
         var header = request.Headers.Authorization.ToString();
         if (!header.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase))
