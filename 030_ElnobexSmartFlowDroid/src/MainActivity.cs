@@ -18,7 +18,7 @@ using Xamarin.Forms.Platform.Android;
 namespace Elnobex.SmartFlow.Droid
 {
     [ExcludeFromCodeCoverage]
-    [Activity(Label = "SmartFlow", Theme = "@style/MainTheme.Splash", MainLauncher = true,
+    [Activity(Label = "SmartFlow", Theme = "@style/MainTheme.Splash", MainLauncher = true, LaunchMode = LaunchMode.SingleTop,
         ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation)]
     public class MainActivity : FormsAppCompatActivity
     {
@@ -66,6 +66,15 @@ namespace Elnobex.SmartFlow.Droid
             BackgroundTaskServiceAndroid.NotificationTitle = AppName;
             BackgroundTaskServiceAndroid.NotificationText = "Checking for updates";
             BackgroundTaskServiceAndroid.NotificationIntent = intent;
+        }
+
+        /// <summary>
+        /// A tapped notification brings the running app back with the notification in the intent.
+        /// </summary>
+        protected override void OnNewIntent(Intent intent)
+        {
+            base.OnNewIntent(intent);
+            (DependencyService.Get<SmartFlow.Notifications.IPlatformNotificationService>() as Notifications.PlatformNotificationService)?.Open(intent);
         }
 
         public override bool DispatchTouchEvent(MotionEvent ev)

@@ -1,6 +1,6 @@
 // The phone as a console: starts an app's MainActivity on the phone stand-in, shows its screen as text and
-// takes the user's input lines (tap, type, back, show, quit, sign, pull, scroll) and the devices' lines (scan, qr,
-// gps, wait).
+// takes the user's input lines (tap, type, back, show, quit, sign, pull, scroll, notification) and the devices'
+// lines (scan, qr, gps, wait).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -191,6 +191,9 @@ namespace AndroidHost
 					case "wait":
 						answer = Wait(rest);
 						break;
+					case "notification":
+						answer = rest.Length == 0 ? "Use: notification <text>" : PhoneHost.OpenNotification(rest) ? null : "No notification shows \"" + rest + "\".";
+						break;
 					case "sign":
 						answer = OnScreen<SignaturePad.Forms.SignaturePadView>("No signature pad on screen.", pad =>
 							pad.Strokes = new[] { new[] { new Point(10, 40), new Point(30, 10), new Point(50, 40), new Point(70, 10) } });
@@ -205,7 +208,7 @@ namespace AndroidHost
 						closed = true;
 						return "bye";
 					default:
-						answer = "Unknown command. Use: tap <text>, type <field> <text>, back, show, sign, pull, scroll, scan <barcode>, qr <text>, gps <lat> <lon>, wait <seconds>, quit";
+						answer = "Unknown command. Use: tap <text>, type <field> <text>, back, show, sign, pull, scroll, notification <text>, scan <barcode>, qr <text>, gps <lat> <lon>, wait <seconds>, quit";
 						break;
 				}
 			}
@@ -623,8 +626,10 @@ namespace AndroidHost
 						AddTapGesture(label, lastLabel);
 						return;
 					case Button button:
-						Line(depth, "(" + button.Text + ")" + (button.IsEnabled ? string.Empty : " disabled"));
-						Tappables.Add(new Tappable { Text = button.Text, Enabled = button.IsEnabled, Tap = button.SendClicked });
+						// A button showing only an image is named as an image button is.
+						var buttonText = string.IsNullOrEmpty(button.Text) ? button.AutomationId : button.Text;
+						Line(depth, "(" + buttonText + ")" + (button.IsEnabled ? string.Empty : " disabled"));
+						Tappables.Add(new Tappable { Text = buttonText, Enabled = button.IsEnabled, Tap = button.SendClicked });
 						return;
 					case ImageButton imageButton:
 						var name = imageButton.AutomationId ?? AutomationProperties.GetName(imageButton) ?? "image button";

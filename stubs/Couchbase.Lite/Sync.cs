@@ -180,7 +180,8 @@ namespace Couchbase.Lite.Sync
 
 	public sealed class Replicator : IDisposable
 	{
-		static readonly HttpClient Http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+		// On the phone's network, which reaches servers through its hosts file.
+		static readonly HttpClient Http = new HttpClient(new Xamarin.Android.Net.AndroidClientHandler()) { Timeout = TimeSpan.FromSeconds(30) };
 		static readonly TimeSpan PollInterval = TimeSpan.FromSeconds(2);
 
 		readonly List<ListenerToken> _listeners = new List<ListenerToken>();

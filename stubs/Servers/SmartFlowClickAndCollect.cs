@@ -3,12 +3,17 @@
 // of data/clickandcollect.json, and the status updates, picking results and completions that the
 // app sends, which change the orders held here. Every call needs a Bearer token from the sign-in
 // server. What the consignment API receives is kept: GET /cnc-received lists it.
+// The back office: POST /cnc-collection-requests/{reference} is a customer asking to collect an
+// order that is not picked yet. The order becomes a collection request (a second request escalates
+// it) and its notification goes to the sync gateway, on the channel of the order's store.
 // An order's collection window is given as times of a day: today, or "day" days from today.
 using System.Text.Json.Nodes;
 
 public static class SmartFlowClickAndCollect
 {
     static readonly string[] Priority = { "CollectionRequestEscalated", "CollectionRequest", "PickingStarted", "CollectionReady", "New" };
+    // The sync gateway database that the app replicates by default.
+    const string NotificationDatabase = "cbsg-smartflow";
     static readonly JsonArray Received = new();
     static JsonObject _data;
 
@@ -19,6 +24,40 @@ public static class SmartFlowClickAndCollect
             _data ??= (JsonObject)JsonNode.Parse(File.ReadAllText(Path.Combine(SmartFlowStore.Folder, "clickandcollect.json")), SmartFlowStore.CaseInsensitive)!;
 
         app.MapGet("/cnc-received", () => { lock (Received) return SmartFlowStore.Json(Received.DeepClone()); });
+
+        app.MapPost("/cnc-collection-requests/{reference}", (string reference) =>
+        {
+            lock (Received)
+            {
+                var order = Order(reference);
+                if (order == null)
+                    return Results.NotFound();
+                var escalated = SmartFlowStore.Text(order, "status") == "CollectionRequest";
+                if (!escalated && SmartFlowStore.Text(order, "status") != "New")
+                    return SmartFlowStore.Error(409, 409, $"Order {reference} is {SmartFlowStore.Text(order, "status")}");
+                var now = DateTimeOffset.UtcNow;
+                order["status"] = escalated ? "CollectionRequestEscalated" : "CollectionRequest";
+                order["requested"] = now.UtcDateTime;
+                var id = Guid.NewGuid().ToString();
+                var key = "CnCNotification::" + id;
+                SyncGateway.Put(NotificationDatabase, key, new JsonObject
+                {
+                    ["Type"] = "CnCNotification",
+                    ["Id"] = id,
+                    ["Key"] = key,
+                    ["ConsignmentReference"] = SmartFlowStore.Text(order, "consignmentReference"),
+                    ["OrganisationId"] = "MIC001",
+                    ["Destination"] = SmartFlowStore.Text(order, "siteId"),
+                    ["TextLine1"] = escalated ? "Collection request escalated" : "Collection request",
+                    ["TextLine2"] = $"{SmartFlowStore.Text(order, "customer")} is waiting for order {SmartFlowStore.Text(order, "consignmentReference")}",
+                    ["Escalated"] = escalated,
+                    ["EscalationDateTime"] = escalated ? now : null,
+                    ["CreatedDateTime"] = now,
+                    ["LastUpdatedDateTimeUtc"] = now
+                });
+                return Results.Created($"/{NotificationDatabase}/{key}", null);
+            }
+        });
 
         app.MapPut("/consignment/cc/users/authenticatetmcuser", async (HttpRequest request) => await Call(request, body =>
         {
@@ -235,7 +274,7 @@ public static class SmartFlowClickAndCollect
                     ["endDateTimeOffsetInMinutes"] = (int)TimeZoneInfo.Local.GetUtcOffset(end).TotalMinutes
                 }
             },
-            ["collectionRequestDateTimeUtc"] = start.ToUniversalTime(),
+            ["collectionRequestDateTimeUtc"] = order["requested"]?.DeepClone() ?? start.ToUniversalTime(),
             ["source"] = new JsonObject { ["id"] = site },
             ["destination"] = new JsonObject
             {

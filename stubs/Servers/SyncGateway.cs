@@ -70,6 +70,16 @@ public static class SyncGateway
         });
     }
 
+    /// <summary>
+    /// A document put by the back office, as PUT /{db}/{id} puts one.
+    /// </summary>
+    internal static void Put(string db, string id, JsonObject doc)
+    {
+        var bucket = BucketFor(db);
+        lock (bucket)
+            bucket.Put(id, doc);
+    }
+
     static Bucket BucketFor(string db)
     {
         lock (Buckets)

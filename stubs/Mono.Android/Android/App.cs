@@ -100,6 +100,8 @@ namespace Android.App
 
 		internal void PerformResume() => OnResume();
 
+		internal void PerformNewIntent(Intent intent) => OnNewIntent(intent);
+
 		internal void PerformPause() => OnPause();
 
 		internal void PerformStop() => OnStop();

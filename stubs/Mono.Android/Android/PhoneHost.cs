@@ -324,7 +324,20 @@ namespace Android.Runtime
 			var type = intent.Component?.ManagedType;
 			if (type != null && typeof(Activity).IsAssignableFrom(type))
 			{
-				Post(() => LaunchActivity(type, intent));
+				Post(() =>
+				{
+					// A single-top activity that is in front gets the intent instead of a new instance.
+					var current = CurrentActivity;
+					if (current != null && current.GetType() == type
+						&& (intent.Flags.HasFlag(ActivityFlags.SingleTop) || type.GetCustomAttribute<ActivityAttribute>()?.LaunchMode == LaunchMode.SingleTop))
+					{
+						current.PerformPause();
+						current.PerformNewIntent(intent);
+						current.PerformResume();
+					}
+					else
+						LaunchActivity(type, intent);
+				});
 				return;
 			}
 			ActivityStarted?.Invoke(intent);
@@ -643,6 +656,24 @@ namespace Android.Runtime
 			lock (gate)
 				notifications[id] = notification;
 			NotificationPosted?.Invoke(id, notification);
+		}
+
+		/// <summary>
+		/// The user taps the notification in the shade that shows this text: it is sent, and taken away when it
+		/// cancels itself. Answers false when no notification shows it.
+		/// </summary>
+		public static bool OpenNotification(string text)
+		{
+			KeyValuePair<int, Notification> shown;
+			lock (gate)
+				shown = notifications.FirstOrDefault(n => n.Value.ToString().IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
+			if (shown.Value == null)
+				return false;
+			if (shown.Value.AutoCancel)
+				CancelNotification(shown.Key);
+			if (shown.Value.ContentIntent != null)
+				Send(shown.Value.ContentIntent);
+			return true;
 		}
 
 		internal static void CancelNotification(int id)
