@@ -201,10 +201,10 @@ namespace Elnobex.SmartFlow.Communications.MicroService
             var response = await _requestSender.SendRequestAsync<T, Mobile.Communication.ResponseObjects.BadRequest>(requestMeta, _clientProvider, eventName);
             if (!response.Response.IsSuccessStatusCode || (requireSuccessObject && response.SuccessObject == null))
             {
-                // Only the consignment status update (a PUT to the cc/update route) gets the
+                // Only the consignment status update (a POST to the cc/update route) gets the
                 // status-specific check. If that check does not throw, the call falls through to
                 // the generic handler below.
-                if (requestMeta != null && requestMeta.Method == Method.PUT && requestMeta.Url.Contains("consignment/cc/update"))
+                if (requestMeta != null && requestMeta.Method == Method.POST && requestMeta.Url.Contains("consignment/cc/update"))
                 {
                     await ThrowExceptionForStatusUpdateErrorIfRequired(response.Response);
                 }
