@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Elnobex.Mobile.Core.Helpers;
 using Elnobex.Mobile.Logging;
 using Elnobex.Mobile.Workflow;
+using Elnobex.SmartFlow.Communications.Sso;
 using Elnobex.SmartFlow.Helpers;
 
 namespace Elnobex.SmartFlow
@@ -48,6 +49,8 @@ namespace Elnobex.SmartFlow
             {
                 await _workflowHelper.DownloadWorkflowForActiveSystem();
                 await _workflowHelper.LoadWorkflowConfigForActiveSystem();
+                // The sign-in settings follow the config just loaded.
+                IoC.ServiceLocator.Resolve<ISsoClient>().OnWorkflowDownloaded();
             }
             catch (Exception e)
             {

@@ -398,7 +398,12 @@ namespace AndroidHost
 			foreach (var gone in shownPages.Where(p => !now.Contains(p)).Reverse().ToList())
 				gone.SendDisappearing();
 			foreach (var page in now.Where(p => !shownPages.Contains(p)).ToList())
+			{
 				page.SendAppearing();
+				// A web view gets its platform view with its page, hidden or not, and loads its source.
+				foreach (var web in Descendants(page).OfType<WebView>())
+					Xamarin.Forms.Platform.Android.WebViewRenderer.For(web);
+			}
 			shownPages = now;
 		}
 
@@ -709,6 +714,17 @@ namespace AndroidHost
 						{
 							Line(depth + 1, "(" + link.Key + ")");
 							Tappables.Add(new Tappable { Text = link.Key, Tap = () => browser.Follow(link.Value) });
+						}
+						foreach (var field in browser.Fields.Where(f => f.Type != "hidden"))
+						{
+							var shown = field.Type == "password" && !string.IsNullOrEmpty(field.Value) ? new string('*', field.Value.Length) : field.Value;
+							Line(depth + 1, "[" + field.Label + ": " + shown + "]");
+							Fields.Add(new Field { Name = field.Label, Enter = value => { field.Value = value; return null; } });
+						}
+						foreach (var button in browser.Buttons)
+						{
+							Line(depth + 1, "(" + button.Text + ")");
+							Tappables.Add(new Tappable { Text = button.Text, Tap = () => browser.Submit(button) });
 						}
 						return;
 				}

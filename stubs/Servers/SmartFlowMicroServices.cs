@@ -30,8 +30,10 @@ public static class SmartFlowMicroServices
             {
                 if (grantType == "refresh_token")
                 {
+                    // A refresh token of a user signed in through the web view gets that user's new tokens.
                     if (!RefreshTokens.Remove(form["refresh_token"].ToString()))
-                        return Results.Json(new { error = "invalid_grant", error_description = "Unknown refresh token" }, statusCode: 400);
+                        return Sso.Refresh(request, form["refresh_token"].ToString())
+                            ?? Results.Json(new { error = "invalid_grant", error_description = "Unknown refresh token" }, statusCode: 400);
                     var refreshToken = Guid.NewGuid().ToString("N");
                     RefreshTokens.Add(refreshToken);
                     answer["refresh_token"] = refreshToken;
@@ -131,13 +133,22 @@ public static class SmartFlowMicroServices
             }
 
             // The config holds sections per supported workflow. The organisation's config names the
-            // organisation, so later downloads can ask for it.
+            // organisation, so later downloads can ask for it, and carries the organisation's own
+            // secure settings (a value starting with "/" is a path on this server).
             var configJson = (JsonObject)JsonNode.Parse(config ?? "{}")!;
+            var secureStorage = Organisation(organisationId)?["secureStorage"] as JsonObject;
             foreach (var sections in configJson.Select(entry => entry.Value).OfType<JsonObject>())
             {
                 if (sections["Preferences"] is not JsonObject preferences)
                     sections["Preferences"] = preferences = new JsonObject();
                 preferences["InstanceGuid"] = organisationId;
+                foreach (var (key, value) in secureStorage ?? new JsonObject())
+                {
+                    if (sections["SecureStorage"] is not JsonObject secure)
+                        sections["SecureStorage"] = secure = new JsonObject();
+                    var text = value?.ToString() ?? "";
+                    secure[key] = text.StartsWith('/') ? $"{request.Scheme}://{request.Host}{text}" : text;
+                }
             }
 
             return SmartFlowStore.Json(new JsonObject
@@ -190,8 +201,9 @@ public static class SmartFlowMicroServices
         var header = request.Headers.Authorization.ToString();
         if (!header.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase))
             return false;
+        // Tokens of users signed in through the web view are the sign-in server's too.
         lock (AccessTokens)
-            return AccessTokens.Contains(header[7..].Trim());
+            return AccessTokens.Contains(header[7..].Trim()) || Sso.IsAccessToken(header[7..].Trim());
     }
 
     static JsonObject Organisation(string organisationId) =>
