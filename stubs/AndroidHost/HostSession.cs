@@ -1,6 +1,6 @@
 // The phone as a console: starts an app's MainActivity on the phone stand-in, shows its screen as text and
-// takes the user's input lines (tap, type, back, show, quit, sign, pull, scroll, notification) and the devices'
-// lines (scan, qr, gps, wait).
+// takes the user's input lines (tap, type, back, show, quit, sign, pull, scroll, notification, idle) and the
+// devices' lines (scan, qr, gps, wait).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -160,10 +160,10 @@ namespace AndroidHost
 						answer = null;
 						break;
 					case "tap":
-						answer = Tap(rest);
+						answer = UntilShown(() => Tap(rest));
 						break;
 					case "type":
-						answer = TypeInto(rest);
+						answer = UntilShown(() => TypeInto(rest));
 						break;
 					case "back":
 						if (camera.Cancel())
@@ -191,6 +191,18 @@ namespace AndroidHost
 					case "wait":
 						answer = Wait(rest);
 						break;
+					case "idle":
+						// The user leaves the phone alone: the time passes for real.
+						if (!double.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var idle))
+						{
+							answer = "Use: idle <seconds>";
+							break;
+						}
+						// What comes on screen meanwhile appears, as the phone's screen is always up to date.
+						for (var until = DateTime.UtcNow.AddSeconds(idle); DateTime.UtcNow < until; Thread.Sleep(100))
+							PhoneHost.RunOnMainThread(UpdateShownPages);
+						answer = null;
+						break;
 					case "notification":
 						answer = rest.Length == 0 ? "Use: notification <text>" : PhoneHost.OpenNotification(rest) ? null : "No notification shows \"" + rest + "\".";
 						break;
@@ -208,7 +220,7 @@ namespace AndroidHost
 						closed = true;
 						return "bye";
 					default:
-						answer = "Unknown command. Use: tap <text>, type <field> <text>, back, show, sign, pull, scroll, notification <text>, scan <barcode>, qr <text>, gps <lat> <lon>, wait <seconds>, quit";
+						answer = "Unknown command. Use: tap <text>, type <field> <text>, back, show, sign, pull, scroll, notification <text>, idle <seconds>, scan <barcode>, qr <text>, gps <lat> <lon>, wait <seconds>, quit";
 						break;
 				}
 			}
@@ -295,9 +307,29 @@ namespace AndroidHost
 				events.Clear();
 			}
 			string screen = null;
-			PhoneHost.RunOnMainThread(() => screen = new ScreenWriter(this).Write());
+			PhoneHost.RunOnMainThread(() =>
+			{
+				UpdateShownPages();
+				screen = new ScreenWriter(this).Write();
+			});
 			sb.Append(screen);
 			return sb.ToString().TrimEnd();
+		}
+
+		/// <summary>
+		/// What the user taps or types into may come on screen (or be enabled, or a dialog go) a moment later,
+		/// when the app has heard from a server: the phone is looked at again for a few seconds before the
+		/// line is answered that it can't be done.
+		/// </summary>
+		string UntilShown(Func<string> act)
+		{
+			var answer = act();
+			for (var until = DateTime.UtcNow.AddSeconds(5); answer != null && !answer.StartsWith("Choose one of") && DateTime.UtcNow < until; answer = act())
+			{
+				Thread.Sleep(200);
+				PhoneHost.RunOnMainThread(UpdateShownPages);
+			}
+			return answer;
 		}
 
 		void AddEvent(string text)

@@ -19,9 +19,13 @@ public static class SmartFlowClickAndCollect
 
     public static void Map(WebApplication app)
     {
+        // The servers start with the orders of the data file, and have received nothing.
         SmartFlowStore.Load(app);
         lock (Received)
-            _data ??= (JsonObject)JsonNode.Parse(File.ReadAllText(Path.Combine(SmartFlowStore.Folder, "clickandcollect.json")), SmartFlowStore.CaseInsensitive)!;
+        {
+            Received.Clear();
+            _data = (JsonObject)JsonNode.Parse(File.ReadAllText(Path.Combine(SmartFlowStore.Folder, "clickandcollect.json")), SmartFlowStore.CaseInsensitive)!;
+        }
 
         app.MapGet("/cnc-received", () => { lock (Received) return SmartFlowStore.Json(Received.DeepClone()); });
 

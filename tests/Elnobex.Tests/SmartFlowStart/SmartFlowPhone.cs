@@ -31,6 +31,11 @@ namespace Elnobex.Tests.SmartFlowStart
 
         protected string AppData => Path.Combine(PhoneFolder, "smartflow");
 
+        /// <summary>
+        /// The handset's maker and model (ANDROIDHOST_DEVICE), where a job needs one.
+        /// </summary>
+        protected string Device { get; set; }
+
         private string Hosts => Path.Combine(PhoneFolder, "hosts");
 
         public async Task InitializeAsync()
@@ -82,6 +87,8 @@ namespace Elnobex.Tests.SmartFlowStart
             start.ArgumentList.Add("smartflow");
             start.Environment["ANDROIDHOST_APPDATA"] = AppData;
             start.Environment["ANDROIDHOST_HOSTS"] = Hosts;
+            if (Device != null)
+                start.Environment["ANDROIDHOST_DEVICE"] = Device;
 
             using var phone = Process.Start(start);
             var output = phone.StandardOutput.ReadToEndAsync();
