@@ -1,6 +1,6 @@
 // The phone as a console: starts an app's MainActivity on the phone stand-in, shows its screen as text and
-// takes the user's input lines (tap, type, back, show, quit, sign, pull, scroll, notification, idle) and the
-// devices' lines (scan, qr, gps, wait).
+// takes the user's input lines (tap, type, back, show, quit, sign, pull, scroll, notification) and the devices'
+// lines (scan, qr, gps, wait).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -165,6 +165,19 @@ namespace AndroidHost
 					case "type":
 						answer = UntilShown(() => TypeInto(rest));
 						break;
+					case "notification":
+						answer = rest.Length == 0 ? "Use: notification <text>" : PhoneHost.OpenNotification(rest) ? null : "No notification shows \"" + rest + "\".";
+						break;
+					case "sign":
+						answer = OnScreen<SignaturePad.Forms.SignaturePadView>("No signature pad on screen.", pad =>
+							pad.Strokes = new[] { new[] { new Point(10, 40), new Point(30, 10), new Point(50, 40), new Point(70, 10) } });
+						break;
+					case "pull":
+						answer = OnScreen<ListView>("No list to pull down.", list => list.BeginRefresh());
+						break;
+					case "scroll":
+						answer = OnScreen<ListView>("No list to scroll.", ScrollToEnd);
+						break;
 					case "back":
 						if (camera.Cancel())
 						{
@@ -191,36 +204,11 @@ namespace AndroidHost
 					case "wait":
 						answer = Wait(rest);
 						break;
-					case "idle":
-						// The user leaves the phone alone: the time passes for real.
-						if (!double.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var idle))
-						{
-							answer = "Use: idle <seconds>";
-							break;
-						}
-						// What comes on screen meanwhile appears, as the phone's screen is always up to date.
-						for (var until = DateTime.UtcNow.AddSeconds(idle); DateTime.UtcNow < until; Thread.Sleep(100))
-							PhoneHost.RunOnMainThread(UpdateShownPages);
-						answer = null;
-						break;
-					case "notification":
-						answer = rest.Length == 0 ? "Use: notification <text>" : PhoneHost.OpenNotification(rest) ? null : "No notification shows \"" + rest + "\".";
-						break;
-					case "sign":
-						answer = OnScreen<SignaturePad.Forms.SignaturePadView>("No signature pad on screen.", pad =>
-							pad.Strokes = new[] { new[] { new Point(10, 40), new Point(30, 10), new Point(50, 40), new Point(70, 10) } });
-						break;
-					case "pull":
-						answer = OnScreen<ListView>("No list to pull down.", list => list.BeginRefresh());
-						break;
-					case "scroll":
-						answer = OnScreen<ListView>("No list to scroll.", ScrollToEnd);
-						break;
 					case "quit":
 						closed = true;
 						return "bye";
 					default:
-						answer = "Unknown command. Use: tap <text>, type <field> <text>, back, show, sign, pull, scroll, notification <text>, idle <seconds>, scan <barcode>, qr <text>, gps <lat> <lon>, wait <seconds>, quit";
+						answer = "Unknown command. Use: tap <text>, type <field> <text>, back, show, scan <barcode>, qr <text>, gps <lat> <lon>, wait <seconds>, quit";
 						break;
 				}
 			}
@@ -283,7 +271,9 @@ namespace AndroidHost
 		{
 			if (!double.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var seconds))
 				return "Use: wait <seconds>";
-			PhoneHost.AdvanceClock(TimeSpan.FromSeconds(seconds));
+			// Time passes for the whole phone: its alarms come due on the phone's clock as it runs, and the
+			// app's own timers run on this machine's clock, so the wait is a real one.
+			Thread.Sleep(TimeSpan.FromSeconds(seconds));
 			return null;
 		}
 

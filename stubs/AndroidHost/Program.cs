@@ -12,9 +12,7 @@
 //   ANDROIDHOST_HOSTS      the phone's hosts file: lines "<address the app calls> <server on this machine>"
 // Input lines: tap <text>, type <field> <text>, back, show, quit, scan <barcode>, gps <lat> <lon>,
 // wait <seconds> (time passes: alarms come due), qr <text> (a QR code held up to the open camera scanner;
-// back closes the scanner instead), sign (a signature on the signature pad), pull (a list pulled down to
-// refresh), scroll (a list scrolled to its end), notification <text> (a tap on a notification in the shade),
-// idle <seconds> (the phone left alone that long). A picture taken with the camera is a blank image.
+// back closes the scanner instead). A picture taken with the camera is a blank image.
 using System;
 using System.Collections.Generic;
 using System.IO;

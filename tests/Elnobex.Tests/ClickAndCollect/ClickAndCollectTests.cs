@@ -44,8 +44,8 @@ namespace Elnobex.Tests.ClickAndCollect
         [Fact]
         public void Logon_WithSso_SignsInOnTheSignInPage_AndLogOffSignsOut()
         {
-            var screens = Run(Lines(Provision("CNCSSO24"), "idle 5", "type User name alex", "type Password collect", "tap Sign in",
-                "idle 1", "tap Menu", "tap Logoff", "idle 3"));
+            var screens = Run(Lines(Provision("CNCSSO24"), "wait 5", "type User name alex", "type Password collect", "tap Sign in",
+                "wait 1", "tap Menu", "tap Logoff", "wait 3"));
 
             var orders = After(After(screens, "[User name: alex]"), "Welcome Alex Morgan.");
             After(After(orders, "Logoff"), "(Sign in)");
@@ -78,7 +78,7 @@ namespace Elnobex.Tests.ClickAndCollect
                 "tap CC1003", "tap Continue", "tap Continue", "tap No", "sign", "tap Complete",
                 "tap Reject items", "tap Lemonade", "type Reason For Rejection... Not wanted", "type Select Quantity... 1", "tap Add", "tap Done",
                 "tap Continue", "sign", "tap Complete",
-                "tap CC1004", "tap Continue", "tap Menu", "tap Cancel workflow", "tap Yes", "idle 3"));
+                "tap CC1004", "tap Continue", "tap Menu", "tap Cancel workflow", "tap Yes", "wait 3"));
 
             After(After(After(screens, "=== Picking ==="), "=== Age check ==="), "=== Customer signature ===");
             var picked = Sent("/consignment/cc", "CC1001");
@@ -101,7 +101,7 @@ namespace Elnobex.Tests.ClickAndCollect
         {
             (await Servers.PostAsync("/cnc-collection-requests/CC1001", null)).EnsureSuccessStatusCode();
 
-            var screens = Run(Lines(Provision("CNC24"), Logon("alex"), "idle 3", "notification CC1001"));
+            var screens = Run(Lines(Provision("CNC24"), Logon("alex"), "wait 3", "notification CC1001"));
 
             var order = After(After(screens, "* notification: Collection request Jo Bloggs is waiting for order CC1001"), "Order CC1001");
             Assert.Contains("Jo Bloggs", order);
@@ -112,7 +112,7 @@ namespace Elnobex.Tests.ClickAndCollect
         public void LogOff_FromTheMenu_AndAfterAMinuteWithoutATouchTheOrderInProgressIsCancelled()
         {
             var screens = Run(Lines(Provision("CNC24"), Logon("alex"), "tap Menu", "tap Logoff",
-                Logon("alex"), "tap CC1001", "tap Continue", "idle 65"));
+                Logon("alex"), "tap CC1001", "tap Continue", "wait 65"));
 
             var loggedOff = After(After(screens, "Welcome Alex Morgan."), "[Username: ]");
             After(After(loggedOff, "=== Picking ==="), "[Username: ]");

@@ -29,12 +29,12 @@ namespace Elnobex.Tests.SmartFlowStart
 
         protected HttpClient Servers { get; private set; }
 
-        protected string AppData => Path.Combine(PhoneFolder, "smartflow");
-
         /// <summary>
-        /// The handset's maker and model (ANDROIDHOST_DEVICE), where a job needs one.
+        /// The handset's maker and model (ANDROIDHOST_DEVICE), when the phone is a particular one.
         /// </summary>
         protected string Device { get; set; }
+
+        protected string AppData => Path.Combine(PhoneFolder, "smartflow");
 
         private string Hosts => Path.Combine(PhoneFolder, "hosts");
 
@@ -64,6 +64,11 @@ namespace Elnobex.Tests.SmartFlowStart
             await _servers.StopAsync();
             try { Directory.Delete(PhoneFolder, true); } catch (IOException) { }
         }
+
+        /// <summary>
+        /// The back office goes down: the phone's calls to the servers are refused from now on.
+        /// </summary>
+        protected Task StopServers() => _servers.StopAsync();
 
         /// <summary>
         /// The lines that provision the phone with a code of stubs/Servers/data.

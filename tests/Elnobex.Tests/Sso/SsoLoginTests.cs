@@ -81,7 +81,8 @@ namespace Elnobex.Tests.Sso
 
         /// <summary>
         /// Loads the web view's page as a browser would, telling the web view of each redirect, and
-        /// stops at the app's own address, which no browser can load.
+        /// stops at the app's own address, which no browser can load. On the sign-in page it signs in
+        /// as "driver".
         /// </summary>
         private static async Task Browse(WebView webView)
         {
@@ -95,6 +96,16 @@ namespace Elnobex.Tests.Sso
             while (url.StartsWith("http"))
             {
                 var response = await http.GetAsync(url);
+                var signIn = System.Text.RegularExpressions.Regex.Match(await response.Content.ReadAsStringAsync(), "name=\"signin\" value=\"([^\"]*)\"");
+                if (signIn.Success)
+                {
+                    response = await http.PostAsync(new Uri(new Uri(url), "/sso/login"), new FormUrlEncodedContent(new Dictionary<string, string>
+                    {
+                        ["signin"] = signIn.Groups[1].Value,
+                        ["username"] = "driver"
+                    }));
+                }
+
                 if (response.StatusCode != HttpStatusCode.Redirect && response.StatusCode != HttpStatusCode.Found)
                 {
                     webView.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, webView.Source, url, WebNavigationResult.Success));
