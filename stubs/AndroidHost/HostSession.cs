@@ -416,7 +416,12 @@ namespace AndroidHost
 			var now = VisiblePages();
 			// A page on screen has its platform view: what it queued for the platform (alerts) goes out now.
 			foreach (var page in now)
+			{
 				page.IsPlatformEnabled = true;
+				// The platform gives a page that comes on screen the screen's size (portrait, in dp).
+				if (page.Width <= 0)
+					page.Layout(new Rectangle(0, 0, 360, 640));
+			}
 			foreach (var gone in shownPages.Where(p => !now.Contains(p)).Reverse().ToList())
 				gone.SendDisappearing();
 			foreach (var page in now.Where(p => !shownPages.Contains(p)).ToList())
