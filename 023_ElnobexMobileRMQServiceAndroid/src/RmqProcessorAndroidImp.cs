@@ -24,6 +24,12 @@ namespace Elnobex.Mobile.RMQService.Android
         }
 
         /// <summary>
+        /// The app binds another provider when its active system changes; each message goes through
+        /// the one bound now.
+        /// </summary>
+        protected override IHttpClientProvider HttpClientProvider => IoC.ServiceLocator.Resolve<IHttpClientProvider>();
+
+        /// <summary>
         /// Android imposes no OS background time budget here, so processing is reported as never
         /// running out of time.
         /// </summary>

@@ -247,6 +247,7 @@ namespace Elnobex.SmartFlow
         {
             ServiceLocator.Resolve<ISsoClient>().OnHostSystemChanged();
             ServiceLocator.Resolve<IMicroServiceClientProvider>().UpdateClient();
+            _app.UpdateRmqServiceBindings(newSystem.WorkflowId);
 
             try
             {

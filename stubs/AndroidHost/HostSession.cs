@@ -1,5 +1,6 @@
 // The phone as a console: starts an app's MainActivity on the phone stand-in, shows its screen as text and
-// takes the user's input lines (tap, type, back, show, quit) and the devices' lines (scan, qr, gps, wait).
+// takes the user's input lines (tap, type, back, show, quit, sign, pull, scroll, notification) and the devices'
+// lines (scan, qr, gps, wait).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -167,10 +168,23 @@ namespace AndroidHost
 						answer = null;
 						break;
 					case "tap":
-						answer = Tap(rest);
+						answer = UntilShown(() => Tap(rest));
 						break;
 					case "type":
-						answer = TypeInto(rest);
+						answer = UntilShown(() => TypeInto(rest));
+						break;
+					case "notification":
+						answer = rest.Length == 0 ? "Use: notification <text>" : PhoneHost.OpenNotification(rest) ? null : "No notification shows \"" + rest + "\".";
+						break;
+					case "sign":
+						answer = OnScreen<SignaturePad.Forms.SignaturePadView>("No signature pad on screen.", pad =>
+							pad.Strokes = new[] { new[] { new Point(10, 40), new Point(30, 10), new Point(50, 40), new Point(70, 10) } });
+						break;
+					case "pull":
+						answer = OnScreen<ListView>("No list to pull down.", list => list.BeginRefresh());
+						break;
+					case "scroll":
+						answer = OnScreen<ListView>("No list to scroll.", ScrollToEnd);
 						break;
 					case "back":
 						if (camera.Cancel())
@@ -246,6 +260,42 @@ namespace AndroidHost
 			return null;
 		}
 
+		/// <summary>
+		/// The finger on the first view of this kind on screen: drawing a signature on a signature pad, pulling a list
+		/// down (it refreshes) or scrolling it to its end (each of its rows comes into view on the way).
+		/// </summary>
+		string OnScreen<T>(string none, Action<T> act) where T : View
+		{
+			string answer = none;
+			PhoneHost.RunOnMainThread(() =>
+			{
+				var view = Descendants(TopPage).OfType<T>().FirstOrDefault(v => v.IsVisible);
+				if (view == null)
+					return;
+				act(view);
+				answer = null;
+			});
+			return answer;
+		}
+
+		static void ScrollToEnd(ListView list)
+		{
+			ITemplatedItemsList<Cell> items = list.TemplatedItems;
+			var cells = list.IsGroupingEnabled ? Enumerable.Range(0, items.Count).SelectMany(g => items.GetGroup(g)) : items;
+			foreach (var cell in cells.ToList())
+				list.SendCellAppearing(cell);
+		}
+
+		static IEnumerable<Element> Descendants(Element element)
+		{
+			if (element == null)
+				yield break;
+			yield return element;
+			foreach (var child in ((IElementController)element).LogicalChildren)
+				foreach (var descendant in Descendants(child))
+					yield return descendant;
+		}
+
 		string Wait(string rest)
 		{
 			if (!double.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var seconds))
@@ -276,9 +326,29 @@ namespace AndroidHost
 				events.Clear();
 			}
 			string screen = null;
-			PhoneHost.RunOnMainThread(() => screen = new ScreenWriter(this).Write());
+			PhoneHost.RunOnMainThread(() =>
+			{
+				UpdateShownPages();
+				screen = new ScreenWriter(this).Write();
+			});
 			sb.Append(screen);
 			return sb.ToString().TrimEnd();
+		}
+
+		/// <summary>
+		/// What the user taps or types into may come on screen (or be enabled, or a dialog go) a moment later,
+		/// when the app has heard from a server: the phone is looked at again for a few seconds before the
+		/// line is answered that it can't be done.
+		/// </summary>
+		string UntilShown(Func<string> act)
+		{
+			var answer = act();
+			for (var until = DateTime.UtcNow.AddSeconds(5); answer != null && !answer.StartsWith("Choose one of") && DateTime.UtcNow < until; answer = act())
+			{
+				Thread.Sleep(200);
+				PhoneHost.RunOnMainThread(UpdateShownPages);
+			}
+			return answer;
 		}
 
 		void AddEvent(string text)
@@ -384,7 +454,12 @@ namespace AndroidHost
 			foreach (var gone in shownPages.Where(p => !now.Contains(p)).Reverse().ToList())
 				gone.SendDisappearing();
 			foreach (var page in now.Where(p => !shownPages.Contains(p)).ToList())
+			{
 				page.SendAppearing();
+				// A web view gets its platform view with its page, hidden or not, and loads its source.
+				foreach (var web in Descendants(page).OfType<WebView>())
+					Xamarin.Forms.Platform.Android.WebViewRenderer.For(web);
+			}
 			shownPages = now;
 		}
 
@@ -610,6 +685,8 @@ namespace AndroidHost
 				if (element is VisualElement ve && !ve.IsVisible)
 					return;
 				var depthHere = depth;
+				if (element is SignaturePad.Forms.SignaturePadView pad)
+					Line(depth, "[signature: " + (pad.IsBlank ? "blank" : "signed") + "]");
 				switch (element)
 				{
 					case Label label:
@@ -618,8 +695,10 @@ namespace AndroidHost
 						AddTapGesture(label, lastLabel);
 						return;
 					case Button button:
-						Line(depth, "(" + button.Text + ")" + (button.IsEnabled ? string.Empty : " disabled"));
-						Tappables.Add(new Tappable { Text = button.Text, Enabled = button.IsEnabled, Tap = button.SendClicked });
+						// A button showing only an image is named as an image button is.
+						var buttonText = string.IsNullOrEmpty(button.Text) ? button.AutomationId : button.Text;
+						Line(depth, "(" + buttonText + ")" + (button.IsEnabled ? string.Empty : " disabled"));
+						Tappables.Add(new Tappable { Text = buttonText, Enabled = button.IsEnabled, Tap = button.SendClicked });
 						return;
 					case ImageButton imageButton:
 						var name = imageButton.AutomationId ?? AutomationProperties.GetName(imageButton) ?? "image button";
@@ -700,9 +779,20 @@ namespace AndroidHost
 							Line(depth + 1, "(" + link.Key + ")");
 							Tappables.Add(new Tappable { Text = link.Key, Tap = () => browser.Follow(link.Value) });
 						}
+						foreach (var field in browser.Fields.Where(f => f.Type != "hidden"))
+						{
+							var shown = field.Type == "password" && !string.IsNullOrEmpty(field.Value) ? new string('*', field.Value.Length) : field.Value;
+							Line(depth + 1, "[" + field.Label + ": " + shown + "]");
+							Fields.Add(new Field { Name = field.Label, Enter = value => { field.Value = value; return null; } });
+						}
+						foreach (var button in browser.Buttons)
+						{
+							Line(depth + 1, "(" + button.Text + ")");
+							Tappables.Add(new Tappable { Text = button.Text, Tap = () => browser.Submit(button) });
+						}
 						return;
 				}
-				if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+				if (element is View view && (view.GestureRecognizers.OfType<TapGestureRecognizer>().Any() || TapEffect(view) != null))
 				{
 					var start = Tappables.Count;
 					var mark = sb.Length;
@@ -730,8 +820,29 @@ namespace AndroidHost
 				return label.Text;
 			}
 
+			/// <summary>
+			/// A tap on a view with a tap effect (the routing effect TapEffect) runs the effect's tap command.
+			/// </summary>
+			static Action TapEffect(View view)
+			{
+				var effect = view.Effects.FirstOrDefault(e => e.GetType().Name == "TapEffect");
+				if (effect == null)
+					return null;
+				BindableProperty Property(string name) => (BindableProperty)effect.GetType().GetField(name, BindingFlags.Public | BindingFlags.Static)?.GetValue(null);
+				var command = view.GetValue(Property("TapCommandProperty")) as System.Windows.Input.ICommand;
+				var parameter = view.GetValue(Property("TapCommandParameterProperty"));
+				return command == null ? null : () =>
+				{
+					if (command.CanExecute(parameter))
+						command.Execute(parameter);
+				};
+			}
+
 			void AddTapGesture(View view, string text)
 			{
+				var effect = TapEffect(view);
+				if (effect != null)
+					Tappables.Add(new Tappable { Text = text, Enabled = view.IsEnabled, Tap = effect });
 				foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>())
 				{
 					var recognizer = tap;

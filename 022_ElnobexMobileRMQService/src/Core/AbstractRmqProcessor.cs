@@ -54,6 +54,11 @@ namespace Elnobex.Mobile.RMQService.Core
 
         #endregion Constructors
 
+        /// <summary>
+        /// The provider that each message is sent through.
+        /// </summary>
+        protected virtual IHttpClientProvider HttpClientProvider => _httpClientProvider;
+
 
         #region IRmqProcessor
 
@@ -225,7 +230,7 @@ namespace Elnobex.Mobile.RMQService.Core
             {
                 var httpRequestMessage = CreateRequestMessage(message);
 
-                var client = _httpClientProvider.GetHttpClient();
+                var client = HttpClientProvider.GetHttpClient();
                 httpResponseMessage = client.SendAsync(httpRequestMessage, message.EventName).GetAwaiter().GetResult();
                 Logger.LogMessage(LogLevel.Inform, $"ProcessMessage; response: {httpResponseMessage}");
 
@@ -277,7 +282,7 @@ namespace Elnobex.Mobile.RMQService.Core
             Logger.LogMessage(LogLevel.Inform, $"CreateRequestMessage; creating message: {message}");
 
             // create a request message
-            var httpClient = _httpClientProvider.GetHttpClient();
+            var httpClient = HttpClientProvider.GetHttpClient();
             // The provider builds the base request so its default headers are present before
             // method, URI and body are set.
             var httpRequestMessage = httpClient.CreateRequestAsync().GetAwaiter().GetResult();
