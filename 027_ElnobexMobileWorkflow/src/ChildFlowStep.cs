@@ -36,6 +36,21 @@ namespace Elnobex.Mobile.Workflow
             }
         }
 
+        /// <summary>
+        /// A child flow read back from saved state is followed again, whatever its status, so a
+        /// restored flow moves on from the child's current step.
+        /// </summary>
+        internal void FollowChildWorkflow()
+        {
+            if (_childWorkflow == null)
+            {
+                return;
+            }
+
+            _childWorkflow.StatusChanged -= ChildWorkflow_StatusChanged;
+            _childWorkflow.StatusChanged += ChildWorkflow_StatusChanged;
+        }
+
         private void ChildFlowStep_Completed(object sender, System.EventArgs e)
         {
             Completed -= ChildFlowStep_Completed;

@@ -267,12 +267,14 @@ namespace Elnobex.Mobile.Workflow
                     {
                         child.Workflow = this;
                         (child as ChildFlowStep)?.ChildWorkflow?.AttachSteps();
+                        (child as ChildFlowStep)?.FollowChildWorkflow();
                     }
 
                     groupStep.RehookEvents();
                 }
 
                 (step as ChildFlowStep)?.ChildWorkflow?.AttachSteps();
+                (step as ChildFlowStep)?.FollowChildWorkflow();
             }
         }
 
