@@ -709,6 +709,10 @@ namespace AndroidHost
 					foreach (var child in ((IElementController)element).LogicalChildren)
 						WriteElement(child, depthHere);
 					var text = sb.ToString(mark, sb.Length - mark).Replace(Environment.NewLine, " ").Trim();
+					// A picture that answers a tap is named by its automation id, or by its picture's.
+					var picture = view.AutomationId ?? ((IElementController)view).LogicalChildren.OfType<VisualElement>().FirstOrDefault(c => c.AutomationId != null)?.AutomationId;
+					if (text.Length == 0 && picture != null)
+						Line(depth, "(" + (text = picture) + ")");
 					AddTapGesture(view, System.Text.RegularExpressions.Regex.Replace(text, @"\s+", " "));
 					return;
 				}

@@ -1,5 +1,5 @@
-// Stand-in for SignaturePad.Forms: a signature pad. The host records the strokes drawn on it; the
-// pad renders them to a PNG image on request.
+// Stand-in for SignaturePad.Forms: a signature pad. A touch on the pad (a tap on its caption) draws a
+// stroke across it; the pad renders its strokes to a PNG image on request.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,6 +32,10 @@ namespace SignaturePad.Forms
         public SignaturePadView()
         {
             _clear.Clicked += (s, e) => Clear();
+            _caption.GestureRecognizers.Add(new TapGestureRecognizer
+            {
+                Command = new Command(() => _strokes.Add(new List<Point> { new Point(10, 40), new Point(60, 10), new Point(110, 40) }))
+            });
             Content = new StackLayout { Children = { _caption, _clear } };
         }
 

@@ -41,10 +41,21 @@ namespace Elnobex.Mobile.CommonPages.ViewModels
 
         public ICommand ValidateCommand { get; }
 
+        /// <summary>
+        /// The scanner gets a second to come up, as when the app starts again on this page.
+        /// </summary>
         public override void OnAppearing()
         {
             base.OnAppearing();
-            _barcodeScanner.EnableScanner(OnScanned);
+            Task.Run(async () =>
+            {
+                if (_barcodeScanner.IsScannerSupported != BarcodeScannerSupported.Supported)
+                {
+                    await Task.Delay(1000);
+                }
+
+                _barcodeScanner.EnableScanner(OnScanned);
+            });
         }
 
         public override void OnDisappearing()

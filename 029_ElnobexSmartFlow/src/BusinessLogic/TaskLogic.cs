@@ -136,18 +136,19 @@ namespace Elnobex.SmartFlow.BusinessLogic
 
         /// <summary>
         /// An activity that is not pass/fail counts as passed once its entry is complete. An
-        /// incomplete entry is shown to the driver and keeps them on the activity.
+        /// incomplete entry is shown to the driver and keeps them on the activity. A pass/fail
+        /// activity is checked by the trigger of the button pressed, which runs after this one.
         /// </summary>
         public async Task<bool> TriggerActivityCompleteAsync(EventTriggerArgs eventTriggerArgs)
         {
             var activity = (ActivityDefinition)eventTriggerArgs.Workflow.CurrentStep.StepData;
-            var result = GetActivityResult(eventTriggerArgs);
-
-            if (activity.FailOrPass?.Visible != true)
+            if (activity.FailOrPass?.Visible == true)
             {
-                result.ActivityCompletion = ActivityCompletion.Passed;
+                return true;
             }
 
+            var result = GetActivityResult(eventTriggerArgs);
+            result.ActivityCompletion = ActivityCompletion.Passed;
             return await ValidateAsync(activity, result);
         }
 
@@ -214,7 +215,13 @@ namespace Elnobex.SmartFlow.BusinessLogic
 
         private async Task<bool> SetActivityCompletionAsync(ActivityDefinition activity, ActivityResultContainer result, ActivityCompletion activityCompletion, string clauseGroup, StepResult nextStepResult)
         {
+            var previousCompletion = result.ActivityCompletion;
             result.ActivityCompletion = activityCompletion;
+            if (!await ValidateAsync(activity, result))
+            {
+                result.ActivityCompletion = previousCompletion;
+                return false;
+            }
 
             if (string.IsNullOrWhiteSpace(clauseGroup) || nextStepResult == null)
             {
@@ -248,12 +255,16 @@ namespace Elnobex.SmartFlow.BusinessLogic
             return false;
         }
 
+        /// <summary>
+        /// Records the outcome of one activity of the combined page. The driver stays on the page,
+        /// which shows the outcome, until Done: the step is not left.
+        /// </summary>
         private Task<bool> SetCombinedActivityCompletion(EventTriggerArgs eventTriggerArgs, ActivityCompletion activityCompletion)
         {
             var taskFlow = (TaskFlow)eventTriggerArgs.Workflow;
             var activity = (ActivityDefinition)eventTriggerArgs.EventData;
             taskFlow.TaskResult.ActivityResults.Single(x => x.Id == activity.Id).ActivityCompletion = activityCompletion;
-            return Task.FromResult(true);
+            return Task.FromResult(false);
         }
 
         private async Task<bool> ValidateAsync(ActivityDefinition activity, ActivityResultContainer result)
