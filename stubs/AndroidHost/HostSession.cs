@@ -1,5 +1,5 @@
 // The phone as a console: starts an app's MainActivity on the phone stand-in, shows its screen as text and
-// takes the user's input lines (tap, type, back, show, quit) and the devices' lines (scan, qr, gps, wait).
+// takes the user's input lines (tap, type, back, show, sign, quit) and the devices' lines (scan, qr, gps, wait).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -71,6 +71,7 @@ namespace AndroidHost
 		readonly DataWedge dataWedge = new DataWedge();
 		readonly Camera camera = new Camera();
 		readonly Vehicle vehicle;
+		readonly NavigationApp navigationApp;
 		List<Page> shownPages = new List<Page>();
 		Activity activity;
 		bool closed;
@@ -105,6 +106,7 @@ namespace AndroidHost
 			PhoneHost.BroadcastSent += dataWedge.OnBroadcast;
 			vehicle = new Vehicle(AddEvent);
 			PhoneHost.BroadcastSent += vehicle.OnBroadcast;
+			navigationApp = new NavigationApp(AddEvent);
 			CrossMedia.CameraCapture = cameraOptions => camera.TakePicture();
 			MobileBarcodeScanner.Camera = () =>
 			{
@@ -219,11 +221,14 @@ namespace AndroidHost
 					case "card":
 						answer = vehicle.Card(rest);
 						break;
+					case "sign":
+						answer = Sign();
+						break;
 					case "quit":
 						closed = true;
 						return "bye";
 					default:
-						answer = "Unknown command. Use: tap <text>, type <field> <text>, back, show, scan <barcode>, qr <text>, gps <lat> <lon>, wait <seconds>, card <slot> [number], quit";
+						answer = "Unknown command. Use: tap <text>, type <field> <text>, back, show, scan <barcode>, qr <text>, gps <lat> <lon>, wait <seconds>, card <slot> [number], sign, quit";
 						break;
 				}
 			}
@@ -244,6 +249,31 @@ namespace AndroidHost
 				return "Use: gps <latitude> <longitude>";
 			PhoneHost.SetLocation(lat, lon);
 			return null;
+		}
+
+		/// <summary>The finger signs the signature pad on screen: one stroke.</summary>
+		string Sign()
+		{
+			var answer = "No signature pad on screen.";
+			PhoneHost.RunOnMainThread(() =>
+			{
+				var pads = new List<SignaturePad.Forms.SignaturePadView>();
+				void Find(Element element)
+				{
+					if (element is SignaturePad.Forms.SignaturePadView pad)
+						pads.Add(pad);
+					foreach (var child in ((IElementController)element).LogicalChildren)
+						Find(child);
+				}
+				if (TopPage != null)
+					Find(TopPage);
+				foreach (var pad in pads)
+				{
+					pad.Strokes = new[] { new[] { new Point(20, 60), new Point(80, 20), new Point(140, 60), new Point(200, 20) } };
+					answer = null;
+				}
+			});
+			return answer;
 		}
 
 		string Wait(string rest)
@@ -512,6 +542,7 @@ namespace AndroidHost
 			dataWedge.Detach();
 			PhoneHost.BroadcastSent -= vehicle.OnBroadcast;
 			vehicle.Detach();
+			navigationApp.Detach();
 			camera.Cancel();
 			CrossMedia.CameraCapture = null;
 			MobileBarcodeScanner.Camera = null;

@@ -14,7 +14,8 @@
 // Input lines: tap <text>, type <field> <text>, back, show, quit, scan <barcode>, gps <lat> <lon>,
 // wait <seconds> (time passes: alarms come due), qr <text> (a QR code held up to the open camera scanner;
 // back closes the scanner instead), card <slot> [number] (a driver card put into or taken out of the
-// vehicle unit's tachograph slot 1 or 2). A picture taken with the camera is a blank image.
+// vehicle unit's tachograph slot 1 or 2), sign (a stroke on the signature pad on screen). A picture taken
+// with the camera is a blank image.
 using System;
 using System.Collections.Generic;
 using System.IO;

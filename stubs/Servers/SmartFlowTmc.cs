@@ -5,11 +5,13 @@
 // (by driver, trailer, route id or journey id), next planned journey, and the matching log offs; the
 // journeys on offer and the logon to an unplanned one; the journey's activation, suspension (pause),
 // resumption, completion (a completed journey is offered no more) and reset, with the site events,
-// calendar entries and system events that the device sends on the way; the logs that devices upload
-// (the zip's file list is kept). The office side posts a site visit for a journey (POST
+// calendar entries and system events that the device sends on the way (a site event for a visit that
+// is not on the journey is refused with 400), the tracked events of the device's vehicle; the logs that
+// devices upload (the zip's file list is kept). The office side posts a site visit for a journey (POST
 // .../office/journey/{id}/siteVisits): the visit joins the journey and an update waits for the
 // driver's device, which polls allMessages, fetches the update and marks it received, acknowledged or
-// failed. Every call that sends something is kept, in order, and GET /tmc-received lists them. The app
+// failed; it can also take a site visit off a journey (DELETE .../office/journey/{id}/siteVisits/{drop}).
+// Every call that sends something is kept, in order, and GET /tmc-received lists them. The app
 // builds its URLs with doubled slashes (base + "/" + version + "/path"), so the path is read segment
 // by segment.
 using System.IO.Compression;
@@ -25,6 +27,7 @@ public static class SmartFlowTmc
     const int HaulierDoesNotExist = 4063;
     const int DriverDoesNotExist = 4064;
     const int VehicleNotRecognised = 50108;
+    const int JourneyDropIdNotOnJourney = 51002;
 
     static readonly Dictionary<string, string> Sessions = new();
     static readonly List<JsonObject> Received = new();
@@ -90,11 +93,13 @@ public static class SmartFlowTmc
             ("POST", ["journey", var journeyId, "MDT", "UnplannedLoggedOnMDT"]) => UnplannedJourneyLogon(system, journeyId, body),
             ("POST", ["journey", var journeyId, "MDT", "activation"]) => Taken(system, journeyId),
             ("POST", ["journey", var journeyId, "MDT", "completion"]) => Mark(system, journeyId, "completed", true),
-            ("POST", ["journey", var journeyId, "siteVisit", _, "MDT", "arrival" or "enroute" or "PODPOC"]) => Taken(system, journeyId),
+            ("POST", ["journey", var journeyId, "siteVisit", var dropId, "MDT", "arrival" or "enroute" or "PODPOC"]) => SiteVisitTaken(system, journeyId, dropId),
+            ("PUT", ["vehicle", _, "trackedEvents"]) => Results.Ok(),
             ("PUT", ["rule", _, "journey", var journeyId, "sendSystemEvent"]) => Taken(system, journeyId),
             ("POST", ["journey", var journeyId, "MDT", "suspension"]) => Mark(system, journeyId, "paused", body["pauseJourney"]?.GetValue<bool>() ?? false),
             ("POST", ["journey", var journeyId, "MDT", "resumeJourney"]) => Mark(system, journeyId, "paused", false),
             ("POST", ["office", "journey", var journeyId, "siteVisits"]) => AddSiteVisit(system, journeyId, body),
+            ("DELETE", ["office", "journey", var journeyId, "siteVisits", var dropId]) => RemoveSiteVisit(system, journeyId, dropId),
             ("GET", [_, "allMessages"]) => AllMessages(system, request.Query["driver"]),
             ("GET", ["journey", var journeyId, "update", var updateId]) => Update(system, journeyId, updateId) is JsonObject update
                 ? SmartFlowStore.Json(update["journey"]!.DeepClone())
@@ -318,6 +323,17 @@ public static class SmartFlowTmc
     static IResult Taken(JsonObject system, string journeyId) =>
         Journey(system, journeyId) == null ? SmartFlowStore.Error(400, NoJourneyExist, $"Journey {journeyId} does not exist") : Results.Ok();
 
+    // A site event counts only for a site visit that the journey still has.
+    static IResult SiteVisitTaken(JsonObject system, string journeyId, string dropId)
+    {
+        var journey = Journey(system, journeyId);
+        if (journey == null)
+            return SmartFlowStore.Error(400, NoJourneyExist, $"Journey {journeyId} does not exist");
+        return SiteVisit(journey, dropId) == null
+            ? SmartFlowStore.Error(400, JourneyDropIdNotOnJourney, $"Journey drop {dropId} is not on journey {journeyId}")
+            : Results.Ok();
+    }
+
     static IResult Mark(JsonObject system, string journeyId, string state, bool value)
     {
         var journey = Journey(system, journeyId);
@@ -344,6 +360,17 @@ public static class SmartFlowTmc
             return added;
         });
         return SmartFlowStore.Json(new JsonObject { ["journeyID"] = update["journeyID"]!.DeepClone(), ["updateID"] = update["updateID"]!.DeepClone() });
+    }
+
+    // The office takes a site visit off the journey; the device hears nothing of it, and its calls for the visit are refused.
+    static IResult RemoveSiteVisit(JsonObject system, string journeyId, string dropId)
+    {
+        var journey = Journey(system, journeyId);
+        var siteVisit = journey == null ? null : SiteVisit(journey, dropId);
+        if (siteVisit == null)
+            return SmartFlowStore.Error(400, JourneyDropIdNotOnJourney, $"Journey drop {dropId} is not on journey {journeyId}");
+        SmartFlowStore.Read(d => ((JsonArray)journey["journey"]!["siteVisits"]!).Remove(siteVisit));
+        return Results.Ok();
     }
 
     // The updates that the driver's device has not yet taken, for the journeys the driver holds.
@@ -377,6 +404,9 @@ public static class SmartFlowTmc
 
     static JsonObject Journey(JsonObject system, string journeyId) =>
         SmartFlowStore.Items(system, "journeys").FirstOrDefault(j => SmartFlowStore.Text(j["journey"], "journeyId") == journeyId);
+
+    static JsonObject SiteVisit(JsonObject journey, string dropId) =>
+        SmartFlowStore.Read(d => SmartFlowStore.Items(journey["journey"], "siteVisits").FirstOrDefault(v => SmartFlowStore.Text(v, "journeyDropId") == dropId));
 
     static bool UsesResource(JsonObject journey, string resourceId, bool trailer) =>
         SmartFlowStore.Items(journey["journey"], "resources").Any(r =>

@@ -70,10 +70,9 @@ namespace Elnobex.Mobile.RMQService.Core
 
         public IRmqMessage GetNext()
         {
-            // Sorting by Id compares strings, so "10" comes before "9"; the smallest id is first
-            // only while ids have the same digit count.
+            // The oldest message first: ids are numbers, so "9" comes before "10".
             return Synchronized(() => (_couchbaseDataService.GetNext<RmqMessage>()
-                .OrderBy(m => m.Id)
+                .OrderBy(m => QueueOrder(m))
                 .FirstOrDefault()));
         }
 
@@ -104,8 +103,8 @@ namespace Elnobex.Mobile.RMQService.Core
 
         public IList<IRmqMessage> GetAllMessages()
         {
-            // Same string ordering as GetNext; the list is a snapshot taken under the lock.
-            return Synchronized(() => _couchbaseDataService.GetAll<RmqMessage>().OrderBy(m => m.Id).ToList<IRmqMessage>());
+            // Same ordering as GetNext; the list is a snapshot taken under the lock.
+            return Synchronized(() => _couchbaseDataService.GetAll<RmqMessage>().OrderBy(m => QueueOrder(m)).ToList<IRmqMessage>());
         }
 
         public void DeleteMessageById(string messageId)
@@ -144,6 +143,8 @@ namespace Elnobex.Mobile.RMQService.Core
             // Raised even when nothing was deleted, with the unchanged count.
             RaiseCountChangedEvent(Count());
         }
+
+        private static int QueueOrder(RmqMessage message) => int.TryParse(message.Id, out var id) ? id : 0;
 
         private string GetNextMessageId()
         {
