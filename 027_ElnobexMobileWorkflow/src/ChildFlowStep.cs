@@ -36,6 +36,15 @@ namespace Elnobex.Mobile.Workflow
             }
         }
 
+        /// <summary>
+        /// Hears the child flow again once it is read back from JSON, already active, after a restore.
+        /// </summary>
+        internal void RehookEvents()
+        {
+            ChildWorkflow.StatusChanged -= ChildWorkflow_StatusChanged;
+            ChildWorkflow.StatusChanged += ChildWorkflow_StatusChanged;
+        }
+
         private void ChildFlowStep_Completed(object sender, System.EventArgs e)
         {
             Completed -= ChildFlowStep_Completed;

@@ -253,7 +253,7 @@ namespace Elnobex.Mobile.Workflow
 
         /// <summary>
         /// Links steps read from JSON back to this flow: each step gets its workflow and each group
-        /// hears its children again; child flows are linked in turn.
+        /// hears its children again; child flows are linked in turn, and heard again by their steps.
         /// </summary>
         internal void AttachSteps()
         {
@@ -266,7 +266,11 @@ namespace Elnobex.Mobile.Workflow
                     foreach (var child in groupStep.Steps)
                     {
                         child.Workflow = this;
-                        (child as ChildFlowStep)?.ChildWorkflow?.AttachSteps();
+                        if (child is ChildFlowStep { ChildWorkflow: not null } childFlowStep)
+                        {
+                            childFlowStep.ChildWorkflow.AttachSteps();
+                            childFlowStep.RehookEvents();
+                        }
                     }
 
                     groupStep.RehookEvents();

@@ -605,9 +605,10 @@ namespace Elnobex.SmartFlow.State
                 }
             };
 
-            // The async trigger runs until its first await on this thread; the rest is not waited
-            // for, and its errors are not seen here.
-            var task = new Task(async () => await workflow.ExecuteTrigger(trigger));
+            // The trigger runs in the flow that holds the step (the site flow inside the journey),
+            // where the step is found by its id. The async trigger runs until its first await on
+            // this thread; the rest is not waited for, and its errors are not seen here.
+            var task = new Task(async () => await workflow.CurrentStep.Workflow.ExecuteTrigger(trigger));
             task.RunSynchronously();
         }
         /// <summary>

@@ -168,6 +168,18 @@ namespace Elnobex.Tests.Queue
         }
 
         [Fact]
+        public void TheOldestMessageGoesFirst_PastTheNinth()
+        {
+            var store = OpenStore();
+            foreach (var n in Enumerable.Range(1, 11))
+                store.Add(Message("http://localhost/api/" + n));
+            store.Remove(store.GetNext());
+
+            Assert.Equal("http://localhost/api/2", store.GetNext().Url);
+            Assert.Equal(Enumerable.Range(2, 10).Select(n => n.ToString()), store.GetAllMessages().Select(x => x.Id));
+        }
+
+        [Fact]
         public void QueuedMessagesAreKeptAcrossARestart()
         {
             var store = OpenStore();

@@ -47,12 +47,7 @@ namespace Elnobex.Tests.SmartFlowStart
             listener.Stop();
             ServersUrl = $"http://127.0.0.1:{port}";
 
-            var builder = WebApplication.CreateBuilder();
-            builder.WebHost.UseUrls(ServersUrl);
-            _servers = builder.Build();
-            foreach (var type in typeof(global::SmartFlowTmc).Assembly.GetTypes())
-                type.GetMethod("Map", BindingFlags.Public | BindingFlags.Static, new[] { typeof(WebApplication) })?.Invoke(null, new object[] { _servers });
-            await _servers.StartAsync();
+            await StartServers();
             Servers = new HttpClient { BaseAddress = new Uri(ServersUrl) };
 
             Directory.CreateDirectory(PhoneFolder);
@@ -70,6 +65,20 @@ namespace Elnobex.Tests.SmartFlowStart
         /// The back office goes down: the phone's calls to the servers are refused from now on.
         /// </summary>
         protected Task StopServers() => _servers.StopAsync();
+
+        /// <summary>
+        /// The back office comes up, as a new start of the servers: with the data they start with and
+        /// nothing received yet.
+        /// </summary>
+        protected async Task StartServers()
+        {
+            var builder = WebApplication.CreateBuilder();
+            builder.WebHost.UseUrls(ServersUrl);
+            _servers = builder.Build();
+            foreach (var type in typeof(global::SmartFlowTmc).Assembly.GetTypes())
+                type.GetMethod("Map", BindingFlags.Public | BindingFlags.Static, new[] { typeof(WebApplication) })?.Invoke(null, new object[] { _servers });
+            await _servers.StartAsync();
+        }
 
         /// <summary>
         /// The lines that provision the phone with a code of stubs/Servers/data.
