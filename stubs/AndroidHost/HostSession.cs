@@ -72,6 +72,7 @@ namespace AndroidHost
 		readonly DataWedge dataWedge = new DataWedge();
 		readonly Camera camera = new Camera();
 		readonly Vehicle vehicle;
+		readonly NavigationApp navigationApp;
 		List<Page> shownPages = new List<Page>();
 		Activity activity;
 		bool closed;
@@ -106,6 +107,7 @@ namespace AndroidHost
 			PhoneHost.BroadcastSent += dataWedge.OnBroadcast;
 			vehicle = new Vehicle(AddEvent);
 			PhoneHost.BroadcastSent += vehicle.OnBroadcast;
+			navigationApp = new NavigationApp(AddEvent);
 			CrossMedia.CameraCapture = cameraOptions => camera.TakePicture();
 			MobileBarcodeScanner.Camera = () =>
 			{
@@ -237,7 +239,7 @@ namespace AndroidHost
 						closed = true;
 						return "bye";
 					default:
-						answer = "Unknown command. Use: tap <text>, type <field> <text>, back, show, scan <barcode>, qr <text>, gps <lat> <lon>, wait <seconds>, card <slot> [number], quit";
+						answer = "Unknown command. Use: tap <text>, type <field> <text>, back, show, sign, pull, scroll, notification <text>, scan <barcode>, qr <text>, gps <lat> <lon>, wait <seconds>, card <slot> [number], vehicle on|off, home, quicklaunch, quit";
 						break;
 				}
 			}
@@ -587,6 +589,7 @@ namespace AndroidHost
 			dataWedge.Detach();
 			PhoneHost.BroadcastSent -= vehicle.OnBroadcast;
 			vehicle.Detach();
+			navigationApp.Detach();
 			camera.Cancel();
 			CrossMedia.CameraCapture = null;
 			MobileBarcodeScanner.Camera = null;
