@@ -36,6 +36,22 @@ namespace Elnobex.Mobile.Workflow
             }
         }
 
+        /// <summary>
+        /// Links the child flow read from JSON and hears it again: a flow restored while it runs
+        /// was not heard when it was set.
+        /// </summary>
+        internal void AttachChildWorkflow()
+        {
+            if (ChildWorkflow == null)
+            {
+                return;
+            }
+
+            ChildWorkflow.AttachSteps();
+            ChildWorkflow.StatusChanged -= ChildWorkflow_StatusChanged;
+            ChildWorkflow.StatusChanged += ChildWorkflow_StatusChanged;
+        }
+
         private void ChildFlowStep_Completed(object sender, System.EventArgs e)
         {
             Completed -= ChildFlowStep_Completed;

@@ -253,7 +253,7 @@ namespace Elnobex.Mobile.Workflow
 
         /// <summary>
         /// Links steps read from JSON back to this flow: each step gets its workflow and each group
-        /// hears its children again; child flows are linked in turn.
+        /// hears its children again; child flows are linked in turn, and heard again too.
         /// </summary>
         internal void AttachSteps()
         {
@@ -266,13 +266,13 @@ namespace Elnobex.Mobile.Workflow
                     foreach (var child in groupStep.Steps)
                     {
                         child.Workflow = this;
-                        (child as ChildFlowStep)?.ChildWorkflow?.AttachSteps();
+                        (child as ChildFlowStep)?.AttachChildWorkflow();
                     }
 
                     groupStep.RehookEvents();
                 }
 
-                (step as ChildFlowStep)?.ChildWorkflow?.AttachSteps();
+                (step as ChildFlowStep)?.AttachChildWorkflow();
             }
         }
 

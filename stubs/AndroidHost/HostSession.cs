@@ -1,5 +1,5 @@
 // The phone as a console: starts an app's MainActivity on the phone stand-in, shows its screen as text and
-// takes the user's input lines (tap, type, back, show, quit) and the devices' lines (scan, qr, gps, wait).
+// takes the user's input lines (tap, type, back, show, quit) and the devices' lines (scan, qr, gps, wait, sign).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -219,11 +219,14 @@ namespace AndroidHost
 					case "card":
 						answer = vehicle.Card(rest);
 						break;
+					case "sign":
+						answer = Sign();
+						break;
 					case "quit":
 						closed = true;
 						return "bye";
 					default:
-						answer = "Unknown command. Use: tap <text>, type <field> <text>, back, show, scan <barcode>, qr <text>, gps <lat> <lon>, wait <seconds>, card <slot> [number], quit";
+						answer = "Unknown command. Use: tap <text>, type <field> <text>, back, show, scan <barcode>, qr <text>, gps <lat> <lon>, wait <seconds>, card <slot> [number], sign, quit";
 						break;
 				}
 			}
@@ -244,6 +247,32 @@ namespace AndroidHost
 				return "Use: gps <latitude> <longitude>";
 			PhoneHost.SetLocation(lat, lon);
 			return null;
+		}
+
+		/// <summary>A finger signs on the signature pad on screen: one stroke across it.</summary>
+		string Sign()
+		{
+			string answer = "No signature pad on screen.";
+			PhoneHost.RunOnMainThread(() =>
+			{
+				var pads = new List<Element>();
+				if (TopPage != null)
+					FindAll(TopPage, e => e.GetType().Name == "SignaturePadView", pads);
+				if (pads.Count == 0)
+					return;
+				var stroke = new List<Point> { new Point(20, 60), new Point(60, 20), new Point(100, 70), new Point(140, 30) };
+				pads[0].GetType().GetProperty("Strokes").SetValue(pads[0], new List<List<Point>> { stroke });
+				answer = null;
+			});
+			return answer;
+		}
+
+		static void FindAll(Element element, Func<Element, bool> match, List<Element> found)
+		{
+			if (match(element))
+				found.Add(element);
+			foreach (var child in ((IElementController)element).LogicalChildren)
+				FindAll(child, match, found);
 		}
 
 		string Wait(string rest)
@@ -450,7 +479,7 @@ namespace AndroidHost
 			var page = TopPage;
 			if (page == null)
 				return "Nothing on screen.";
-			var toolbar = VisiblePages().SelectMany(p => p.ToolbarItems).FirstOrDefault(t => Same(t.Text, text));
+			var toolbar = VisiblePages().SelectMany(p => p.ToolbarItems).FirstOrDefault(t => Same(ToolbarName(t), text));
 			if (toolbar != null)
 			{
 				if (!toolbar.IsEnabled)
@@ -460,8 +489,12 @@ namespace AndroidHost
 			}
 			var writer = new ScreenWriter(this);
 			writer.Write();
-			var target = writer.Tappables.FirstOrDefault(t => Same(t.Text, text))
-				?? writer.Tappables.FirstOrDefault(t => t.Text != null && t.Text.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
+			// Of several with the same text, "<text> #2" taps the second.
+			var nth = System.Text.RegularExpressions.Regex.Match(text, @"^(.*\S)\s+#(\d+)$");
+			var target = nth.Success
+				? writer.Tappables.Where(t => Same(t.Text, nth.Groups[1].Value)).Skip(int.Parse(nth.Groups[2].Value) - 1).FirstOrDefault()
+				: writer.Tappables.FirstOrDefault(t => Same(t.Text, text))
+					?? writer.Tappables.FirstOrDefault(t => t.Text != null && t.Text.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
 			if (target == null)
 				return "Nothing to tap called \"" + text + "\".";
 			if (!target.Enabled)
@@ -497,6 +530,9 @@ namespace AndroidHost
 			});
 			return answer;
 		}
+
+		/// <summary>A toolbar item is named by its text, or by its automation id when it shows only a picture.</summary>
+		static string ToolbarName(ToolbarItem item) => string.IsNullOrEmpty(item.Text) ? item.AutomationId : item.Text;
 
 		static bool Same(string a, string b) => a != null && string.Equals(a.Trim(), b.Trim(), StringComparison.OrdinalIgnoreCase);
 
@@ -564,9 +600,9 @@ namespace AndroidHost
 					foreach (var child in tabs.Children.Where(c => c != tabs.CurrentPage))
 						Tappables.Add(new Tappable { Text = child.Title, Tap = () => tabs.CurrentPage = child });
 				}
-				var toolbar = pages.SelectMany(p => p.ToolbarItems).Where(t => !string.IsNullOrEmpty(t.Text)).ToList();
+				var toolbar = pages.SelectMany(p => p.ToolbarItems).Where(t => !string.IsNullOrEmpty(ToolbarName(t))).ToList();
 				if (toolbar.Count > 0)
-					sb.AppendLine("toolbar: " + string.Join(" ", toolbar.Select(t => StatusIcon(t) is string icon ? "[" + icon + "]" : "(" + t.Text + ")")));
+					sb.AppendLine("toolbar: " + string.Join(" ", toolbar.Select(t => StatusIcon(t) is string icon ? "[" + icon + "]" : "(" + ToolbarName(t) + ")")));
 				if (top.IsBusy)
 					sb.AppendLine("(busy)");
 				WriteElement(top, 0);
@@ -709,6 +745,15 @@ namespace AndroidHost
 					foreach (var child in ((IElementController)element).LogicalChildren)
 						WriteElement(child, depthHere);
 					var text = sb.ToString(mark, sb.Length - mark).Replace(Environment.NewLine, " ").Trim();
+					// A picture that can be tapped is named by its automation id.
+					var pictures = new List<Element>();
+					if (text.Length == 0)
+						FindAll(element, e => !string.IsNullOrEmpty((e as VisualElement)?.AutomationId), pictures);
+					if (pictures.Count > 0)
+					{
+						text = ((VisualElement)pictures[0]).AutomationId;
+						Line(depthHere, "(" + text + ")");
+					}
 					AddTapGesture(view, System.Text.RegularExpressions.Regex.Replace(text, @"\s+", " "));
 					return;
 				}

@@ -6,7 +6,9 @@
 // journeys on offer and the logon to an unplanned one; the journey's activation, suspension (pause),
 // resumption, completion (a completed journey is offered no more) and reset, with the site events,
 // calendar entries and system events that the device sends on the way; the logs that devices upload
-// (the zip's file list is kept). The office side posts a site visit for a journey (POST
+// (the zip's file list is kept); at a site, the consignment images, the seals put on a trailer (they stay
+// with it) and the seal checks, and the trailers dropped or picked up (the journey's trailer changes with
+// them). The office side posts a site visit for a journey (POST
 // .../office/journey/{id}/siteVisits): the visit joins the journey and an update waits for the
 // driver's device, which polls allMessages, fetches the update and marks it received, acknowledged or
 // failed. Every call that sends something is kept, in order, and GET /tmc-received lists them. The app
@@ -100,6 +102,13 @@ public static class SmartFlowTmc
                 ? SmartFlowStore.Json(update["journey"]!.DeepClone())
                 : SmartFlowStore.Error(400, NoJourneyExist, $"No update {updateId} for journey {journeyId}"),
             ("PUT", ["journey", var journeyId, "update", var updateId, "received" or "acknowledged" or "failed"]) => MarkUpdate(system, journeyId, updateId, route[^1]),
+            ("PUT", ["consignment", "images"]) => Taken(system, SmartFlowStore.Text(body["consignmentImages"], "journeyId")),
+            ("POST", ["trailer", var trailerId, "insertSeals"]) => InsertSeals(system, trailerId, body),
+            ("POST", ["trailer", var trailerId, "insertSealsClause"]) => Trailer(system, trailerId) == null
+                ? SmartFlowStore.Error(400, VehicleNotRecognised, $"Vehicle not recognised: {trailerId}")
+                : Taken(system, SmartFlowStore.Text(body, "journeyId")),
+            ("POST", ["trailer", var trailerId, "drop"]) => SwapTrailer(system, trailerId, null, SmartFlowStore.Text(body, "journeyId")),
+            ("POST", ["trailer", var trailerId, "pickup"]) => SwapTrailer(system, SmartFlowStore.Text(body, "oldTrailerId"), trailerId, SmartFlowStore.Text(body, "journeyId")),
             _ => Results.NotFound()
         };
     }
@@ -369,6 +378,47 @@ public static class SmartFlowTmc
         SmartFlowStore.Read(d => update["state"] = state);
         return Results.Ok();
     }
+
+    // The seals put on a trailer stay with it: on the fleet's trailer and on the journey that uses it.
+    static IResult InsertSeals(JsonObject system, string trailerId, JsonObject body)
+    {
+        var trailer = Trailer(system, trailerId);
+        var journey = Journey(system, SmartFlowStore.Text(body, "journeyId"));
+        if (trailer == null || journey == null)
+            return SmartFlowStore.Error(400, VehicleNotRecognised, $"No trailer {trailerId} on journey {SmartFlowStore.Text(body, "journeyId")}");
+        SmartFlowStore.Read(d =>
+        {
+            foreach (var resource in SmartFlowStore.Items(journey["journey"], "resources").Where(r => SmartFlowStore.Same(SmartFlowStore.Text(r, "id"), trailerId)).Append(trailer))
+                resource["trailerSeals"] = body["trailerSeals"]?.DeepClone();
+            return true;
+        });
+        return Results.Ok();
+    }
+
+    // A trailer dropped leaves the journey; one picked up joins it in place of the old one, and goes back
+    // to the device with its profile and seals.
+    static IResult SwapTrailer(JsonObject system, string oldTrailerId, string newTrailerId, string journeyId)
+    {
+        var trailer = Trailer(system, newTrailerId ?? oldTrailerId);
+        if (trailer == null)
+            return SmartFlowStore.Error(400, VehicleNotRecognised, $"Vehicle not recognised: {newTrailerId ?? oldTrailerId}");
+        var journey = Journey(system, journeyId);
+        SmartFlowStore.Read(d =>
+        {
+            if (journey?["journey"]?["resources"] is JsonArray resources)
+            {
+                foreach (var old in resources.OfType<JsonObject>().Where(r => SmartFlowStore.Same(SmartFlowStore.Text(r, "id"), oldTrailerId)).ToList())
+                    resources.Remove(old);
+                if (newTrailerId != null)
+                    resources.Add(trailer.DeepClone());
+            }
+            return true;
+        });
+        return newTrailerId == null ? Results.Ok() : SmartFlowStore.Json(trailer.DeepClone());
+    }
+
+    static JsonObject Trailer(JsonObject system, string trailerId) =>
+        SmartFlowStore.Items(system, "vehicles").FirstOrDefault(v => SmartFlowStore.Same(SmartFlowStore.Text(v, "id"), trailerId) && (v["isTrailer"]?.GetValue<bool>() ?? false));
 
     static bool Completed(JsonObject journey) => journey["journey"]?["completed"]?.GetValue<bool>() ?? false;
 

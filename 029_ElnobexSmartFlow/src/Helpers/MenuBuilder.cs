@@ -347,11 +347,12 @@ namespace Elnobex.SmartFlow.Helpers
 
         /// <summary>
         /// Searches only one level deep, through sequential step groups for child-flow steps whose
-        /// child workflow is a SiteFlow; returns null when nothing matches the drop id.
+        /// child workflow is a SiteFlow; returns null when nothing matches the drop id. The journey
+        /// may lie under a flow pushed over it, such as the site clause flow.
         /// </summary>
         public SiteFlow FindSiteFlowForSiteVisit(int journeyDropId)
         {
-            foreach (var step in _app.CurrentWorkflow.Steps)
+            foreach (var step in _app.WorkflowStack.Prepend(_app.CurrentWorkflow).SelectMany(x => x.Steps))
             {
                 var sequence = step as SequentialStepGroupStep;
                 if (sequence?.Steps == null || sequence.Steps.Count == 0)

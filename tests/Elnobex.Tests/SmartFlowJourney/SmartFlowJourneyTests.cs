@@ -86,7 +86,7 @@ namespace Elnobex.Tests.SmartFlowJourney
             {
                 "tap Accept journey", "tap Depart", "tap Pause journey", "tap Confirm",
                 "tap Journey execution", "scan TL07", "scan TR01", "tap Accept journey", "tap Depart",
-                "tap Arrive", "tap Depart", "tap Arrive", "tap Depart", "tap Arrive", "tap Complete journey"
+                "tap Arrive", "tap Continue", "tap Depart", "tap Arrive", "tap Continue", "tap Depart", "tap Arrive", "tap Complete journey"
             }));
 
             After(After(screens, "=== Completed ==="), "=== On shift menu ===");
