@@ -102,8 +102,9 @@ namespace Elnobex.SmartFlow
 
         /// <summary>
         /// The details of the current consignment that the list shows: all of them, or those
-        /// matching the driver's filter.
+        /// matching the driver's filter; not saved, since the current consignment sets it again.
         /// </summary>
+        [JsonIgnore]
         public List<Detail> FilteredDetails
         {
             get => _filteredDetails;
