@@ -527,7 +527,7 @@ namespace AndroidHost
 			var page = TopPage;
 			if (page == null)
 				return "Nothing on screen.";
-			var toolbar = VisiblePages().SelectMany(p => p.ToolbarItems).FirstOrDefault(t => Same(t.Text, text));
+			var toolbar = VisiblePages().SelectMany(p => p.ToolbarItems).FirstOrDefault(t => Same(ToolbarName(t), text));
 			if (toolbar != null)
 			{
 				if (!toolbar.IsEnabled)
@@ -537,8 +537,12 @@ namespace AndroidHost
 			}
 			var writer = new ScreenWriter(this);
 			writer.Write();
-			var target = writer.Tappables.FirstOrDefault(t => Same(t.Text, text))
-				?? writer.Tappables.FirstOrDefault(t => t.Text != null && t.Text.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
+			// Of several with the same text, "<text> #2" taps the second.
+			var nth = System.Text.RegularExpressions.Regex.Match(text, @"^(.*\S)\s+#(\d+)$");
+			var target = nth.Success
+				? writer.Tappables.Where(t => Same(t.Text, nth.Groups[1].Value)).Skip(int.Parse(nth.Groups[2].Value) - 1).FirstOrDefault()
+				: writer.Tappables.FirstOrDefault(t => Same(t.Text, text))
+					?? writer.Tappables.FirstOrDefault(t => t.Text != null && t.Text.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
 			if (target == null)
 				return "Nothing to tap called \"" + text + "\".";
 			if (!target.Enabled)
@@ -574,6 +578,9 @@ namespace AndroidHost
 			});
 			return answer;
 		}
+
+		/// <summary>A toolbar item is named by its text, or by its automation id when it shows only a picture.</summary>
+		static string ToolbarName(ToolbarItem item) => string.IsNullOrEmpty(item.Text) ? item.AutomationId : item.Text;
 
 		static bool Same(string a, string b) => a != null && string.Equals(a.Trim(), b.Trim(), StringComparison.OrdinalIgnoreCase);
 
@@ -642,9 +649,9 @@ namespace AndroidHost
 					foreach (var child in tabs.Children.Where(c => c != tabs.CurrentPage))
 						Tappables.Add(new Tappable { Text = child.Title, Tap = () => tabs.CurrentPage = child });
 				}
-				var toolbar = pages.SelectMany(p => p.ToolbarItems).Where(t => !string.IsNullOrEmpty(t.Text)).ToList();
+				var toolbar = pages.SelectMany(p => p.ToolbarItems).Where(t => !string.IsNullOrEmpty(ToolbarName(t))).ToList();
 				if (toolbar.Count > 0)
-					sb.AppendLine("toolbar: " + string.Join(" ", toolbar.Select(t => StatusIcon(t) is string icon ? "[" + icon + "]" : "(" + t.Text + ")")));
+					sb.AppendLine("toolbar: " + string.Join(" ", toolbar.Select(t => StatusIcon(t) is string icon ? "[" + icon + "]" : "(" + ToolbarName(t) + ")")));
 				if (top.IsBusy)
 					sb.AppendLine("(busy)");
 				WriteElement(top, 0);

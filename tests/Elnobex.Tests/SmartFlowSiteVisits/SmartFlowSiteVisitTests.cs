@@ -44,9 +44,9 @@ namespace Elnobex.Tests.SmartFlowSiteVisits
         {
             var screens = Run(JourneyUnderWay.Concat(new[]
             {
-                "gps 53.8008 -1.5491", "gps 53.7443 -0.3326", "wait 11", "gps 53.7443 -0.3326",
+                "gps 53.8008 -1.5491", "gps 53.7443 -0.3326", "wait 11", "gps 53.7443 -0.3326", "tap Continue",
                 "gps 53.80 -0.90",
-                "gps 53.9590 -1.0815", "wait 11", "gps 53.9590 -1.0815", "tap Depart",
+                "gps 53.9590 -1.0815", "wait 11", "gps 53.9590 -1.0815", "tap Continue", "tap Depart",
                 "tap Arrive"
             }));
 
@@ -65,7 +65,7 @@ namespace Elnobex.Tests.SmartFlowSiteVisits
             var screens = Run(Provision("HAULIER24").Concat(new[]
             {
                 "type Haulier pin 9090", "type Route id R100", "tap Continue", "tap Accept journey", "tap Depart",
-                "tap Navigation", "tap Continue", "tap Arrive", "tap Depart",
+                "tap Navigation", "tap Continue", "tap Arrive", "tap Continue", "tap Depart",
                 "tap Depart", "tap OK", "type Printed name Sam Stores", "sign", "tap Depart"
             }));
 
@@ -95,7 +95,7 @@ namespace Elnobex.Tests.SmartFlowSiteVisits
         {
             Run(OfficeTakesMillLaneOff());
             StopServers().Wait();
-            var down = Run("tap Arrive", "tap Depart", "tap Arrive", "tap Complete journey", "wait 8");
+            var down = Run("tap Arrive", "tap Continue", "tap Depart", "tap Arrive", "tap Complete journey", "wait 8");
             StartServers().Wait();
             var up = Run("wait 3");
 
@@ -123,6 +123,7 @@ namespace Elnobex.Tests.SmartFlowSiteVisits
             WaitFor("POST journey/3001/siteVisit/2/MDT/enroute");
             Servers.DeleteAsync("/tmc/demo/v1/office/journey/3001/siteVisits/3").Result.EnsureSuccessStatusCode();
             yield return "tap Arrive";
+            yield return "tap Continue";
             yield return "tap Depart";
             Until(Archived);
         }
