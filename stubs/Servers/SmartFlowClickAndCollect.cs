@@ -136,6 +136,9 @@ public static class SmartFlowClickAndCollect
             Record(order, body);
             return Message("Consignment completed");
         }));
+
+        // The device's log, sent with the user's description of the problem.
+        app.MapPut("/consignment/cc/senddevicelogs", async (HttpRequest request) => await Call(request, _ => SmartFlowStore.Json(JsonValue.Create(true))));
     }
 
     /// <summary>

@@ -10,7 +10,6 @@ public static class SmartFlowMicroServices
     static readonly HashSet<string> AccessTokens = new();
     static readonly HashSet<string> RefreshTokens = new();
     static readonly Dictionary<string, JsonObject> SharedCodes = new(StringComparer.OrdinalIgnoreCase);
-    static readonly List<JsonObject> DeviceLogs = new();
 
     public static void Map(WebApplication app)
     {
@@ -173,23 +172,6 @@ public static class SmartFlowMicroServices
             var package = Package(organisationId, workflowId, minimumAppVersion);
             var newer = package != null && Compare(SmartFlowStore.Text(package, "version"), version) > 0;
             return SmartFlowStore.Json(JsonValue.Create(newer));
-        });
-
-        // Click & Collect devices send their log here; GET /cnc-device-logs lists what was kept.
-        app.MapPut("/consignment/cc/senddevicelogs", async (HttpRequest request) =>
-        {
-            if (!Authorised(request))
-                return Results.Unauthorized();
-            var log = await SmartFlowStore.ReadBody(request);
-            lock (DeviceLogs)
-                DeviceLogs.Add(log);
-            return SmartFlowStore.Json(JsonValue.Create(true));
-        });
-
-        app.MapGet("/cnc-device-logs", () =>
-        {
-            lock (DeviceLogs)
-                return SmartFlowStore.Json(new JsonArray(DeviceLogs.Select(l => l.DeepClone()).ToArray()));
         });
 
         app.MapGet("/reasoncode/{type}", (HttpRequest request, string type) =>
