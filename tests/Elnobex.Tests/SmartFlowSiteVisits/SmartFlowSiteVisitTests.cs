@@ -103,10 +103,10 @@ namespace Elnobex.Tests.SmartFlowSiteVisits
             After(up, "=== On shift menu ===");
             Assert.True(Archived());
             var calls = Received().Select(r => r.Call).ToList();
+            // The POD/POC is queued in the background, so it may follow the next site's enroute.
             var inOrder = new[]
             {
-                "POST journey/3001/siteVisit/3/MDT/arrival", "POST journey/3001/siteVisit/3/MDT/PODPOC",
-                "POST journey/3001/siteVisit/4/MDT/enroute", "POST journey/3001/MDT/completion"
+                "POST journey/3001/siteVisit/3/MDT/arrival", "POST journey/3001/siteVisit/3/MDT/PODPOC", "POST journey/3001/MDT/completion"
             };
             Assert.Equal(inOrder, calls.Where(c => inOrder.Contains(c)));
         }
