@@ -51,10 +51,7 @@ public static class SyncGateway
 
         app.MapPut("/{db}/{id}", async (string db, string id, HttpRequest request) =>
         {
-            var doc = (JsonObject)(await JsonNode.ParseAsync(request.Body))!;
-            var bucket = BucketFor(db);
-            lock (bucket)
-                bucket.Put(id, doc);
+            Put(db, id, (JsonObject)(await JsonNode.ParseAsync(request.Body))!);
             return Results.Created($"/{db}/{id}", null);
         });
 
@@ -71,7 +68,7 @@ public static class SyncGateway
     }
 
     /// <summary>
-    /// A document put by the back office, as PUT /{db}/{id} puts one.
+    /// A document put by PUT /{db}/{id} or by the back office.
     /// </summary>
     internal static void Put(string db, string id, JsonObject doc)
     {
