@@ -29,7 +29,8 @@ namespace Elnobex.Tests.SmartFlowJourney
         {
             var pin = new PinValidationViewModel.MdtPinGenerator().GeneratePin();
 
-            var screens = RunOn(ScanningPhone, null, Provision("TRIAL24").Concat(new[]
+            Device = ScanningPhone;
+            var screens = Run(Provision("TRIAL24").Concat(new[]
             {
                 "type Driver id 4711", "tap Logon", "tap Journey execution",
                 "tap Cant scan", "type PinEntry 0000", "tap OK", "type PinEntry " + pin, "type Trailer id TL99", "tap Continue",
@@ -58,8 +59,9 @@ namespace Elnobex.Tests.SmartFlowJourney
         {
             Run(Provision("MULTI24").Concat(new[] { "type Driver id 4711", "tap Logon" }));
 
-            var screens = RunOn("Generic Desktop", "android.permission.ACCESS_BACKGROUND_LOCATION",
-                "tap Morning deliveries", "tap Accept journey", "tap Depart", "tap No thanks");
+            Device = "Generic Desktop";
+            DeniedPermissions = "android.permission.ACCESS_BACKGROUND_LOCATION";
+            var screens = Run("tap Morning deliveries", "tap Accept journey", "tap Depart", "tap No thanks");
 
             After(After(screens, "=== Location while driving ==="), "=== Navigation ===");
             var received = Received();
@@ -70,7 +72,8 @@ namespace Elnobex.Tests.SmartFlowJourney
         [Fact]
         public void SiteVisitList_AndJourneyInformation_ShowTheSitesTheServerSent()
         {
-            var screens = RunOn(ScanningPhone, null, LogOnToJourney.Concat(new[]
+            Device = ScanningPhone;
+            var screens = Run(LogOnToJourney.Concat(new[]
             {
                 "tap Harbour Foods", "tap Site list", "tap Accept journey", "tap Depart", "tap Menu", "tap Journey information", "tap Mill Lane Bakery"
             }));
@@ -82,7 +85,8 @@ namespace Elnobex.Tests.SmartFlowJourney
         [Fact]
         public void JourneyControl_PauseResumeAndComplete_ThenBackOnShift()
         {
-            var screens = RunOn(ScanningPhone, null, LogOnToJourney.Concat(new[]
+            Device = ScanningPhone;
+            var screens = Run(LogOnToJourney.Concat(new[]
             {
                 "tap Accept journey", "tap Depart", "tap Pause journey", "tap Confirm",
                 "tap Journey execution", "scan TL07", "scan TR01", "tap Accept journey", "tap Depart",
@@ -97,7 +101,8 @@ namespace Elnobex.Tests.SmartFlowJourney
         [Fact]
         public void JourneyControl_ResetSwapDriverAndAbort_SendTheirCallsAndEndTheJourney()
         {
-            var screens = RunOn(ScanningPhone, null, LogOnToJourney.Concat(new[]
+            Device = ScanningPhone;
+            var screens = Run(LogOnToJourney.Concat(new[]
             {
                 "back", "tap Yes", "tap Journey execution", "scan TL07", "scan TR01",
                 "tap Accept journey", "tap Depart", "tap Swap driver", "tap Confirm",
@@ -112,7 +117,8 @@ namespace Elnobex.Tests.SmartFlowJourney
         [Fact]
         public void JourneyUpdate_FromTheOffice_IsMergedAcknowledgedAndOpensJourneyInformation()
         {
-            var screens = RunOn(ScanningPhone, null, LogOnToJourney.Concat(new[] { "tap Accept journey", "tap Depart" }).Concat(OfficeAddsASiteVisit()));
+            Device = ScanningPhone;
+            var screens = Run(LogOnToJourney.Concat(new[] { "tap Accept journey", "tap Depart" }).Concat(OfficeAddsASiteVisit()));
 
             After(After(screens, "Critical journey update received"), "(Castle Dairy)");
             var received = Received();
@@ -147,24 +153,6 @@ namespace Elnobex.Tests.SmartFlowJourney
             while (!Received().Contains(call) && waited.Elapsed < TimeSpan.FromMinutes(3))
                 Thread.Sleep(1000);
             Thread.Sleep(2000);
-        }
-
-        /// <summary>
-        /// Runs the app on a phone of this maker and model, whose user has turned down these permissions.
-        /// </summary>
-        private string RunOn(string device, string deniedPermissions, params IEnumerable<string> lines)
-        {
-            Environment.SetEnvironmentVariable("ANDROIDHOST_DEVICE", device);
-            Environment.SetEnvironmentVariable("ANDROIDHOST_DENIED", deniedPermissions);
-            try
-            {
-                return Run(lines);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("ANDROIDHOST_DEVICE", null);
-                Environment.SetEnvironmentVariable("ANDROIDHOST_DENIED", null);
-            }
         }
 
         /// <summary>

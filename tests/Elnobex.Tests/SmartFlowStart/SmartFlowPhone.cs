@@ -35,6 +35,11 @@ namespace Elnobex.Tests.SmartFlowStart
         /// </summary>
         protected string Device { get; set; }
 
+        /// <summary>
+        /// The permissions the phone's user has turned down (ANDROIDHOST_DENIED), comma-separated.
+        /// </summary>
+        protected string DeniedPermissions { get; set; }
+
         protected string AppData => Path.Combine(PhoneFolder, "smartflow");
 
         private string Hosts => Path.Combine(PhoneFolder, "hosts");
@@ -104,6 +109,8 @@ namespace Elnobex.Tests.SmartFlowStart
             start.Environment["ANDROIDHOST_HOSTS"] = Hosts;
             if (Device != null)
                 start.Environment["ANDROIDHOST_DEVICE"] = Device;
+            if (DeniedPermissions != null)
+                start.Environment["ANDROIDHOST_DENIED"] = DeniedPermissions;
 
             using var phone = Process.Start(start);
             var output = phone.StandardOutput.ReadToEndAsync();
