@@ -78,7 +78,7 @@ namespace Elnobex.Tests.SmartFlowAggregates
         }
 
         [Fact]
-        public void Tasks_FromTheSiteMenu_WithTheirChecksSignatureCombinedPageAndPhoto_GoToTheTmc()
+        public void Tasks_FromTheSiteMenu_WithTheirChecksSignatureCombinedPageAndPhoto_GoToTheTmc_ThenARefusedDischargeDepartsWithoutProof()
         {
             var screens = Run(OnJourney("TL52", new[]
             {
@@ -88,7 +88,8 @@ namespace Elnobex.Tests.SmartFlowAggregates
             {
                 "tap OK", "tap Menu", "tap Multi silo delivery", "tap Done", "tap OK", "type Enter number 2", "tap Pass", "tap Done",
                 "tap Menu", "tap Take 5", "tap N/A", "tap Yes", "tap Confirm",
-                "tap Menu", "tap Silo disc override", "tap ImageCaptureCameraIcon", "tap Confirm", "wait 3"
+                "tap Menu", "tap Silo disc override", "tap ImageCaptureCameraIcon", "tap Confirm",
+                "tap Permission refused", "type Reason DR1 - Site not ready", "tap Confirm", "tap Depart", "tap Arrive", "tap Complete journey", "wait 3"
             }).ToArray()));
 
             After(After(screens, "(Silo alarm override) (Silo disc override) (Multi silo delivery) (Take 5) (Dust emissions log)"), "Enter number");
@@ -101,6 +102,9 @@ namespace Elnobex.Tests.SmartFlowAggregates
             Assert.Equal(true, (bool)silos[1]["passed"]);
             Assert.Equal(JTokenType.Null, Import("Take 5")["activityResults"][0]["passed"].Type);
             Assert.NotEmpty((string)Import("Silo Disk Override")["activityResults"][0]["image"]);
+            // The refused site's proof goes once, with the journey's completion; the depot is announced as the next site.
+            Assert.Single(Received(), c => c == "POST journey/6001/siteVisit/2/MDT/PODPOC");
+            Assert.Contains("POST journey/6001/siteVisit/3/MDT/enroute", Received());
         }
 
         /// <summary>

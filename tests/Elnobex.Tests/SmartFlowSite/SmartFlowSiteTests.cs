@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Elnobex.Tests.SmartFlowStart;
@@ -106,6 +107,45 @@ namespace Elnobex.Tests.SmartFlowSite
             Assert.Single(Received("POST trailer/TL07/drop"));
             Assert.Single(Received("POST trailer/TL09/pickup"));
             Assert.Equal("TL09", (string)Received("POST trailer/TL08/pickup").Single()["oldTrailerId"]);
+        }
+
+        [Fact]
+        public void ConsignmentItems_SearchShowsTheMatchingItemsOnly()
+        {
+            var screens = Run(ArriveWith("TL08").Concat(SealsIntact).Concat(new[] { "tap ORD-3001", "type Search items 3001-2", "tap Search" }));
+
+            var filtered = screens.Substring(screens.LastIndexOf("=== Consignment ===", StringComparison.Ordinal));
+            Assert.Contains("(D3001-2)", filtered);
+            Assert.DoesNotContain("(D3001-1)", filtered);
+        }
+
+        [Fact]
+        public void ConsignmentItems_AScanOfAnItemPlannedAtTheMultiScanQuantity_AsksForTheQuantity()
+        {
+            var screens = Run(ArriveWith("TL08").Concat(SealsIntact).Concat(new[] { "tap ORD-3001", "scan 5012345000066", "type Accepted quantity 11", "tap Confirm" }));
+
+            Assert.Contains("Accepted" + Environment.NewLine + "11", After(After(screens, "=== Accepted quantity ==="), "=== Item ==="));
+        }
+
+        [Fact]
+        public void ConsignmentItems_RemovingAnOverage_TakesItsQuantityOffAgain()
+        {
+            var screens = Run(ArriveWith("TL08").Concat(SealsIntact).Concat(new[]
+            {
+                "tap ORD-3001", "tap D3001-2", "tap Accepted quantity", "tap Confirm", "tap Overage", "tap Overage reason", "tap Confirm", "tap Remove"
+            }));
+
+            var removed = screens.Substring(screens.LastIndexOf("=== Item ===", StringComparison.Ordinal));
+            Assert.Contains("Accepted" + Environment.NewLine + "12", removed);
+            Assert.DoesNotContain("(Remove)", removed);
+        }
+
+        [Fact]
+        public void SitePhotos_AreSentWithTheVisitsProofAtDeparture()
+        {
+            Run(ArriveWith("TL07").Concat(new[] { "tap Continue", "tap Site photos", "tap ImageCaptureCameraIcon", "tap Confirm", "tap Depart" }));
+
+            Assert.Single(Received("POST journey/3001/siteVisit/2/MDT/PODPOC").Single()["images"]);
         }
 
         /// <summary>

@@ -54,7 +54,7 @@ namespace Elnobex.Tests.SmartFlowSiteVisits
             var calls = Received().Select(r => r.Call).ToList();
             Assert.Equal(new[] { "1/MDT/PODPOC", "2/MDT/arrival", "2/MDT/PODPOC", "3/MDT/arrival", "3/MDT/PODPOC", "4/MDT/arrival" },
                 calls.Where(c => c.Contains("siteVisit/") && !c.EndsWith("enroute")).Select(c => c.Split("siteVisit/")[1]));
-            Assert.Equal(new[] { "MAAD", "MAAS", "MAAS", "MDFD", "MDFS", "MDFS" },
+            Assert.Equal(new[] { "MAAD", "MAAS", "MAAS", "MDCO", "MDCO", "MDFD", "MDFS", "MDFS" },
                 calls.Where(c => c.EndsWith("sendSystemEvent")).Select(c => c.Split('/')[1]).OrderBy(r => r));
         }
 
