@@ -34,6 +34,10 @@ namespace Elnobex.Mobile.RMQService.Android
 
         private bool _isRunning;
 
+        // The ProcessInBackground calls that the running Process loop has still to serve; 0 while
+        // no loop runs.
+        private int _processRequestCount;
+
         private CancellationTokenSource _cancellationTokenSource;
         private string _notificationChannelId;
         private NotificationManager _notificationManager;
@@ -244,10 +248,10 @@ namespace Elnobex.Mobile.RMQService.Android
             {
                 _logger.LogMessage(LogLevel.Info, $"{nameof(ProcessInBackground)} RmqProcessorState={_rmqProcessor.State}");
 
-                // A processor that is already Busy or Idle is only nudged with Notify, so a second
-                // call never starts a second Process loop or a second wake lock.
-                if (_rmqProcessor.State == RmqProcessorState.Busy ||
-                    _rmqProcessor.State == RmqProcessorState.Idle)
+                // Only the call that finds no loop running starts one, in the same step as it
+                // counts itself; any other call only nudges the loop with Notify, so a second call
+                // never starts a second Process loop or a second wake lock.
+                if (Interlocked.Increment(ref _processRequestCount) > 1)
                 {
                     _rmqProcessor.Notify();
 
@@ -259,32 +263,40 @@ namespace Elnobex.Mobile.RMQService.Android
                 _cancellationTokenSource?.Dispose();
                 _cancellationTokenSource = new CancellationTokenSource();
 
-                try
+                // The loop ends only where no call came in during its last pass, after its wake lock
+                // is released, so a message queued just as a pass ends is still sent.
+                do
                 {
-                    // The lock is created anew on each processing run so it is held only while
-                    // Process blocks this thread; the finally block releases and disposes it
-                    // whether Process returns or throws.
-                    _wakeLock = _powerManager?.NewWakeLock(WakeLockFlags.Partial | WakeLockFlags.AcquireCausesWakeup, nameof(AndroidRmqService));
-                    _wakeLock?.Acquire();
+                    Interlocked.Exchange(ref _processRequestCount, 1);
 
-                    _rmqProcessor.Process(_cancellationTokenSource.Token);
-                }
-                catch (Exception e)
-                {
-                    _logger.LogException(LogLevel.Error, e);
-                    _logger.LogMessage(LogLevel.Info, $"{nameof(ProcessInBackground)}Error : {e.Message} RmqProcessorState={_rmqProcessor.State}");
-                }
-                finally
-                {
-                    // Release is guarded by IsHeld because the lock may be null when PowerManager
-                    // was unavailable, or not held if acquisition failed.
-                    if (_wakeLock is { IsHeld: true })
+                    try
                     {
-                        _wakeLock.Release();
-                    }
+                        // The lock is created anew on each processing run so it is held only while
+                        // Process blocks this thread; the finally block releases and disposes it
+                        // whether Process returns or throws.
+                        _wakeLock = _powerManager?.NewWakeLock(WakeLockFlags.Partial | WakeLockFlags.AcquireCausesWakeup, nameof(AndroidRmqService));
+                        _wakeLock?.Acquire();
 
-                    _wakeLock?.Dispose();
+                        _rmqProcessor.Process(_cancellationTokenSource.Token);
+                    }
+                    catch (Exception e)
+                    {
+                        _logger.LogException(LogLevel.Error, e);
+                        _logger.LogMessage(LogLevel.Info, $"{nameof(ProcessInBackground)}Error : {e.Message} RmqProcessorState={_rmqProcessor.State}");
+                    }
+                    finally
+                    {
+                        // Release is guarded by IsHeld because the lock may be null when PowerManager
+                        // was unavailable, or not held if acquisition failed.
+                        if (_wakeLock is { IsHeld: true })
+                        {
+                            _wakeLock.Release();
+                        }
+
+                        _wakeLock?.Dispose();
+                    }
                 }
+                while (Interlocked.CompareExchange(ref _processRequestCount, 0, 1) != 1);
             });
         }
 

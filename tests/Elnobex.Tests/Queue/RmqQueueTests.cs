@@ -61,6 +61,13 @@ namespace Elnobex.Tests.Queue
             public void ArchiveMessage(IRmqMessage message, string authToken) => Archived.Add((message, authToken));
         }
 
+        private class HookedLogger : TestLogger, ILogger
+        {
+            public Action<string> Hook;
+
+            public new void LogMessage(LogLevel level, string text, string fileName = "", params object[] args) => Hook?.Invoke(text);
+        }
+
         private readonly string _directory = Path.Combine(Path.GetTempPath(), "rmq-tests-" + Guid.NewGuid().ToString("N"));
         private readonly List<CouchbaseDataService> _databases = new List<CouchbaseDataService>();
         private readonly Container _container = new Container();
@@ -150,6 +157,44 @@ namespace Elnobex.Tests.Queue
 
             var delays = new DelayPatternState();
             Assert.Equal(new[] { 6, 6, 12, 20, 40, 60, 80, 110, 130, 150, 150 }, Enumerable.Range(0, 11).Select(x => delays.NextInMs() / 1000));
+        }
+
+        [Fact]
+        public void ProcessInBackground_StartsNoSecondLoopAsOneStarts_AndSendsAMessageQueuedAsItEnds()
+        {
+            var store = OpenStore();
+            var server = new FakeServer(HttpStatusCode.OK);
+            var logger = new HookedLogger();
+            _container.RemoveBinding<ILogger>();
+            _container.BindToConstant<ILogger>(logger);
+            _container.BindToConstant<IRmqProcessor>(Processor(store, server, new RecordingArchive()));
+            _container.BindToConstant<IRmqService>(null);
+            var service = new AndroidRmqService();
+            service.OnCreate();
+            var lines = new List<string>();
+            int Count(string text) { lock (lines) return lines.Count(x => x == text); }
+            var loopsAtStart = 0;
+            logger.Hook = text =>
+            {
+                lock (lines) lines.Add(text);
+                // The app calls again just before the loop sets Busy, and with a new message just before it sets Stopped;
+                // the loop goes on once the call has nudged it or started a loop of its own.
+                if ((text != "Process" && text != "ProcessMessages; next message was null") || Count(text) > 1)
+                    return;
+                if (text != "Process")
+                    store.Add(Message("http://localhost/api/late"));
+                var answers = Count("Process") + Count("Notify; Requesting for Cancellation.");
+                service.ProcessInBackground();
+                SpinWait.SpinUntil(() => Count("Process") + Count("Notify; Requesting for Cancellation.") > answers, TimeSpan.FromSeconds(10));
+                if (text == "Process")
+                    loopsAtStart = Count("Process");
+            };
+
+            service.ProcessInBackground();
+            SpinWait.SpinUntil(() => server.Requests.Count > 0 && store.Count() == 0, TimeSpan.FromSeconds(10));
+
+            Assert.Equal(1, loopsAtStart);
+            Assert.Equal("http://localhost/api/late", Assert.Single(server.Requests).Uri.ToString());
         }
 
         [Fact]
