@@ -83,6 +83,8 @@ namespace Elnobex.SmartFlow.BusinessLogic
                 // Only the first returned journey is kept. An empty list throws here and falls
                 // into the general catch as an unexpected error.
                 workflow.Journey = new Journey(multiJourneyLogon.Journeys[0]);
+                App.TmcUserSession.Tractor = workflow.Journey.TractorResource;
+                App.TmcUserSession.Trailer = workflow.Journey.TrailerResource;
                 loggedOntoJourney = true;
 
                 // Messaging starts only after a journey is assigned. Any failure before this point

@@ -69,7 +69,10 @@ namespace Elnobex.Tests.SmartFlowSiteVisits
                 "tap Depart", "tap OK", "type Printed name Sam Stores", "sign", "tap Depart"
             }));
 
-            After(After(screens, "navigation app: vehicle profile"), "started android.intent.action.VIEW google.navigation:q=53.7443,-0.3326");
+            // TR01 and TL07 together: the higher height, width and axle load, the lengths and laden weights added.
+            var profile = "navigation app: vehicle profile PLANNING_SPEED_LIMIT=0, VEHICLE_HAZMAT=, VEHICLE_MEASURE_AXLE_WEIGHT=11500000, " +
+                "VEHICLE_MEASURE_HEIGHT=4000, VEHICLE_MEASURE_LENGTH=21100, VEHICLE_MEASURE_WEIGHT=50000000, VEHICLE_MEASURE_WIDTH=2550, VEHICLE_TYPE=TRUCK";
+            After(After(screens, profile), "started android.intent.action.VIEW google.navigation:q=53.7443,-0.3326");
             After(After(After(screens, "=== Signature ==="), "Signature is required."), "Mill Lane Bakery");
             var departure = Received().Single(r => r.Call == "POST journey/3001/siteVisit/2/MDT/PODPOC").Body;
             Assert.Equal("Sam Stores", (string)departure["signatory"]);
