@@ -123,10 +123,10 @@ namespace Elnobex.Mobile.Core.Behaviours
             // text is exactly one character short of its position.
             if (!text.Contains(decimalSeparator) && DecimalRequiredAtPosition != MaxLength && text.Length == (DecimalRequiredAtPosition - 1) )
             {
-                // A longer _value means a character was deleted. One more is dropped, so deleting
-                // the auto-added separator also removes the character before it instead of adding
-                // the separator back.
-                if (_value.Length > text.Length)
+                // A _value of this text and the separator means the separator added here was
+                // deleted. One more is dropped, so deleting it also removes the character before it
+                // instead of adding the separator back.
+                if (_value == text + decimalSeparator)
                 {
                     _value = text.Substring(0, text.Length - 1);
                 }

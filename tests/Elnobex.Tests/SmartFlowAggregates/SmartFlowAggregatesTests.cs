@@ -63,7 +63,7 @@ namespace Elnobex.Tests.SmartFlowAggregates
              .Concat(Sign("Site Foreman")).Concat(new[]
             {
                 "tap Confirm", "tap SurveyGood", "tap Depart", "tap Arrive",
-                "type Enter gross weight 9", "tap Continue", "tap OK", "type Enter gross weight 20", "tap Continue", "tap Complete journey"
+                "type Enter gross weight 45", "tap Continue", "tap OK", "type Enter gross weight 30", "tap Continue", "tap Complete journey"
             }).ToArray()));
 
             var site = After(After(After(screens, "=== Journey information ==="), "Site arrival invalid barcode scanned"), "=== Discharge permission ===");
@@ -71,7 +71,7 @@ namespace Elnobex.Tests.SmartFlowAggregates
             Assert.Equal(5071, (int)Import("Site BC Override")["activityResults"][0]["activityID"]);
             Assert.Equal("DR2", (string)Import("Part Bulk Delivery")["activityResults"][0]["clause"]["code"]);
             Assert.Equal("Good", (string)Import("Survey")["activityResults"][0]["text"]);
-            Assert.Equal(20m, (decimal)Import("Gross Weight (D)")["activityResults"][0]["number"]);
+            Assert.Equal(30m, (decimal)Import("Gross Weight (D)")["activityResults"][0]["number"]);
             var proof = Calls().Last(c => (string)c["path"] == "journey/6001/siteVisit/2/MDT/PODPOC");
             Assert.Equal("Site Foreman", (string)proof["body"]["signatory"]);
             Assert.Contains("POST journey/6001/MDT/completion", Received());
