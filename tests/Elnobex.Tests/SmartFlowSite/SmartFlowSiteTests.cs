@@ -66,7 +66,7 @@ namespace Elnobex.Tests.SmartFlowSite
             var screens = Run(ArriveWith("TL07").Concat(new[]
             {
                 "tap Reject or reset", "tap Yes", "tap Confirm", "tap OK", "type Reason REF - Refused by customer",
-                "type Enter any supporting text message Boxes wet", "tap Confirm", "tap ImageCaptureCameraIcon", "tap Confirm",
+                "type Enter any supporting text Boxes wet", "tap Confirm", "tap ImageCaptureCameraIcon", "tap Confirm",
                 "tap Continue", "tap Depart", "tap Arrive", "tap Menu", "tap Clause site", "type Reason ACC - No access", "tap Confirm"
             }));
 
@@ -87,7 +87,7 @@ namespace Elnobex.Tests.SmartFlowSite
                 "tap Continue", "tap Confirm", "tap OK", "type Seal 1 SL1", "tap Confirm", "tap OK"
             }).Concat(SealAndDepart().Skip(1)));
 
-            After(After(After(screens, "SL4711"), "Seal required"), "Invalid seal length");
+            After(After(After(screens, "SL4711"), "Enter at least one seal."), "Invalid seal length");
             Assert.Equal("SBR", (string)Received("POST trailer/TL08/insertSealsClause").Single()["trailerSealsClause"]["code"]);
             var seals = Received("POST trailer/TL08/insertSeals").Single();
             Assert.Equal(("SL5001", "Dana Driver"), ((string)seals["trailerSeals"]["trailerSeal1"], (string)seals["signatory"]));

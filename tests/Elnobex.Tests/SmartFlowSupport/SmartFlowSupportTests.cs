@@ -107,7 +107,7 @@ namespace Elnobex.Tests.SmartFlowSupport
                 "type Enter problem description the scanner does not read", "tap Send", "tap OK"
             }));
 
-            After(After(screens, "Invalid description"), "Send device logs success response");
+            After(After(screens, "Invalid description"), "The device logs have been sent.");
             var deviceId = File.ReadAllText(Path.Combine(AppData, "files", "DeviceId.txt")).Trim();
             var upload = JArray.Parse(Servers.GetStringAsync("/tmc-received").Result).Single(r => ((string)r["path"]).EndsWith("/uploadLog"));
             Assert.Equal("north", (string)upload["system"]);
