@@ -68,13 +68,14 @@ namespace Elnobex.SmartFlow.ViewModels
 
                 // Order matters: the haulier ID is set before the workflow download and config
                 // load, and IsLoggedIn is set only after the step and the messaging service have
-                // started. Any failure leaves IsLoggedIn unchanged.
+                // started, then saved with the haulier ID. Any failure leaves IsLoggedIn unchanged.
                 _app.HaulierId = await _tmcClient.RequestHaulierId(HaulierPin);
                 await _workflowDownloader.DownloadWorkflow();
                 await _workflowConfigLoader.LoadConfig();
                 await _step.CompleteStep("Default");
                 IoC.ServiceLocator.Resolve<IRmqServiceController>().StartService();
                 _app.IsLoggedIn = true;
+                _app.SaveState();
             }
             catch (UnsuccessfulResponseException ex)
             {

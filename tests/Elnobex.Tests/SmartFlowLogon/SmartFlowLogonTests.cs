@@ -17,12 +17,14 @@ namespace Elnobex.Tests.SmartFlowLogon
         private static string[] Lines(string code, params string[] lines) => Provision(code).Concat(lines).ToArray();
 
         [Fact]
-        public void HaulierPin_ThenARouteIdLogsOnToItsJourney()
+        public void HaulierPin_IsKeptOverARestart_ThenARouteIdLogsOnToItsJourney()
         {
-            var screens = Run(Lines("HAULIER24", "type Haulier pin 1234", "tap OK", "type Haulier pin 9090",
-                "type Route id R999", "tap Continue", "tap OK", "type Route id R100", "tap Continue"));
+            var haulier = Run(Lines("HAULIER24", "type Haulier pin 1234", "tap OK", "type Haulier pin 9090"));
+            var screens = Run("type Route id R999", "tap Continue", "tap OK", "type Route id R100", "tap Continue");
 
-            After(After(After(After(screens, "Haulier does not exist (4063)"), "=== Journey logon ==="), "No journey exist (4022)"), "=== Site list ===");
+            After(After(haulier, "Haulier does not exist (4063)"), "=== Journey logon ===");
+            Assert.StartsWith("=== Journey logon ===", After(screens, "==="));
+            After(After(screens, "No journey exist (4022)"), "=== Site list ===");
         }
 
         [Fact]
