@@ -1,5 +1,6 @@
 using Elnobex.Mobile.CommonPages.ViewModels;
 using Elnobex.Mobile.Core;
+using Elnobex.Mobile.Core.Data.Couchbase;
 using Elnobex.Mobile.Core.Helpers;
 using Elnobex.Mobile.Core.Templates;
 using Elnobex.Mobile.IocContainer.IoC;
@@ -14,6 +15,7 @@ using System.Linq;
 using System.Reflection;
 using Elnobex.Mobile.Barcode;
 using Elnobex.SmartFlow.ViewModels;
+using Newtonsoft.Json;
 using Xamarin.Forms;
 
 namespace Elnobex.SmartFlow.Workflows
@@ -38,6 +40,7 @@ namespace Elnobex.SmartFlow.Workflows
         private readonly IWorkflowCache _workflowCache;
         private readonly IWorkflowResourceManager _workflowResourceManager;
         private readonly ITaskHelper _taskHelper;
+        private readonly ICouchbaseDataService _couchbaseDataService;
 
         private Assembly CurrentAssembly { get; }
 
@@ -50,6 +53,7 @@ namespace Elnobex.SmartFlow.Workflows
             _workflowCache = IoC.ServiceLocator.Resolve<IWorkflowCache>();
             _workflowResourceManager = IoC.ServiceLocator.Resolve<IWorkflowResourceManager>();
             _taskHelper = IoC.ServiceLocator.Resolve<ITaskHelper>();
+            _couchbaseDataService = IoC.ServiceLocator.Resolve<ICouchbaseDataService>();
 
             // Definitions are read against this assembly, so the workflow and view model types
             // they name must be found here.
@@ -363,12 +367,15 @@ namespace Elnobex.SmartFlow.Workflows
                 if (step.Id == "InTransitStep")
                 {
                     // With suspend disabled the pause button is removed from the cached page
-                    // definition, which changes it for every later use of that page too.
+                    // definition, which changes it for every later use of that page too, and from
+                    // its saved copy, which the cache is filled from again after a restart.
                     if (!suspendJourneyEnabled)
                     {
                         // Cache key format is "hostSystemId::workflowName::stepId".
                         var pathToSiteFlowPage = $"{hostSystemId}::{step.Workflow.Name}::{step.Id}";
-                        _workflowCache.Get<PageDefinition>(pathToSiteFlowPage)?.Buttons.RemoveAll(x => x.Text == _workflowResourceManager.GetString("PauseJourney"));
+                        var pageDefinition = _workflowCache.Get<PageDefinition>(pathToSiteFlowPage);
+                        pageDefinition?.Buttons.RemoveAll(x => x.Text == _workflowResourceManager.GetString("PauseJourney"));
+                        _couchbaseDataService.Save(new WorkflowCacheItem { Id = pathToSiteFlowPage, Key = WorkflowCacheItem.KeyForId(pathToSiteFlowPage), ItemValue = JsonConvert.SerializeObject(pageDefinition, new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto }) });
                     }
                 }
                 else if (step.Id == "ClauseSite")

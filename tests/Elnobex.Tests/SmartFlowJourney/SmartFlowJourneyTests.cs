@@ -55,7 +55,7 @@ namespace Elnobex.Tests.SmartFlowJourney
         }
 
         [Fact]
-        public void Acceptance_AsksForBackgroundLocationOnDeparture_ThenActivatesTheJourney()
+        public void Acceptance_AsksForBackgroundLocationOnDeparture_ThenActivatesTheJourney_WithNoPauseAfterARestart()
         {
             Run(Provision("MULTI24").Concat(new[] { "type Driver id 4711", "tap Logon" }));
 
@@ -67,6 +67,8 @@ namespace Elnobex.Tests.SmartFlowJourney
             var received = Received();
             Assert.Contains("POST journey/3001/MDT/activation", received);
             Assert.Contains("PUT rule/MLPD/journey/3001/sendSystemEvent", received);
+            // MULTI24's config leaves Journey.Suspend.Enabled off: no Pause, also on the page restored after a restart.
+            Assert.DoesNotContain("(Pause journey)", screens + After(Run(), "=== Navigation ==="));
         }
 
         [Fact]
