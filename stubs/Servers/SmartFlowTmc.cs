@@ -6,7 +6,8 @@
 // journeys on offer and the logon to an unplanned one; the journey's activation, suspension (pause),
 // resumption, completion (a completed journey is offered no more) and reset, with the site events,
 // calendar entries and system events that the device sends on the way (a site event for a visit that
-// is not on the journey is refused with 400), the tracked events of the device's vehicle; the logs that
+// is not on the journey is refused with 400; a visit whose POD/POC is in is served among the journey's
+// previous site visits), the tracked events of the device's vehicle; the logs that
 // devices upload (the zip's file list is kept); at a site, the consignment images, the seals put on a
 // trailer (they stay with it) and the seal checks, and the trailers dropped or picked up (the journey's
 // trailer changes with them). The office side posts a site visit for a journey (POST
@@ -95,7 +96,7 @@ public static class SmartFlowTmc
             ("POST", ["journey", var journeyId, "MDT", "UnplannedLoggedOnMDT"]) => UnplannedJourneyLogon(system, journeyId, body),
             ("POST", ["journey", var journeyId, "MDT", "activation"]) => Taken(system, journeyId),
             ("POST", ["journey", var journeyId, "MDT", "completion"]) => Mark(system, journeyId, "completed", true),
-            ("POST", ["journey", var journeyId, "siteVisit", var dropId, "MDT", "arrival" or "enroute" or "PODPOC"]) => SiteVisitTaken(system, journeyId, dropId),
+            ("POST", ["journey", var journeyId, "siteVisit", var dropId, "MDT", "arrival" or "enroute" or "PODPOC"]) => SiteVisitTaken(system, journeyId, dropId, route[^1] == "PODPOC"),
             ("PUT", ["vehicle", _, "trackedEvents"]) => Results.Ok(),
             ("PUT", ["rule", _, "journey", var journeyId, "sendSystemEvent"]) => Taken(system, journeyId),
             ("POST", ["journey", var journeyId, "MDT", "suspension"]) => Mark(system, journeyId, "paused", body["pauseJourney"]?.GetValue<bool>() ?? false),
@@ -332,15 +333,24 @@ public static class SmartFlowTmc
     static IResult Taken(JsonObject system, string journeyId) =>
         Journey(system, journeyId) == null ? SmartFlowStore.Error(400, NoJourneyExist, $"Journey {journeyId} does not exist") : Results.Ok();
 
-    // A site event counts only for a site visit that the journey still has.
-    static IResult SiteVisitTaken(JsonObject system, string journeyId, string dropId)
+    // A site event counts only for a site visit that the journey still has; once its POD/POC is in, the
+    // visit is done, and the journey is served with it among its previous site visits.
+    static IResult SiteVisitTaken(JsonObject system, string journeyId, string dropId, bool done)
     {
         var journey = Journey(system, journeyId);
         if (journey == null)
             return SmartFlowStore.Error(400, NoJourneyExist, $"Journey {journeyId} does not exist");
-        return SiteVisit(journey, dropId) == null
-            ? SmartFlowStore.Error(400, JourneyDropIdNotOnJourney, $"Journey drop {dropId} is not on journey {journeyId}")
-            : Results.Ok();
+        var siteVisit = SiteVisit(journey, dropId);
+        if (siteVisit == null)
+            return SmartFlowStore.Error(400, JourneyDropIdNotOnJourney, $"Journey drop {dropId} is not on journey {journeyId}");
+        if (done)
+            SmartFlowStore.Read(d =>
+            {
+                ((JsonArray)journey["journey"]!["siteVisits"]!).Remove(siteVisit);
+                ((JsonArray)journey["journey"]!["previousSiteVisits"]!).Add(siteVisit);
+                return true;
+            });
+        return Results.Ok();
     }
 
     static IResult Mark(JsonObject system, string journeyId, string state, bool value)
@@ -364,6 +374,7 @@ public static class SmartFlowTmc
             var updates = system["journeyUpdates"] as JsonArray ?? (JsonArray)(system["journeyUpdates"] = new JsonArray());
             var changed = (JsonObject)journey["journey"]!.DeepClone();
             changed["siteVisits"] = new JsonArray(siteVisit.DeepClone());
+            changed["previousSiteVisits"] = new JsonArray();
             var added = new JsonObject { ["journeyID"] = int.Parse(journeyId), ["updateID"] = updates.Count + 1, ["journey"] = changed };
             updates.Add(added);
             return added;

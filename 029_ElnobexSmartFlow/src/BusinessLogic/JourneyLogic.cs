@@ -76,9 +76,9 @@ namespace Elnobex.SmartFlow.BusinessLogic
             if (siteStepGroup != null)
             {
                 var workflowBuilder = new WorkflowBuilder();
-                // One child site flow is added per site visit, in journey order, so the step order
-                // follows the visit order.
-                foreach (var siteVisit in journeyFlow.CurrentJourney.SiteVisits)
+                // One child site flow is added per site visit still to do, in journey order, so the
+                // step order follows the visit order; visits done before a pause get none.
+                foreach (var siteVisit in journeyFlow.CurrentJourney.SiteVisits.Where(x => !x.PreviouslyComplete))
                 {
                     var siteFlow = workflowBuilder.CreateStandardSiteFlow(journeyFlow, siteVisit);
 
@@ -613,7 +613,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
             // If no sites have arrived yet then we can reset the journey with the sites from the JourneyUpdate
             if (siteStepGroup.Steps.Count == 0)
             {
-                foreach (var siteVisit in JourneyFlowData.Journey.SiteVisits)
+                foreach (var siteVisit in JourneyFlowData.Journey.SiteVisits.Where(x => !x.PreviouslyComplete))
                 {
                     var childFlowStep = BuildChildFlowStep(workflow, siteVisit);
 
@@ -727,8 +727,8 @@ namespace Elnobex.SmartFlow.BusinessLogic
 
         private void AddRemainingChildFlowSteps(SequentialStepGroupStep groupStep, JourneyFlow workflow)
         {
-            // Add any missing steps
-            foreach (var siteVisit in JourneyFlowData.Journey.SiteVisits)
+            // Add any missing steps, none for visits done before a pause
+            foreach (var siteVisit in JourneyFlowData.Journey.SiteVisits.Where(x => !x.PreviouslyComplete))
             {
                 // The match is on JourneyDropId, so a site that already has a step is never
                 // duplicated. The casts assume every step in the group is a ChildFlowStep wrapping

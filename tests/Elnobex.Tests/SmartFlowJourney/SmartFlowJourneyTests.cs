@@ -91,13 +91,19 @@ namespace Elnobex.Tests.SmartFlowJourney
             var screens = Run(LogOnToJourney.Concat(new[]
             {
                 "tap Accept journey", "tap Depart", "tap Pause journey", "tap Confirm",
-                "tap Journey execution", "scan TL07", "scan TR01", "tap Accept journey", "tap Depart",
+                "tap Journey execution", "scan TL07", "scan TR01", "tap Accept journey",
                 "tap Arrive", "tap Continue", "tap Depart", "tap Arrive", "tap Continue", "tap Depart", "tap Arrive", "tap Complete journey"
             }));
 
-            After(After(screens, "=== Completed ==="), "=== On shift menu ===");
-            var journeyCalls = Received().Where(r => r.StartsWith("POST journey/3001/MDT/")).ToArray();
+            var resumed = After(After(screens, "(Pause journey)"), "=== Site list ===");
+            Assert.DoesNotContain("=== Start of journey ===", resumed);
+            After(After(resumed, "=== Completed ==="), "=== On shift menu ===");
+            var received = Received();
+            var journeyCalls = received.Where(r => r.StartsWith("POST journey/3001/MDT/")).ToArray();
             Assert.Equal(new[] { "activation", "suspension", "resumeJourney", "completion" }, journeyCalls.Select(c => c.Split('/').Last()));
+            // The resumed journey goes on at Harbour Foods: the depot, done before the pause, is not departed again.
+            Assert.Single(received, "POST journey/3001/siteVisit/1/MDT/PODPOC");
+            Assert.Single(received, "PUT rule/MDFD/journey/3001/sendSystemEvent");
         }
 
         [Fact]
@@ -113,7 +119,7 @@ namespace Elnobex.Tests.SmartFlowJourney
 
             After(After(After(screens, "Reset the journey and go back?"), "=== Abort journey ==="), "=== On shift menu ===");
             var journeyCalls = Received().Where(r => r.Contains(" journey/3001/MDT/")).Select(r => r.Split('/').Last()).ToArray();
-            Assert.Equal(new[] { "LoggedOnMDT", "activation", "suspension", "LoggedOnMDT" }, journeyCalls);
+            Assert.Equal(new[] { "LoggedOnMDT", "activation", "suspension", "resumeJourney", "LoggedOnMDT" }, journeyCalls);
         }
 
         [Fact]
