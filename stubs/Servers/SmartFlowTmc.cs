@@ -334,7 +334,8 @@ public static class SmartFlowTmc
         Journey(system, journeyId) == null ? SmartFlowStore.Error(400, NoJourneyExist, $"Journey {journeyId} does not exist") : Results.Ok();
 
     // A site event counts only for a site visit that the journey still has; once its POD/POC is in, the
-    // visit is done, and the journey is served with it among its previous site visits.
+    // visit is done, and the journey is served with it among its previous site visits, where a POD/POC
+    // sent again (the bulk journey's completion sends its deliveries' again) still counts.
     static IResult SiteVisitTaken(JsonObject system, string journeyId, string dropId, bool done)
     {
         var journey = Journey(system, journeyId);
@@ -342,7 +343,9 @@ public static class SmartFlowTmc
             return SmartFlowStore.Error(400, NoJourneyExist, $"Journey {journeyId} does not exist");
         var siteVisit = SiteVisit(journey, dropId);
         if (siteVisit == null)
-            return SmartFlowStore.Error(400, JourneyDropIdNotOnJourney, $"Journey drop {dropId} is not on journey {journeyId}");
+            return done && SmartFlowStore.Read(d => SmartFlowStore.Items(journey["journey"], "previousSiteVisits").Any(v => SmartFlowStore.Text(v, "journeyDropId") == dropId))
+                ? Results.Ok()
+                : SmartFlowStore.Error(400, JourneyDropIdNotOnJourney, $"Journey drop {dropId} is not on journey {journeyId}");
         if (done)
             SmartFlowStore.Read(d =>
             {
