@@ -9,5 +9,11 @@ namespace Elnobex.Mobile.Workflow
         /// The settings control how the flow JSON is turned into a Workflow.
         /// </summary>
         Workflow ReadWorkflow(string workflowName, string path, Assembly assembly, WorkflowDeserializerSettings workflowDeserializerSettings);
+
+        /// <summary>
+        /// Puts a page definition in the workflow cache under its key and saves it, so the cache
+        /// holds it again after a restart.
+        /// </summary>
+        void CachePageDefinition(string key, Core.Templates.PageDefinition pageDefinition);
     }
 }

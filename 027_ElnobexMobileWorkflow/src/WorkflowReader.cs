@@ -74,17 +74,21 @@ namespace Elnobex.Mobile.Workflow
                     continue;
                 }
 
-                var key = path + "::" + workflowName + "::" + step.Id;
-                _workflowCache.Set(key, step.PageDefinition);
-                _couchbaseDataService.Save(new WorkflowCacheItem
-                {
-                    Id = key,
-                    Key = WorkflowCacheItem.KeyForId(key),
-                    ItemValue = JsonConvert.SerializeObject(step.PageDefinition, PageDefinitionSettings)
-                });
+                CachePageDefinition(path + "::" + workflowName + "::" + step.Id, step.PageDefinition);
 
                 step.PageDefinition = null;
             }
+        }
+
+        public void CachePageDefinition(string key, PageDefinition pageDefinition)
+        {
+            _workflowCache.Set(key, pageDefinition);
+            _couchbaseDataService.Save(new WorkflowCacheItem
+            {
+                Id = key,
+                Key = WorkflowCacheItem.KeyForId(key),
+                ItemValue = JsonConvert.SerializeObject(pageDefinition, PageDefinitionSettings)
+            });
         }
     }
 }

@@ -343,7 +343,7 @@ public static class SmartFlowTmc
             return SmartFlowStore.Error(400, NoJourneyExist, $"Journey {journeyId} does not exist");
         var siteVisit = SiteVisit(journey, dropId);
         if (siteVisit == null)
-            return done && SmartFlowStore.Read(d => SmartFlowStore.Items(journey["journey"], "previousSiteVisits").Any(v => SmartFlowStore.Text(v, "journeyDropId") == dropId))
+            return done && SiteVisit(journey, dropId, "previousSiteVisits") != null
                 ? Results.Ok()
                 : SmartFlowStore.Error(400, JourneyDropIdNotOnJourney, $"Journey drop {dropId} is not on journey {journeyId}");
         if (done)
@@ -469,8 +469,8 @@ public static class SmartFlowTmc
     static JsonObject Journey(JsonObject system, string journeyId) =>
         SmartFlowStore.Items(system, "journeys").FirstOrDefault(j => SmartFlowStore.Text(j["journey"], "journeyId") == journeyId);
 
-    static JsonObject SiteVisit(JsonObject journey, string dropId) =>
-        SmartFlowStore.Read(d => SmartFlowStore.Items(journey["journey"], "siteVisits").FirstOrDefault(v => SmartFlowStore.Text(v, "journeyDropId") == dropId));
+    static JsonObject SiteVisit(JsonObject journey, string dropId, string list = "siteVisits") =>
+        SmartFlowStore.Read(d => SmartFlowStore.Items(journey["journey"], list).FirstOrDefault(v => SmartFlowStore.Text(v, "journeyDropId") == dropId));
 
     static bool UsesResource(JsonObject journey, string resourceId, bool trailer) =>
         SmartFlowStore.Items(journey["journey"], "resources").Any(r =>

@@ -1,6 +1,5 @@
 using Elnobex.Mobile.CommonPages.ViewModels;
 using Elnobex.Mobile.Core;
-using Elnobex.Mobile.Core.Data.Couchbase;
 using Elnobex.Mobile.Core.Helpers;
 using Elnobex.Mobile.Core.Templates;
 using Elnobex.Mobile.IocContainer.IoC;
@@ -15,7 +14,6 @@ using System.Linq;
 using System.Reflection;
 using Elnobex.Mobile.Barcode;
 using Elnobex.SmartFlow.ViewModels;
-using Newtonsoft.Json;
 using Xamarin.Forms;
 
 namespace Elnobex.SmartFlow.Workflows
@@ -40,7 +38,6 @@ namespace Elnobex.SmartFlow.Workflows
         private readonly IWorkflowCache _workflowCache;
         private readonly IWorkflowResourceManager _workflowResourceManager;
         private readonly ITaskHelper _taskHelper;
-        private readonly ICouchbaseDataService _couchbaseDataService;
 
         private Assembly CurrentAssembly { get; }
 
@@ -53,7 +50,6 @@ namespace Elnobex.SmartFlow.Workflows
             _workflowCache = IoC.ServiceLocator.Resolve<IWorkflowCache>();
             _workflowResourceManager = IoC.ServiceLocator.Resolve<IWorkflowResourceManager>();
             _taskHelper = IoC.ServiceLocator.Resolve<ITaskHelper>();
-            _couchbaseDataService = IoC.ServiceLocator.Resolve<ICouchbaseDataService>();
 
             // Definitions are read against this assembly, so the workflow and view model types
             // they name must be found here.
@@ -374,8 +370,11 @@ namespace Elnobex.SmartFlow.Workflows
                         // Cache key format is "hostSystemId::workflowName::stepId".
                         var pathToSiteFlowPage = $"{hostSystemId}::{step.Workflow.Name}::{step.Id}";
                         var pageDefinition = _workflowCache.Get<PageDefinition>(pathToSiteFlowPage);
-                        pageDefinition?.Buttons.RemoveAll(x => x.Text == _workflowResourceManager.GetString("PauseJourney"));
-                        _couchbaseDataService.Save(new WorkflowCacheItem { Id = pathToSiteFlowPage, Key = WorkflowCacheItem.KeyForId(pathToSiteFlowPage), ItemValue = JsonConvert.SerializeObject(pageDefinition, new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto }) });
+                        if (pageDefinition != null)
+                        {
+                            pageDefinition.Buttons.RemoveAll(x => x.Text == _workflowResourceManager.GetString("PauseJourney"));
+                            _workflowReader.CachePageDefinition(pathToSiteFlowPage, pageDefinition);
+                        }
                     }
                 }
                 else if (step.Id == "ClauseSite")
