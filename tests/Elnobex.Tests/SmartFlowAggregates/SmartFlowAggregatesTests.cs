@@ -102,6 +102,8 @@ namespace Elnobex.Tests.SmartFlowAggregates
             Assert.Equal(true, (bool)silos[1]["passed"]);
             Assert.Equal(JTokenType.Null, Import("Take 5")["activityResults"][0]["passed"].Type);
             Assert.NotEmpty((string)Import("Silo Disk Override")["activityResults"][0]["image"]);
+            var departure = After(After(screens, "=== Discharge refused ==="), "=== Departure ===").Split("(Depart)")[0];
+            Assert.Contains("Riverside Concrete", departure);
             // The refused site's proof goes once, with the journey's completion; the depot is announced as the next site.
             Assert.Single(Received(), c => c == "POST journey/6001/siteVisit/2/MDT/PODPOC");
             Assert.Contains("POST journey/6001/siteVisit/3/MDT/enroute", Received());

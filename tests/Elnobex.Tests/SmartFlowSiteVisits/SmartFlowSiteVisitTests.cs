@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Elnobex.Mobile.CommonPages.ViewModels;
 using Elnobex.Tests.SmartFlowStart;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -78,6 +79,17 @@ namespace Elnobex.Tests.SmartFlowSiteVisits
             Assert.Equal("Sam Stores", (string)departure["signatory"]);
             Assert.StartsWith("iVBORw0KGgo", (string)departure["signature"]);
             Assert.True((DateTime)departure["atd"] >= (DateTime)departure["ata"]);
+
+            // Journey 3003 on a new install: TR01's profile there holds its weight only.
+            Directory.Delete(AppData, true);
+            var pin = new PinValidationViewModel.MdtPinGenerator().GeneratePin();
+            var missing = Run(Provision("TRIAL24").Concat(new[]
+            {
+                "type Driver id 4711", "tap Logon", "tap Journey execution", "tap Cant scan", "type PinEntry " + pin, "type Trailer id TL08",
+                "tap Cant scan", "type PinEntry " + pin, "type Tractor id TR01", "tap Logon", "tap Accept journey", "tap Depart",
+                "tap Navigation", "tap Continue", "tap Continue"
+            }));
+            After(After(missing, "Missing vehicle profiles"), "started android.intent.action.VIEW google.navigation:q=53.7047,-0.8733");
         }
 
         [Fact]
