@@ -90,7 +90,7 @@ namespace Elnobex.Mobile.BackgroundTasks
             // Cancelling first lets the loop exit after the current delay or task instead of
             // running again while state is being saved.
             _cancellationTokenSource.Cancel();
-            Processor.StopProcessing();
+            Processor?.StopProcessing();
             // The state is saved after the processor is stopped, so the stored state reads Stopped
             // and the restored processor must be resumed explicitly.
             SaveProcessorState();
@@ -102,22 +102,23 @@ namespace Elnobex.Mobile.BackgroundTasks
         {
             // Fire and forget; the continuation only logs faults, because nothing awaits this
             // task.
-            Task.Run(ProcessTasks).ContinueWith(OnProcessingEnded);
-        }
-
-        private async Task ProcessTasks()
-        {
-            _logger.LogMessage(LogLevel.Debug, "ProcessTasks");
             // Each run creates a new token source, so a cancel from OnAppSleep only ends the loop
             // that is running at that moment.
-            _cancellationTokenSource = new CancellationTokenSource();
+            var cancellationTokenSource = new CancellationTokenSource();
+            _cancellationTokenSource = cancellationTokenSource;
+            Task.Run(() => ProcessTasks(cancellationTokenSource)).ContinueWith(OnProcessingEnded);
+        }
 
-            while (!_cancellationTokenSource.IsCancellationRequested)
+        private async Task ProcessTasks(CancellationTokenSource cancellationTokenSource)
+        {
+            _logger.LogMessage(LogLevel.Debug, "ProcessTasks");
+
+            while (!cancellationTokenSource.IsCancellationRequested)
             {
                 // The delay comes before the first run, so due tasks wait at least one interval,
                 // 1000 ms by default, after start or resume.
                 await Task.Delay(ProcessingInterval);
-                await Processor.RunTasks(ApplicationState.Foreground, _cancellationTokenSource.Token);
+                await Processor.RunTasks(ApplicationState.Foreground, cancellationTokenSource.Token);
             }
         }
 
@@ -134,7 +135,8 @@ namespace Elnobex.Mobile.BackgroundTasks
 
         private void SaveProcessorState()
         {
-            _stateSaver.SaveProcessorState(Processor);
+            if (Processor != null)
+                _stateSaver.SaveProcessorState(Processor);
         }
 
         private void RestoreProcessor()
