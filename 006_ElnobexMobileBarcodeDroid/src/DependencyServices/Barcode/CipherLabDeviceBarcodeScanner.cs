@@ -43,7 +43,6 @@ namespace Elnobex.Mobile.Barcode.Droid.DependencyServices.Barcode
 			{
 			    _readerManager.SetActive(false);
 			}
-			_readerManager.Release();
 			_cipherLabRs31ScanReceiver.DisableScanner();
 		}
 		public Task<BarcodeScannerSupported> GetScannerSupportStatus()
