@@ -27,7 +27,7 @@ namespace Elnobex.Mobile.Barcode.Droid.DependencyServices.Barcode
 
 			if ((int)Build.VERSION.SdkInt >= 33)
 			{
-				ContextCompat.RegisterReceiver(Android.App.Application.Context, this, barcodeIntentFilter, (int)ReceiverFlags.NotExported);
+				ContextCompat.RegisterReceiver(Android.App.Application.Context, this, barcodeIntentFilter, (int)ReceiverFlags.Exported);
 			}
 			else
 			{
@@ -48,7 +48,7 @@ namespace Elnobex.Mobile.Barcode.Droid.DependencyServices.Barcode
 			var barcodeIntentFilter = new IntentFilter(MotorolaScannerConstants.BarcodeScannedAction);
 			if ((int)Build.VERSION.SdkInt >= 33)
 			{
-				ContextCompat.RegisterReceiver(Android.App.Application.Context, this, barcodeIntentFilter, (int)ReceiverFlags.NotExported);
+				ContextCompat.RegisterReceiver(Android.App.Application.Context, this, barcodeIntentFilter, (int)ReceiverFlags.Exported);
 			}
 			else
 			{
