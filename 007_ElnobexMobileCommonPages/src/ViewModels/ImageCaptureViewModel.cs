@@ -73,12 +73,11 @@ namespace Elnobex.Mobile.CommonPages.ViewModels
 			CapturedImages = new ObservableCollection<Image>();
 			CapturedImagePaths = new List<string>();
 			// A non-empty path list already on the step means the page is being revisited, so
-			// those images are restored. Otherwise the step is handed this instance's list, so
+			// those images are restored. Either way the step is handed this instance's list, so
 			// later inserts and removals show up in the step's data without copying.
 			if (step.DataSource is List<string> listCapturedImagePaths && listCapturedImagePaths.Count > 0)
 				ReloadImages(listCapturedImagePaths);
-			else
-				step.DataSource = CapturedImagePaths;
+			step.DataSource = CapturedImagePaths;
 			// Runs after any reload so the icons and count label match the restored images, for
 			// example disabling the camera when 10 of 10 are loaded.
 			SetCarouselViewProperties();
