@@ -91,7 +91,7 @@ namespace Elnobex.Mobile.Core.Behaviours
                 list = ((IList)AssociatedObject.ItemsSource);
             }
 
-            if (list is null)
+            if (list is null || list.Count == 0)
             {
                 return;
             }
