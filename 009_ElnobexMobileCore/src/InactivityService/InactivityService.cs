@@ -46,6 +46,12 @@ namespace Elnobex.Mobile.Core.InactivityService
             if (restoreState)
             {
                 RestoreState();
+
+                // With no known interaction, the period starts now.
+                if (_lastInteractionUtc == default)
+                {
+                    UpdateLastInteractionTimestamp();
+                }
             }
             else
             {
@@ -66,8 +72,8 @@ namespace Elnobex.Mobile.Core.InactivityService
             _isSubscribedToGlobalTouchEvent = false;
             _maxInactivityPeriodElapsed = false;
 
-            // A cleared state persists the default timestamp. A later Start that restores it never
-            // counts as elapsed and waits the full period.
+            // A cleared state persists the default timestamp. A later Start that restores it waits
+            // the full period from that Start.
             if (clearState)
             {
                 _lastInteractionUtc = default;

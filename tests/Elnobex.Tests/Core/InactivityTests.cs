@@ -47,5 +47,28 @@ namespace Elnobex.Tests.Core
                 }
             }
         }
+
+        [Fact]
+        public void AStartThatRestoresAClearedStateTimesOutAfterThePeriodWithoutTouches()
+        {
+            var service = ServiceLocator.Resolve<IInactivityService>();
+            using (var raised = new ManualResetEventSlim())
+            {
+                EventHandler onElapsed = (sender, args) => raised.Set();
+                service.MaxInactivityPeriodElapsed += onElapsed;
+                try
+                {
+                    service.Stop(true);
+                    service.Start(TimeSpan.FromMilliseconds(1000), true);
+
+                    Assert.True(raised.Wait(TimeSpan.FromSeconds(10)));
+                }
+                finally
+                {
+                    service.MaxInactivityPeriodElapsed -= onElapsed;
+                    service.Stop(true);
+                }
+            }
+        }
     }
 }
