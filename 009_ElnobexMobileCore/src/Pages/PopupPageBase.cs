@@ -58,7 +58,7 @@ namespace Elnobex.Mobile.Core.Pages
             // ViewModel.
             if (!CloseWhenBackgroundIsClicked)
             {
-                return false;
+                return true;
             }
 
             return ViewModel?.OnBackButtonPressed() ?? base.OnBackButtonPressed();
