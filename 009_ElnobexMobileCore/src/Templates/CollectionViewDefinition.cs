@@ -145,8 +145,8 @@ namespace Elnobex.Mobile.Core.Templates
         private void SetItemTemplateDefinitionMultiSelectOption(CollectionView collectionView, CollectionViewItemTemplateDefinition itemTemplateDefinition, StackLayout stackLayout, StackLayout contentStackLayout)
         {
             // Skipped when the mode is fixed to something other than Multiple, or when no
-            // tap-and-hold path is set. A bound or unset mode always gets the long-press and tick.
-            if (SelectionMode.HasValue && (SelectionMode.Value != Xamarin.Forms.SelectionMode.Multiple || string.IsNullOrWhiteSpace(itemTemplateDefinition.TapAndHoldCommandBindingPath)))
+            // tap-and-hold path is set. A bound or unset mode with a tap-and-hold path gets the long-press and tick.
+            if (string.IsNullOrWhiteSpace(itemTemplateDefinition.TapAndHoldCommandBindingPath) || (SelectionMode.HasValue && SelectionMode.Value != Xamarin.Forms.SelectionMode.Multiple))
                 return;
 
 
