@@ -14,7 +14,7 @@ namespace Elnobex.Mobile.Core.Templates
 
         public override View ToView(Action<ViewDefinition, View> onCreatedCallback = null)
         {
-            var horizontalStackLayout = new StackLayout();
+            var horizontalStackLayout = new StackLayout { Orientation = StackOrientation.Horizontal };
 
             ApplyDefinitionToView(horizontalStackLayout, onCreatedCallback);
 
