@@ -79,9 +79,12 @@ namespace Elnobex.Mobile.Core.Views
         private void Expand()
         {
             Expanded = true;
-            // Expand is only reached after Collapse, which set _hiddenItems.
-            AddRange(_hiddenItems);
-            _hiddenItems.Clear();
+            // _hiddenItems is only set once Collapse has run; Expanded may also be cleared directly.
+            if (_hiddenItems != null)
+            {
+                AddRange(_hiddenItems);
+                _hiddenItems.Clear();
+            }
             // The callback runs after the items are restored, so it sees the full group.
             OnExpand?.Invoke(this);
         }
