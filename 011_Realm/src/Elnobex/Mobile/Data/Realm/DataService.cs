@@ -161,7 +161,8 @@ namespace Elnobex.Mobile.Data.Realm
         {
             _logger.LogMessage(LogLevel.Debug,nameof(Save)+ $"(Action action)");
 
-            await Realm.WriteAsync(tempRealm => { action.Invoke(); } );
+            Realm.Write(action);
+            await Task.CompletedTask;
         }
 
         public void SaveAll<T>(IList<T> target) where T : RealmObject
