@@ -16,8 +16,8 @@ namespace Elnobex.Mobile.Logging
         private readonly IRemoteLogger _remoteLogger;
 
         /// <summary>
-        /// Plain dictionaries with no locking, yet they are read and changed from thread-pool
-        /// tasks.
+        /// Plain dictionaries that are read and changed from thread-pool tasks, so every access
+        /// locks on the dictionary itself.
         /// </summary>
         private readonly Dictionary<Guid, DateTimeOffset> _eventStartTimes
             = new Dictionary<Guid, DateTimeOffset>();
@@ -74,7 +74,10 @@ namespace Elnobex.Mobile.Logging
                 // Per-call properties are merged first, so they win over shared properties with
                 // the same key.
                 CombineDictionaries(properties, combinedProperties);
-                CombineDictionaries(_sharedEventProperties, combinedProperties);
+                lock (_sharedEventProperties)
+                {
+                    CombineDictionaries(_sharedEventProperties, combinedProperties);
+                }
 
                 _fileLogger.LogEvent(text, combinedProperties);
                 await _remoteLogger.LogEventAsync(text, ConvertObjectDictionaryToStringDictionary(combinedProperties));
@@ -97,19 +100,26 @@ namespace Elnobex.Mobile.Logging
         {
             var guid = Guid.NewGuid();
             // Each call adds an entry that only CompleteTimedEvent removes.
-            _eventStartTimes.Add(guid, DateTimeOffset.UtcNow);
+            lock (_eventStartTimes)
+            {
+                _eventStartTimes.Add(guid, DateTimeOffset.UtcNow);
+            }
             return guid;
         }
 
         public void CompleteTimedEvent(Guid eventId, string text, Dictionary<string, object> properties = null)
         {
-            // Unknown or already completed ids are ignored silently.
-            if (!_eventStartTimes.ContainsKey(eventId))
+            TimeSpan duration;
+            lock (_eventStartTimes)
             {
-                return;
-            }
+                // Unknown or already completed ids are ignored silently.
+                if (!_eventStartTimes.ContainsKey(eventId))
+                {
+                    return;
+                }
 
-            var duration = DateTimeOffset.UtcNow - _eventStartTimes[eventId];
+                duration = DateTimeOffset.UtcNow - _eventStartTimes[eventId];
+            }
 
             // The duration in milliseconds is added first, so a caller property named "duration"
             // cannot replace it.
@@ -117,7 +127,10 @@ namespace Elnobex.Mobile.Logging
                 {{"duration", duration.TotalMilliseconds}};
 
             CombineDictionaries(properties, combinedProperties);
-            CombineDictionaries(_sharedEventProperties, combinedProperties);
+            lock (_sharedEventProperties)
+            {
+                CombineDictionaries(_sharedEventProperties, combinedProperties);
+            }
 
             Task.Run(async () =>
             {
@@ -125,7 +138,10 @@ namespace Elnobex.Mobile.Logging
                 await _remoteLogger.LogEventAsync(text, ConvertObjectDictionaryToStringDictionary(combinedProperties));
                 // The entry is removed only after the remote send succeeds, so a failed send
                 // leaves it in the dictionary.
-                _eventStartTimes.Remove(eventId);
+                lock (_eventStartTimes)
+                {
+                    _eventStartTimes.Remove(eventId);
+                }
             });
         }
 
@@ -154,19 +170,25 @@ namespace Elnobex.Mobile.Logging
 
         public void AddOrReplaceEventProperty(string name, object value)
         {
-            if (!_sharedEventProperties.ContainsKey(name))
+            lock (_sharedEventProperties)
             {
-                _sharedEventProperties.Add(name, value);
-            }
-            else
-            {
-                _sharedEventProperties[name] = value;
+                if (!_sharedEventProperties.ContainsKey(name))
+                {
+                    _sharedEventProperties.Add(name, value);
+                }
+                else
+                {
+                    _sharedEventProperties[name] = value;
+                }
             }
         }
 
         public void RemoveEventProperty(string name)
         {
-            _sharedEventProperties.Remove(name);
+            lock (_sharedEventProperties)
+            {
+                _sharedEventProperties.Remove(name);
+            }
         }
 
         /// <summary>
