@@ -117,6 +117,21 @@ namespace Elnobex.Tests.Printing
         }
 
         [Fact]
+        public void DeliveryNoteWithAPaymentButNoPricingPrintsTheItemsWithoutPriceColumns()
+        {
+            var model = DeliveryNote();
+            model.ShowPricingInformation = false;
+
+            var cpcl = DeliveryNoteBuilder().BuildCpcl(model);
+
+            Assert.Contains(Lines(
+                "   Cust. Mat.   Planned   Delivered",
+                "   MAT-001        Cola 330ml can x 24                    ",
+                "                     10          10"), cpcl);
+            Assert.Contains(Lines("   Payment received                                 1,480.90      "), cpcl);
+        }
+
+        [Fact]
         public void DeliveryNoteHeaderPutsOrderReferencesUnderTheirLabelAndTheAddressOnTheRight()
         {
             var cpcl = DeliveryNoteBuilder().BuildCpcl(DeliveryNote());

@@ -274,10 +274,10 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Torbenor.DeliveryNote
                 }
             };
 
-            // Without pricing or payment info, the second row keeps only the customer material and
-            // quantity columns. This matches the early return in
-            // CalculateLineItemColumnWidthsForSecondRow.
-            if (!model.ShowPricingInformation && !model.ShowPaymentInfo)
+            // Without pricing info, the second row keeps only the customer material and
+            // quantity columns. This matches the values given by the header and item rows,
+            // which add price columns only when pricing info is shown.
+            if (!model.ShowPricingInformation)
             {
                 return columnConfigs.ToArray();
             }
@@ -1039,11 +1039,9 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Torbenor.DeliveryNote
 
             const int maxPriceColWidth = 12;
 
-            // Payment info alone also adds price columns, so these widths must follow the same
-            // condition as CreateSecondRowLineItemColumnConfigs.
-            var showPricingInformation = model.ShowPricingInformation || model.ShowPaymentInfo;
-
-            if (!showPricingInformation)
+            // Price columns are added only with pricing info, the same condition as
+            // CreateSecondRowLineItemColumnConfigs.
+            if (!model.ShowPricingInformation)
             {
                 return columnWidths.ToArray();
             }
