@@ -142,8 +142,16 @@ namespace Elnobex.Mobile.Printing.ViewModels
                 // StopScan or by selecting a device.
                 _cancellationTokenSource.CancelAfter(10000);
                 // The callback runs on whichever thread cancels the token, including the timer
-                // thread after the timeout, and then sets bound properties from there.
-                cancellationToken.Register(StopScan);
+                // thread after the timeout, so StopScan is posted to the main thread and runs
+                // only while this scan's source is still the current one.
+                var scanSource = _cancellationTokenSource;
+                cancellationToken.Register(() => Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
+                {
+                    if (_cancellationTokenSource == scanSource)
+                    {
+                        StopScan();
+                    }
+                }));
                 _logger.LogMessage(LogLevel.Debug, $"{OperationScanDevicesAsync}- Bluetooth devices scanned successfully.");
             }
             catch (Exception e)
@@ -162,8 +170,8 @@ namespace Elnobex.Mobile.Printing.ViewModels
             _logger.LogMessage(LogLevel.Debug, $"{OperationStopScan}- Bluetooth scan stopped.");
             IsBusy = false;
             IsScanning = false;
-            // Cancelling here also fires the StopScan registration on this token; that second run
-            // finds the source already null and returns early, so no recursion.
+            // Cancelling here also fires the registration on this token; the posted call finds
+            // the source already replaced and does nothing, so no recursion.
             CleanupCancellationToken();
         }
         private void CleanupCancellationToken()
