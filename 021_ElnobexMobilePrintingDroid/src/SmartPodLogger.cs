@@ -114,9 +114,9 @@ namespace Elnobex.Mobile.Printing.Droid
             CombineDictionaries(properties, combinedProperties);
             CombineDictionaries(_sharedEventProperties, combinedProperties);
 
-            // The content provider receives the type name of the dictionary here, not its entries,
-            // because Dictionary does not override ToString.
-            LogMessageViaContentProvider(LogLevel.Info, combinedProperties.ToString());
+            // The content provider receives the event text followed by its properties as
+            // key=value pairs.
+            LogMessageViaContentProvider(LogLevel.Info, text + " " + string.Join(", ", ConvertObjectDictionaryToStringDictionary(combinedProperties).Select(p => p.Key + "=" + p.Value)));
 
             _remoteLogger.LogEvent(text, ConvertObjectDictionaryToStringDictionary(combinedProperties));
         }
