@@ -178,7 +178,14 @@ namespace Elnobex.Mobile.RMQService.Core
         private void DelayProcessing(CancellationToken cancellationToken)
         {
             // A fresh source per delay lets Notify or Stop end just this pause.
-            _delayCancellationTokenSource = new CancellationTokenSource();
+            Synchronized(() =>
+            {
+                _delayCancellationTokenSource = new CancellationTokenSource();
+                if (_shouldStop)
+                {
+                    _delayCancellationTokenSource.Cancel();
+                }
+            });
 
             var delay = _delayPatternState.NextInMs();
             Logger.LogMessage(LogLevel.Inform, $"ProcessMessages; Delaying for: {delay}ms");
