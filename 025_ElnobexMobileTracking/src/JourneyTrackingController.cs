@@ -80,6 +80,7 @@ namespace Elnobex.Mobile.Tracking
             {
                 return;
             }
+            _timer?.StopTimedUpdates();
             _timer = new JourneyTrackingTimer(_parms, OnTimedReportRequested);
             _processor = new JourneyTrackingProcessor(_parms, _timer);
             _platformTracking.StartListening();
