@@ -319,14 +319,14 @@ namespace Elnobex.Mobile.Tracking
         public MotionState MotionState { get; set; }
         public SignificantMotionState SignificantMotionState { get; set; }
         /// <summary>
-        /// The saved total is not pushed through OnSaveTotalDistanceInMetres here, so the persisted
-        /// value keeps its old number.
+        /// The reset total is also handed to OnSaveTotalDistanceInMetres, so the persisted value
+        /// starts again from zero.
         /// </summary>
         public void ResetTrackedDistance()
         {
             lock (_locationLock)
             {
-                TotalDistanceInMetres = 0;
+                SetTotalDistance(0);
                 _metresAtLastDistanceEvent = 0;
             }
         }
