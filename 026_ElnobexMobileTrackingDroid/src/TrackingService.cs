@@ -72,8 +72,7 @@ namespace Elnobex.Mobile.Tracking.Droid
             if (!intent.HasExtra(StopKey))
             {
                 _logger.LogMessage(LogLevel.Debug, "OnStartCommand - Starting Service");
-                // Each start command creates a new listener without removing the previous one, so
-                // repeated starts stack listeners.
+                // Each start command removes the previous listener before creating a new one.
                 StartListening();
                 return StartCommandResult.Sticky;
             }
@@ -157,6 +156,8 @@ namespace Elnobex.Mobile.Tracking.Droid
 
             _logger.LogMessage(LogLevel.Debug, "StartListening - Using GPS Provider " + location);
 
+            if (_locationListener != null)
+                _locationManager.RemoveUpdates(_locationListener);
             _locationListener = new TrackingLocationListener(TrackingParms!);
             _locationManager.RequestLocationUpdates(location,
                 TrackingParms!.MinLocationUpdateIntervalMilliseconds,
@@ -168,8 +169,7 @@ namespace Elnobex.Mobile.Tracking.Droid
         {
             if (_locationListener != null)
             {
-                // Only the listener created most recently is removed; the listener field is not
-                // cleared.
+                // Only one listener is registered at a time; the listener field is not cleared.
                 _locationManager?.RemoveUpdates(_locationListener);
             }
         }
