@@ -66,6 +66,7 @@ namespace Elnobex.Mobile.Workflow
         {
             base.Start();
 
+            ChildWorkflow.StatusChanged -= ChildWorkflow_StatusChanged;
             ChildWorkflow.StartFlow();
 
             if (ChildWorkflow.Status == Elnobex.Mobile.Workflow.Workflow.WorkflowStatus.Complete)
