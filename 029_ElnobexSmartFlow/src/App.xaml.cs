@@ -232,6 +232,12 @@ namespace Elnobex.SmartFlow
                 if (fileHandler.CheckIfFileExists(filepath))
                 {
                     MoveRealmDatabase(sourcePath, destPath);
+
+                    // If the old database could not be moved, keep using it where it is.
+                    if (fileHandler.CheckIfFileExists(filepath))
+                    {
+                        return filepath;
+                    }
                 }
 
                 return Path.Combine(applicationDirectoryPath, SmartFlowRealmDatabaseName);
@@ -818,6 +824,12 @@ namespace Elnobex.SmartFlow
             Logger.LogEvent("App Resumed.");
             BackgroundProcessingCoordinator.OnAppResume();
             base.OnResume();
+
+            if (this.IsLoggedIn && this._smartFlowInactivityService.IsInactivityServiceEnabled)
+            {
+                this._smartFlowInactivityService.StartInactivityService(true);
+            }
+
             this.VehiclePlatformEnableQuickLaunch(false);
         }
 
