@@ -150,8 +150,8 @@ namespace Elnobex.SmartFlow.BusinessLogic
 
                 arguments.Add("signature", bulkLoadFlowData.CompleteLoadSignatureResult.SignatureImage);
                 
-                // decimal.Parse throws on text that does not parse. The silo check earlier only
-                // rejects blank or negative values; an unparsable silo number passes it as 0.
+                // decimal.Parse throws on text that does not parse. The silo check earlier rejects
+                // blank, unparsable or negative values.
                 arguments.Add("siloNumber", decimal.Parse(bulkLoadFlowData.SiloNumber));
                 arguments.Add("vehicleTareWeight", decimal.Parse(bulkLoadFlowData.VehicleTareWeight));
                 arguments.Add("vehicleTareWeightTallyNumber", bulkLoadFlowData.VehicleTareWeightTallyNumber);
@@ -189,9 +189,13 @@ namespace Elnobex.SmartFlow.BusinessLogic
                 return false;
             }
 
-            // The TryParse result is ignored, so non-numeric text becomes 0 and passes the
-            // negative check. That 0 is then sent as the silo number.
-            decimal.TryParse(bulkLoadFlowData.SiloNumber, out var result);
+            // Non-numeric text is rejected before the negative check.
+            if (!decimal.TryParse(bulkLoadFlowData.SiloNumber, out var result))
+            {
+                await AlertService.DisplayOKAlert(string.Empty, Strings.InvalidSiloNumber);
+
+                return false;
+            }
 
             if (result < (decimal) 0)
             {
