@@ -323,7 +323,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
 
         public async Task<bool> TriggerCheckIfAllConsignmentDetailsActionedAsync()
         {
-            if (!JourneyFlowData.CurrentConsignment.Details.Any(x => x.IsOutstanding))
+            if (JourneyFlowData.CurrentConsignment.Details?.Any(x => x.IsOutstanding) != true)
                 return true;
 
             await AlertService.DisplayOKAlert(string.Empty, Strings.OutstandingConsignmentDetails);
@@ -453,14 +453,14 @@ namespace Elnobex.SmartFlow.BusinessLogic
             var nameFieldList = !string.IsNullOrEmpty(barcodeFields) ? new List<string>(barcodeFields.Split(',')) : new List<string> { "detailref" };
 
             // Matching is a case-insensitive substring test on any configured field. A null value
-            // in a configured field throws here.
+            // in a configured field does not match.
             return JourneyFlowData.CurrentConsignment.Details.Where(x =>
-                (nameFieldList.Contains("customerdetailref", StringComparer.InvariantCultureIgnoreCase) && x.CustomerDetailRef.ToLowerInvariant().Contains(filter.ToLowerInvariant())) ||
-                (nameFieldList.Contains("consdetailinfo1", StringComparer.InvariantCultureIgnoreCase) && x.Info1.ToLowerInvariant().Contains(filter.ToLowerInvariant())) ||
-                (nameFieldList.Contains("consdetailinfo2", StringComparer.InvariantCultureIgnoreCase) && x.Info2.ToLowerInvariant().Contains(filter.ToLowerInvariant())) ||
-                (nameFieldList.Contains("consdetailinfo3", StringComparer.InvariantCultureIgnoreCase) && x.Info3.ToLowerInvariant().Contains(filter.ToLowerInvariant())) ||
-                (nameFieldList.Contains("consdetailinfo4", StringComparer.InvariantCultureIgnoreCase) && x.Info4.ToLowerInvariant().Contains(filter.ToLowerInvariant())) ||
-                (nameFieldList.Contains("detailref", StringComparer.InvariantCultureIgnoreCase) && x.DetailRef.ToLowerInvariant().Contains(filter.ToLowerInvariant()))
+                (nameFieldList.Contains("customerdetailref", StringComparer.InvariantCultureIgnoreCase) && x.CustomerDetailRef?.ToLowerInvariant().Contains(filter.ToLowerInvariant()) == true) ||
+                (nameFieldList.Contains("consdetailinfo1", StringComparer.InvariantCultureIgnoreCase) && x.Info1?.ToLowerInvariant().Contains(filter.ToLowerInvariant()) == true) ||
+                (nameFieldList.Contains("consdetailinfo2", StringComparer.InvariantCultureIgnoreCase) && x.Info2?.ToLowerInvariant().Contains(filter.ToLowerInvariant()) == true) ||
+                (nameFieldList.Contains("consdetailinfo3", StringComparer.InvariantCultureIgnoreCase) && x.Info3?.ToLowerInvariant().Contains(filter.ToLowerInvariant()) == true) ||
+                (nameFieldList.Contains("consdetailinfo4", StringComparer.InvariantCultureIgnoreCase) && x.Info4?.ToLowerInvariant().Contains(filter.ToLowerInvariant()) == true) ||
+                (nameFieldList.Contains("detailref", StringComparer.InvariantCultureIgnoreCase) && x.DetailRef?.ToLowerInvariant().Contains(filter.ToLowerInvariant()) == true)
             );
         }
 
