@@ -108,6 +108,12 @@ namespace Elnobex.SmartFlow.BusinessLogic
 
             StopTrackingIfRequired();
 
+            _vehiclePlatformController.DriverCardChanged -= OnDriverCardChanged;
+            if (_journeyAcceptanceStep != null)
+            {
+                _journeyAcceptanceStep.Completed -= OnJourneyAcceptanceStepComplete;
+            }
+
             // Remove Journey update task
             RemoveJourneyUpdateTask(journeyFlow);
         }
@@ -462,7 +468,12 @@ namespace Elnobex.SmartFlow.BusinessLogic
                 }
                 else
                 {
+                    _vehiclePlatformController.DriverCardChanged -= OnDriverCardChanged;
                     _vehiclePlatformController.DriverCardChanged += OnDriverCardChanged;
+                    if (_journeyAcceptanceStep != null)
+                    {
+                        _journeyAcceptanceStep.Completed -= OnJourneyAcceptanceStepComplete;
+                    }
                     _journeyAcceptanceStep = workflowArgs.Workflow.CurrentStep;
                     _journeyAcceptanceStep.Completed += OnJourneyAcceptanceStepComplete;
                 }
@@ -483,7 +494,10 @@ namespace Elnobex.SmartFlow.BusinessLogic
             // step was never subscribed; removing a handler that was never added does nothing.
             // _journeyAcceptanceStep is then whatever the last acceptance set, and is null if none
             // ran.
-            _journeyAcceptanceStep.Completed -= OnJourneyAcceptanceStepComplete;
+            if (_journeyAcceptanceStep != null)
+            {
+                _journeyAcceptanceStep.Completed -= OnJourneyAcceptanceStepComplete;
+            }
             _vehiclePlatformController.DriverCardChanged -= OnDriverCardChanged;
         }
 
