@@ -206,7 +206,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
 
         public async Task<bool> TriggerAreAllConsignmentsCompleteAsync()
         {
-            if (JourneyFlowData.CurrentSiteVisit.Consignments.Any(x => x.Status == ConsignmentStatus.Outstanding))
+            if (JourneyFlowData.CurrentSiteVisit.Consignments?.Any(x => x.Status == ConsignmentStatus.Outstanding) == true)
             {
                 await AlertService.DisplayOKAlert(string.Empty, Strings.OutstandingConsignments);
                 return false;
@@ -264,7 +264,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
 
         public bool EvaluationCheckForConsignmentsResult()
         {
-            return JourneyFlowData?.CurrentSiteVisit?.Consignments.Any() ?? false;
+            return JourneyFlowData?.CurrentSiteVisit?.Consignments?.Any() ?? false;
         }
 
         public bool EvaluationCheckIfCurrentSiteVisitIsTheStartDepot(WorkflowArgs workflowArgs)
