@@ -377,7 +377,7 @@ namespace Elnobex.SmartFlow.Communications.TmcService
             
             // A "Vehicle not recognised" failure is not thrown. The caller gets the success
             // object, which may be null, and should treat that as an unknown vehicle.
-            if (!response.Response.IsSuccessStatusCode && !response.UnsuccessfulObject.Message.Contains("Vehicle not recognised"))
+            if (!response.Response.IsSuccessStatusCode && !(response.UnsuccessfulObject?.Message?.Contains("Vehicle not recognised") ?? false))
             {
                 throw new UnsuccessfulResponseException(response.Response.StatusCode,
                     response.UnsuccessfulObject);
