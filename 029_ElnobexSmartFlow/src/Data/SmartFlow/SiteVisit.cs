@@ -144,10 +144,10 @@ namespace Elnobex.SmartFlow.Data.SmartFlow
         public bool HasNotes => Notes != null && Notes.Count > 0;
 
         [Newtonsoft.Json.JsonIgnore]
-        public bool IsGoogleMapsAvailableForSiteLocation => _navigationService.IsGoogleMapsSupportedAsync().GetAwaiter().GetResult() && Site.HasLatLong;
+        public bool IsGoogleMapsAvailableForSiteLocation => _navigationService.IsGoogleMapsSupportedAsync().GetAwaiter().GetResult() && Site != null && Site.HasLatLong;
 
         [Newtonsoft.Json.JsonIgnore]
-        public bool IsSatNavAvailableForSiteLocation => Site.HasLatLong;
+        public bool IsSatNavAvailableForSiteLocation => Site != null && Site.HasLatLong;
 
         [Newtonsoft.Json.JsonIgnore]
         public bool IsToolbarAvailable => HasNotes || HasConsignments || IsSatNavAvailableForSiteLocation;
@@ -674,8 +674,8 @@ namespace Elnobex.SmartFlow.Data.SmartFlow
             {
                 // Type codes are compared exactly: "D" marks a delivery and "C" a collection;
                 // other codes count as neither.
-                var has_Deliveries = Consignments.Exists((Consignment consignment) => consignment.Type == "D");
-                var has_Collections = Consignments.Exists((Consignment consignment) => consignment.Type == "C");
+                var has_Deliveries = Consignments?.Exists((Consignment consignment) => consignment.Type == "D") == true;
+                var has_Collections = Consignments?.Exists((Consignment consignment) => consignment.Type == "C") == true;
 
                 if (has_Collections && has_Deliveries)
                 {
@@ -689,7 +689,7 @@ namespace Elnobex.SmartFlow.Data.SmartFlow
                 {
                    return "icon_parcel_collection.svg";
                 }
-                else if (Site.IsDepot || IsFirstOrLastSiteVisit)
+                else if ((Site != null && Site.IsDepot) || IsFirstOrLastSiteVisit)
                 {
                    return "icon_depot.svg";
                 }
