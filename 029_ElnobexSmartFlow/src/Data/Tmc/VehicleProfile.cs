@@ -57,7 +57,8 @@ namespace Elnobex.SmartFlow.Data.Tmc
             // passes IsValidForNavigation even when both inputs lacked a value. Name and
             // PayloadUom are not carried over. Lengths and weights are summed, and height, width
             // and axle load take the larger value. For example, heights 4.0 and 4.2 give 4.2, and
-            // lengths 6.5 and 13.6 give 20.1.
+            // lengths 6.5 and 13.6 give 20.1. The speed limit takes the lower value; one set on
+            // one side only is kept.
             return new VehicleProfile
             {
                 IsTrailer = Convert.ToBoolean(profile1.IsTrailer) || Convert.ToBoolean(profile2.IsTrailer),
@@ -69,8 +70,9 @@ namespace Elnobex.SmartFlow.Data.Tmc
                 HeightInMetres = Math.Max(Convert.ToDouble(profile1.HeightInMetres), Convert.ToDouble(profile2.HeightInMetres)),
                 WidthInMetres = Math.Max(Convert.ToDouble(profile1.WidthInMetres), Convert.ToDouble(profile2.WidthInMetres)),
                 LengthInMetres = Convert.ToDouble(profile1.LengthInMetres) + Convert.ToDouble(profile2.LengthInMetres),
-                VehicleMaxSpeedLimit = Math.Max(Convert.ToByte(profile1.VehicleMaxSpeedLimit),
-                    Convert.ToByte(profile2.VehicleMaxSpeedLimit)),
+                VehicleMaxSpeedLimit = profile1.VehicleMaxSpeedLimit.HasValue && profile2.VehicleMaxSpeedLimit.HasValue
+                    ? Math.Min(profile1.VehicleMaxSpeedLimit.Value, profile2.VehicleMaxSpeedLimit.Value)
+                    : Convert.ToByte(profile1.VehicleMaxSpeedLimit ?? profile2.VehicleMaxSpeedLimit),
                 HazmatType = Math.Max(Convert.ToByte(profile1.HazmatType), Convert.ToByte(profile2.HazmatType))
             };
         }
