@@ -43,6 +43,8 @@ namespace Elnobex.SmartFlow
             
             foreach (dynamic itemClause in oldItemClauses)
             {
+                if (itemClause == null) continue;
+                
                 itemClauses.Add(new ItemClause
                 {
                     ClauseCode = new ReasonCode{Code = itemClause.ClauseCode?.Code, Description = itemClause.ClauseCode?.Description},
