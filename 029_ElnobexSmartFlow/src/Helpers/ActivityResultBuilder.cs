@@ -3,6 +3,7 @@ using Elnobex.Mobile.IocContainer;
 using Elnobex.SmartFlow.Workflows;
 using Elnobex.TMCRWSRequestMeta.Core.RequestObjects;
 using System;
+using System.Globalization;
 using System.IO;
 using ActivityResult = Elnobex.TMCRWSRequestMeta.Core.RequestObjects.ActivityResult;
 
@@ -23,7 +24,7 @@ namespace Elnobex.SmartFlow.Helpers
             var activityResult = new ActivityResult
             {
                 ActivityId = activityResultContainer.Id,
-                Number = string.IsNullOrWhiteSpace(activityResultContainer.Number) ? (decimal?)null : decimal.Parse(activityResultContainer.Number),
+                Number = decimal.TryParse(activityResultContainer.Number, NumberStyles.Number, CultureInfo.CurrentCulture, out var number) ? number : (decimal?)null,
                 Text = !string.IsNullOrEmpty(activityResultContainer.Text) ? activityResultContainer.Text : activityResultContainer.MultilineText,
                 YesNo = activityResultContainer.YesNoSelection,
                 Image = GetImageFromPath(activityResultContainer.Image)
