@@ -23,8 +23,15 @@ namespace Elnobex.SmartFlow.Helpers
             // field errors.
             if (!string.IsNullOrEmpty(result) && result.ToLowerInvariant().Contains("type") && result.ToLowerInvariant().Contains("field"))
             {
-                var errors = JsonConvert.DeserializeObject<ResponseError[]>(result);
-                itemToAdd = errors.FirstOrDefault();
+                try
+                {
+                    var errors = JsonConvert.DeserializeObject<ResponseError[]>(result);
+                    itemToAdd = errors?.FirstOrDefault();
+                }
+                catch (JsonException)
+                {
+                    return;
+                }
             }
 
             // Only the first error is checked; if its Field mentions "is already completed", the
