@@ -110,8 +110,8 @@ namespace Elnobex.SmartFlow.Helpers
             }
 
             // If any part of the session chain is null, the journey id is passed as null.
-            // CurrentSiteVisit is dereferenced without a null check.
-            _systemEventSender.SendSystemEvent(eventCode, _app?.TmcUserSession?.JourneyFlowData?.Journey?.JourneyId.ToString(), permissionName, _app?.TmcUserSession?.JourneyFlowData?.CurrentSiteVisit.JourneyDropId.ToString());
+            // Likewise, a missing CurrentSiteVisit passes the drop id as null.
+            _systemEventSender.SendSystemEvent(eventCode, _app?.TmcUserSession?.JourneyFlowData?.Journey?.JourneyId.ToString(), permissionName, _app?.TmcUserSession?.JourneyFlowData?.CurrentSiteVisit?.JourneyDropId.ToString());
         }
     }
 }
