@@ -82,8 +82,10 @@ namespace Elnobex.SmartFlow.Helpers
             }
             else
             {
-                var storageReadPermissionStatus = await _permissionsWrapper.RequestAsync<StorageRead>()
-                .ConfigureAwait(false);
+                var storageReadPermissionStatus = MainThread.IsMainThread
+                    ? await _permissionsWrapper.CheckStatusAsync<StorageRead>().ConfigureAwait(false)
+                    : await MainThread.InvokeOnMainThreadAsync(() => _permissionsWrapper.RequestAsync<StorageRead>())
+                        .ConfigureAwait(false);
                 if (storageReadPermissionStatus != PermissionStatus.Granted)
                 {
                     _logger.LogMessage(LogLevel.Verbose,
