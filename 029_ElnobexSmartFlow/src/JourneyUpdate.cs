@@ -249,9 +249,9 @@ namespace Elnobex.SmartFlow
             if (currentSiteVisit is { JourneyDropId: not journeyDropIdZeroResult } &&
             currentSiteVisit.JourneyDropId == siteToUpdate.JourneyDropId && !currentSiteVisit.HasArrived)
             {
-                // Whether the update counts as critical depends only on the current stop. Later
-                // stops in the same update can overwrite this flag.
-                journeyUpdateResult.IsCritical = SiteVisitHelper.HaveSiteVisitCriticalDetailsChanged(currentSiteVisit, updatedSiteVisit);
+                // The current stop makes the update critical when its critical details changed; a
+                // flag already set by other stops in the same update is kept.
+                journeyUpdateResult.IsCritical |= SiteVisitHelper.HaveSiteVisitCriticalDetailsChanged(currentSiteVisit, updatedSiteVisit);
                 journeyUpdateResult.HasUpdatedCurrentSiteVisit = true;
             }
         }
