@@ -77,6 +77,10 @@ namespace Elnobex.SmartFlow.Senders
 					{
 						Logger.LogException(LogLevel.Warning, e);
 					}
+					catch (Exception e)
+					{
+						Logger.LogException(LogLevel.Error, e);
+					}
 				});
 			}
 			catch (Exception exception)
