@@ -173,9 +173,8 @@ namespace Elnobex.SmartFlow.Services
         public NotificationServiceState ServiceState { get; private set; }
 
         /// <summary>
-        /// Builds a new configuration on every call and keeps it, because Resume restarts the
-        /// replicator with the most recently stored configuration. The password read blocks on the
-        /// async secure-storage call.
+        /// Builds a new configuration on every call. The password read blocks on the async
+        /// secure-storage call.
         /// </summary>
         private void StartReplicator(ReplicatorType replicatorType, bool continuous)
         {
@@ -425,9 +424,9 @@ namespace Elnobex.SmartFlow.Services
 
             try
             {
-                // Reuses the last stored configuration, including its replicator type and
-                // continuous flag. After a BackgroundFetch, that is a one-shot pull.
-                _replicatorService.Start(_replicatorServiceConfiguration);
+                // Only a started service is paused, so resume restores continuous push/pull,
+                // even if a BackgroundFetch stored a one-shot pull configuration since.
+                StartReplicator(ReplicatorType.PushAndPull, true);
 
                 ServiceState = NotificationServiceState.Started;
             }
