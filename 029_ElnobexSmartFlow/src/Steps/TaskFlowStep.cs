@@ -57,7 +57,7 @@ namespace Elnobex.SmartFlow.Steps
                 // Only a flow already under way gets the status handler, so a restored in-progress
                 // sub-flow keeps driving the parent workflow; a not-started flow is wired up by
                 // Start instead.
-                if (_taskFlow.Status != Mobile.Workflow.Workflow.WorkflowStatus.NotStarted)
+                if (_taskFlow != null && _taskFlow.Status != Mobile.Workflow.Workflow.WorkflowStatus.NotStarted)
                 {
                     _taskFlow.StatusChanged += Taskflow_StatusChanged;
                 }
