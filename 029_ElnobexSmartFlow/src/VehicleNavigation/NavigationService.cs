@@ -62,7 +62,7 @@ namespace Elnobex.SmartFlow.VehicleNavigation
                 // The CONFIG call is awaited before the stop call, so company and asset are passed
                 // to Copilot before the destination arrives.
                 await _launcherWrapper.OpenAsync($"{_appUriProvider.GetCopilotUri()}options?type=CONFIG&CompanyID={CopilotCompanyId()}&AssetID={_deviceInfo.DeviceId()}");
-                await _launcherWrapper.OpenAsync($"{_appUriProvider.GetCopilotUri()}options?type=STOPS&Stop=||||||{location.Latitude}|{location.Longitude}");
+                await _launcherWrapper.OpenAsync(FormattableString.Invariant($"{_appUriProvider.GetCopilotUri()}options?type=STOPS&Stop=||||||{location.Latitude}|{location.Longitude}"));
             }
             else
             {
@@ -73,8 +73,8 @@ namespace Elnobex.SmartFlow.VehicleNavigation
                     // With no navigation mode the geo URI only shows the point; otherwise the
                     // google.navigation URI is used, which asks for turn-by-turn guidance.
                     var uri = options.NavigationMode == NavigationMode.None
-                        ? $"geo:{location.Latitude},{location.Longitude}"
-                        : $"google.navigation:q={location.Latitude},{location.Longitude}";
+                        ? FormattableString.Invariant($"geo:{location.Latitude},{location.Longitude}")
+                        : FormattableString.Invariant($"google.navigation:q={location.Latitude},{location.Longitude}");
                     
                     await _launcherWrapper.OpenAsync(uri);
                     return;
