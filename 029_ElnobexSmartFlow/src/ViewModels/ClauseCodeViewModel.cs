@@ -259,13 +259,17 @@ namespace Elnobex.SmartFlow.ViewModels
                 return;
             }
 
-            // In grouped mode only Code and Text are copied onto clause and sub-clause entries.
-            // The description, requirement and flag fields keep their defaults, unlike in
+            // In grouped mode clause and sub-clause entries carry the same fields as in
             // BuildClauseList.
             var newDisplayItemOfClauseCode = new DisplayItem
                                              {
                                                  Code = clauseCode.Code,
-                                                 Text = clauseCode.Code + " - " + clauseCode.Description
+                                                 Text = clauseCode.Code + " - " + clauseCode.Description,
+                                                 Description = clauseCode.Description,
+                                                 ImageRequired = clauseCode.ImageRequired,
+                                                 TextRequired = clauseCode.TextRequired,
+                                                 Clean = clauseCode.Clean,
+                                                 Overage = clauseCode.Overage
                                              };
 
             if (clauseCode.SubClauses != null)
@@ -275,7 +279,8 @@ namespace Elnobex.SmartFlow.ViewModels
                     newDisplayItemOfClauseCode.Children.Add(new DisplayItem
                                                             {
                                                                 Code = subClause.Code,
-                                                                Text = subClause.Code + " - " + subClause.Description
+                                                                Text = subClause.Code + " - " + subClause.Description,
+                                                                Description = subClause.Description
                                                             });
                 }
             }
