@@ -219,6 +219,22 @@ namespace Elnobex.SmartFlow.ViewModels
         {
             // No reason means nothing is stored and the order is not saved.
             if (rejectionReason == null) return;
+            if (IsUpdateItem && ItemClause != null && ItemClause.ClauseCode.Code != rejectionReason.Code)
+            {
+                // A changed reason moves the quantity off the original clause.
+                Item.Clauses.Remove(ItemClause);
+                var otherClause = Item.Clauses.FirstOrDefault(x => x.ClauseCode.Code == rejectionReason.Code);
+                if (otherClause != null)
+                {
+                    otherClause.Quantity += quantity;
+                }
+                else if (quantity != 0)
+                {
+                    Item.Clauses.Add(new ItemClause { ClauseCode = rejectionReason, Quantity = quantity });
+                }
+                _couchbaseDataService.Save(OrderFlowData.Order);
+                return;
+            }
             if (Item.Clauses.Any(x => x.ClauseCode.Code == rejectionReason.Code))
             {
                 UpdateExistingItemClauses(rejectionReason, quantity);
