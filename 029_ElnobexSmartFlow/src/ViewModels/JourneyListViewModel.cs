@@ -85,8 +85,8 @@ namespace Elnobex.SmartFlow.ViewModels
             _app = app;
             _step = step;
 
-            // Subscribed here before the fields below are set; OnAppearing subscribes again, so
-            // while the page shows the handler is attached twice.
+            // Subscribed here before the fields below are set; OnAppearing replaces this
+            // subscription, so while the page shows the handler is attached once.
             vehiclePlatformController.DriverCardChanged += VehiclePlatformController_DriverCardChanged;
             // Picks up a card already inserted before this page was built, so removing it later
             // triggers navigation.
@@ -244,6 +244,7 @@ namespace Elnobex.SmartFlow.ViewModels
         /// <inheritdoc />
         public override void OnAppearing()
         {
+            _vehiclePlatformController.DriverCardChanged -= VehiclePlatformController_DriverCardChanged;
             _vehiclePlatformController.DriverCardChanged += VehiclePlatformController_DriverCardChanged;
 
             _loginFlowData.PropertyChanged += OnPropertyChanged;
@@ -274,7 +275,7 @@ namespace Elnobex.SmartFlow.ViewModels
         public override void OnDisappearing()
         {
             // Unsubscribes once, matching the OnAppearing subscription; the constructor's one
-            // stays attached.
+            // was already replaced there.
             _vehiclePlatformController.DriverCardChanged -= VehiclePlatformController_DriverCardChanged;
 
             _loginFlowData.PropertyChanged -= OnPropertyChanged;
