@@ -217,7 +217,7 @@ namespace Elnobex.SmartFlow.ViewModels
                         retryRequested = await AlertService.DisplayAlert(string.Empty, Strings.MissingVehicleProfiles,
                             Strings.Retry, Strings.OK);
                     }
-                    else
+                    else if (valid)
                     {
                         _userSession.Tractor = journey.TractorResource;
                         _userSession.Trailer = journey.TrailerResource;
