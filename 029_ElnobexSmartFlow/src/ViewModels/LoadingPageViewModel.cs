@@ -325,7 +325,7 @@ namespace Elnobex.SmartFlow.ViewModels
         public async Task OnBarcodeScannedAsync(string barcode)
         {
             var scannedContainer =
-                Groups.SelectMany(x => x)
+                Order.Containers
                     .FirstOrDefault(x => x.Name.Equals(barcode, StringComparison.CurrentCultureIgnoreCase));
 
             if (scannedContainer == null)
