@@ -176,11 +176,19 @@ namespace Elnobex.SmartFlow.ViewModels
         private async Task OnSuccessfulLoginAsync()
         {
             Logger.LogMessage(LogLevel.Debug, "User logged in successfully.");
-            // IsLoggedIn is set before the workflow download, so it is already true if the
-            // download or the config load throws.
+            // IsLoggedIn is set before the workflow download and is cleared again, with a log-off,
+            // if the download or the config load throws.
             _app.IsLoggedIn = true;
-            await _workflowDownloader.DownloadWorkflow();
-            await _workflowConfigLoader.LoadConfig();
+            try
+            {
+                await _workflowDownloader.DownloadWorkflow();
+                await _workflowConfigLoader.LoadConfig();
+            }
+            catch (Exception ex)
+            {
+                await OnFailedDataDownload(Strings.TitleLoginFailure, Strings.ErrorApiUnexpectedBadRequest, ex);
+                return;
+            }
             
             if(_smartFlowInactivityService.IsInactivityServiceEnabled)
             {
