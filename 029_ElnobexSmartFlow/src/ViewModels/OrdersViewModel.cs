@@ -160,6 +160,8 @@ namespace Elnobex.SmartFlow.ViewModels
         /// </summary>
         private async Task OnBarcodeScannedAsync(string barcode)
         {
+            if (IsBusy || _orderStarted) return;
+
             // Filter the orders that are currently loaded to include only the orders with the scanned container.
             var orders = _orders
                 .Where(o => o.Containers.Any(c => c.Name.ToUpperInvariant().Equals(barcode.ToUpperInvariant())))
@@ -231,8 +233,8 @@ namespace Elnobex.SmartFlow.ViewModels
 
         private void StartFlow(Order order, bool saveOrder)
         {
-            // Once set, this blocks any further order taps from this screen instance, so a second
-            // flow cannot be pushed while one is starting.
+            // While set, this blocks any further order taps until this screen appears again, so a
+            // second flow cannot be pushed while one is starting.
             _orderStarted = true;
 
             if (saveOrder)
@@ -641,6 +643,8 @@ namespace Elnobex.SmartFlow.ViewModels
         public override void OnAppearing()
         {
             base.OnAppearing();
+
+            _orderStarted = false;
 
             // The scanner is enabled on every appearance and disabled on every disappearance, so
             // scans reach only the visible screen.
