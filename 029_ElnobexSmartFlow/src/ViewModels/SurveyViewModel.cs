@@ -119,7 +119,7 @@ namespace Elnobex.SmartFlow.ViewModels
                 // The first drop-down item containing that text becomes the feedback, so item
                 // wording must include the rating name.
                 var feedBack =
-                    _taskHelper.GetTaskFromName(SurveyTaskName).Activities?.FirstOrDefault()?.DropDownListItems
+                    _taskHelper.GetTaskFromName(SurveyTaskName)?.Activities?.FirstOrDefault()?.DropDownListItems
                         ?.Find(x=>x.Contains(receivedFeedBack));
                 // When nothing matches, the step stays open and no message is shown.
                 if (feedBack != null)
