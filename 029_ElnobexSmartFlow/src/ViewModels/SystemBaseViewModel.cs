@@ -65,7 +65,7 @@ namespace Elnobex.SmartFlow.ViewModels
         /// <summary>
         /// Requires an http or https scheme and a host that starts and ends with a letter or digit.
         /// </summary>
-        private const string UrlRegex = @"^(http)(s?)\:\/\/[0-9a-zA-Z]([-.\w]*[0-9a-zA-Z])*(:(0-9)*)*(\/?)([a-zA-Z0-9\-\.\?\,\'\/\\\+&amp;%\$#_]*)?$";
+        private const string UrlRegex = @"^(http)(s?)\:\/\/[0-9a-zA-Z]([-.\w]*[0-9a-zA-Z])?(:(0-9)*)*(\/?)([a-zA-Z0-9\-\.\?\,\'\/\\\+&amp;%\$#_]*)?$";
 
         private string _name = string.Empty;
         public string Name
