@@ -273,7 +273,7 @@ namespace Elnobex.SmartFlow.ViewModels
         /// Trims before validation so surrounding whitespace neither fails the URL pattern nor
         /// defeats the duplicate check.
         /// </summary>
-        private void PrepareFields()
+        protected void PrepareFields()
         {
             Name = Name.Trim();
             Url = Url.Trim();

@@ -145,6 +145,9 @@ namespace Elnobex.SmartFlow.ViewModels
         {
             _logger.LogMessage(LogLevel.Info, "Validating and saving system");
 
+            // The fields are trimmed and the URL prepared before they are copied, so the system
+            // is tested and saved with them.
+            PrepareFields();
             SetupSystemForTest();
 
             // In Edit mode the original name is passed so that keeping the same name is not

@@ -227,6 +227,7 @@ namespace Elnobex.SmartFlow.ViewModels
 
             _logger.LogMessage(LogLevel.Info, "Validating and saving system");
 
+            PrepareFields();
             UpdateSystem();
 
             // Provisioning always validates as a new system, with no original name to exclude.

@@ -31,6 +31,16 @@ namespace Elnobex.Tests.SmartFlowStart
         }
 
         [Fact]
+        public void ManualEntry_AUrlWithoutItsSchemeIsCompletedAndTheSystemIsAdded()
+        {
+            var screens = Run("tap Manual system entry", "type Enter system name Yard Office",
+                "type Enter system url " + ServersUrl.Substring("http://".Length) + "/tmc/demo/v1", "type Enter workflow id trial", "tap Done");
+
+            Assert.DoesNotContain("Test failed", screens);
+            After(screens, "Enter driver id");
+        }
+
+        [Fact]
         public void SettingsFile_CreatesTheHostSystemOnFirstStart()
         {
             var media = Path.Combine(AppData, "external", "media");
