@@ -58,16 +58,17 @@ namespace Elnobex.SmartFlow.Droid.VehicleNavigation
         {
             // Each call replaces the pending completion source. Callbacks for an earlier request
             // then complete the newer task.
-            _taskCompletionSource = new TaskCompletionSource<bool>();
+            var taskCompletionSource = new TaskCompletionSource<bool>();
+            _taskCompletionSource = taskCompletionSource;
             cancellationToken.Register(() =>
             {
-                _taskCompletionSource.TrySetCanceled();
+                taskCompletionSource.TrySetCanceled();
             });
 
             // Runs on a worker thread. The task completes later, from OnInfo or OnError, not when
             // this method returns.
             Task.Run(() => SetVehicleProfile(vehicleProfile, cancellationToken));
-            return _taskCompletionSource.Task;            
+            return taskCompletionSource.Task;            
         }
 
         private void SetVehicleProfile(VehicleProfile vehicleProfile, CancellationToken cancellationToken)
@@ -178,8 +179,8 @@ namespace Elnobex.SmartFlow.Droid.VehicleNavigation
 
         public void OnError(VehicleProfileError vehicleProfileError)
         {
-            // Throws if no request is pending or the task is already complete.
-            _taskCompletionSource.SetException(new NavigationAppException($"VehicleProfileError {vehicleProfileError}"));
+            // Does nothing if no request is pending or the task is already complete.
+            _taskCompletionSource?.TrySetException(new NavigationAppException($"VehicleProfileError {vehicleProfileError}"));
         }
 
         public void OnInfo(IVehicleProfile vehicleProfile)
