@@ -11,6 +11,7 @@ namespace Elnobex.Tests.SmartFlowDroid
         [InlineData(2, "0012DB12345678901234XY", "DB123456789012")]
         [InlineData(1, "DB1234567890123", "")]
         [InlineData(1, "00123456789012345678", "")]
+        [InlineData(1, "0012345678901234DB12", "")]
         public void TheCardNumberIsTheFourteenCharactersFromDbOfALongerReading(int slot, string reading, string cardId)
         {
             var cards = new List<DriverCard>();

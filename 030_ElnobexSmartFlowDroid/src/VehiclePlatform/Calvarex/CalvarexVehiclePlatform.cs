@@ -153,9 +153,9 @@ namespace Elnobex.SmartFlow.Droid.VehiclePlatform.Calvarex
             }
 
             var cardId = valueAsString.IndexOf("DB", StringComparison.InvariantCulture);
-            // Takes 14 characters starting at "DB". This throws if fewer than 14 characters are
-            // left after the match.
-            return cardId <= -1 ? string.Empty : valueAsString.Substring(cardId, 14);
+            // Takes 14 characters starting at "DB". If fewer than 14 characters are left after the
+            // match, the value is treated as having no card.
+            return cardId <= -1 || valueAsString.Length - cardId < 14 ? string.Empty : valueAsString.Substring(cardId, 14);
         }
 
         public void OnVehicleClientConnected()
