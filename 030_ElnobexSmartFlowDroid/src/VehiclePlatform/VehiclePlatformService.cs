@@ -85,8 +85,9 @@ namespace Elnobex.SmartFlow.Droid.VehiclePlatform
                     // Sticky only while monitoring, so the system restarts the service if it kills
                     // it. A stop or unknown action returns NotSticky.
                     result = StartCommandResult.Sticky;
-                    // Each start creates a new token source and the old one is not cancelled. A
-                    // second start therefore leaves the first loop running beside the new one.
+                    // Each start cancels the previous loop before creating a new token source, so
+                    // only one loop runs at a time.
+                    _cancellationTokenSource?.Cancel();
                     _cancellationTokenSource = new CancellationTokenSource();
                     // Not awaited on purpose. The loop runs on, and its errors are handled inside
                     // it.
@@ -211,8 +212,11 @@ namespace Elnobex.SmartFlow.Droid.VehiclePlatform
                 }
             }
 
-            // The service stops itself only after a stop request has cancelled the loop.
-            StopSelf();
+            // The service stops itself only after a stop request has cancelled the current loop.
+            if (token == _cancellationTokenSource?.Token)
+            {
+                StopSelf();
+            }
         }
 
         private void StopMonitoring()
