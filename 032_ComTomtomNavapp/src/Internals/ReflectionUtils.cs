@@ -142,7 +142,7 @@ namespace Com.Tomtom.Navapp.Internals
 		{
 			try {
 				var __a = stackalloc JniArgumentValue [2];
-				__a [0] = new JniArgumentValue (throwable == null ? IntPtr.Zero : ((global::Java.Lang.Object) throwable).Handle);
+				__a [0] = new JniArgumentValue (throwable == null ? IntPtr.Zero : ((global::Java.Lang.Throwable) throwable).Handle);
 				__a [1] = new JniArgumentValue (json == null ? IntPtr.Zero : ((global::Java.Lang.Object) json).Handle);
 				var __rm = _members.StaticMethods.InvokeObjectMethod ("createExceptionForInvokeError.(Ljava/lang/Throwable;Lorg/json/JSONObject;)Ljava/lang/RuntimeException;", __a);
 				// The returned local reference is handed to the wrapper, which then owns and
@@ -163,7 +163,7 @@ namespace Com.Tomtom.Navapp.Internals
 			IntPtr native_calledClass = JNIEnv.NewString (calledClass);
 			try {
 				var __a = stackalloc JniArgumentValue [3];
-				__a [0] = new JniArgumentValue (throwable == null ? IntPtr.Zero : ((global::Java.Lang.Object) throwable).Handle);
+				__a [0] = new JniArgumentValue (throwable == null ? IntPtr.Zero : ((global::Java.Lang.Throwable) throwable).Handle);
 				__a [1] = new JniArgumentValue (json == null ? IntPtr.Zero : ((global::Java.Lang.Object) json).Handle);
 				__a [2] = new JniArgumentValue (native_calledClass);
 				var __rm = _members.StaticMethods.InvokeObjectMethod ("createExceptionForInvokeError.(Ljava/lang/Throwable;Lorg/json/JSONObject;Ljava/lang/String;)Ljava/lang/RuntimeException;", __a);

@@ -125,8 +125,6 @@ namespace Java.Lang
 			JNIEnv.Attach(handle, this);
 		}
 
-		public static explicit operator Object(Throwable throwable) => throwable == null ? null : new ThrowablePeer(throwable.Handle);
-
 		public void Dispose()
 		{
 			Dispose(true);
@@ -135,11 +133,6 @@ namespace Java.Lang
 
 		protected virtual void Dispose(bool disposing)
 		{
-		}
-
-		sealed class ThrowablePeer : Object
-		{
-			public ThrowablePeer(IntPtr handle) : base(handle, false) { }
 		}
 	}
 
