@@ -152,7 +152,7 @@ namespace Com.Tomtom.Navui.Api {
 		}
 		
 		// Metadata.xml XPath method reference: path="/api/package[@name='com.tomtom.navui.api']/interface[@name='IApiService']/method[@name='getSession' and count(parameter)=1 and parameter[1][@type='int']]"
-		[global::Android.Runtime.Register ("getSession2", "(I)Lcom/tomtom/navui/api/IApiSession;", "GetGetSession2_IHandler:Com.Tomtom.Navui.Api.IApiServiceInvoker, Elnobex.SmartFlow.Android.TomTomNavigation")]
+		[global::Android.Runtime.Register ("getSession", "(I)Lcom/tomtom/navui/api/IApiSession;", "GetGetSession2_IHandler:Com.Tomtom.Navui.Api.IApiServiceInvoker, Elnobex.SmartFlow.Android.TomTomNavigation")]
 		global::Com.Tomtom.Navui.Api.IApiSession GetSession2 (int p0);
 		
 	}
