@@ -247,7 +247,7 @@ namespace Elnobex.TMCRWSRequestMeta
             {
                 Device = device,
                 Clause = clause,
-                Ata = deviceAta,
+                Ata = ata,
                 Consignments = consignments,
                 ActualCallSequence = actualCallSequence,
                 DeviceAta = deviceAta,
