@@ -1,6 +1,0 @@
-namespace Elnobex.SmartFlow
-{
-    public static partial class DataMigration
-    {
-    }
-}
