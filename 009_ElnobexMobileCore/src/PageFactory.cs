@@ -40,9 +40,9 @@ namespace Elnobex.Mobile.Core
             where TV : Page
         {
             var vmType = typeof(TVm);
-            var vType = typeof(TV);
+            var viewType = typeof(TV);
             _logger.LogMessage(LogLevel.Debug,
-                "RegisterView<TVm,TV> TVm=" + vmType.Name + ", TV=" + vType.Name);
+                "RegisterView<TVm,TV> TVm=" + vmType.Name + ", TV=" + viewType.Name);
             // Each view model type may be registered once; a second registration is logged and
             // throws rather than replacing the first.
             if (_registry.ContainsKey(vmType))
@@ -51,7 +51,7 @@ namespace Elnobex.Mobile.Core
                 _logger.LogException(LogLevel.Error, ex);
                 throw ex;
             }
-            _registry.Add(vmType, vType);
+            _registry.Add(vmType, viewType);
         }
 
         public void RegisterTemplate<T>(string templateId) where T : ContentView

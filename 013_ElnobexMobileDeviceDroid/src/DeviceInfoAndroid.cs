@@ -90,10 +90,10 @@ namespace Elnobex.Mobile.Device.Droid
             {
                 // A UUID without dashes is 32 hex characters, so the last 20 are kept: characters
                 // 12 to 31.
-                string ids = Java.Util.UUID.RandomUUID()?.ToString().Replace("-", "") ?? UnknownIdentifier;
-                id = ids.Length > DeviceIdLength
-                    ? ids.Substring(ids.Length - DeviceIdLength, DeviceIdLength)
-                    : ids;
+                string uuid = Java.Util.UUID.RandomUUID()?.ToString().Replace("-", "") ?? UnknownIdentifier;
+                id = uuid.Length > DeviceIdLength
+                    ? uuid.Substring(uuid.Length - DeviceIdLength, DeviceIdLength)
+                    : uuid;
 
                 File.WriteAllText(_filePath, id);
             }
@@ -152,16 +152,16 @@ namespace Elnobex.Mobile.Device.Droid
 
             if (macBytes != null && macBytes.Length > 0)
             {
-                var bytes = new StringBuilder();
+                var macAddressBuilder = new StringBuilder();
                 foreach (var b in macBytes)
                 {
                     // Each byte is masked to 0-255 and written as two uppercase hex digits, e.g.
                     // 10:A5:0B:... for six bytes.
-                    bytes.Append((b & 0xFF).ToString("X2") + ":");
+                    macAddressBuilder.Append((b & 0xFF).ToString("X2") + ":");
                 }
 
                 // Drops the trailing colon added after the last byte.
-                macAddress = bytes.ToString().Remove(bytes.Length - 1);
+                macAddress = macAddressBuilder.ToString().Remove(macAddressBuilder.Length - 1);
             }
 
             File.WriteAllText(_filePath, macAddress);

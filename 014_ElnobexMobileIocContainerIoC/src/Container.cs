@@ -42,16 +42,16 @@ namespace Elnobex.Mobile.IocContainer.IoC
 		{
 			// Constructor arguments are matched by parameter name on the constructor Ninject
 			// selects, so a name that matches no parameter is not used for that constructor.
-			var ctor = GetConstructorArgs(arg1Name, arg1Value, arg2Name, arg2Value, arg3Name, arg3Value);
-			return _kernel.Get(type, ctor);
+			var constructorArgs = GetConstructorArgs(arg1Name, arg1Value, arg2Name, arg2Value, arg3Name, arg3Value);
+			return _kernel.Get(type, constructorArgs);
 		}
 		
 		public object Resolve(Type type, string name, string arg1Name, object arg1Value, string arg2Name, object arg2Value, string arg3Name, object arg3Value)
 		{
-			var ctor = GetConstructorArgs(arg1Name, arg1Value, arg2Name, arg2Value, arg3Name, arg3Value);
+			var constructorArgs = GetConstructorArgs(arg1Name, arg1Value, arg2Name, arg2Value, arg3Name, arg3Value);
 			// The name restricts which named binding is chosen, while the arguments override
 			// constructor parameters of that binding.
-			return _kernel.Get(type, name, ctor);
+			return _kernel.Get(type, name, constructorArgs);
 		}
 
 		public object Resolve(Type type, string arg1Name, object arg1Value, string arg2Name, object arg2Value)
@@ -94,17 +94,17 @@ namespace Elnobex.Mobile.IocContainer.IoC
 
 		public T Resolve<T>(string arg1Name, object arg1Value, string arg2Name, object arg2Value, string arg3Name, object arg3Value)
 		{
-			var ctor = GetConstructorArgs(arg1Name, arg1Value, arg2Name, arg2Value, arg3Name, arg3Value);
+			var constructorArgs = GetConstructorArgs(arg1Name, arg1Value, arg2Name, arg2Value, arg3Name, arg3Value);
 			// Arguments passed here also apply to a singleton binding, but only on the resolve
 			// that first creates the instance. Later resolves return the stored object, whatever
 			// arguments they pass.
-			return _kernel.Get<T>(ctor);
+			return _kernel.Get<T>(constructorArgs);
 		}
 
 		public T Resolve<T>(string name, string arg1Name, object arg1Value, string arg2Name, object arg2Value, string arg3Name, object arg3Value)
 		{
-			var ctor = GetConstructorArgs(arg1Name, arg1Value, arg2Name, arg2Value, arg3Name, arg3Value);
-			return _kernel.Get<T>(name, ctor);
+			var constructorArgs = GetConstructorArgs(arg1Name, arg1Value, arg2Name, arg2Value, arg3Name, arg3Value);
+			return _kernel.Get<T>(name, constructorArgs);
 		}
 
 		public T Resolve<T>(string arg1Name, object arg1Value, string arg2Name, object arg2Value)

@@ -53,12 +53,10 @@ namespace Elnobex.Mobile.Logging
             // CBC with PKCS7 padding and no explicit IV, so the output length is the UTF-8 length
             // rounded up to the next 16-byte block.
             var provider = SymmetricKeyAlgorithmProvider.OpenAlgorithm(SymmetricAlgorithm.AesCbcPkcs7);
-            ICryptographicKey symetricKey = provider.CreateSymmetricKey(key);
+            ICryptographicKey symmetricKey = provider.CreateSymmetricKey(key);
             var clearBytes = Encoding.UTF8.GetBytes(data);
 
-            var bytesToBeEncrypted = clearBytes;
-            var encryptedBytes = CryptographicEngine.Encrypt(symetricKey, bytesToBeEncrypted);
-            return encryptedBytes;
+            return CryptographicEngine.Encrypt(symmetricKey, clearBytes);
         }
 
         /// <summary>
@@ -73,9 +71,9 @@ namespace Elnobex.Mobile.Logging
             var key = CreateDerivedKey(password, salt, 32, 1000);
 
             var provider = SymmetricKeyAlgorithmProvider.OpenAlgorithm(SymmetricAlgorithm.AesCbcPkcs7);
-            var symetricKey = provider.CreateSymmetricKey(key);
+            var symmetricKey = provider.CreateSymmetricKey(key);
 
-            var clearBytes = CryptographicEngine.Decrypt(symetricKey, data);
+            var clearBytes = CryptographicEngine.Decrypt(symmetricKey, data);
             return encoding.GetString(clearBytes, 0, clearBytes.Length);
         }
     }

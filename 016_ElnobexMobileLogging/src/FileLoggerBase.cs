@@ -168,15 +168,15 @@ namespace Elnobex.Mobile.Logging
 
         public void LogEvent(string text, Dictionary<string, object> properties)
         {
-            var texttoLog = new StringBuilder(text);
+            var textToLog = new StringBuilder(text);
 
             // A null properties dictionary throws here.
             foreach (var key in properties.Keys)
             {
-                texttoLog.Append($"\t{key}: {properties[key]}");
+                textToLog.Append($"\t{key}: {properties[key]}");
             }
 
-            LogMessage(LogLevel.Info, texttoLog.ToString());
+            LogMessage(LogLevel.Info, textToLog.ToString());
         }
     }
 }

@@ -17,13 +17,13 @@ namespace Elnobex.Mobile.CommonPages.Pages
         {
             // Only a view model implementing IOrientationViewSelector triggers the swap; otherwise
             // ParentLayout keeps its current content.
-            if (BindingContext is IOrientationViewSelector ovsSender)
+            if (BindingContext is IOrientationViewSelector orientationViewSelector)
             {
-                var landscapePortrait = ovsSender.GetView(newOrientation, typeof(ListPageLandscapeView), typeof(ListPagePortraitView));
-                var mainStackPanel = (StackLayout) Content.FindByName("ParentLayout");
+                var orientationView = orientationViewSelector.GetView(newOrientation, typeof(ListPageLandscapeView), typeof(ListPagePortraitView));
+                var parentLayout = (StackLayout) Content.FindByName("ParentLayout");
                 // Clear first so ParentLayout holds one orientation view, not both stacked.
-                mainStackPanel.Children.Clear();
-                mainStackPanel.Children.Add(landscapePortrait);
+                parentLayout.Children.Clear();
+                parentLayout.Children.Add(orientationView);
             }
 
             base.OnOrientationChanged(newOrientation);

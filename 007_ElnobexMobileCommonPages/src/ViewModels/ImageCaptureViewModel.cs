@@ -38,7 +38,7 @@ namespace Elnobex.Mobile.CommonPages.ViewModels
 		public int CarouselCurrentSelectedImageNumber { get => _carouselCurrentSelectedImageNumber; set => SetProperty(ref _carouselCurrentSelectedImageNumber, value, false); }
 		public string CarouselTotalImageCountString { get => _carouselTotalImageCountString; set => SetProperty(ref _carouselTotalImageCountString, value, false); }
 
-		private readonly Plugin.Media.Abstractions.IMedia _crossMedia;
+		private readonly Plugin.Media.Abstractions.IMedia _media;
 		private ObservableCollection<Image> _capturedImages;
 		private double _cameraIconOpacity;
 		private bool _isCameraIconEnabled;
@@ -57,7 +57,7 @@ namespace Elnobex.Mobile.CommonPages.ViewModels
 		public ImageCaptureViewModel(Step step, ViewModelParameter parms, IMedia media) : base(step, parms)
 		{
 			// The media plugin is injected so a test double can replace the camera.
-			_crossMedia = media ?? throw new ArgumentNullException(nameof(media));
+			_media = media ?? throw new ArgumentNullException(nameof(media));
 			// Must run before SetCarouselViewProperties, which compares the image count against
 			// MaximumNumberOfImages.
 			SetConfigs();
@@ -165,8 +165,8 @@ namespace Elnobex.Mobile.CommonPages.ViewModels
 			{
 				IsBusy = true;
 
-				if (!await _crossMedia.Initialize() || !_crossMedia.IsCameraAvailable ||
-					!_crossMedia.IsTakePhotoSupported)
+				if (!await _media.Initialize() || !_media.IsCameraAvailable ||
+					!_media.IsTakePhotoSupported)
 				{
 					await AlertService.DisplayOKAlert(
 						Strings.TitleError,
@@ -176,7 +176,7 @@ namespace Elnobex.Mobile.CommonPages.ViewModels
 
 				// Every capture uses the same directory and name. Each file's actual path is
 				// whatever the plugin returns in file.Path.
-				var file = await _crossMedia.TakePhotoAsync(new StoreCameraMediaOptions
+				var file = await _media.TakePhotoAsync(new StoreCameraMediaOptions
 				{
 					Directory = "ImageCapture",
 					Name = "image.jpg",

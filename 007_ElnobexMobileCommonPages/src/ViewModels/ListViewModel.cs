@@ -202,7 +202,7 @@ namespace Elnobex.Mobile.CommonPages.ViewModels
 					NextStepResult = _nextStepResult,
 				};
 
-				var executeChildFlow = new EventTrigger
+				var childFlowTrigger = new EventTrigger
 				{
 					EventData = listPageChildFlowInfo,
 					EventHandler = new MethodInfo
@@ -214,7 +214,7 @@ namespace Elnobex.Mobile.CommonPages.ViewModels
 
 				// IsBusy is cleared only on failure. On success the page is expected to be left,
 				// so the list stays locked.
-				if (!await _step.ExecuteTrigger(executeChildFlow))
+				if (!await _step.ExecuteTrigger(childFlowTrigger))
 					IsBusy = false;
 			}
 			else if (_nextStepResult is ChangeStepStepResult changeStepResult)
@@ -231,10 +231,10 @@ namespace Elnobex.Mobile.CommonPages.ViewModels
 		/// </summary>
 		private object GetBaseObject(object obj)
 		{
-			var myType = obj.GetType();
-			if(myType.IsGenericType && myType.GetGenericTypeDefinition() == typeof(ObservableListViewModel<>))
+			var objType = obj.GetType();
+			if(objType.IsGenericType && objType.GetGenericTypeDefinition() == typeof(ObservableListViewModel<>))
 			{
-				return myType.GetProperty("BaseObject").GetValue(obj, null);
+				return objType.GetProperty("BaseObject").GetValue(obj, null);
 			}
 
 			return obj;

@@ -88,7 +88,7 @@ namespace Elnobex.Mobile.CommonPages.ViewModels
         public class MdtPinGenerator
         {
             private readonly string _stringToHash;
-            private const uint Salt = 9;
+            private const uint HashMultiplier = 9;
 
             public MdtPinGenerator()
             {
@@ -107,13 +107,13 @@ namespace Elnobex.Mobile.CommonPages.ViewModels
 
             private uint ComputeHash(string stringToHash)
             {
-                uint returnValue = 0;
+                uint hash = 0;
                 for (int x = 0; x < stringToHash.Length; x++)
                 {
-                    returnValue = Salt * returnValue + Convert.ToUInt32(stringToHash[x]);
+                    hash = HashMultiplier * hash + Convert.ToUInt32(stringToHash[x]);
                 }
 
-                return returnValue;
+                return hash;
             }
         }
     }

@@ -47,7 +47,7 @@ namespace Elnobex.Mobile.CommonPages.ViewModels
 
             if (!string.IsNullOrWhiteSpace(config.DataSourceSignatureResult))
             {
-                _signatureResult = GetSignatureResultFromDataSource((object)_step.DataSource, config.DataSourceSignatureResult);
+                _signatureResult = GetSignatureResultFromDataSource(_step.DataSource, config.DataSourceSignatureResult);
             }
 
             Logger.LogMessage(LogLevel.Verbose,
@@ -110,11 +110,11 @@ namespace Elnobex.Mobile.CommonPages.ViewModels
             IsBusy = false;
         }
 
-        private List<List<Point>> ConvertSignatureTypes(IEnumerable<IEnumerable<Point>> EnumberableSignature)
+        private List<List<Point>> ConvertSignatureTypes(IEnumerable<IEnumerable<Point>> signatureStrokes)
         {
             var returnSignature = new List<List<Point>>(0);
 
-            foreach (var item in new List<IEnumerable<Point>>(EnumberableSignature))
+            foreach (var item in new List<IEnumerable<Point>>(signatureStrokes))
             {
                 returnSignature.Add(new List<Point>(item));
             }

@@ -172,7 +172,7 @@ namespace Elnobex.Mobile.Communication.MetaFactories
         public IRequestMeta<bool, BadRequest> CreateAuthenticateUserInTmcRequestMeta(string username, string password)
         {
             var url = $"{_consignmentApiUrl}/consignment/users/authenticate";
-            var content = BuildAuthenticateTmcUserInTmcContent(username, password);
+            var content = BuildAuthenticateTmcUserContent(username, password);
 
             return _requestMetaHelper.CreateRequest<bool, BadRequest>(url, Method.PUT, content);
         }
@@ -180,7 +180,7 @@ namespace Elnobex.Mobile.Communication.MetaFactories
         public IRequestMeta<TmcUserInformation, BadRequest> CreateAuthenticateUserInTmcV2RequestMeta(string username, string password)
         {
             var url = $"{_consignmentApiUrl}/consignment/cc/users/authenticatetmcuser";
-            var content = BuildAuthenticateTmcUserInTmcContent(username, password);
+            var content = BuildAuthenticateTmcUserContent(username, password);
 
             return _requestMetaHelper.CreateRequest<TmcUserInformation, BadRequest>(url, Method.PUT, content);
         }
@@ -188,15 +188,15 @@ namespace Elnobex.Mobile.Communication.MetaFactories
         /// <summary>
         /// Sends credentials as a JSON object with Username and Password keys.
         /// </summary>
-        private StringContent BuildAuthenticateTmcUserInTmcContent(string username, string password)
+        private StringContent BuildAuthenticateTmcUserContent(string username, string password)
         {
-            var authTmcUser = new System.Collections.Generic.Dictionary<string, string>
+            var credentials = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "Username", username },
                 { "Password", password }
             };
 
-            return new StringContent(JsonConvert.SerializeObject(authTmcUser, GetSerializerSettings()), Encoding.UTF8, "application/json");
+            return new StringContent(JsonConvert.SerializeObject(credentials, GetSerializerSettings()), Encoding.UTF8, "application/json");
         }
 
         /// <summary>

@@ -19,13 +19,13 @@ namespace Elnobex.Mobile.Communication.MetaFactories
             _baseUrl = baseUrl;
         }
 
-        public IRequestMeta<WorkflowResponse, BadRequest> CreateGetWorkflowRequestMeta(string organistationId, string workflowId, string appVersion)
+        public IRequestMeta<WorkflowResponse, BadRequest> CreateGetWorkflowRequestMeta(string organisationId, string workflowId, string appVersion)
         {
             var sb = new StringBuilder();
             sb.Append("/mobileworkflow");
             sb.Append($"?workflowId={Uri.EscapeDataString(workflowId)}");
             sb.Append($"&minimumAppVersion={Uri.EscapeDataString(appVersion)}");
-            sb.Append($"&organisationId={Uri.EscapeDataString(organistationId)}");
+            sb.Append($"&organisationId={Uri.EscapeDataString(organisationId)}");
 
             var url = _baseUrl + sb;
 
@@ -37,14 +37,14 @@ namespace Elnobex.Mobile.Communication.MetaFactories
         /// <summary>
         /// Returns true or false from the server for whether a newer workflow version exists.
         /// </summary>
-        public IRequestMeta<bool, BadRequest> CreateCheckWorkflowNewerVersionRequestMeta(string organistationId, string workflowId, string version, string appVersion)
+        public IRequestMeta<bool, BadRequest> CreateCheckWorkflowNewerVersionRequestMeta(string organisationId, string workflowId, string version, string appVersion)
         {
             var sb = new StringBuilder();
             sb.Append("/mobileworkflow/checkworkflownewerversion");
             sb.Append($"?workflowId={Uri.EscapeDataString(workflowId)}");
             sb.Append($"&version={Uri.EscapeDataString(version)}");
             sb.Append($"&minimumAppVersion={Uri.EscapeDataString(appVersion)}");
-            sb.Append($"&organisationId={Uri.EscapeDataString(organistationId)}");
+            sb.Append($"&organisationId={Uri.EscapeDataString(organisationId)}");
 
             var url = _baseUrl + sb;
 

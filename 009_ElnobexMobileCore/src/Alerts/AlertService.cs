@@ -32,9 +32,7 @@ namespace Elnobex.Mobile.Core.Alerts
         {
             _logger.LogMessage(LogLevel.Info, $"Displaying YesNo Alert, title={title}, message={message}");
 
-            var result = await GetNavigationPage().DisplayAlert(title, message, Strings.Yes, Strings.No);
-
-            return result;
+            return await GetNavigationPage().DisplayAlert(title, message, Strings.Yes, Strings.No);
         }
 
         public async Task<bool> DisplayAreYouSureAlert(string title)
@@ -42,9 +40,7 @@ namespace Elnobex.Mobile.Core.Alerts
             _logger.LogMessage(LogLevel.Info, $"Displaying AreYouSure Alert, title={title}");
 
             // This alert is logged twice, once here and once inside DisplayYesNoAlert.
-            var result = await DisplayYesNoAlert(title, Strings.AreYouSure);
-
-            return result;
+            return await DisplayYesNoAlert(title, Strings.AreYouSure);
         }
 
         public async Task<bool> DisplayAlert(string title, string message, string accept, string cancel)
@@ -52,9 +48,7 @@ namespace Elnobex.Mobile.Core.Alerts
             // Only the title is logged here. The OK and YesNo alerts also log the message.
             _logger.LogMessage(LogLevel.Info, $"Displaying DisplayAlert, title={title}");
 
-            var result = await GetNavigationPage().DisplayAlert(title, message, accept, cancel);
-
-            return result;
+            return await GetNavigationPage().DisplayAlert(title, message, accept, cancel);
         }
 
         /// <summary>

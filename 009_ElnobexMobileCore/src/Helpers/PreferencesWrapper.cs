@@ -51,11 +51,11 @@ namespace Elnobex.Mobile.Core.Helpers
                 {
                     // The value is read as a string and converted with the TypeConverter of T, so
                     // T must round-trip through its string form.
-                    string dv = Convert(defaultValue);
+                    string defaultValueText = Convert(defaultValue);
           
-                    string v = Preferences.Get(key, dv, sharedName);
+                    string storedValue = Preferences.Get(key, defaultValueText, sharedName);
     
-                    return Convert(v, defaultValue);
+                    return Convert(storedValue, defaultValue);
                 }
                 catch (Exception e)
                 {

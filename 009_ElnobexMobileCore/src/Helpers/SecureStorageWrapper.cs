@@ -110,9 +110,9 @@ namespace Elnobex.Mobile.Core.Helpers
             return JsonConvert.DeserializeObject<List<string>>(Preferences.Get(GetPreferencesKey(sharedName), "[]"));
         }
 
-        private void SetKeysForSharedName(List<string> systemKeys, string sharedName)
+        private void SetKeysForSharedName(List<string> sharedNameKeys, string sharedName)
         {
-            var json = JsonConvert.SerializeObject(systemKeys);
+            var json = JsonConvert.SerializeObject(sharedNameKeys);
 
             Preferences.Set(GetPreferencesKey(sharedName), json);
         }

@@ -27,8 +27,8 @@ namespace Elnobex.Mobile.Core.Menu
             if (MenuItems?.Any() == true)
             {
                 _logger.LogMessage(LogLevel.Debug, $"{nameof(OpenMenuAsync)}()");
-                var menu = MenuItems.Select(x => x.Name).ToArray();
-                var selectedMenuItemLabel = await GetCurrentPage().DisplayActionSheet(MenuTitle, CancelButtonText, null, menu);
+                var menuItemLabels = MenuItems.Select(x => x.Name).ToArray();
+                var selectedMenuItemLabel = await GetCurrentPage().DisplayActionSheet(MenuTitle, CancelButtonText, null, menuItemLabels);
 
                 // A null result means the sheet was dismissed without a choice.
                 if (selectedMenuItemLabel != null)

@@ -101,7 +101,7 @@ namespace Elnobex.Mobile.Core.Navigation
 
         public async Task Pop()
         {
-            Logger.LogMessage(LogLevel.Debug, $"Popping page - {GetPopupPageName()}");
+            Logger.LogMessage(LogLevel.Debug, $"Popping page - {GetTopPageName()}");
             await GetPageNavigation().PopAsync();
         }
 
@@ -130,7 +130,7 @@ namespace Elnobex.Mobile.Core.Navigation
 
         public async Task PopModal(bool animated)
         {
-            Logger.LogMessage(LogLevel.Debug, $"Popping modal page - {GetPopupPageName()}");
+            Logger.LogMessage(LogLevel.Debug, $"Popping modal page - {GetTopPageName()}");
             await GetPageNavigation().PopModalAsync(animated);
         }
 
@@ -151,7 +151,7 @@ namespace Elnobex.Mobile.Core.Navigation
             // not from the popup list.
             PopupStack.RemoveAt(PopupStack.Count - 1);
 
-            Logger.LogMessage(LogLevel.Debug, $"Popping popup page - {GetPopupPageName()}");
+            Logger.LogMessage(LogLevel.Debug, $"Popping popup page - {GetTopPageName()}");
             await GetPageNavigation().PopPopupAsync();
         }
 
@@ -211,7 +211,7 @@ namespace Elnobex.Mobile.Core.Navigation
             return currentPage.Navigation;
         }
 
-        private static Page GetCurrentPopupPage()
+        private static Page GetTopNavigationPage()
         {
             var navigation = GetPageNavigation();
             return navigation.NavigationStack[navigation.NavigationStack.Count - 1];
@@ -240,11 +240,11 @@ namespace Elnobex.Mobile.Core.Navigation
             return pageName == EmptyPageNameString ? page.Title : pageName;
         }
 
-        private static string GetPopupPageName()
+        private static string GetTopPageName()
         {
-            var pageName = GetCurrentPopupPage().GetType().Name;
+            var pageName = GetTopNavigationPage().GetType().Name;
 
-            return pageName == EmptyPageNameString ? GetCurrentPopupPage().Title : pageName;
+            return pageName == EmptyPageNameString ? GetTopNavigationPage().Title : pageName;
         }
     }
 }

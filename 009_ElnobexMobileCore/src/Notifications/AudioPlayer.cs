@@ -17,8 +17,7 @@ namespace Elnobex.Mobile.Core.Notifications
                 assembly = typeof(AudioPlayer).GetTypeInfo().Assembly;
             }
 
-            var stream = assembly.GetManifestResourceStream(audioFilePath);
-            return stream;
+            return assembly.GetManifestResourceStream(audioFilePath);
         }
 
         public void Play(Stream audioStream)

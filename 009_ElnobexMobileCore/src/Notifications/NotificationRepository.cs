@@ -25,8 +25,7 @@ namespace Elnobex.Mobile.Core.Notifications
         /// </summary>
         public bool CheckNotificationsExist()
         {
-            var notifications = _dataService.GetAll<Notification>();
-            return notifications.Any();
+            return _dataService.GetAll<Notification>().Any();
         }
 
         public void Delete(string documentId)
@@ -81,14 +80,14 @@ namespace Elnobex.Mobile.Core.Notifications
         /// </summary>
         public void DeleteByTarget(string target)
         {
-            var anotherway = QueryBuilder
+            var queryResults = QueryBuilder
                 .Select(SelectResult.All())
                 .From(DataSource.Database(_dataService.Database))
                 .Where(Expression.Property("NotificationTarget").EqualTo(Expression.String(target)))
                 .Execute();
 
-            var eh = anotherway.AllResults().ToObjects<Notification>();
-            DeleteAll(eh);
+            var matchingNotifications = queryResults.AllResults().ToObjects<Notification>();
+            DeleteAll(matchingNotifications);
         }
 
         /// <summary>
@@ -96,14 +95,14 @@ namespace Elnobex.Mobile.Core.Notifications
         /// </summary>
         public void DeleteByType(string type)
         {
-            var anotherway = QueryBuilder
+            var queryResults = QueryBuilder
                 .Select(SelectResult.All())
                 .From(DataSource.Database(_dataService.Database))
                 .Where(Expression.Property("NotificationType").EqualTo(Expression.String(type)))
                 .Execute();
 
-            var eh = anotherway.AllResults().ToObjects<Notification>();
-            DeleteAll(eh);
+            var matchingNotifications = queryResults.AllResults().ToObjects<Notification>();
+            DeleteAll(matchingNotifications);
         }
     }
 }

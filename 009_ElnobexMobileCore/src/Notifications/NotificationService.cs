@@ -1,3 +1,4 @@
+using Elnobex.Mobile.Core.Pages;
 using Elnobex.Mobile.Core.Resources;
 using Elnobex.Mobile.Logging;
 using System;
@@ -129,11 +130,11 @@ namespace Elnobex.Mobile.Core.Notifications
 
             foreach (Page page in _appWrapper.GetCurrentStack())
             {
-                RemoveNotificationToobarItem(page);
+                RemoveNotificationToolbarItem(page);
             }
         }
 
-        private void RemoveNotificationToobarItem(Page page)
+        private void RemoveNotificationToolbarItem(Page page)
         {
             // Copied to a list first because removing from ToolbarItems while enumerating it would
             // throw.
@@ -174,7 +175,7 @@ namespace Elnobex.Mobile.Core.Notifications
         {
             // The sound is looked up by its full manifest resource name; a changed namespace or
             // file name yields a null stream.
-            var stream = typeof(NotificationService).GetTypeInfo().Assembly.GetManifestResourceStream("Elnobex.Mobile.Core.Notifications.AudioFiles.StandardNotificationSound.wav");
+            var stream = typeof(NotificationService).GetTypeInfo().Assembly.GetManifestResourceStream(AudioFilePath.NotificationAudio);
 
             _audioPlayer.Play(stream);
         }
@@ -186,7 +187,7 @@ namespace Elnobex.Mobile.Core.Notifications
         {
             Text = Strings.NewNotifications;
             // Priority 1 and Primary order place the badge among the main toolbar actions.
-            Priority = 1;
+            Priority = ToolbarPriorities.NotificationPriority;
             Order = ToolbarItemOrder.Primary;
             IconImageSource = "notification.png";
             AutomationId = "Notification";

@@ -164,10 +164,10 @@ namespace Elnobex.Mobile.Core.Templates
             }.ToView();
 
             // The fixed width matches the 20-unit icon so the tick column keeps its size.
-            var stackLayout2 = new StackLayout {HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.Center, WidthRequest = 20};
-            stackLayout2.Children.Add(tickIcon);
+            var tickIconLayout = new StackLayout {HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.Center, WidthRequest = 20};
+            tickIconLayout.Children.Add(tickIcon);
 
-            contentStackLayout.Children.Add(stackLayout2);
+            contentStackLayout.Children.Add(tickIconLayout);
         }
 
         private void SetItemTemplateDefinitionBackgroundColour(CollectionViewItemTemplateDefinition itemTemplateDefinition, StackLayout stackLayout)

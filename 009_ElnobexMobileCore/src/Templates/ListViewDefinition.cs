@@ -232,7 +232,7 @@ namespace Elnobex.Mobile.Core.Templates
             TapEffect.SetLongTapCommandBindingPath(stackLayout, itemTemplateDefinition.TapAndHoldCommandBindingPath, listView.BindingContext);
             TapEffect.SetLongTapCommandParameter(stackLayout, ".");
 
-            View selected = new ImageDefinition
+            View tickIcon = new ImageDefinition
             {
                 AutomationId = "TickIcon",
                 Source = "icon_selected.png",
@@ -244,7 +244,7 @@ namespace Elnobex.Mobile.Core.Templates
 
             StackLayout stackLayoutTick = new StackLayout { HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.Center, WidthRequest = 20 };
 
-            stackLayoutTick.Children.Add(selected);
+            stackLayoutTick.Children.Add(tickIcon);
 
             contentStackLayout.Children.Add(stackLayoutTick);
         }
@@ -278,7 +278,7 @@ namespace Elnobex.Mobile.Core.Templates
             // the platform separator's colour is set.
             if (SeparatorHeightRequest != null)
             {
-                View contentView = new BoxView
+                View separator = new BoxView
                 {
                     StyleClass = new List<string> { "Divider" },
                     HeightRequest = SeparatorHeightRequest.Value
@@ -286,18 +286,18 @@ namespace Elnobex.Mobile.Core.Templates
 
                 if (SeparatorColor != Color.Default)
                 {
-                    contentView.BackgroundColor = SeparatorColor;
+                    separator.BackgroundColor = SeparatorColor;
                 }
                 else if (!string.IsNullOrEmpty(SeparatorColorBindingPath))
                 {
                     if (SeparatorColorBindingPath.StartsWith("Color.", false, CultureInfo.InvariantCulture))
                     {
                         ColorTypeConverter converter = new ColorTypeConverter();
-                        contentView.BackgroundColor = (Color)converter.ConvertFromInvariantString(SeparatorColorBindingPath);
+                        separator.BackgroundColor = (Color)converter.ConvertFromInvariantString(SeparatorColorBindingPath);
                     }
                     else
                     {
-                        contentView.SetBinding(VisualElement.BackgroundColorProperty, SeparatorColorBindingPath);
+                        separator.SetBinding(VisualElement.BackgroundColorProperty, SeparatorColorBindingPath);
                     }
                 }
 
@@ -308,7 +308,7 @@ namespace Elnobex.Mobile.Core.Templates
                 mainStackLayout.Margin = new Thickness(0);
 
                 mainStackLayout.Children.Add(stackLayout);
-                mainStackLayout.Children.Add(contentView);
+                mainStackLayout.Children.Add(separator);
 
                 stackLayout = mainStackLayout;
 
@@ -357,19 +357,19 @@ namespace Elnobex.Mobile.Core.Templates
 
         private void SetBindingContextForButtons(ViewDefinition viewDefinition, View view, object bindingContext)
         {
-            if (!(viewDefinition is ButtonDefinition def))
+            if (!(viewDefinition is ButtonDefinition buttonDefinition))
                 return;
 
-            if (!(view is Button butn))
+            if (!(view is Button button))
                 return;
 
-            if (string.IsNullOrWhiteSpace(def.CommandBindingPath))
+            if (string.IsNullOrWhiteSpace(buttonDefinition.CommandBindingPath))
                 return;
 
             // The parameter is the cell's own item, while the command comes from the list's
             // binding context.
-            butn.SetBinding(Button.CommandParameterProperty, new Binding("."));
-            butn.SetBinding(Button.CommandProperty, new Binding(def.CommandBindingPath, source: bindingContext));
+            button.SetBinding(Button.CommandParameterProperty, new Binding("."));
+            button.SetBinding(Button.CommandProperty, new Binding(buttonDefinition.CommandBindingPath, source: bindingContext));
         }
 
 

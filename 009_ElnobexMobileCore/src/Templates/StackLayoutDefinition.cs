@@ -19,27 +19,27 @@ namespace Elnobex.Mobile.Core.Templates
 
         public override View ToView(Action<ViewDefinition, View> onCreatedCallback = null)
         {
-            var horizontalStackLayout = new StackLayout();
+            var stackLayout = new StackLayout();
 
-            ApplyDefinitionToView(horizontalStackLayout, onCreatedCallback);
+            ApplyDefinitionToView(stackLayout, onCreatedCallback);
 
-            onCreatedCallback?.Invoke(this, horizontalStackLayout);
+            onCreatedCallback?.Invoke(this, stackLayout);
 
-            return horizontalStackLayout;
+            return stackLayout;
         }
 
         public override void ApplyDefinitionToView(View view, Action<ViewDefinition, View> onCreatedCallback = null)
         {
             base.ApplyDefinitionToView(view, onCreatedCallback);
-            var horizontalStackLayout = (StackLayout)view;
+            var stackLayout = (StackLayout)view;
 
             // A null Spacing keeps the layout's default spacing.
             if (Spacing != null)
             {
-                horizontalStackLayout.Spacing = (double)Spacing;
+                stackLayout.Spacing = (double)Spacing;
             }
 
-            horizontalStackLayout.Orientation = Orientation;
+            stackLayout.Orientation = Orientation;
 
             // The converter binds Orientation to an "Orientation" member of the binding context.
             // Once that context resolves, the binding replaces the fixed value above.
@@ -52,14 +52,14 @@ namespace Elnobex.Mobile.Core.Templates
                 var type = Type.GetType("Elnobex.Mobile.Core.Converters." + OrientationConverter);
                 converter = type != null ? Activator.CreateInstance(type) as IValueConverter : null;
 
-                horizontalStackLayout.SetBinding(StackLayout.OrientationProperty, "Orientation", converter: converter);
+                stackLayout.SetBinding(StackLayout.OrientationProperty, "Orientation", converter: converter);
             }
 
             // A fixed BackgroundColor wins over the path. The path is used only when the colour is
             // Default.
             if (BackgroundColor != Color.Default)
             {
-                horizontalStackLayout.BackgroundColor = BackgroundColor;
+                stackLayout.BackgroundColor = BackgroundColor;
             }
             else if (!string.IsNullOrEmpty(BackgroundColorBindingPath))
             {
@@ -67,12 +67,12 @@ namespace Elnobex.Mobile.Core.Templates
                     System.Globalization.CultureInfo.InvariantCulture))
                 {
                     var converter = new ColorTypeConverter();
-                    horizontalStackLayout.BackgroundColor =
+                    stackLayout.BackgroundColor =
                         (Color)converter.ConvertFromInvariantString(BackgroundColorBindingPath);
                 }
                 else
                 {
-                    horizontalStackLayout.SetBinding(VisualElement.BackgroundColorProperty,
+                    stackLayout.SetBinding(VisualElement.BackgroundColorProperty,
                         BackgroundColorBindingPath);
                 }
             }
@@ -81,7 +81,7 @@ namespace Elnobex.Mobile.Core.Templates
             // layout's.
             foreach (var definition in ViewDefinitions)
             {
-                horizontalStackLayout.Children.Add(definition.ToView(onCreatedCallback));
+                stackLayout.Children.Add(definition.ToView(onCreatedCallback));
             }
         }
     }

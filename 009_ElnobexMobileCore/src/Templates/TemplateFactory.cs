@@ -85,7 +85,7 @@ namespace Elnobex.Mobile.Core.Templates
             }
         }
 
-        private T GetViewForBinding<T>(T type, ContentView contentView, string name) where T : View
+        private T GetViewForBinding<T>(T sampleView, ContentView contentView, string name) where T : View
         {
             // Definitions without a ViewName are skipped silently.
             if (name == null)
@@ -97,7 +97,7 @@ namespace Elnobex.Mobile.Core.Templates
 
             if (foundView is null)
             {
-                _logger.LogMessage(LogLevel.Error, $"{type.GetType().Name} {name} not found.");
+                _logger.LogMessage(LogLevel.Error, $"{sampleView.GetType().Name} {name} not found.");
             }
 
             return foundView;

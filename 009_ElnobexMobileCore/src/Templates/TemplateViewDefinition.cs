@@ -18,10 +18,9 @@ namespace Elnobex.Mobile.Core.Templates
         {
             // A null TemplateName gets its own message, distinct from a name that was given but
             // could not be resolved.
-            var label = new Label {
+            return new Label {
                 Text = TemplateName == null ? "TemplateName not defined." : $"Template {TemplateName} not found."
             };
-            return label;
         }
     }
 }

@@ -9,17 +9,17 @@ namespace Elnobex.Mobile.Device.DeviceInformation
         {
             // A device can report several profiles at once; the checks below pick one by fixed
             // priority.
-            var type = Connectivity.ConnectionProfiles.ToList();
+            var profiles = Connectivity.ConnectionProfiles.ToList();
 
             // Wi-Fi wins over Ethernet, which wins over cellular; Bluetooth is never returned
             // here.
-            if (type.Contains(ConnectionProfile.WiFi))
+            if (profiles.Contains(ConnectionProfile.WiFi))
                 return ConnectionType.WiFi;
 
-            if (type.Contains(ConnectionProfile.Ethernet))
+            if (profiles.Contains(ConnectionProfile.Ethernet))
                 return ConnectionType.Ethernet;
 
-            if (type.Contains(ConnectionProfile.Cellular))
+            if (profiles.Contains(ConnectionProfile.Cellular))
                 return ConnectionType.Cellular;
 
             // Also returned when no profile is reported at all.

@@ -20,8 +20,8 @@ namespace Elnobex.Mobile.Barcode.Droid.DependencyServices.Barcode
 		public BarcodeScannerService()
 		{
 			_logger = IoC.ServiceLocator.Resolve<ILogger>();
-			var _deviceInfo = IoC.ServiceLocator.Resolve<IDeviceInfo>();
-			_extendedBarcodeScanner = GetSupportedBarcodeScanner(_deviceInfo);
+			var deviceInfo = IoC.ServiceLocator.Resolve<IDeviceInfo>();
+			_extendedBarcodeScanner = GetSupportedBarcodeScanner(deviceInfo);
 		}
 
 		public async Task InitialiseScanner(string keyboardWedgeIntent)

@@ -11,14 +11,14 @@ namespace Elnobex.Mobile.Barcode.Droid.DependencyServices.Barcode
 	public class CipherLabDeviceBarcodeScanner : IExtendedBarcodeScanner
 	{
 		private readonly Com.Cipherlab.Barcode.ReaderManager _readerManager;
-		private readonly CipherLabDeviceScanReceiver _cipherLabRs31ScanReceiver;
+		private readonly CipherLabDeviceScanReceiver _scanReceiver;
 		private readonly ILogger _logger;
 
 		public CipherLabDeviceBarcodeScanner(CipherLabDeviceScanReceiver scanReceiver, Com.Cipherlab.Barcode.ReaderManager readerManager)
 		{
 			_logger = IoC.ServiceLocator.Resolve<ILogger>();
 			_readerManager = readerManager;
-			_cipherLabRs31ScanReceiver = scanReceiver;
+			_scanReceiver = scanReceiver;
 		}
 
 		public async Task<BarcodeScannerSupported> InitialiseScanner()
@@ -33,7 +33,7 @@ namespace Elnobex.Mobile.Barcode.Droid.DependencyServices.Barcode
 			{
 			    _readerManager.SetActive(true);
 			}
-			_cipherLabRs31ScanReceiver.EnableScanner(callback);
+			_scanReceiver.EnableScanner(callback);
 		}
 
 		public void DisableScanner() 
@@ -43,7 +43,7 @@ namespace Elnobex.Mobile.Barcode.Droid.DependencyServices.Barcode
 			{
 			    _readerManager.SetActive(false);
 			}
-			_cipherLabRs31ScanReceiver.DisableScanner();
+			_scanReceiver.DisableScanner();
 		}
 		public Task<BarcodeScannerSupported> GetScannerSupportStatus()
 		{

@@ -75,9 +75,9 @@ namespace Elnobex.Mobile.Barcode.Droid.DependencyServices.Barcode
 			{
 				_logger.LogMessage(LogLevel.Information, "DisableScanner");
 				_callback = null;
-				var enableNativeDeviceScan = new Intent(MotorolaScannerConstants.ScannerInputPluginAction);
-				enableNativeDeviceScan.PutExtra(MotorolaScannerConstants.ScannerInputPluginExtra, MotorolaScannerConstants.ScannerInputPluginExtraDisable);
-				Android.App.Application.Context.SendBroadcast(enableNativeDeviceScan);
+				var disablePluginIntent = new Intent(MotorolaScannerConstants.ScannerInputPluginAction);
+				disablePluginIntent.PutExtra(MotorolaScannerConstants.ScannerInputPluginExtra, MotorolaScannerConstants.ScannerInputPluginExtraDisable);
+				Android.App.Application.Context.SendBroadcast(disablePluginIntent);
 			}
 		}
 

@@ -107,10 +107,10 @@ namespace Elnobex.Mobile.BackgroundTasks
         private void InitializeTasks()
         {
             foreach (var task in Tasks)
-                InitializeTasks(task);
+                InitializeTask(task);
         }
 
-        private void InitializeTasks(IBackgroundTask task)
+        private void InitializeTask(IBackgroundTask task)
         {
             // Only unscheduled tasks get a first run time; a task with a set NextRun keeps its
             // schedule.

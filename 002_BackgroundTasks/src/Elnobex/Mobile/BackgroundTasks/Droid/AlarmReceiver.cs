@@ -45,9 +45,9 @@ namespace Elnobex.Mobile.BackgroundTasks.Droid
 
                 processor.ResumeProcessing();
 
-                var ct = new CancellationTokenSource();
+                var cancellationTokenSource = new CancellationTokenSource();
                 // Blocks this pool thread until every task finishes; the token is never cancelled.
-                processor.RunTasks(ApplicationState.Background, ct.Token).Wait();
+                processor.RunTasks(ApplicationState.Background, cancellationTokenSource.Token).Wait();
                 processor.StopProcessing();
 
                 // This is required so that memory state reflects the tasks executed.  This should also be a lot
