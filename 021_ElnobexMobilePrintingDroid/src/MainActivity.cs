@@ -96,7 +96,7 @@ namespace Elnobex.Mobile.Printing.Droid
 
         private void RequestRuntimePermissions()
         {
-            if ((int)Build.VERSION.SdkInt < (int)BuildVersionCodes.M)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.M)
                 return;
             RequestPermissions(_permissions, 0);
         }

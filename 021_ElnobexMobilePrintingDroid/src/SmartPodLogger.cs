@@ -60,7 +60,7 @@ namespace Elnobex.Mobile.Printing.Droid
         }
 
         /// <summary>
-        /// A method that will add or update eventProperties on our logger. Only supported in AIKLogger.
+        /// A method that will add or update eventProperties on our logger. Only supported in Logger.
         /// </summary>
         /// <param name="name">The name of the logged property we want to update.</param>
         /// <param name="value">The value of the logged property.</param>

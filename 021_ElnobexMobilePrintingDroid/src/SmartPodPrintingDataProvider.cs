@@ -103,7 +103,7 @@ namespace Elnobex.Mobile.Printing.Droid
                 // failure and turns into a null return.
                 if ((cursor == null) || (cursor.Count != 1))
                 {
-                    throw new PrintingDataProviderException(string.Format($"Cursor returned {cursor?.Count} result"));
+                    throw new PrintingDataProviderException($"Cursor returned {cursor?.Count} result");
                 }
 
                 cursor.MoveToFirst();
@@ -154,7 +154,7 @@ namespace Elnobex.Mobile.Printing.Droid
                 // though the update may have touched rows.
                 if (updateResult != 1)
                 {
-                    throw new PrintingDataProviderException(string.Format($"Unexpected return value from ContentResolver.SavePrintingModel: {updateResult}"));
+                    throw new PrintingDataProviderException($"Unexpected return value from ContentResolver.SavePrintingModel: {updateResult}");
                 }
 
                 success = true;

@@ -50,7 +50,7 @@ namespace Elnobex.Mobile.Tracking
                 }
                 SetCurrentLocation(locationUpdate);
                 CompareNewLocation(locationUpdate);
-                ProcessedFixLocation(locationUpdate, hasFix);
+                ProcessFixLocation(locationUpdate, hasFix);
             }
         }
         /// <summary>
@@ -105,7 +105,7 @@ namespace Elnobex.Mobile.Tracking
         /// the sticky point is the whole gap added and the sticky point moved. For example, with a
         /// 50 m wander, readings 30 m then 60 m from sticky add 60 m in one step.
         /// </summary>
-        private void ProcessedFixLocation(LocationUpdate locationUpdate, bool hasFix)
+        private void ProcessFixLocation(LocationUpdate locationUpdate, bool hasFix)
         {
             if (!hasFix)
             {

@@ -62,7 +62,7 @@ namespace Elnobex.Mobile.Tracking.Droid
         {
             // Only the GPS provider is reported; changes to other providers are ignored even if
             // one of them is the provider in use.
-            if (provider == "gps")
+            if (provider == LocationManager.GpsProvider)
             {
                 _logger.LogMessage(Elnobex.Mobile.Logging.LogLevel.Debug, "GPS Provider Disabled.");
                 _parms.OnStatusChanged();
@@ -71,7 +71,7 @@ namespace Elnobex.Mobile.Tracking.Droid
 
         public void OnProviderEnabled(string provider)
         {
-            if (provider == "gps")
+            if (provider == LocationManager.GpsProvider)
             {
                 _logger.LogMessage(Elnobex.Mobile.Logging.LogLevel.Debug, "GPS Provider Enabled.");
                 _parms.OnStatusChanged();

@@ -146,20 +146,20 @@ namespace Elnobex.Mobile.Tracking.Droid
             }
 
             // GPS is the fallback when no criteria are given or no enabled provider matches them.
-            var location = LocationManager.GpsProvider;
+            var provider = LocationManager.GpsProvider;
             if (TrackingParms!.LocationCriteria != null)
             {
                 var criteria = LocationCriteriaMapper.MapToCriteria(TrackingParms.LocationCriteria);
                 // Passing true limits the choice to providers that are currently enabled.
-                location = _locationManager.GetBestProvider(criteria, true) ?? LocationManager.GpsProvider;
+                provider = _locationManager.GetBestProvider(criteria, true) ?? LocationManager.GpsProvider;
             }
 
-            _logger.LogMessage(LogLevel.Debug, "StartListening - Using GPS Provider " + location);
+            _logger.LogMessage(LogLevel.Debug, "StartListening - Using GPS Provider " + provider);
 
             if (_locationListener != null)
                 _locationManager.RemoveUpdates(_locationListener);
             _locationListener = new TrackingLocationListener(TrackingParms!);
-            _locationManager.RequestLocationUpdates(location,
+            _locationManager.RequestLocationUpdates(provider,
                 TrackingParms!.MinLocationUpdateIntervalMilliseconds,
                 TrackingParms.MinLocationUpdateDistanceMeters,
                 _locationListener);

@@ -50,8 +50,7 @@ namespace Elnobex.Mobile.Workflow
                        };
             var parameters = GetMethodParameters(methodInfo, typeof(WorkflowArgs), args);
 
-            var result = await ExecuteMethod(methodInfo, handler, parameters);
-            return result;
+            return await ExecuteMethod(methodInfo, handler, parameters);
         }
 
         public virtual async Task<bool> ExecuteTrigger(IWorkflow workflow, EventTrigger trigger)
@@ -78,8 +77,7 @@ namespace Elnobex.Mobile.Workflow
                                         };
             object[] parameters = GetMethodParameters(methodInfo, typeof(EventTriggerArgs), args);
 
-            var result = await ExecuteMethod(methodInfo, handler, parameters);
-            return result;
+            return await ExecuteMethod(methodInfo, handler, parameters);
         }
 
         private async Task<bool> ExecuteMethod(System.Reflection.MethodInfo methodInfo, object handler, object[] parameters)

@@ -227,8 +227,8 @@ namespace Elnobex.Mobile.Workflow
             {
                 // The evaluated result is completed recursively with force, and the step takes
                 // that result instead of the evaluated one.
-                var evaluatedResult2 = await evaluatedResult.Evaluate(Workflow);
-                await CompleteStep(evaluatedResult2, true);
+                var nextResult = await evaluatedResult.Evaluate(Workflow);
+                await CompleteStep(nextResult, true);
 
                 Logger.CompleteTimedEvent(eventId, "Processing", GetCompleteStepTimedEventProperties(Id, "Evaluate"));
 
@@ -287,14 +287,12 @@ namespace Elnobex.Mobile.Workflow
 
         private static Dictionary<string, object> GetCompleteStepTimedEventProperties(string stepId, string action)
         {
-            var dictionary = new Dictionary<string, object>
+            return new Dictionary<string, object>
             {
                 {"Method", $"{nameof(Step)}.{nameof(CompleteStep)}"},
                 {"StepId", stepId},
                 {"Action", action},
             };
-
-            return dictionary;
         }
 
         private async Task<bool> ExecuteTriggers(StepResult result)
@@ -322,9 +320,7 @@ namespace Elnobex.Mobile.Workflow
                 return true;
             }
 
-            bool success = await Workflow.ExecuteTrigger(trigger);
-
-            return success;
+            return await Workflow.ExecuteTrigger(trigger);
         }
 
         public async Task GoBack()

@@ -100,7 +100,7 @@ namespace Elnobex.Mobile.Workflow
         {
             // True means the user declined to cancel, so the step is shown again instead of going
             // back.
-            var confirm = false;
+            var cancelDeclined = false;
 
             // Only a cancel-flow result asks for confirmation; either flag skips the prompt.
             if (Step.BackResult is CancelFlowStepResult cancelFlowResult)
@@ -109,11 +109,11 @@ namespace Elnobex.Mobile.Workflow
                 {
                     var cancelWorkflowText = string.IsNullOrWhiteSpace(cancelFlowResult.CancelWorkflowText) ? Strings.CancelWorkflow : cancelFlowResult.CancelWorkflowText;
 
-                    confirm = !await AlertService.DisplayAreYouSureAlert(cancelWorkflowText);
+                    cancelDeclined = !await AlertService.DisplayAreYouSureAlert(cancelWorkflowText);
                 }
             }
 
-            if (!confirm)
+            if (!cancelDeclined)
             {
                 await Step.GoBack();
             }

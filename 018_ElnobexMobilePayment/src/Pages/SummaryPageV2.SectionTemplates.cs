@@ -9,9 +9,9 @@ namespace Elnobex.Mobile.Payment.Pages
 	public partial class SummaryPageV2 : ContentPage
 	{
 		/// <summary>
-		/// Creates the row template of the my items list
+		/// Creates the row template of the delivered products list
 		/// </summary>
-		private static DataTemplate CreateMyItemsTemplate()
+		private static DataTemplate CreateDeliveredProductsTemplate()
 		{
 			// The factory runs once per row the list realizes, so every row gets its own grid and
 			// labels; nothing is shared between rows.
@@ -48,9 +48,9 @@ namespace Elnobex.Mobile.Payment.Pages
 		}
 
 		/// <summary>
-		/// Creates the row template of the section list
+		/// Creates the row template of the additional charges list
 		/// </summary>
-		private static DataTemplate CreateSectionTemplate()
+		private static DataTemplate CreateAdditionalChargesTemplate()
 		{
 			return new DataTemplate(() =>
 			{
@@ -76,16 +76,16 @@ namespace Elnobex.Mobile.Payment.Pages
 		}
 
 		/// <summary>
-		/// Creates the row template of the second section list
+		/// Creates the row template of the tax overview items list
 		/// </summary>
-		private static DataTemplate CreateSecondSectionTemplate()
+		private static DataTemplate CreateTaxOverviewItemsTemplate()
 		{
 			return new DataTemplate(() =>
 			{
 				var layout = new Grid();
 				layout.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
-				// This layout is identical to the section template, so a change to one should
-				// likely be made to both.
+				// This layout is identical to the additional charges template, so a change to one
+				// should likely be made to both.
 				layout.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(100) });
 
 				var code = new Label { Margin = new Thickness(8, 0, 8, 0) };

@@ -22,19 +22,19 @@ namespace Elnobex.Mobile.Payment.Pages
 			SummaryScrollView = this.FindByName <global::Xamarin.Forms.ScrollView>("SummaryScrollView");
 		}
 
-		private static DataTemplate CreateFirstSummaryItemTemplate()
+		private static DataTemplate CreateDeliveredBomItemsTemplate()
 		{
 			// Passing the factory method means a new row view is built for each item, not one
 			// shared view.
 			return new DataTemplate(CreateSummaryLineItem);
 		}
 
-		private static DataTemplate CreateSecondSummaryItemTemplate()
+		private static DataTemplate CreateCollectedProductsTemplate()
 		{
 			return new DataTemplate(CreateSummaryLineItem);
 		}
 
-		private static DataTemplate CreateThirdSummaryItemTemplate()
+		private static DataTemplate CreateCollectedBomItemsTemplate()
 		{
 			return new DataTemplate(CreateSummaryLineItem);
 		}

@@ -23,32 +23,32 @@ namespace Elnobex.Mobile.Payment.Pages
 
         private class DeliveredProductsTemplateLoader : TemplateLoader
         {
-            protected override DataTemplate CreateTemplate() => CreateMyItemsTemplate();
+            protected override DataTemplate CreateTemplate() => CreateDeliveredProductsTemplate();
         }
 
         private class DeliveredBomItemsTemplateLoader : TemplateLoader
         {
-            protected override DataTemplate CreateTemplate() => CreateFirstSummaryItemTemplate();
+            protected override DataTemplate CreateTemplate() => CreateDeliveredBomItemsTemplate();
         }
 
         private class CollectedProductsTemplateLoader : TemplateLoader
         {
-            protected override DataTemplate CreateTemplate() => CreateSecondSummaryItemTemplate();
+            protected override DataTemplate CreateTemplate() => CreateCollectedProductsTemplate();
         }
 
         private class CollectedBomItemsTemplateLoader : TemplateLoader
         {
-            protected override DataTemplate CreateTemplate() => CreateThirdSummaryItemTemplate();
+            protected override DataTemplate CreateTemplate() => CreateCollectedBomItemsTemplate();
         }
 
         private class AdditionalChargesTemplateLoader : TemplateLoader
         {
-            protected override DataTemplate CreateTemplate() => CreateSectionTemplate();
+            protected override DataTemplate CreateTemplate() => CreateAdditionalChargesTemplate();
         }
 
         private class TaxOverviewItemsTemplateLoader : TemplateLoader
         {
-            protected override DataTemplate CreateTemplate() => CreateSecondSectionTemplate();
+            protected override DataTemplate CreateTemplate() => CreateTaxOverviewItemsTemplate();
         }
     }
 }

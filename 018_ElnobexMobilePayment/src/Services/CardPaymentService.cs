@@ -36,7 +36,7 @@ namespace Elnobex.Mobile.Payment.Services
             string journeyDropId, 
             string currencyCode, 
             decimal amountToPay, 
-            int? _previousCardPaymentTokenIdToUse)
+            int? previousCardPaymentTokenIdToUse)
         {
             try
             {
@@ -45,7 +45,7 @@ namespace Elnobex.Mobile.Payment.Services
                 // The factory is built from the configured TMC URL on each call, so the base URL
                 // and final path segment follow the current payment model.
                 var request = GetRwsRequestMetaFactory(tmcApiConfig.TmcBaseUrl)
-                    .CreateCardPaymentRequest(routeId, journeyId, journeyDropId, currencyCode, amountToPay, _previousCardPaymentTokenIdToUse);
+                    .CreateCardPaymentRequest(routeId, journeyId, journeyDropId, currencyCode, amountToPay, previousCardPaymentTokenIdToUse);
        
                 var clientProvider = new PaymentAppClientProvider(new PaymentAppClientWrapper(tmcApiConfig.AuthToken, _httpClient));
                 var response = await request.SendRequestAsync<CreateCardPaymentResponse, BadRequest>(clientProvider);
@@ -58,7 +58,7 @@ namespace Elnobex.Mobile.Payment.Services
                 {
                     // Thrown only to be caught just below, so the status and bad-request body get
                     // logged together.
-                    throw new UnsuccessfulResponseException(response.Response.StatusCode, (BadRequest) response.UnsuccessfulObject);
+                    throw new UnsuccessfulResponseException(response.Response.StatusCode, response.UnsuccessfulObject);
                 }
 
                 return response.SuccessObject;
@@ -97,7 +97,7 @@ namespace Elnobex.Mobile.Payment.Services
 
                 if (!response.Response.IsSuccessStatusCode)
                 {
-                    throw new UnsuccessfulResponseException(response.Response.StatusCode, (BadRequest) response.UnsuccessfulObject);
+                    throw new UnsuccessfulResponseException(response.Response.StatusCode, response.UnsuccessfulObject);
                 }
                 
                 return response.SuccessObject;

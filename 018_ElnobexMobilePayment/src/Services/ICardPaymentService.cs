@@ -20,7 +20,7 @@ namespace Elnobex.Mobile.Payment.Services
             string journeyDropId, 
             string currencyCode,
             decimal amountToPay,
-            int? _previousCardPaymentTokenIdToUse);
+            int? previousCardPaymentTokenIdToUse);
 
         /// <summary>
         /// Checks a success URL returned by the card payment page before the payment is treated as

@@ -42,9 +42,7 @@ namespace Elnobex.Mobile.Printing.Helpers
             var resourceManager = new ResourceManager(resourceSource);
             // The ResourceManager falls back to the neutral resources when the culture has no
             // entry of its own.
-            var resourceString = resourceManager.GetString(resourceName, cultureInfo);
-
-            return resourceString;
+            return resourceManager.GetString(resourceName, cultureInfo);
         }
 
         public static void TrySetReceiptCultureInfo(string receiptLanguageCode)

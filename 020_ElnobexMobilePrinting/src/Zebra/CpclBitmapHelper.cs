@@ -11,7 +11,7 @@ namespace Elnobex.Mobile.Printing.Zebra
         /// Returns one hex pair per 8 horizontal pixels, rows in order; byteWidth is the number of
         /// bytes per row.
         /// </summary>
-        public string ConvertBitmapToHex2(IBitmap bitmap, out int byteWidth)
+        public string ConvertBitmapToHex(IBitmap bitmap, out int byteWidth)
         {
             // Pad the width to a multiple of 8 bits
             var width = bitmap.Width;
@@ -38,7 +38,7 @@ namespace Elnobex.Mobile.Printing.Zebra
                     if (x < bitmap.Width)
                     {
                         // Calculate the colour
-                        var pixelARGB = (int)bitmap.GetPixel(x, y);
+                        var pixelARGB = bitmap.GetPixel(x, y);
                         // Fully transparent pixels keep pixel 0 and print blank whatever their
                         // colour.
                         var alpha = pixelARGB & 0xff000000;

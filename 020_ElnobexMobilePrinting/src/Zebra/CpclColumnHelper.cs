@@ -21,12 +21,12 @@ namespace Elnobex.Mobile.Printing.Zebra
         {
             // Each value may wrap into several lines, and the lines of all values are stacked in
             // order within their column.
-            var etPrintLinesLeft = new List<string>();
-            var etPrintLinesRight = new List<string>();
+            var leftPrintLines = new List<string>();
+            var rightPrintLines = new List<string>();
 
             foreach (var value in leftColumnValues)
             {
-                etPrintLinesLeft.AddRange(
+                leftPrintLines.AddRange(
                     _cpclPrintLinesHelper.GeneratePrintLines(
                         value,
                         leftColumnConfig.Width,
@@ -37,7 +37,7 @@ namespace Elnobex.Mobile.Printing.Zebra
 
             foreach (var value in rightColumnValues)
             {
-                etPrintLinesRight.AddRange(
+                rightPrintLines.AddRange(
                     _cpclPrintLinesHelper.GeneratePrintLines(
                         value,
                         rightColumnConfig.Width,
@@ -48,34 +48,34 @@ namespace Elnobex.Mobile.Printing.Zebra
 
             // Row count is the taller column, e.g. 3 left lines and 1 right line give 3 rows, with
             // the right side blank on rows 2 and 3.
-            var etMaxNumRowPrintLines = Math.Max(etPrintLinesLeft.Count, etPrintLinesRight.Count);
-            var etPrintLines = new List<string>();
+            var maxNumRowPrintLines = Math.Max(leftPrintLines.Count, rightPrintLines.Count);
+            var printLines = new List<string>();
 
-            var etColSpacingString = string.Empty.PadLeft(colSpacing);
+            var colSpacingString = string.Empty.PadLeft(colSpacing);
             // Blank fillers keep the right column at a fixed offset, even where the left column
             // has run out of lines.
             var leftEmptyValue = string.Empty.PadLeft(leftColumnConfig.Width);
             var rightEmptyValue = string.Empty.PadLeft(rightColumnConfig.Width);
 
-            for (int etCurPrintLine = 0; etCurPrintLine < etMaxNumRowPrintLines; ++etCurPrintLine)
+            for (int curPrintLine = 0; curPrintLine < maxNumRowPrintLines; ++curPrintLine)
             {
                 var sb = new StringBuilder();
 
-                if (etCurPrintLine < etPrintLinesLeft.Count)
-                    sb.Append(etPrintLinesLeft[etCurPrintLine]);
+                if (curPrintLine < leftPrintLines.Count)
+                    sb.Append(leftPrintLines[curPrintLine]);
                 else
                     sb.Append(leftEmptyValue);
 
-                sb.Append(etColSpacingString);
+                sb.Append(colSpacingString);
 
-                if (etCurPrintLine < etPrintLinesRight.Count)
-                    sb.Append(etPrintLinesRight[etCurPrintLine]);
+                if (curPrintLine < rightPrintLines.Count)
+                    sb.Append(rightPrintLines[curPrintLine]);
                 else
                     sb.Append(rightEmptyValue);
-                etPrintLines.Add(sb.ToString());
+                printLines.Add(sb.ToString());
             }
 
-            return etPrintLines.ToArray();
+            return printLines.ToArray();
         }
     }
 }

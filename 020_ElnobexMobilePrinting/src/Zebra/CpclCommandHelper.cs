@@ -54,13 +54,13 @@ namespace Elnobex.Mobile.Printing.Zebra
         /// </summary>
         public string ExpandedGraphics(IBitmap bitmap, ICpclBitmapHelper cpclBitmapHelper, int xOffset)
         {
-            int tmpByteWidth;
-            var eg = cpclBitmapHelper.ConvertBitmapToHex2(bitmap, out tmpByteWidth);
+            int byteWidth;
+            var eg = cpclBitmapHelper.ConvertBitmapToHex(bitmap, out byteWidth);
 
             var sb = new StringBuilder();
             sb.Append($"! U1 X {xOffset}\r\n");
             sb.Append($"! U\r\n");
-            sb.Append($"EG {tmpByteWidth} {bitmap.Height} 0 0 {eg}{CRLF}");
+            sb.Append($"EG {byteWidth} {bitmap.Height} 0 0 {eg}{CRLF}");
             sb.Append($"PRINT\r\n");
             // Moves down by the image height after printing, so following content starts below the
             // image.

@@ -9,28 +9,28 @@ namespace Elnobex.Mobile.Printing.Zebra
         {
             // The text is wrapped to the width first, then each line is padded to exactly
             // requiredWidth.
-            var etPrintLines = text.ConvertToMultiline(requiredWidth);
+            var printLines = text.ConvertToMultiline(requiredWidth);
 
-            for (var i = 0; i < etPrintLines.Length; i++)
+            for (var i = 0; i < printLines.Length; i++)
             {
                 switch (alignment)
                 {
                     case CpclPrintLineAlignment.Left:
-                        etPrintLines[i] = etPrintLines[i].PadRight(requiredWidth);
+                        printLines[i] = printLines[i].PadRight(requiredWidth);
                         break;
                     case CpclPrintLineAlignment.Right:
-                        etPrintLines[i] = etPrintLines[i].PadLeft(requiredWidth);
+                        printLines[i] = printLines[i].PadLeft(requiredWidth);
                         break;
                     case CpclPrintLineAlignment.Center:
                         // Odd leftover space goes to the right, e.g. width 10 and length 3 give
                         // floor(5 - 1.5) = 3 left and 4 right.
-                        var amount = (int)Math.Floor((requiredWidth / 2d) - (etPrintLines[i].Length / 2d));
-                        etPrintLines[i] = etPrintLines[i].PadLeft(amount + etPrintLines[i].Length).PadRight(requiredWidth);
+                        var amount = (int)Math.Floor((requiredWidth / 2d) - (printLines[i].Length / 2d));
+                        printLines[i] = printLines[i].PadLeft(amount + printLines[i].Length).PadRight(requiredWidth);
                         break;
                 }
             }
 
-            return etPrintLines;
+            return printLines;
         }
     }
 }

@@ -72,7 +72,7 @@ namespace Elnobex.Mobile.Printing.Zebra
             // An empty values array makes Max throw here.
             var maxNumPrintLinesForRow = columnLines.Max(x => x.Length);
 
-            var etPrintLines = new List<string>();
+            var printLines = new List<string>();
 
             for (var line = 0; line < maxNumPrintLinesForRow; line++)
             {
@@ -97,10 +97,10 @@ namespace Elnobex.Mobile.Printing.Zebra
                     }
                 }
 
-                etPrintLines.Add(sb.ToString());
+                printLines.Add(sb.ToString());
             }
 
-            return etPrintLines;
+            return printLines;
         }
     }
 }

@@ -7,6 +7,6 @@ namespace Elnobex.Mobile.Printing.Zebra
         /// <summary>
         /// Returns image data as hex; byteWidth gives the bytes per row.
         /// </summary>
-        string ConvertBitmapToHex2(IBitmap bitmap, out int byteWidth);
+        string ConvertBitmapToHex(IBitmap bitmap, out int byteWidth);
     }
 }

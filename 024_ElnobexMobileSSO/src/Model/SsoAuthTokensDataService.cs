@@ -74,15 +74,13 @@ namespace Elnobex.Mobile.SSO.Model
             if (string.IsNullOrWhiteSpace(state.IdentityToken))
                 return null;
 
-            var tokens = new AuthTokens
+            return new AuthTokens
             {
                 IdentityToken = state.IdentityToken,
                 AccessToken = state.AccessToken,
                 RefreshToken = state.RefreshToken,
                 Claims = state.Claims.Select(c => new Claim(c.Type, c.Value)).ToList()
             };
-
-            return tokens;
         }
     }
 }

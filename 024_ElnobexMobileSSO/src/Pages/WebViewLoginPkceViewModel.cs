@@ -54,8 +54,7 @@ namespace Elnobex.Mobile.SSO.Pages
 
         // The prompt parameter asks the server for a fresh login instead of reusing an existing
         // session.
-        AuthorizeState state = await _client.PrepareLoginAsync(new Dictionary<string, string> { { "prompt", "login" } });
-        _state = state;
+        _state = await _client.PrepareLoginAsync(new Dictionary<string, string> { { "prompt", "login" } });
 
         WebView.Source = _state.StartUrl;
       }

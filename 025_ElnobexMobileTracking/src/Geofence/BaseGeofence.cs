@@ -75,16 +75,16 @@ namespace Elnobex.Mobile.Tracking.Geofence
 
     private Point ClosestPointOnLineSegment(Point p, Point v, Point w)
     {
-      var length2 = DistanceSquared(v, w);
+      var lengthSquared = DistanceSquared(v, w);
       // A segment shorter than about 3 cm counts as a single point, which avoids dividing by
       // nearly zero.
-      if (Math.Abs(length2) < 0.001)
+      if (Math.Abs(lengthSquared) < 0.001)
       {
         return v;
       }
 
       // t is the projection of p along v→w. It is clamped to the ends below.
-      var t = (((p.X - v.X) * (w.X - v.X)) + ((p.Y - v.Y) * (w.Y - v.Y))) / length2;
+      var t = (((p.X - v.X) * (w.X - v.X)) + ((p.Y - v.Y) * (w.Y - v.Y))) / lengthSquared;
       if (t < 0)
       {
         return v;

@@ -25,8 +25,7 @@ namespace Elnobex.Mobile.Tracking.Geofence
       }
 
       var geofenceLocation = GetPointFor(locationUpdate);
-      var anyPartWithinDistance = IsAnyPartWithinDistance(geofenceLocation, _radiusInMetres);
-      return anyPartWithinDistance;
+      return IsAnyPartWithinDistance(geofenceLocation, _radiusInMetres);
     }
 
     public bool IsLocationPotentiallyIn(LocationUpdate locationUpdate)

@@ -22,8 +22,7 @@ namespace Elnobex.Mobile.Tracking.Geofence
         return false;
       }
 
-      var anyPartInside = IsPointInside(new GeofencePoint(locationUpdate.Latitude, locationUpdate.Longitude));
-      return anyPartInside;
+      return IsPointInside(new GeofencePoint(locationUpdate.Latitude, locationUpdate.Longitude));
     }
 
     public bool IsLocationDefinitelyWithin(LocationUpdate locationUpdate)

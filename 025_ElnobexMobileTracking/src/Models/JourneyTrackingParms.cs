@@ -64,12 +64,11 @@ namespace Elnobex.Mobile.Tracking.Models
     /// </summary>
     internal bool CheckTrackingLocations()
     {
-      bool result = SaveLocations
-                    || CheckMotionEventsEnabled()
-                    || CheckTimedReportsEnabled()
-                    || CheckDistanceReportsEnabled()
-                    || CheckSavingDistances();
-      return result;
+      return SaveLocations
+             || CheckMotionEventsEnabled()
+             || CheckTimedReportsEnabled()
+             || CheckDistanceReportsEnabled()
+             || CheckSavingDistances();
     }
 
     internal bool CheckSignificantlyStoppedEnabled()

@@ -17,6 +17,6 @@ namespace Elnobex.Mobile.Payment.ViewModels.Support
             ICardPaymentService cardPaymentService,
             IPaymentFlow paymentFlow,
             IWorldpayUrlHelper worldpayUrlHelper,
-            int? _previousCardPaymentTokenIdToUse);
+            int? previousCardPaymentTokenIdToUse);
     }
 }

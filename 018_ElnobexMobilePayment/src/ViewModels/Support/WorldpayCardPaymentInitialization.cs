@@ -21,7 +21,7 @@ namespace Elnobex.Mobile.Payment.ViewModels.Support
             ICardPaymentService cardPaymentService,
             IPaymentFlow paymentFlow,
             IWorldpayUrlHelper worldpayUrlHelper,
-            int? _previousCardPaymentTokenIdToUse)
+            int? previousCardPaymentTokenIdToUse)
         {
             viewModel.Error = false;
             viewModel.ShowRetryButton = false;
@@ -47,7 +47,7 @@ namespace Elnobex.Mobile.Payment.ViewModels.Support
                 paymentFlow.PaymentModel.JourneyDropId,
                 paymentFlow.PaymentModel.Currency,
                 paymentFlow.AppState.CardPaymentAmount,
-                _previousCardPaymentTokenIdToUse);
+                previousCardPaymentTokenIdToUse);
 
             // Both the reference and the URL are required: the reference becomes the TransactionId
             // after validation and the URL is what the web view loads. A null response covers no

@@ -49,7 +49,7 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Brarevo.Receipt
         {
             var strBuilder = new StringBuilder();
             strBuilder.Append(_cpclCommandHelper.BeginPage());
-            strBuilder.Append(_cpclCommandHelper.SetLinePrint(7, 0, 24));
+            strBuilder.Append(_cpclCommandHelper.SetLinePrint(ReceiptCpclConstants.FontNum, ReceiptCpclConstants.FontSize, ReceiptCpclConstants.FontHeight));
 
             PrintDepotSection(strBuilder, receiptData);
             PrintReceiptTitleAndReferenceText(strBuilder, receiptData);
@@ -185,9 +185,9 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Brarevo.Receipt
 
             // The header length is passed along with a limit of 16 or 12, so each column can fit
             // its heading as well as its values.
-            var productColumnWidthWithBuffer = _cpclTableHelper.CalculateColumnWidth(productColumnValues, ReceiptStrings.PRODUCT.Length, 16);
-            var unitColumnWidthWithBuffer = _cpclTableHelper.CalculateColumnWidth(unitColumnValues, ReceiptStrings.UNITS.Length, 12);
-            var qtyColumnWidthWithBuffer = _cpclTableHelper.CalculateColumnWidth(qtyColumnValues, ReceiptStrings.QTY.Length, 12);
+            var productColumnWidthWithBuffer = _cpclTableHelper.CalculateColumnWidth(productColumnValues, ReceiptStrings.PRODUCT.Length, ReceiptCpclConstants.MaxProductColumnWidth);
+            var unitColumnWidthWithBuffer = _cpclTableHelper.CalculateColumnWidth(unitColumnValues, ReceiptStrings.UNITS.Length, ReceiptCpclConstants.MaxUnitsColumnWidth);
+            var qtyColumnWidthWithBuffer = _cpclTableHelper.CalculateColumnWidth(qtyColumnValues, ReceiptStrings.QTY.Length, ReceiptCpclConstants.MaxActualQtyColumnWidth);
             var descColumnWidthWithBuffer = CpclMaxPrintLineWidth - (3 * ColumnTextBuffer.Length) - productColumnWidthWithBuffer - unitColumnWidthWithBuffer - qtyColumnWidthWithBuffer;
 
             var columnWidths = new List<int>
@@ -254,7 +254,7 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Brarevo.Receipt
             // Bold is turned off again after the row, so later text prints at normal weight.
             if (isBold)
             {
-                strBuilder.Append(_cpclCommandHelper.SetBold(2));
+                strBuilder.Append(_cpclCommandHelper.SetBold(ReceiptCpclConstants.BoldTextWeight));
             }
             var columnValues = new string[]
             {
@@ -284,7 +284,8 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Brarevo.Receipt
 
         /// <summary>
         /// Returns null when there is no signature, and the caller leaves that page out. The image
-        /// is capped at 36 dots high, and the bitmap is disposed once the commands are built.
+        /// is placed 36 dots in from the left margin, and the bitmap is disposed once the commands
+        /// are built.
         /// </summary>
         public string BuildSignatureImageCpcl(ReceiptData receiptData)
         {
@@ -296,10 +297,10 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Brarevo.Receipt
             var strBuilder = new StringBuilder();
             using (var bitmap = _bitmapLoader.LoadImageData(receiptData.SignatureImageBase64))
             {
-                var maximumSignatureImageHeightInDots = 36;
+                var imageOffsetFromLeftMargin = 36;
                 strBuilder.Append(_cpclCommandHelper.BeginPage());
-                strBuilder.Append(_cpclCommandHelper.SetLinePrint(7, 0, 24));
-                strBuilder.Append(_cpclCommandHelper.ExpandedGraphics(bitmap, _cpclBitmapHelper, maximumSignatureImageHeightInDots));
+                strBuilder.Append(_cpclCommandHelper.SetLinePrint(ReceiptCpclConstants.FontNum, ReceiptCpclConstants.FontSize, ReceiptCpclConstants.FontHeight));
+                strBuilder.Append(_cpclCommandHelper.ExpandedGraphics(bitmap, _cpclBitmapHelper, imageOffsetFromLeftMargin));
 
                 if (!string.IsNullOrWhiteSpace(receiptData.Signatory))
                 {
@@ -316,10 +317,10 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Brarevo.Receipt
         {
             var strBuilder = new StringBuilder();
             strBuilder.Append(_cpclCommandHelper.BeginPage());
-            strBuilder.Append(_cpclCommandHelper.SetLinePrint(7, 0, 24));
+            strBuilder.Append(_cpclCommandHelper.SetLinePrint(ReceiptCpclConstants.FontNum, ReceiptCpclConstants.FontSize, ReceiptCpclConstants.FontHeight));
 
             // The rule is 63 dashes, exactly the maximum line width, so it fills one line.
-            var printLines = _cpclPrintLinesHelper.GeneratePrintLines("---------------------------------------------------------------", CpclMaxPrintLineWidth, CpclPrintLineAlignment.Center);
+            var printLines = _cpclPrintLinesHelper.GeneratePrintLines(ReceiptCpclConstants.SplitLine, CpclMaxPrintLineWidth, CpclPrintLineAlignment.Center);
             AppendPrintLines(strBuilder, printLines);
 
             strBuilder.Append(_cpclCommandHelper.EndPage());
@@ -341,7 +342,7 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Brarevo.Receipt
         {
             // Every printed line gets a three-space indent in front, on top of its column or
             // alignment layout.
-            var lineBuffer = string.Empty.PadLeft(3, ' ');
+            var lineBuffer = string.Empty.PadLeft(ReceiptCpclConstants.IndentSize, ' ');
             var newLine = _cpclCommandHelper.Newline(1);
             foreach (var printLine in printLines)
             {

@@ -66,7 +66,7 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Torbenor.DeliveryNote
             var strBuilder = new StringBuilder();
 
             strBuilder.Append(_cpclCommandHelper.BeginPage());
-            strBuilder.Append(_cpclCommandHelper.SetLinePrint(7, 0, 24));
+            strBuilder.Append(_cpclCommandHelper.SetLinePrint(DeliveryNoteCpclConstants.FontNum, DeliveryNoteCpclConstants.FontSize, DeliveryNoteCpclConstants.FontHeight));
 
             PrintDeliveryNoteTitleAndHeaderText(strBuilder, model);
             PrintDeliveryNoteHeaderSection(strBuilder, model);
@@ -105,7 +105,7 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Torbenor.DeliveryNote
             using (var bitmap = _bitmapLoader.LoadImageData(model.SignatureImageBase64))
             {
                 strBuilder.Append(_cpclCommandHelper.BeginPage());
-                strBuilder.Append(_cpclCommandHelper.SetLinePrint(7, 0, 24));
+                strBuilder.Append(_cpclCommandHelper.SetLinePrint(DeliveryNoteCpclConstants.FontNum, DeliveryNoteCpclConstants.FontSize, DeliveryNoteCpclConstants.FontHeight));
 
                 strBuilder.Append(_cpclCommandHelper.ExpandedGraphics(bitmap, _cpclBitmapHelper, ExpandedGraphicsImageOffsetFromLeftMargin));
 
@@ -136,7 +136,7 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Torbenor.DeliveryNote
 
             var strBuilder = new StringBuilder();
             strBuilder.Append(_cpclCommandHelper.BeginPage());
-            strBuilder.Append(_cpclCommandHelper.SetLinePrint(7, 0, 24));
+            strBuilder.Append(_cpclCommandHelper.SetLinePrint(DeliveryNoteCpclConstants.FontNum, DeliveryNoteCpclConstants.FontSize, DeliveryNoteCpclConstants.FontHeight));
 
             if (freeOfChargeItemExists)
             {
@@ -353,12 +353,12 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Torbenor.DeliveryNote
                 new CpclColumnConfig
                 {
                     Alignment = CpclPrintLineAlignment.Left,
-                    Width = MaximumPrintWidth - (numColumns * CellPadding.Length) - 25 - taxColumnWidth
+                    Width = MaximumPrintWidth - (numColumns * CellPadding.Length) - DeliveryNoteCpclConstants.MaxPaymentSectionValueWidth - taxColumnWidth
                 },
                 new CpclColumnConfig
                 {
                     Alignment = CpclPrintLineAlignment.Right,
-                    Width = 25
+                    Width = DeliveryNoteCpclConstants.MaxPaymentSectionValueWidth
                 }
             };
 
@@ -383,8 +383,8 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Torbenor.DeliveryNote
             // Four columns give three paddings between them.
             const int numColumns = 3;
 
-            var taxPercentageColumnWidth = _cpclTableHelper.CalculateColumnWidth(taxOverviewLineItems.Select(x => x.TaxPercentageStr).ToArray(), DeliveryNoteStrings.PercentageSymbol.Length, 12);
-            var paidColumnWidth = _cpclTableHelper.CalculateColumnWidth(combinedPrices.ToArray(), DeliveryNoteStrings.Paid.Length, 12);
+            var taxPercentageColumnWidth = _cpclTableHelper.CalculateColumnWidth(taxOverviewLineItems.Select(x => x.TaxPercentageStr).ToArray(), DeliveryNoteStrings.PercentageSymbol.Length, DeliveryNoteCpclConstants.MaxTaxPercentageColumnWidth);
+            var paidColumnWidth = _cpclTableHelper.CalculateColumnWidth(combinedPrices.ToArray(), DeliveryNoteStrings.Paid.Length, DeliveryNoteCpclConstants.MaxPaidColumnWidth);
 
             return new[]
             {
@@ -417,7 +417,7 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Torbenor.DeliveryNote
 
             // Bold is switched back to 0 after the title so that it does not carry over into the
             // header lines.
-            strBuilder.Append(_cpclCommandHelper.SetBold(2));
+            strBuilder.Append(_cpclCommandHelper.SetBold(DeliveryNoteCpclConstants.BoldTextWeight));
             AppendPrintLines(strBuilder, printLines);
             strBuilder.Append(_cpclCommandHelper.SetBold(0));
 
@@ -453,17 +453,17 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Torbenor.DeliveryNote
 
             if (model.SalesOrderNumbers?.Any() == true)
             {
-                GetTextLinesForOrderRefs(model.SalesOrderNumbers, textLines, DeliveryNoteStrings.SalesOrderNumberFormat);
+                AddTextLinesForOrderRefs(model.SalesOrderNumbers, textLines, DeliveryNoteStrings.SalesOrderNumberFormat);
             }
 
             if (model.DeliveryOrderRefs?.Any() == true)
             {
-                GetTextLinesForOrderRefs(model.DeliveryOrderRefs, textLines, DeliveryNoteStrings.DeliveryOrderRefFormat);
+                AddTextLinesForOrderRefs(model.DeliveryOrderRefs, textLines, DeliveryNoteStrings.DeliveryOrderRefFormat);
             }
 
             if (model.CollectionOrderRefs?.Any() == true)
             {
-                GetTextLinesForOrderRefs(model.CollectionOrderRefs, textLines, DeliveryNoteStrings.CollectionOrderRefFormat);
+                AddTextLinesForOrderRefs(model.CollectionOrderRefs, textLines, DeliveryNoteStrings.CollectionOrderRefFormat);
             }
 
             if (!string.IsNullOrWhiteSpace(model.PurchaseOrderRef))
@@ -479,7 +479,7 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Torbenor.DeliveryNote
             return textLines.ToArray();
         }
 
-        private void GetTextLinesForOrderRefs(List<string> orderRefs, List<string> infoTextLines, string orderRefFormatString)
+        private void AddTextLinesForOrderRefs(List<string> orderRefs, List<string> infoTextLines, string orderRefFormatString)
         {
             for (var i = 0; i < orderRefs.Count; i++)
             {
@@ -567,7 +567,7 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Torbenor.DeliveryNote
 
             // The info column is capped at 32 characters, which leaves at least 63 - 3 - 32 = 28
             // for the address.
-            var infoColumnWidth = Math.Min(infoTextMaxLength, 32);
+            var infoColumnWidth = Math.Min(infoTextMaxLength, DeliveryNoteCpclConstants.MaxDeliveryNoteInfoColumnWidth);
             var addressColumnWidth = MaximumPrintWidth - CellPadding.Length - infoColumnWidth;
 
             // When the address is narrower than its share, the spare width goes to the info column
@@ -612,7 +612,7 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Torbenor.DeliveryNote
         {
             var printLines = _cpclPrintLinesHelper.GeneratePrintLines(groupHeaderText, MaximumPrintWidth, CpclPrintLineAlignment.Left);
 
-            strBuilder.Append(_cpclCommandHelper.SetBold(2));
+            strBuilder.Append(_cpclCommandHelper.SetBold(DeliveryNoteCpclConstants.BoldTextWeight));
             AppendPrintLines(strBuilder, printLines);
             strBuilder.Append(_cpclCommandHelper.SetBold(0));
         }
@@ -671,7 +671,7 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Torbenor.DeliveryNote
             // The group total is printed in bold, and bold is then turned off.
             if (showPricingInfo)
             {
-                strBuilder.Append(_cpclCommandHelper.SetBold(2));
+                strBuilder.Append(_cpclCommandHelper.SetBold(DeliveryNoteCpclConstants.BoldTextWeight));
 
                 var groupTotalRowValues = new List<string>
                 {
@@ -730,7 +730,7 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Torbenor.DeliveryNote
         {
             if (isBold)
             {
-                strBuilder.Append(_cpclCommandHelper.SetBold(2));
+                strBuilder.Append(_cpclCommandHelper.SetBold(DeliveryNoteCpclConstants.BoldTextWeight));
             }
 
             PrintRow(strBuilder, values, columnConfigs);
@@ -759,7 +759,7 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Torbenor.DeliveryNote
             var displayTaxPercentageColumn = taxStringsArray.Any();
 
             var taxColumnWidth = taxStringsArray.Any()
-                ? _cpclTableHelper.CalculateColumnWidth(taxStringsArray, DeliveryNoteStrings.Tax.Length, 12)
+                ? _cpclTableHelper.CalculateColumnWidth(taxStringsArray, DeliveryNoteStrings.Tax.Length, DeliveryNoteCpclConstants.MaxTaxPercentageColumnWidth)
                 : 0;
 
             var columnConfigs = CreatePaymentSectionColumnConfigs(taxColumnWidth);
@@ -789,7 +789,7 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Torbenor.DeliveryNote
         {
             var printLines = _cpclPrintLinesHelper.GeneratePrintLines(title, MaximumPrintWidth, CpclPrintLineAlignment.Left);
 
-            strBuilder.Append(_cpclCommandHelper.SetBold(2));
+            strBuilder.Append(_cpclCommandHelper.SetBold(DeliveryNoteCpclConstants.BoldTextWeight));
             AppendPrintLines(strBuilder, printLines);
             strBuilder.Append(_cpclCommandHelper.SetBold(0));
         }
@@ -874,7 +874,7 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Torbenor.DeliveryNote
                 string.Empty
             };
 
-            PrintRow(strBuilder, values.ToArray(), columnConfigs);
+            PrintRow(strBuilder, values, columnConfigs);
         }
 
         private void PrintDeliveryTotal(StringBuilder strBuilder, DeliveryNoteModel model, CpclColumnConfig[] columnConfigs, bool displayTaxPercentageColumn)
@@ -995,7 +995,7 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Torbenor.DeliveryNote
             var combinedLineItems = model.GetCombinedLineItems().ToArray();
 
             var materialNumbers = combinedLineItems.Select(x => x.MaterialNumberDisplayStr).ToArray();
-            var materialNumberColWidth = _cpclTableHelper.CalculateColumnWidth(materialNumbers, DeliveryNoteStrings.MaterialNum.Length, 16);
+            var materialNumberColWidth = _cpclTableHelper.CalculateColumnWidth(materialNumbers, DeliveryNoteStrings.MaterialNum.Length, DeliveryNoteCpclConstants.MaxMaterialNumberColumnWidth);
 
             // Four paddings are reserved even though the first row has only two columns, so the
             // description column is narrower by that much.
@@ -1021,14 +1021,14 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Torbenor.DeliveryNote
 
             // customer material column
             var customerMaterialNums = combinedLineItems.Select(x => x.CustomerMaterialNumberDisplayStr).ToArray();
-            var customerMaterialNumColWidth = _cpclTableHelper.CalculateColumnWidth(customerMaterialNums.ToArray(), DeliveryNoteStrings.CustomerMaterialNumber.Length, 16);
+            var customerMaterialNumColWidth = _cpclTableHelper.CalculateColumnWidth(customerMaterialNums, DeliveryNoteStrings.CustomerMaterialNumber.Length, DeliveryNoteCpclConstants.MaxCustomerMaterialNumberColumnWidth);
 
             // qty columns
             var plannedQtyVals = combinedLineItems.Select(x => x.PlannedQty.ToString()).ToArray();
-            var plannedQtyColWidth = _cpclTableHelper.CalculateColumnWidth(plannedQtyVals, DeliveryNoteStrings.PlannedQty.Length, 12);
+            var plannedQtyColWidth = _cpclTableHelper.CalculateColumnWidth(plannedQtyVals, DeliveryNoteStrings.PlannedQty.Length, DeliveryNoteCpclConstants.MaxPlannedQtyColumnWidth);
 
             var actualQtyVals = combinedLineItems.Select(x => x.ActualQty.ToString()).ToArray();
-            var actualQtyColWidth = _cpclTableHelper.CalculateColumnWidth(actualQtyVals, DeliveryNoteStrings.DeliveredQty.Length, 12);
+            var actualQtyColWidth = _cpclTableHelper.CalculateColumnWidth(actualQtyVals, DeliveryNoteStrings.DeliveredQty.Length, DeliveryNoteCpclConstants.MaxActualQtyColumnWidth);
 
             var columnWidths = new List<int>
             {
@@ -1106,13 +1106,13 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Torbenor.DeliveryNote
             foreach (var lineItem in lineItems)
             {
                 // The Trim calls mean that a null Description or material string throws here.
-                var values1 = new List<string>
+                var firstRowValues = new List<string>
                 {
                     lineItem.MaterialNumberDisplayStr.Trim(),
                     lineItem.Description.Trim()
                 };
 
-                var values2 = new List<string>
+                var secondRowValues = new List<string>
                 {
                     lineItem.CustomerMaterialNumberDisplayStr.Trim(),
                     lineItem.PlannedQty.ToString(),
@@ -1123,21 +1123,21 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Torbenor.DeliveryNote
                 {
                     if (lineItemRowsColumnConfigs.DisplayUnitPriceColumn)
                     {
-                        values2.Add(lineItem.UnitPriceStr);
+                        secondRowValues.Add(lineItem.UnitPriceStr);
                     }
 
-                    values2.Add(lineItem.PriceStr.Trim());
+                    secondRowValues.Add(lineItem.PriceStr.Trim());
 
                     if (lineItemRowsColumnConfigs.DisplayTaxPercentageColumn)
                     {
-                        values2.Add(lineItem.TaxPercentageStr);
+                        secondRowValues.Add(lineItem.TaxPercentageStr);
                     }
                 }
 
                 // Each line item takes two rows, laid out with the same column sets as the two
                 // header rows.
-                PrintRow(strBuilder, values1.ToArray(), lineItemRowsColumnConfigs.FirstRowLineItemsColumnConfigs);
-                PrintRow(strBuilder, values2.ToArray(), lineItemRowsColumnConfigs.SecondRowLineItemsColumnConfigs);
+                PrintRow(strBuilder, firstRowValues.ToArray(), lineItemRowsColumnConfigs.FirstRowLineItemsColumnConfigs);
+                PrintRow(strBuilder, secondRowValues.ToArray(), lineItemRowsColumnConfigs.SecondRowLineItemsColumnConfigs);
             }
         }
 
@@ -1157,12 +1157,12 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Torbenor.DeliveryNote
         private void AppendPrintLines(StringBuilder strBuilder, string[] printLines)
         {
             // Each line gets the 3-space left margin and its own CPCL newline command.
-            var leftMarginStrNull = string.Empty.PadLeft(LeftMarginSize);
+            var leftMargin = string.Empty.PadLeft(LeftMarginSize);
             var newline = _cpclCommandHelper.Newline(1);
 
             foreach (var printLine in printLines)
             {
-                strBuilder.Append(leftMarginStrNull + printLine + newline);
+                strBuilder.Append(leftMargin + printLine + newline);
             }
         }
     }

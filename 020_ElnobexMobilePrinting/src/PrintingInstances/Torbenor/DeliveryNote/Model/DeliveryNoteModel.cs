@@ -139,14 +139,14 @@ namespace Elnobex.Mobile.Printing.PrintingInstances.Torbenor.DeliveryNote.Model
         {
             get
             {
-                var combinedTaxPercentages = new List<string>();
+                var combinedPrices = new List<string>();
 
-                CombinePriceValuesFromLineItems(combinedTaxPercentages);
-                CombinePriceValuesFromLineItemsGroups(combinedTaxPercentages);
-                CombinePriceValuesFromTaxOverview(combinedTaxPercentages);
-                CombinePriceValuesFromPaymentHeaders(combinedTaxPercentages);
+                CombinePriceValuesFromLineItems(combinedPrices);
+                CombinePriceValuesFromLineItemsGroups(combinedPrices);
+                CombinePriceValuesFromTaxOverview(combinedPrices);
+                CombinePriceValuesFromPaymentHeaders(combinedPrices);
 
-                return combinedTaxPercentages;
+                return combinedPrices;
             }
         }
 
