@@ -656,8 +656,8 @@ namespace Elnobex.SmartFlow
         {
             // PopWorkflow already switches to the parent when one is stacked. The app leaves the
             // flow only when the stack was empty and the finished workflow has no current step.
-            var stack = this.PopWorkflow();
-            if (CurrentWorkflow.CurrentStep == null && !stack)
+            var popped = this.PopWorkflow();
+            if (CurrentWorkflow.CurrentStep == null && !popped)
             {
                 // Cleared before SaveState, so the saved state holds no workflow.
                 this.CurrentWorkflow = null;
@@ -668,8 +668,8 @@ namespace Elnobex.SmartFlow
 
         private void CompleteWorkflowIfRequired()
         {
-            var stack = this.PopWorkflow();
-            if (CurrentWorkflow.CurrentStep == null && !stack)
+            var popped = this.PopWorkflow();
+            if (CurrentWorkflow.CurrentStep == null && !popped)
             {
                 // A finished journey returns to the journey start. Any other finished workflow
                 // completes the logon.

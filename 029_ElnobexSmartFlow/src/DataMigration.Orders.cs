@@ -27,7 +27,7 @@ namespace Elnobex.SmartFlow
                 if (order == null)
                     continue;
 
-                var order1 = new Order()
+                var migratedOrder = new Order()
                 {
                     Number = order.Number,
                     CustomerName = order.CustomerName,
@@ -52,7 +52,7 @@ namespace Elnobex.SmartFlow
                     StatusId = order.StatusId != null ? (int)order.StatusId : 0,
                     Tasks = MigrateTaskResult(order.Tasks)
                 };
-                couchbaseDataService.Save(order1);
+                couchbaseDataService.Save(migratedOrder);
 
             }
 

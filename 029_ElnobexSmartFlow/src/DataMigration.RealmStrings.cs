@@ -30,14 +30,14 @@ namespace Elnobex.SmartFlow
             if (newAll == null)
                 return;
 
-            int i = oldAll.Count();
-            for (var p = 0; p < i; p++)
+            int count = oldAll.Count();
+            for (var i = 0; i < count; i++)
             {
-                var oldItem = oldAll.ElementAt(p);
+                var oldItem = oldAll.ElementAt(i);
                 // Old and new objects are paired by position, so this assumes both collections
                 // list the same objects in the same order and the new one has at least as many
                 // entries.
-                var newItem = newAll.ElementAt(p);
+                var newItem = newAll.ElementAt(i);
 
                 var oldGroups = oldItem.Groups.GetEnumerator();
                 while (oldGroups.MoveNext())
@@ -66,11 +66,11 @@ namespace Elnobex.SmartFlow
             if (newAll == null)
                 return;
 
-            int i = oldAll.Count();
-            for (var p = 0; p < i; p++)
+            int count = oldAll.Count();
+            for (var i = 0; i < count; i++)
             {
-                var oldItem = oldAll.ElementAt(p);
-                var newItem = newAll.ElementAt(p);
+                var oldItem = oldAll.ElementAt(i);
+                var newItem = newAll.ElementAt(i);
 
                 var oldCapabilities = oldItem.Capabilities.GetEnumerator();
                 while (oldCapabilities.MoveNext())

@@ -44,10 +44,10 @@ namespace Elnobex.SmartFlow
             #region Initialise
 
             // Get the count
-            var hostSystemsEnumerator = hostSystems.Count();
+            var hostSystemCount = hostSystems.Count();
             // ElementAt is called on each pass, so hosts are fetched by index rather than
             // enumerated once.
-            for (var i = 0; i < hostSystemsEnumerator; i++)
+            for (var i = 0; i < hostSystemCount; i++)
             {
                 // Find the Records
                 var hostSystem = hostSystems.ElementAt(i);
@@ -116,9 +116,9 @@ namespace Elnobex.SmartFlow
                 return;
 
             // Get the count
-            var activityDefinitionsEnumerator = oldActivityDefinitions.Count();
+            var activityDefinitionCount = oldActivityDefinitions.Count();
             // The loop count comes from the old records only.
-            for (var i = 0; i < activityDefinitionsEnumerator; i++)
+            for (var i = 0; i < activityDefinitionCount; i++)
             {
                 // Find the Records
                 var oldActivityDefinition = oldActivityDefinitions.ElementAt(i);

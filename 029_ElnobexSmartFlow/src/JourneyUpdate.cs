@@ -152,10 +152,10 @@ namespace Elnobex.SmartFlow
             var journey = _app.TmcUserSession.JourneyFlowData.Journey;
             // The update is asked for using the ids of the office message together with the
             // journey now running on the device.
-            var mess = await _tmcClient.GetJourneyUpdate(_rwsJourneyUpdate.journeyID.ToString(), _rwsJourneyUpdate.updateID.ToString(), journey.JourneyId.ToString());
+            var rwsJourney = await _tmcClient.GetJourneyUpdate(_rwsJourneyUpdate.journeyID.ToString(), _rwsJourneyUpdate.updateID.ToString(), journey.JourneyId.ToString());
 
-            if(!(mess is null))
-                return _tmcObjectToDataConverter.ConvertJourney(mess);
+            if(!(rwsJourney is null))
+                return _tmcObjectToDataConverter.ConvertJourney(rwsJourney);
 
             return null;
         }
@@ -231,11 +231,11 @@ namespace Elnobex.SmartFlow
 
         private static void CheckIfDeletingSiteWhichIsToBeVisitedNext(JourneyUpdateResult journeyUpdateResult, SiteVisit siteToUpdate, SiteVisit currentSiteVisit)
         {
-            const int journeyDropIdZeroResult = 0;
+            const int journeyDropIdNotValid = 0;
 
             // The flag is only set when the deleted stop is the current one and the driver has not
             // yet arrived there.
-            if (currentSiteVisit is { JourneyDropId: not journeyDropIdZeroResult } &&
+            if (currentSiteVisit is { JourneyDropId: not journeyDropIdNotValid } &&
             currentSiteVisit.JourneyDropId == siteToUpdate.JourneyDropId && !currentSiteVisit.HasArrived)
             {
                 journeyUpdateResult.HasDeletedCurrentSiteVisit = true;
@@ -244,9 +244,9 @@ namespace Elnobex.SmartFlow
 
         private static void CheckIfUpdatingSiteWhichIsToBeVisitedNext(SiteVisit updatedSiteVisit, JourneyUpdateResult journeyUpdateResult, SiteVisit siteToUpdate, SiteVisit currentSiteVisit)
         {
-            const int journeyDropIdZeroResult = 0;
+            const int journeyDropIdNotValid = 0;
 
-            if (currentSiteVisit is { JourneyDropId: not journeyDropIdZeroResult } &&
+            if (currentSiteVisit is { JourneyDropId: not journeyDropIdNotValid } &&
             currentSiteVisit.JourneyDropId == siteToUpdate.JourneyDropId && !currentSiteVisit.HasArrived)
             {
                 // The current stop makes the update critical when its critical details changed; a
@@ -264,10 +264,10 @@ namespace Elnobex.SmartFlow
             SiteVisitUpdate validUpdate, Journey currentJourney, SiteVisit lastDepartedSiteVisit, 
             SiteVisit currentSiteVisit)
         {
-            const int journeyDropIdValidResult = 0;
+            const int journeyDropIdNotValid = 0;
 
             // If we have just returned to depot, because of an update, we should allow new stops to be added to the journey as a new current made up journey.
-            if (currentSiteVisit is { JourneyDropId: not journeyDropIdValidResult } && currentSiteVisit.Site.IsDepot &&
+            if (currentSiteVisit is { JourneyDropId: not journeyDropIdNotValid } && currentSiteVisit.Site.IsDepot &&
             currentSiteVisit == currentJourney.SiteVisits.Last())
             {
                 // With no departed stop there is nothing to compare against, so any new stop is
@@ -308,13 +308,13 @@ namespace Elnobex.SmartFlow
             var workflows = new List<Mobile.Workflow.Workflow> {_app.CurrentWorkflow};
             workflows.AddRange(_app.WorkflowStack);
 
-            var jouneyLogic = IoC.ServiceLocator.Resolve<JourneyLogic>();
+            var journeyLogic = IoC.ServiceLocator.Resolve<JourneyLogic>();
 
             foreach (var workflow in workflows)
             {
                 if (workflow is JourneyFlow journeyFlow)
                 {
-                    jouneyLogic.HandleJourneyUpdate(journeyUpdateResult, journeyFlow);
+                    journeyLogic.HandleJourneyUpdate(journeyUpdateResult, journeyFlow);
                 }
             }
         }

@@ -33,8 +33,8 @@ namespace Elnobex.SmartFlow
                 // the notification has no visible effect.
                 if (smartflowApp.TmcUserSession.JourneyFlowData.Journey != null)
                 {
-                    var poll = ServiceLocator.Resolve<WorkflowBuilder>().CreateJourneyInformationFlow();
-                    smartflowApp.PushWorkflow(poll, true);
+                    var journeyInformationFlow = ServiceLocator.Resolve<WorkflowBuilder>().CreateJourneyInformationFlow();
+                    smartflowApp.PushWorkflow(journeyInformationFlow, true);
                 }
             }
             catch (Exception ex)

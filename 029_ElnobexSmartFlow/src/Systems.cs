@@ -43,7 +43,7 @@ namespace Elnobex.SmartFlow
         public static TMCRWSRequestMeta.Core.RequestObjects.UserLogonDevice GetUserLogonDeviceFromSystem(HostSystem system)
         {
             var adminUtils = ServiceLocator.Resolve<IAdminUtils>();
-            var systemDetails = new TMCRWSRequestMeta.Core.RequestObjects.UserLogonDevice
+            return new TMCRWSRequestMeta.Core.RequestObjects.UserLogonDevice
             {
                 AppVersion = int.Parse(adminUtils.AppBuildNumber()),
                 ConfigVersion = system.ConfigurationVersion,
@@ -52,8 +52,6 @@ namespace Elnobex.SmartFlow
                 TaskDefinitionsVersion = system.TaskDefinitionsVersion,
                 VehicleProfilesVersion = system.VehicleProfilesVersion
             };
-
-            return systemDetails;
         }
 
         /// <summary>

@@ -23,14 +23,14 @@ namespace Elnobex.SmartFlow.BusinessLogic
         /// </summary>
         public async Task<bool> TriggerSendCalendarEntryStartAsync(EventTriggerArgs eventTriggerArgs)
         {
-            var step = (BarcodeEntryFlow)eventTriggerArgs.Workflow;
+            var flow = (BarcodeEntryFlow)eventTriggerArgs.Workflow;
             // Stored before any early return so the import trigger always has a start time, even
             // when no calendar entry start is sent.
-            step.StartDateTimeUtc = DateTime.UtcNow;
+            flow.StartDateTimeUtc = DateTime.UtcNow;
 
             // A missing task name or an unknown task is not a failure: the trigger still returns
             // true so the workflow carries on.
-            if (string.IsNullOrWhiteSpace(step.Data.CalendarEntryTaskName))
+            if (string.IsNullOrWhiteSpace(flow.Data.CalendarEntryTaskName))
             {
                 Logger.LogMessage(Mobile.Logging.LogLevel.Warning, "No task name passed so calendar entry start will not be sent.");
 
@@ -39,17 +39,17 @@ namespace Elnobex.SmartFlow.BusinessLogic
             }
 
             var taskHelper = IoC.ServiceLocator.Resolve<ITaskHelper>();
-            var taskDefinition = taskHelper.GetTaskFromName(step.Data.CalendarEntryTaskName);
+            var taskDefinition = taskHelper.GetTaskFromName(flow.Data.CalendarEntryTaskName);
             if (taskDefinition == null)
             {
-                Logger.LogMessage(Mobile.Logging.LogLevel.Warning, $"'{step.Data.CalendarEntryTaskName}' task definition does not exist.");
+                Logger.LogMessage(Mobile.Logging.LogLevel.Warning, $"'{flow.Data.CalendarEntryTaskName}' task definition does not exist.");
 
                 // Nothing to do.
                 return true;
             }
 
             var sender = new CalendarEntrySender();
-            await sender.SendCalendarEntryStart(taskDefinition.Id, taskDefinition.TimeClassification, taskDefinition.Name, step.StartDateTimeUtc);
+            await sender.SendCalendarEntryStart(taskDefinition.Id, taskDefinition.TimeClassification, taskDefinition.Name, flow.StartDateTimeUtc);
             
             return true;
         }
@@ -60,9 +60,9 @@ namespace Elnobex.SmartFlow.BusinessLogic
         /// </summary>
         public async Task<bool> TriggerSendCalendarEntryImportAsync(EventTriggerArgs eventTriggerArgs)
         {
-            var step = (BarcodeEntryFlow)eventTriggerArgs.Workflow;
+            var flow = (BarcodeEntryFlow)eventTriggerArgs.Workflow;
             
-            if (string.IsNullOrWhiteSpace(step.Data.CalendarEntryTaskName))
+            if (string.IsNullOrWhiteSpace(flow.Data.CalendarEntryTaskName))
             {
                 Logger.LogMessage(Mobile.Logging.LogLevel.Warning, "No task name passed so calendar entry import will not be sent.");
 
@@ -71,21 +71,21 @@ namespace Elnobex.SmartFlow.BusinessLogic
             }
 
             var taskHelper = IoC.ServiceLocator.Resolve<ITaskHelper>();
-            var taskDefinition = taskHelper.GetTaskFromName(step.Data.CalendarEntryTaskName);
+            var taskDefinition = taskHelper.GetTaskFromName(flow.Data.CalendarEntryTaskName);
             if (taskDefinition == null)
             {
-                Logger.LogMessage(Mobile.Logging.LogLevel.Warning, $"'{step.Data.CalendarEntryTaskName}' task definition does not exist.");
+                Logger.LogMessage(Mobile.Logging.LogLevel.Warning, $"'{flow.Data.CalendarEntryTaskName}' task definition does not exist.");
 
                 // Nothing to do.
                 return true;
             }
 
-            // Ties the result to the journey and drop the step belongs to.
+            // Ties the result to the journey and drop the flow belongs to.
             var taskResult = new TaskResult
             {
                 TaskId = taskDefinition.Id,
-                JourneyId = step.JourneyId,
-                JourneyDropId = step.JourneyDropId
+                JourneyId = flow.JourneyId,
+                JourneyDropId = flow.JourneyDropId
             };
 
             // Get the first activity to create a completed activity result that the import can pickup
@@ -104,8 +104,8 @@ namespace Elnobex.SmartFlow.BusinessLogic
 
             var sender = new CalendarEntrySender();
             // StartDateTimeUtc comes from the start trigger; if that trigger never ran on this
-            // step, the value sent here is whatever the step held before.
-            await sender.SendCalendarEntryImport(step.StartDateTimeUtc, DateTime.UtcNow, taskDefinition.TimeClassification, taskDefinition.Name, taskResult);
+            // flow, the value sent here is whatever the flow held before.
+            await sender.SendCalendarEntryImport(flow.StartDateTimeUtc, DateTime.UtcNow, taskDefinition.TimeClassification, taskDefinition.Name, taskResult);
 
             return true;
         }

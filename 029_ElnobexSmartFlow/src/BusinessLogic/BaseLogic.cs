@@ -151,9 +151,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
 
             // Replace removes every occurrence of the prefix, not only the leading one.
             var childFlowNamePreferenceKey = childFlowName.Replace(configSelector, "");
-            var preference = PreferencesWrapper.Get(childFlowNamePreferenceKey, string.Empty, systemId);
-
-            return preference;
+            return PreferencesWrapper.Get(childFlowNamePreferenceKey, string.Empty, systemId);
         }
         
         /// <summary>

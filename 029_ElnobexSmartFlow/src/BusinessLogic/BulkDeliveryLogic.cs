@@ -82,7 +82,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
 
             var calendarEntryTaskActivity = calendarEntryTask?.Activities?.FirstOrDefault();
 
-            char timeClassification = calendarEntryTask?.TimeClassification ?? 'W';
+            char timeClassification = calendarEntryTask?.TimeClassification ?? Helpers.TaskHelper.DefaultTimeClassification;
 
             // With no matching task the import is still sent, with a null result and the default
             // 'W' classification, so the timing is recorded without a task link.
@@ -338,10 +338,8 @@ namespace Elnobex.SmartFlow.BusinessLogic
         /// </summary>
         private async Task<bool> SendDischargeCalendarEntryImport(BulkDeliverySiteFlow siteFlow, string calendarEntryText, bool passed)
         {
-            var calendarEntryName = calendarEntryText;
-
-            var calendarEntryTask = _taskHelper.GetTaskFromName(calendarEntryName);
-            var timeClassification = calendarEntryTask?.TimeClassification ?? 'W';
+            var calendarEntryTask = _taskHelper.GetTaskFromName(calendarEntryText);
+            var timeClassification = calendarEntryTask?.TimeClassification ?? Helpers.TaskHelper.DefaultTimeClassification;
 
             var calendarEntryTaskActivity = _taskHelper.GetFirstActivityFromTask(calendarEntryTask);
 
@@ -456,11 +454,9 @@ namespace Elnobex.SmartFlow.BusinessLogic
 
         private async Task<bool> SendCalendarEntryImportForSurvey(BulkDeliverySiteFlow siteFlow)
         {
-            string taskName = SurveyTaskName;
+            var calendarEntryTask = _taskHelper.GetTaskFromName(SurveyTaskName);
 
-            var calendarEntryTask = _taskHelper.GetTaskFromName(taskName);
-
-            char timeClassification = calendarEntryTask?.TimeClassification ?? 'W';
+            char timeClassification = calendarEntryTask?.TimeClassification ?? Helpers.TaskHelper.DefaultTimeClassification;
 
             // This guards against a null or empty activity list before indexing.
             var calendarEntryTaskActivity = calendarEntryTask?.Activities?.Count > 0 ? calendarEntryTask.Activities[0] : null;
@@ -488,7 +484,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
             // The survey import is sent even when the task is unknown, with a null result and 'W',
             // and the method reports success whatever the sender returns.
             await calendarEntrySender.SendCalendarEntryImport(siteFlow.SurveyStartTime, DateTime.UtcNow, timeClassification,
-                                                              taskName, taskResult);
+                                                              SurveyTaskName, taskResult);
             return true;
         }
 

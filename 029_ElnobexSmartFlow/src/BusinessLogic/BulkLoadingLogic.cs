@@ -569,7 +569,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
                 var task = _taskHelper.GetTaskFromName(taskName);
                 var activity = task?.Activities?.FirstOrDefault();
 
-                var timeClassification = task?.TimeClassification ?? 'W';
+                var timeClassification = task?.TimeClassification ?? TaskHelper.DefaultTimeClassification;
 
                 TaskResult taskResult = null;
 

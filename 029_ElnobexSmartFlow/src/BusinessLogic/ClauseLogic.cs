@@ -154,7 +154,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
 
         public bool EvaluationCheckIfImageCaptureRequired()
         {
-            // Any value other than False, not just True, counts as requiring photos.
+            // Any value other than No, not just Yes, counts as requiring photos.
             return App.TmcUserSession.JourneyFlowData.ClauseCodeResult.ImageCaptureRequired != Requirement.No;
         }
 

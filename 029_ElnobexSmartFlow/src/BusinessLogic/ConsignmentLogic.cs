@@ -394,7 +394,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
 
         public async Task<bool> TriggerStartOverageClauseConsignmentDetailFlowAsync(EventTriggerArgs eventTriggerArgs)
         {
-            var riverRoute = (string)eventTriggerArgs.EventData;
+            var nextStepId = (string)eventTriggerArgs.EventData;
 
             var clauseGroupCategory = JourneyFlowData.CurrentDetail.Category;
 
@@ -414,7 +414,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
                 Group2Title = Strings.Reason
             };
 
-            await StartClauseFlow(OverageFlow, clauseCodeConfig, riverRoute);
+            await StartClauseFlow(OverageFlow, clauseCodeConfig, nextStepId);
             return true;
         }
 
@@ -720,7 +720,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
 
         public async Task<bool> TriggerStartClauseConsignmentDetailFlowAsync(EventTriggerArgs eventTriggerArgs)
         {
-            var riverRoute = (string)eventTriggerArgs.EventData;
+            var nextStepId = (string)eventTriggerArgs.EventData;
 
             var clauseGroupCategory = JourneyFlowData.CurrentDetail.Category;
 
@@ -740,7 +740,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
                 Group2Title = Strings.Reason
             };
 
-            await StartClauseFlow(ClauseFlow, clauseCodeConfig, riverRoute);
+            await StartClauseFlow(ClauseFlow, clauseCodeConfig, nextStepId);
             return true;
         }
 

@@ -195,7 +195,6 @@ namespace Elnobex.SmartFlow.BusinessLogic
         {
             ActivateJourneySender sender = new ActivateJourneySender();
 
-            bool success;
             bool retry;
 
             // Each failure shows an alert with a Retry button. The loop repeats until the send
@@ -207,8 +206,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
                 try
                 {
                     await sender.SendActivateJourney(JourneyFlowData.Journey);
-                    success = true;
-                    return success;
+                    return true;
                 }
                 catch(UnsuccessfulResponseException ex)
                 {
@@ -244,9 +242,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
                 retry = await AlertService.DisplayAlert(string.Empty, alertMessage, Strings.Retry, Strings.OK);
             } while (retry);
 
-            success = false;
-
-            return success;
+            return false;
         }
 
         public void SetNextSiteVisit()
@@ -455,9 +451,9 @@ namespace Elnobex.SmartFlow.BusinessLogic
         public async Task<bool> TriggerOnStartingJourneyAcceptanceAsync(WorkflowArgs workflowArgs)
         {
             var systemId = HostSystemProvider.ActiveSystemId;
-            var logonType = PreferencesWrapper.Get("Workflow.Logon.Type", "driverpin", systemId);
+            var logonType = PreferencesWrapper.Get("Workflow.Logon.Type", LogonType.DriverPin, systemId);
             // DriverCard check every step of journey acceptance 
-            if (logonType.ToLowerInvariant().Equals("drivercard".ToLowerInvariant())
+            if (logonType.ToLowerInvariant().Equals(LogonType.DriverCard)
                 && App.TmcUserSession.LoggedOnViaDriverCard)
             {
                 // If the card is already missing at the start of acceptance, the journey is reset

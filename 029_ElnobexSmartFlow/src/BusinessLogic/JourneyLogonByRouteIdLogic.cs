@@ -41,9 +41,9 @@ namespace Elnobex.SmartFlow.BusinessLogic
         /// logs on with it as a PIN, then logs onto the journey. Returns true only when the journey
         /// logon succeeds. Every failure shows an alert and returns false rather than throwing.
         /// </summary>
-        public async Task<bool> TriggerJourneyLogonByRouteIdAsync(EventTriggerArgs eventTiggerArgs)
+        public async Task<bool> TriggerJourneyLogonByRouteIdAsync(EventTriggerArgs eventTriggerArgs)
         {
-            var workflow = (JourneyLogonByRouteIdFlow)eventTiggerArgs.Workflow;
+            var workflow = (JourneyLogonByRouteIdFlow)eventTriggerArgs.Workflow;
             Logger.LogMessage(LogLevel.Info, "JourneyLogonByRouteIdLogic.TriggerJourneyLogonByRouteIdAsync");
             var eventId = Logger.StartTimedEvent();
 

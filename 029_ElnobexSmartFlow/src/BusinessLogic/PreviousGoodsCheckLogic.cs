@@ -69,7 +69,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
             var previousGoodsTask = taskHelper.GetTaskFromName(taskName);
             // With no "Previous Goods" task, the import is still sent, with classification 'W' and
             // a null task result.
-            var timeClassification = previousGoodsTask?.TimeClassification ?? 'W';
+            var timeClassification = previousGoodsTask?.TimeClassification ?? TaskHelper.DefaultTimeClassification;
             var activityDefinition = taskHelper.GetFirstActivityFromTask(previousGoodsTask);
             TaskResult taskResult = null;
 
@@ -182,7 +182,7 @@ namespace Elnobex.SmartFlow.BusinessLogic
             // With neither task present, the import goes out with an empty name, classification
             // 'W' and no task result.
             var taskName = supervisorTask?.Name ?? "";
-            var timeClassification = supervisorTask?.TimeClassification ?? 'W';
+            var timeClassification = supervisorTask?.TimeClassification ?? TaskHelper.DefaultTimeClassification;
             var activityDefinition = _taskHelper.GetFirstActivityFromTask(supervisorTask);
             TaskResult taskResult = null;
             

@@ -61,14 +61,14 @@ namespace Elnobex.SmartFlow.BusinessLogic
         {
             // The flag is true while a required vehicle profile has not been set, which means a
             // warning is needed.
-            var hasSatNavApp = _navigationService.IsVehicleProfilesSupported && !skipVehicleProfileSetup;
+            var vehicleProfileWarningRequired = _navigationService.IsVehicleProfilesSupported && !skipVehicleProfileSetup;
             
-            if (hasSatNavApp)
+            if (vehicleProfileWarningRequired)
             {
-                hasSatNavApp = !await SetVehicleProfileAsync();
+                vehicleProfileWarningRequired = !await SetVehicleProfileAsync();
             }
 
-            if (hasSatNavApp)
+            if (vehicleProfileWarningRequired)
             {
                 // A failed profile setup hands the flow to the "VehicleProfileWarning" step
                 // instead of navigating; false tells the caller navigation did not start.

@@ -157,8 +157,8 @@ namespace Elnobex.SmartFlow.BusinessLogic
 
         public Task<bool> TriggerSiteClauseAsync(EventTriggerArgs eventTriggerArgs)
         {
-            var workflowArgs = eventTriggerArgs.Workflow;
-            var siteFlow = (SiteFlow)workflowArgs;
+            var workflow = eventTriggerArgs.Workflow;
+            var siteFlow = (SiteFlow)workflow;
 
             // The send runs synchronously and is not awaited, so the trigger reports true as soon
             // as it returns.
@@ -243,11 +243,11 @@ namespace Elnobex.SmartFlow.BusinessLogic
 
         public Task<bool> TriggerConfirmSiteVisitImagesAsync(EventTriggerArgs eventTriggerArgs)
         {
-            var workflowArgs = eventTriggerArgs.Workflow;
+            var workflow = eventTriggerArgs.Workflow;
 
             // When the step's data source is not a list of strings, the visit's existing image
             // paths are kept and the workflow still continues.
-            if (workflowArgs.CurrentStep.DataSource is not List<string> selectedImages)
+            if (workflow.CurrentStep.DataSource is not List<string> selectedImages)
             {
                 return Task.FromResult(true);
             }
@@ -299,8 +299,8 @@ namespace Elnobex.SmartFlow.BusinessLogic
         /// </summary>
         private SignatureCapture? GetSiteVisitDepartureCaptureSignatureConfiguration()
         {
-            var activeSystem = HostSystemProvider.ActiveSystemId;
-            var configValue = PreferencesWrapper.Get<string>("SiteVisit.Departure.CaptureSignature", null, activeSystem);
+            var activeSystemId = HostSystemProvider.ActiveSystemId;
+            var configValue = PreferencesWrapper.Get<string>("SiteVisit.Departure.CaptureSignature", null, activeSystemId);
             if (!string.IsNullOrWhiteSpace(configValue))
             {
                 if (Enum.TryParse(configValue, out SignatureCapture result))

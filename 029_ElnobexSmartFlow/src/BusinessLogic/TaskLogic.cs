@@ -168,7 +168,6 @@ namespace Elnobex.SmartFlow.BusinessLogic
 
         public Task<bool> TriggerNotApplicableActivityAsync(EventTriggerArgs eventTriggerArgs)
         {
-            var activity = (ActivityDefinition)eventTriggerArgs.Workflow.CurrentStep.StepData;
             GetActivityResult(eventTriggerArgs).ActivityCompletion = ActivityCompletion.NotApplicable;
             return Task.FromResult(true);
         }

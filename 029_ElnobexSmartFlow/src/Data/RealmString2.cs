@@ -11,7 +11,7 @@ namespace Elnobex.SmartFlow.Data
     [Preserve(AllMembers = true)]
     public class RealmString2 : RealmObject, IReflectableType
     {
-        private string dam;
+        private string _value;
 
         [Preserve]
         [WovenProperty]
@@ -19,17 +19,17 @@ namespace Elnobex.SmartFlow.Data
         {
             get
             {
-                // While managed, the value is read from and written to the realm, and dam is
+                // While managed, the value is read from and written to the realm, and _value is
                 // ignored.
                 if (this.IsManaged) return this.GetStringValue("Value");
-                return this.dam;
+                return this._value;
             }
             set
             {
                 if (!this.IsManaged)
                 {
                     // When unmanaged, PropertyChanged is raised here by hand.
-                    this.dam = value;
+                    this._value = value;
                     this.RaisePropertyChanged("Value");
                 }
                 else
@@ -65,9 +65,9 @@ namespace Elnobex.SmartFlow.Data
             public void CopyToRealm(RealmObject instance, bool update, bool skipDefaults)
             {
                 var typedInstance = (RealmString2)instance;
-                if (!skipDefaults || typedInstance.dam != null)
+                if (!skipDefaults || typedInstance._value != null)
                 {
-                    typedInstance.Value = typedInstance.dam;
+                    typedInstance.Value = typedInstance._value;
                 }
 
             }

@@ -87,7 +87,7 @@ namespace Elnobex.SmartFlow.Helpers
         {
             var stackLayout = new StackLayoutDefinition
             {
-                ViewName = $"StackLayout{1}",
+                ViewName = "StackLayout1",
                 ViewDefinitions = new System.Collections.Generic.List<ViewDefinition>()
             };
 
@@ -120,7 +120,7 @@ namespace Elnobex.SmartFlow.Helpers
             {
                 Text = Strings.Fail,
                 CommandBindingPath = nameof(ImageCaptureViewModel.CompleteStepWithResultCommand),
-                CommandParameter = "FailActivity",
+                CommandParameter = TaskLogic.FailActivity,
                 StyleClass = "WarningButton"
             });
 
@@ -128,29 +128,29 @@ namespace Elnobex.SmartFlow.Helpers
             {
                 Text = Strings.Pass,
                 CommandBindingPath = nameof(ImageCaptureViewModel.CompleteStepWithResultCommand),
-                CommandParameter = "PassActivity",
+                CommandParameter = TaskLogic.PassActivity,
                 StyleClass = "PositiveButton"
             });
 
-            activityStep.Results.Add("FailActivity", new ChangeStepStepResult(nextStepId));
-            activityStep.Results.Add("PassActivity", new ChangeStepStepResult(nextStepId));
+            activityStep.Results.Add(TaskLogic.FailActivity, new ChangeStepStepResult(nextStepId));
+            activityStep.Results.Add(TaskLogic.PassActivity, new ChangeStepStepResult(nextStepId));
 
             // The image trigger is added before the completion trigger, so the image is handled
             // before the activity is marked complete.
             if (activity.EntryMethod == EntryMethod.ImageCapture)
             {
-                AddImageCaptureTrigger(activityStep.Results["FailActivity"]);
-                AddImageCaptureTrigger(activityStep.Results["PassActivity"]);
+                AddImageCaptureTrigger(activityStep.Results[TaskLogic.FailActivity]);
+                AddImageCaptureTrigger(activityStep.Results[TaskLogic.PassActivity]);
             }
 
-            AddActivityCompleteTrigger(activityStep.Results["FailActivity"]);
-            AddActivityCompleteTrigger(activityStep.Results["PassActivity"]);
+            AddActivityCompleteTrigger(activityStep.Results[TaskLogic.FailActivity]);
+            AddActivityCompleteTrigger(activityStep.Results[TaskLogic.PassActivity]);
 
             // These triggers carry a ChangeStepStepResult as event data; the N/A trigger below
             // carries none.
-            AddTaskLogicTrigger(activityStep.Results["FailActivity"], nameof(TaskLogic.TriggerFailActivityAsync),
+            AddTaskLogicTrigger(activityStep.Results[TaskLogic.FailActivity], nameof(TaskLogic.TriggerFailActivityAsync),
                 new ChangeStepStepResult(nextStepId));
-            AddTaskLogicTrigger(activityStep.Results["PassActivity"], nameof(TaskLogic.TriggerPassActivityAsync),
+            AddTaskLogicTrigger(activityStep.Results[TaskLogic.PassActivity], nameof(TaskLogic.TriggerPassActivityAsync),
                 new ChangeStepStepResult(nextStepId));
 
             if (activity.FailOrPass.AllowNa)
@@ -159,19 +159,19 @@ namespace Elnobex.SmartFlow.Helpers
                 {
                     Text = Strings.NA,
                     CommandBindingPath = nameof(ImageCaptureViewModel.CompleteStepWithResultCommand),
-                    CommandParameter = "NotApplicableActivity",
+                    CommandParameter = TaskLogic.NotApplicableActivity,
                     StyleClass = "FlatButton"
                 });
 
-                activityStep.Results.Add("NotApplicableActivity", new ChangeStepStepResult(nextStepId));
+                activityStep.Results.Add(TaskLogic.NotApplicableActivity, new ChangeStepStepResult(nextStepId));
 
                 if (activity.EntryMethod == EntryMethod.ImageCapture)
                 {
-                    AddImageCaptureTrigger(activityStep.Results["NotApplicableActivity"]);
+                    AddImageCaptureTrigger(activityStep.Results[TaskLogic.NotApplicableActivity]);
                 }
 
-                AddActivityCompleteTrigger(activityStep.Results["NotApplicableActivity"]);
-                AddTaskLogicTrigger(activityStep.Results["NotApplicableActivity"],
+                AddActivityCompleteTrigger(activityStep.Results[TaskLogic.NotApplicableActivity]);
+                AddTaskLogicTrigger(activityStep.Results[TaskLogic.NotApplicableActivity],
                     nameof(TaskLogic.TriggerNotApplicableActivityAsync));
             }
         }

@@ -55,7 +55,7 @@ namespace Elnobex.SmartFlow.Helpers
 
             // For driver-card logon, an unconfigured vehicle is sent to vehicle configuration
             // first. The navigator setting is not read in that case.
-            if (logonType.ToLowerInvariant() == "drivercard")
+            if (logonType.ToLowerInvariant() == LogonType.DriverCard)
             {
                 if (!TmcLoginLogic.IsVehicleConfigured(App))
                 {
@@ -132,7 +132,7 @@ namespace Elnobex.SmartFlow.Helpers
         
         private void ConfigureVehicle(string activeSystemId)
         {
-            var flowName = LogonType.GetLogonFlow("drivercard");
+            var flowName = LogonType.GetLogonFlow(LogonType.DriverCard);
             
             var workflow = WorkflowReader
                 .ReadWorkflow(flowName, activeSystemId, Assembly.GetAssembly(GetType()),
@@ -146,16 +146,16 @@ namespace Elnobex.SmartFlow.Helpers
         }
         
         /// <summary>
-        /// The path argument is the system id passed to ReadWorkflow.
+        /// The systemId argument is the system id passed to ReadWorkflow.
         /// </summary>
-        private void StartClickAndCollect(string path)
+        private void StartClickAndCollect(string systemId)
         {
             var showLoadingSpinner = true;
             
             var flowName = LogonType.GetLogonFlow(ClickAndCollect);
             
             var workflow = WorkflowReader
-                .ReadWorkflow(flowName, path, Assembly.GetAssembly(GetType()), WorkflowHelper.DefaultWorkflowDeserializerSettings);
+                .ReadWorkflow(flowName, systemId, Assembly.GetAssembly(GetType()), WorkflowHelper.DefaultWorkflowDeserializerSettings);
 
             // A logged-in user skips straight to Orders without a spinner. Notifications start
             // only after the workflow is set, and only when logged in.

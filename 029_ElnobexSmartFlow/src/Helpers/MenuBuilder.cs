@@ -397,7 +397,7 @@ namespace Elnobex.SmartFlow.Helpers
             BuildCancelClickAndCollectWorkFlowMenuItem(pageMenu, "TriggerCancelOrderAsync");
         }
 
-        private void BuildCancelClickAndCollectWorkFlowMenuItem(PageMenu pageMenu, string eventTrigger)
+        private void BuildCancelClickAndCollectWorkFlowMenuItem(PageMenu pageMenu, string triggerMethodName)
         {
             pageMenu.MenuItems.Add(
                 new MenuItem(
@@ -412,12 +412,12 @@ namespace Elnobex.SmartFlow.Helpers
 
                         // The handler is found by name at runtime, so renaming the OrderLogic
                         // method breaks this without a compile error.
-                        var eventTrigger1 = new EventTrigger()
+                        var eventTrigger = new EventTrigger()
                         {
-                            EventHandler = new MethodInfo() { DeclaringType = typeof(OrderLogic), MethodName = eventTrigger }
+                            EventHandler = new MethodInfo() { DeclaringType = typeof(OrderLogic), MethodName = triggerMethodName }
                         };
 
-                        var result = await _app.CurrentWorkflow.ExecuteTrigger(eventTrigger1);
+                        var result = await _app.CurrentWorkflow.ExecuteTrigger(eventTrigger);
                         if (!result)
                             return;
 

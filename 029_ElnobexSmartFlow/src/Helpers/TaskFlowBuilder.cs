@@ -237,7 +237,7 @@ namespace Elnobex.SmartFlow.Helpers
                     }
                 });
 
-            CommandStep evalulateSignatureStep = new CommandStep
+            CommandStep evaluateSignatureStep = new CommandStep
             {
                 Id = StepIds.TaskEvaluateSignatureStep,
                 Results = new Dictionary<string, StepResult>
@@ -246,7 +246,7 @@ namespace Elnobex.SmartFlow.Helpers
                 }
             };
 
-            _taskFlow.AddStep(evalulateSignatureStep);
+            _taskFlow.AddStep(evaluateSignatureStep);
         }
 
         /// <summary>

@@ -33,12 +33,12 @@ namespace Elnobex.SmartFlow.Helpers
         private void TrailerAreaToolbarItem_Clicked(object sender, System.EventArgs e)
         {
             Mobile.Workflow.Workflow flow = new Workflows.WorkflowBuilder().BuildTrailerAreaFlow();
-            TrailerAreaFlowData workflowViewModel = new TrailerAreaFlowData(_smartflowApp.TmcUserSession.Trailer, _smartflowApp.TmcUserSession.Tractor);
+            TrailerAreaFlowData trailerAreaFlowData = new TrailerAreaFlowData(_smartflowApp.TmcUserSession.Trailer, _smartflowApp.TmcUserSession.Tractor);
 
             // DataSource is set before the push, so every step has the data when it is shown.
             foreach (Mobile.Workflow.Step step in flow.Steps)
             {
-                step.DataSource = workflowViewModel;
+                step.DataSource = trailerAreaFlowData;
             }
 
             _smartflowApp.PushWorkflow(flow, true);

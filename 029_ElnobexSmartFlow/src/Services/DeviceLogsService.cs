@@ -26,12 +26,12 @@ namespace Elnobex.SmartFlow.Services
         private readonly IDeviceInfo _deviceInfo;
         private readonly ILogger _logger;
 
-        public DeviceLogsService(IAppInfoHelper appInfoHelper, IFileHandler fileHandler, ITmcClient tmcClient, IMicroServiceClient micoServiceClient, IDeviceInfo deviceInfo, ILogger logger)
+        public DeviceLogsService(IAppInfoHelper appInfoHelper, IFileHandler fileHandler, ITmcClient tmcClient, IMicroServiceClient microServiceClient, IDeviceInfo deviceInfo, ILogger logger)
         {
             _appInfoHelper = appInfoHelper;
             _fileHandler = fileHandler;
             _tmcClient = tmcClient;
-            _microServiceClient = micoServiceClient;
+            _microServiceClient = microServiceClient;
             _deviceInfo = deviceInfo;
             _logger = logger;
         }

@@ -303,8 +303,7 @@ namespace Elnobex.SmartFlow.Steps
             {
                 // A cancelled sub-flow goes back only when this step has a BackResult; otherwise
                 // it completes normally so the parent workflow still moves on.
-                var backResult = BackResult;
-                if (backResult != null)
+                if (BackResult != null)
                 {
                     await GoBack();
                     return;

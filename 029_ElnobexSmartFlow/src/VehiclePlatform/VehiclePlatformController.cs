@@ -73,9 +73,9 @@ namespace Elnobex.SmartFlow.VehiclePlatform
                 if (IsInitialized)
                     return;
 
-                var activeSystem = _hostSystemProvider.ActiveSystemId;
+                var activeSystemId = _hostSystemProvider.ActiveSystemId;
 
-                VehiclePlatformType = GetVehiclePlatformTypeForDevice(activeSystem);
+                VehiclePlatformType = GetVehiclePlatformTypeForDevice(activeSystemId);
 
                 // Devices with no configured model are left without a platform, so Stop, Connect
                 // and Disconnect would then throw.
@@ -84,7 +84,7 @@ namespace Elnobex.SmartFlow.VehiclePlatform
 
                 _vehiclePlatform = _vehiclePlatformFactory.GetVehiclePlatform(VehiclePlatformType);
 
-                VehiclePlatformOptions = GetVehiclePlatformOptions(activeSystem);
+                VehiclePlatformOptions = GetVehiclePlatformOptions(activeSystemId);
 
                 VehiclePlatformCallbacks vehiclePlatformCallbacks = GetVehiclePlatformCallbacks();
 
@@ -243,16 +243,16 @@ namespace Elnobex.SmartFlow.VehiclePlatform
             VehiclePlatformStateChanged?.Invoke(this, new VehiclePlatformStateChangedEventArgs(vehiclePlatformState));
         }
 
-        private VehiclePlatformOptions GetVehiclePlatformOptions(string activeSystem)
+        private VehiclePlatformOptions GetVehiclePlatformOptions(string activeSystemId)
         {
             return new VehiclePlatformOptions()
             {
-                ConnectionCheckIntervalsSeconds = _preferencesWrapper.Get<string>("VehiclePlatform.Connection.CheckIntervalsSeconds", "5,10,20,40,60", activeSystem),
-                RegisterForDriverCardChanges = _preferencesWrapper.Get<bool>("VehiclePlatform.RegisterForDriverCardChanges", true, activeSystem)
+                ConnectionCheckIntervalsSeconds = _preferencesWrapper.Get<string>("VehiclePlatform.Connection.CheckIntervalsSeconds", "5,10,20,40,60", activeSystemId),
+                RegisterForDriverCardChanges = _preferencesWrapper.Get<bool>("VehiclePlatform.RegisterForDriverCardChanges", true, activeSystemId)
             };
         }
 
-        private VehiclePlatformType GetVehiclePlatformTypeForDevice(string activeSystem)
+        private VehiclePlatformType GetVehiclePlatformTypeForDevice(string activeSystemId)
         {
             var deviceInfoModel = _deviceInfo.Model();
 
@@ -270,7 +270,7 @@ namespace Elnobex.SmartFlow.VehiclePlatform
                 var key = $"VehiclePlatform.{platformName?.Trim() ?? string.Empty}.DeviceModels";
 
                 List<string> deviceModels =
-                            _preferencesWrapper.Get<string>(key,string.Empty, activeSystem)
+                            _preferencesWrapper.Get<string>(key,string.Empty, activeSystemId)
                             .Split(',')
                             .Select(p => p.Trim())
                             .ToList();

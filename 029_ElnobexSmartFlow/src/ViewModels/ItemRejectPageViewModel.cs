@@ -182,7 +182,7 @@ namespace Elnobex.SmartFlow.ViewModels
             ItemCount = new List<string>();
             // Can-execute stays false until both a reason and a quantity are chosen.
             OnClickRejectCommand = new Command(async () =>  await ExecuteOnClickRejectCommand(),() => IsSelectionComplete);
-            RemoveRejectionCommand = new Command(async () => await ExcecuteRemoveRejection());
+            RemoveRejectionCommand = new Command(async () => await ExecuteRemoveRejection());
             // Runs last because it depends on Item, ItemClause, IsUpdateItem and ItemCount being
             // set.
             SetPageContentData();
@@ -197,7 +197,7 @@ namespace Elnobex.SmartFlow.ViewModels
             await _step.CompleteStep();
         }
                                
-        private async Task ExcecuteRemoveRejection()
+        private async Task ExecuteRemoveRejection()
         {
             Logger.LogMessage(LogLevel.Debug, "ExecuteRemoveRejection");
             // Removal only applies to an existing clause; in add mode the step is not completed.

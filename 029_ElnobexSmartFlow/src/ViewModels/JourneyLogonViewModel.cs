@@ -312,10 +312,10 @@ namespace Elnobex.SmartFlow.ViewModels
         private void StartWorkflow(JourneyFlowData journeyFlowData)
         {
             var workflowBuilder = new WorkflowBuilder();
-            var step = workflowBuilder.BuildFlow(journeyFlowData.Journey.RouteClassId);
+            var workflow = workflowBuilder.BuildFlow(journeyFlowData.Journey.RouteClassId);
 
             var app = IoC.ServiceLocator.Resolve<ISmartflowApp>();
-            app.SetWorkflow(step, true);
+            app.SetWorkflow(workflow, true);
 
         }
 

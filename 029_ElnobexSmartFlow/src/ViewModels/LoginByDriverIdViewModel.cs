@@ -31,12 +31,12 @@ namespace Elnobex.SmartFlow.ViewModels
 
             OnScannedCommand = new Command<string>(async (barcode) => await OnBarcodeScanned(barcode));
 
-            var activeHostSystem = hostSystemProvider.GetActiveSystem()?.Id ?? string.Empty;
+            var activeSystemId = hostSystemProvider.GetActiveSystem()?.Id ?? string.Empty;
 
             // Both flags are read per active host system; with no active system the empty Id is
             // used as the key.
-            ManualEntry = preferencesWrapper.Get<bool>("Workflow.Logon.DriverPin.ManualEntry", false, activeHostSystem);
-            BarcodeEntryLogonIsVisible = preferencesWrapper.Get<bool>("Workflow.Logon.BarcodeEntryLogonIsVisible", true, activeHostSystem);
+            ManualEntry = preferencesWrapper.Get<bool>("Workflow.Logon.DriverPin.ManualEntry", false, activeSystemId);
+            BarcodeEntryLogonIsVisible = preferencesWrapper.Get<bool>("Workflow.Logon.BarcodeEntryLogonIsVisible", true, activeSystemId);
         }
 
         public string LogonText

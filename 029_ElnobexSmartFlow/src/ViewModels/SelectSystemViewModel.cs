@@ -105,8 +105,8 @@ namespace Elnobex.SmartFlow.ViewModels
 
         private void ExecuteSelectSystem()
         {
-            HostSystemActivator hSA = new HostSystemActivator(_couchbaseDataService);
-            hSA.SetActiveSystem(_lastSelectedSystem);
+            HostSystemActivator hostSystemActivator = new HostSystemActivator(_couchbaseDataService);
+            hostSystemActivator.SetActiveSystem(_lastSelectedSystem);
         }
 
         private async Task ExecuteEditSystemAsync()

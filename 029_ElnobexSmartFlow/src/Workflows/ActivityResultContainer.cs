@@ -189,16 +189,16 @@ namespace Elnobex.SmartFlow.Workflows
         /// </summary>
         private string GetClauseCodeAndSubCodeDisplayText()
         {
-            StringBuilder task = new StringBuilder();
+            StringBuilder displayText = new StringBuilder();
             if (!String.IsNullOrEmpty(ClauseResults.ClauseCode))
             {
-                task.Append(ClauseResults.ClauseCodeDescription);
+                displayText.Append(ClauseResults.ClauseCodeDescription);
                 if (!String.IsNullOrEmpty(ClauseResults.SubClauseCode))
                 {
-                    task.Append(" - " + ClauseResults.SubClauseCodeDescription);
+                    displayText.Append(" - " + ClauseResults.SubClauseCodeDescription);
                 }
             }
-            return task.ToString();
+            return displayText.ToString();
         }
     }
 }

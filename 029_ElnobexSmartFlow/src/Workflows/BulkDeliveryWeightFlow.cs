@@ -69,7 +69,7 @@ namespace Elnobex.SmartFlow.Workflows
             // the extra shortcut button added below.
             if (mode == FlowMode.ShowInterface || mode == FlowMode.ShowInterfaceAllowEmpty || mode == FlowMode.ShowInterfaceAllowFull)
             {
-                var weighmetStep = new Step
+                var weightEntryStep = new Step
                 {
                     Id = StepIds.WeightEntry,
                     Title = resource.GetString("GrossWeight"),
@@ -169,13 +169,13 @@ namespace Elnobex.SmartFlow.Workflows
                 };
                 // Continue is added first, so the shortcut buttons inserted at index 0 below
                 // appear before it.
-                weighmetStep.PageDefinition.Buttons.Add(new ButtonDefinition
+                weightEntryStep.PageDefinition.Buttons.Add(new ButtonDefinition
                 {
                     Text = resource.GetString("Continue"),
                     CommandBindingPath = "CompleteStepCommand",
                     StyleClass = "PrimaryButton"
                 });
-                AddStep(weighmetStep);
+                AddStep(weightEntryStep);
 
                 // Steps.Last() is the weight step just added, since it is the only step this flow
                 // adds.

@@ -63,10 +63,10 @@ namespace Elnobex.SmartFlow.Workflows
         {
             // The polling preference is read per active host system and defaults to off when
             // unset.
-            var hostSystem = IoC.ServiceLocator.Resolve<IHostSystemProvider>().GetActiveSystem()?.Id;
+            var hostSystemId = IoC.ServiceLocator.Resolve<IHostSystemProvider>().GetActiveSystem()?.Id;
             var preferences = IoC.ServiceLocator.Resolve<IPreferencesWrapper>();
 
-            JourneyPollingEnabled = preferences.Get("Journey.UpdatePollingEnabled", false, hostSystem);
+            JourneyPollingEnabled = preferences.Get("Journey.UpdatePollingEnabled", false, hostSystemId);
 
             // The update task is not added while the data upload step is current.
             if (CurrentStep?.Id != DataUploadStepId)

@@ -82,11 +82,11 @@ namespace Elnobex.SmartFlow.Workflows
             // completes without replacing the current workflow.
             if (Journey != null)
             {
-                var flow = new JourneyFlowData(Journey);
+                var journeyFlowData = new JourneyFlowData(Journey);
 
                 // The session data must be set before the new workflow is built and set, because
                 // journey flows read their journey from the session.
-                App.TmcUserSession.JourneyFlowData = flow;
+                App.TmcUserSession.JourneyFlowData = journeyFlowData;
 
                 var workflow = new WorkflowBuilder().BuildFlow();
 

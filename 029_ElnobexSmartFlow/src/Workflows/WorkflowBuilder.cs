@@ -155,12 +155,12 @@ namespace Elnobex.SmartFlow.Workflows
 
                 // These ids must match the stored definition; those steps are cast to
                 // ChildFlowStep and fail if defined as another type.
-                if(step.Id == "PreviousGoods")
+                if(step.Id == BulkLoadingFlow.StepIds.PreviousGoodsFlow)
                 {
                     var previousGoodsChildFlow = CreatePreviousGoodsCheckFlow(bulkLoadingFlow);
                     ((ChildFlowStep)step).ChildWorkflow = previousGoodsChildFlow;
                 }
-                else if(step.Id == "SiloArrival1")
+                else if(step.Id == BulkLoadingFlow.StepIds.SiloArrival1)
                 {
                     // The silo check accepts only the loading detail ref as a valid barcode.
                     var barcodeFlowData = new BarcodeEntryFlow.BarcodeEntryFlowData()
@@ -215,7 +215,7 @@ namespace Elnobex.SmartFlow.Workflows
                     ((SiteListViewModel.SiteListPageConfig)step.Config).Journey = bulkDeliveryFlow.CurrentJourney;
                     step.DataSource = bulkDeliveryFlow.CurrentJourney;
                 }
-                else if( step.Id == "ProductInfo")
+                else if( step.Id == BulkDeliveryFlow.StepIds.ProductInfoStepId)
                 {
                     // A missing visit-1 consignment list or empty list gives the view data a null
                     // consignment.
@@ -228,7 +228,7 @@ namespace Elnobex.SmartFlow.Workflows
             }
 
             // Without a "SiteGroupStep" in the definition no per-site flows are added.
-            var siteGroupStep = (StepGroupStep)bulkDeliveryFlow.Steps.FirstOrDefault(x => x.Id == "SiteGroupStep");
+            var siteGroupStep = (StepGroupStep)bulkDeliveryFlow.Steps.FirstOrDefault(x => x.Id == BulkDeliveryFlow.StepIds.SiteGroupStepId);
             if (siteGroupStep != null)
             {
                 // Visits are added in journey order; first and last visits yield null and are
@@ -274,7 +274,7 @@ namespace Elnobex.SmartFlow.Workflows
 
             foreach (var step in flow.Steps)
             {
-                if (step.Id == "ClauseSite")
+                if (step.Id == BulkDeliverySiteFlow.StepIds.ClauseSiteStepId)
                 {
                     var config = new ClauseCodeViewModel.ClauseCodeConfig()
                     {
@@ -287,7 +287,7 @@ namespace Elnobex.SmartFlow.Workflows
                     childFlow.AddStep(DataUploadStepHelper.DataUploadStep());
                     ((ChildFlowStep)step).ChildWorkflow = childFlow;
                 }
-                else if (step.Id == "SiteArrival")
+                else if (step.Id == BulkDeliverySiteFlow.StepIds.SiteArrivalScan)
                 {
                     var barcodeFlowData = new BarcodeEntryFlow.BarcodeEntryFlowData()
                     {
@@ -309,7 +309,7 @@ namespace Elnobex.SmartFlow.Workflows
                     childFlow.MenuTags = new[] { "Default", "JourneyInformation", "ClauseSite", "SiloDiscOverride", "MultiSiloDelivery", "SiloAlarmOverride" };
                     ((ChildFlowStep)step).ChildWorkflow = childFlow;
                 }
-                else if (step.Id == "ProductCheck")
+                else if (step.Id == BulkDeliverySiteFlow.StepIds.ProductCheckScan)
                 {
                     var barcodeFlowData = new BarcodeEntryFlow.BarcodeEntryFlowData()
                     {
@@ -333,7 +333,7 @@ namespace Elnobex.SmartFlow.Workflows
 
                 // Runs for every step, including the child-flow steps above; only DepartSite uses
                 // the journey data.
-                if (step.Id == "DepartSite" )
+                if (step.Id == BulkDeliverySiteFlow.StepIds.DepartSiteStepId )
                 {
                     step.DataSource = journeyFlow.JourneyFlowData;
                 }
@@ -460,11 +460,11 @@ namespace Elnobex.SmartFlow.Workflows
 
             foreach (var step in flow.Steps)
             {
-                if (step.Id == "ClauseSelection")
+                if (step.Id == ClauseFlow.StepIds.ClauseSelectionStepId)
                 {
                     step.Config = clauseCodeConfig;
                 }
-                else if (step.Id == "CaptureImagesForClause")
+                else if (step.Id == ClauseFlow.StepIds.CaptureImagesForClauseStepId)
                 {
                     // One image per clause; quality defaults to 80 percent if no preference is
                     // set.

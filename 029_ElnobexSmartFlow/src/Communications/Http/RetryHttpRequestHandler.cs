@@ -5,11 +5,11 @@ using System.Threading.Tasks;
 namespace Elnobex.SmartFlow.Communications.Http
 {
     /// <summary>
-    /// Repeats a send until it succeeds, up to MaxRetries attempts.
+    /// Repeats a send until it succeeds, up to MaxAttempts attempts.
     /// </summary>
     public class RetryHttpRequestHandler : DelegatingHandler
     {
-        private const int MaxRetries = 1;
+        private const int MaxAttempts = 1;
 
         public RetryHttpRequestHandler(HttpMessageHandler innerHandler) : base(innerHandler)
         {
@@ -20,9 +20,9 @@ namespace Elnobex.SmartFlow.Communications.Http
         {
             HttpResponseMessage response = null;
 
-            // With MaxRetries at 1 the loop sends exactly once; the last response, success or not,
+            // With MaxAttempts at 1 the loop sends exactly once; the last response, success or not,
             // is returned.
-            for (int i = 0; i < MaxRetries; i++)
+            for (int i = 0; i < MaxAttempts; i++)
             {
                 response = await base.SendAsync(request, cancellationToken);
                 if (response.IsSuccessStatusCode)

@@ -79,19 +79,19 @@ namespace Elnobex.SmartFlow.Communications.Sso
         {
             // With no active system the lookups use an empty system id, falling back to the
             // service connection values.
-            var activeSystem = _hostSystemProvider.GetActiveSystem()?.Id ?? string.Empty;
+            var activeSystemId = _hostSystemProvider.GetActiveSystem()?.Id ?? string.Empty;
             var serviceConnection = _hostSystemProvider.ActiveServiceConnection;
 
             // A non-empty per-system value in secure storage overrides the matching service
             // connection setting.
-            var baseUri = GetSecureStorageValue("SsoBaseUri", activeSystem) ?? serviceConnection.SSOBaseURI;
-            var redirectUriLoggedIn = GetSecureStorageValue("SsoRedirectUriLoggedIn", activeSystem) ??
+            var baseUri = GetSecureStorageValue("SsoBaseUri", activeSystemId) ?? serviceConnection.SSOBaseURI;
+            var redirectUriLoggedIn = GetSecureStorageValue("SsoRedirectUriLoggedIn", activeSystemId) ??
                                       serviceConnection.SSORedirectURILoggedIn;
-            var redirectUriLoggedOut = GetSecureStorageValue("SsoRedirectUriLoggedOut", activeSystem) ??
+            var redirectUriLoggedOut = GetSecureStorageValue("SsoRedirectUriLoggedOut", activeSystemId) ??
                                        serviceConnection.SSORedirectURILoggedOut;
-            var clientId = GetSecureStorageValue("SsoClientId", activeSystem) ?? serviceConnection.SSOClientId;
-            var scopes = GetSecureStorageValue("SsoScopes", activeSystem) ?? serviceConnection.SSOScopes;
-            var secret = GetSecureStorageValue("SsoSecret", activeSystem) ?? serviceConnection.SSOSecret;
+            var clientId = GetSecureStorageValue("SsoClientId", activeSystemId) ?? serviceConnection.SSOClientId;
+            var scopes = GetSecureStorageValue("SsoScopes", activeSystemId) ?? serviceConnection.SSOScopes;
+            var secret = GetSecureStorageValue("SsoSecret", activeSystemId) ?? serviceConnection.SSOSecret;
 
             return new SsoConfig(
                 baseUri,

@@ -20,6 +20,7 @@ using Elnobex.TMCRWSRequestMeta.Core;
 using Elnobex.TMCRWSRequestMeta.Core.RequestObjects;
 using Elnobex.TMCRWSRequestMeta.Core.ResponseObjects;
 using TrailerSeals = Elnobex.TMCRWSRequestMeta.Core.ResponseObjects.TrailerSeals;
+using SourceType = Elnobex.SmartFlow.Data.SmartFlow.SourceType;
 
 namespace Elnobex.SmartFlow.Communications.TmcService
 {
@@ -153,8 +154,8 @@ namespace Elnobex.SmartFlow.Communications.TmcService
         /// </summary>
         public async Task<RwsLogon> PerformLogonByPin(string pin, string deviceId, UserLogonDevice device, bool subContractor)
         {
-            // Subcontractor logons send source type 4 and all others send 5.
-            var sourceType = subContractor ? 4 : 5;
+            // Subcontractor logons send source type Store (4) and all others send Staged (5).
+            var sourceType = (int)(subContractor ? SourceType.Store : SourceType.Staged);
             
             var metaFactory = GetRwsRequestMetaFactory();
             
@@ -264,7 +265,7 @@ namespace Elnobex.SmartFlow.Communications.TmcService
             {
                 var secureStorage = IoC.ServiceLocator.Resolve<ISecureStorageWrapper>();
                 _logger.LogMessage(LogLevel.Debug, "Storing TMC auth token");
-                await secureStorage.SetAsync("TmcAuthToken", authToken);
+                await secureStorage.SetAsync(Constants.TmcAuthToken, authToken);
             }
             catch (Exception exc)
             {
@@ -283,17 +284,17 @@ namespace Elnobex.SmartFlow.Communications.TmcService
             
             // This reads _activeSystemId, which the factory call above has just set. Swapping
             // these two lines would read the previous system's preference.
-            var logonType = _preferencesWrapper.Get("Workflow.Logon.Type", "driverpin", _activeSystemId);
+            var logonType = _preferencesWrapper.Get("Workflow.Logon.Type", LogonType.DriverPin, _activeSystemId);
 
             IRequestMeta<object, BadRequest> logonRequestMeta;
             // Matching ignores case. Any unknown or missing type falls back to the driver PIN
             // logoff, the same as the "driverpin" default.
             switch (logonType.ToLowerInvariant())
             {
-                case "username":
+                case LogonType.Username:
                     logonRequestMeta = metaFactory.CreateSmartPodLogOffDeviceRequestMeta(username, deviceId, DateTime.UtcNow, null);
                     break;
-                case "drivercard":
+                case LogonType.DriverCard:
                     logonRequestMeta = metaFactory.CreateLogDriverCardOffDeviceRequestMeta(username, deviceId, DateTime.UtcNow, null);
                     break;
                 default:
@@ -892,11 +893,11 @@ namespace Elnobex.SmartFlow.Communications.TmcService
 
             var logonType = _preferencesWrapper.Get(
                 "Workflow.Logon.Type",
-                "driverpin",
+                LogonType.DriverPin,
                 _activeSystemId);
 
-            if (!logonType.ToLowerInvariant().Equals("driverpin")
-                && !logonType.ToLowerInvariant().Equals("haulierpin"))
+            if (!logonType.ToLowerInvariant().Equals(LogonType.DriverPin)
+                && !logonType.ToLowerInvariant().Equals(LogonType.HaulierPin))
             {
                 return additionalHeaders;
             }

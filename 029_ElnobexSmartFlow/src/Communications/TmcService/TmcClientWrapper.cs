@@ -89,7 +89,7 @@ namespace Elnobex.SmartFlow.Communications.TmcService
                 case AuthType.Tmc:
                     try
                     {
-                        var tmcAuthToken = await secureStorage.GetAsync("TmcAuthToken");
+                        var tmcAuthToken = await secureStorage.GetAsync(Constants.TmcAuthToken);
 
                         _logger.LogMessage(LogLevel.Debug, "TMC auth token retrieved");
 

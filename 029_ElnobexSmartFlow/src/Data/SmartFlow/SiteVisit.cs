@@ -706,9 +706,9 @@ namespace Elnobex.SmartFlow.Data.SmartFlow
             get
             {
                 
-                var siteVisitImageTransformation = _siteVisitColourHelper.GetSvgImageColourHexCodeBasedOnStatus(Xamarin.Forms.Application.Current as ISmartflowApp, this);
+                var hexColour = _siteVisitColourHelper.GetSvgImageColourHexCodeBasedOnStatus(Xamarin.Forms.Application.Current as ISmartflowApp, this);
                 // An empty colour code means no tint, so the SVG keeps its own colours.
-                if (string.IsNullOrEmpty(siteVisitImageTransformation))
+                if (string.IsNullOrEmpty(hexColour))
                 {
                     return new List<ITransformation>();
                 }
@@ -717,7 +717,7 @@ namespace Elnobex.SmartFlow.Data.SmartFlow
                     new TintTransformation() 
                     { 
                         EnableSolidColor = true, 
-                        HexColor = siteVisitImageTransformation.ToString()
+                        HexColor = hexColour
                     } 
                 };
             }
@@ -730,8 +730,8 @@ namespace Elnobex.SmartFlow.Data.SmartFlow
 
             // Preferences are scoped to the active host system; with no active system the empty id
             // is used as the scope.
-            var system = IoC.ServiceLocator.Resolve<IHostSystemProvider>().GetActiveSystem()?.Id ?? string.Empty;
-            var showTimesRaw = preferencesHelper.Get<string>(idKey, null, system);
+            var systemId = IoC.ServiceLocator.Resolve<IHostSystemProvider>().GetActiveSystem()?.Id ?? string.Empty;
+            var showTimesRaw = preferencesHelper.Get<string>(idKey, null, systemId);
 
             if (!string.IsNullOrEmpty(showTimesRaw))
             {

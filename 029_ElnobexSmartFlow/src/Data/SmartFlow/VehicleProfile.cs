@@ -20,17 +20,17 @@ namespace Elnobex.SmartFlow.Data.SmartFlow
 		/// Backing fields hold values only while the object is unmanaged; once managed, every
 		/// property reads and writes the Realm instead.
 		/// </summary>
-		private string dfx;
-		private bool? dfy;
-		private double? dfz;
-		private double? dga;
-		private double? dgb;
-		private string dgc;
-		private double? dgd;
-		private bool dge;
-		private double? dgf;
-		private double? dgg;
-		private double? dgh;
+		private string _name;
+		private bool? _isTrailer;
+		private double? _maxAxleLoadInKg;
+		private double? _weightInKg;
+		private double? _maxLadenWeightInKg;
+		private string _payloadUom;
+		private double? _payloadValue;
+		private bool _isSecureDoors;
+		private double? _heightInMetres;
+		private double? _widthInMetres;
+		private double? _lengthInMetres;
 	
 		/// <summary>
 		/// The name of the profile.
@@ -41,11 +41,11 @@ namespace Elnobex.SmartFlow.Data.SmartFlow
 			get {
 				// When managed, the value comes from the Realm and the backing field is ignored,
 				// so the two may differ after the object is added.
-				return this.IsManaged ? this.GetStringValue("Name") : this.dfx;
+				return this.IsManaged ? this.GetStringValue("Name") : this._name;
 			}
 			set {
 				if (!this.IsManaged) {
-					this.dfx = value;
+					this._name = value;
 					// Change notification is raised only here for unmanaged objects; the managed
 					// setter below does not raise it itself.
 					this.RaisePropertyChanged("Name");
@@ -63,11 +63,11 @@ namespace Elnobex.SmartFlow.Data.SmartFlow
 		[Preserve]
 		public bool? IsTrailer {
 			get {
-				return this.IsManaged ? this.GetNullableBooleanValue("IsTrailer") : this.dfy;
+				return this.IsManaged ? this.GetNullableBooleanValue("IsTrailer") : this._isTrailer;
 			}
 			set {
 				if (!this.IsManaged) {
-					this.dfy = value;
+					this._isTrailer = value;
 					this.RaisePropertyChanged("IsTrailer");
 				} else {
 					this.SetNullableBooleanValue("IsTrailer", value);
@@ -82,11 +82,11 @@ namespace Elnobex.SmartFlow.Data.SmartFlow
 		[Preserve]
 		public double? MaxAxleLoadInKg {
 			get {
-				return this.IsManaged ? this.GetNullableDoubleValue("MaxAxleLoadInKg") : this.dfz;
+				return this.IsManaged ? this.GetNullableDoubleValue("MaxAxleLoadInKg") : this._maxAxleLoadInKg;
 			}
 			set {
 				if (!this.IsManaged) {
-					this.dfz = value;
+					this._maxAxleLoadInKg = value;
 					this.RaisePropertyChanged("MaxAxleLoadInKg");
 				} else {
 					this.SetNullableDoubleValue("MaxAxleLoadInKg", value);
@@ -101,11 +101,11 @@ namespace Elnobex.SmartFlow.Data.SmartFlow
 		[Preserve]
 		public double? WeightInKg {
 			get {
-				return this.IsManaged ? this.GetNullableDoubleValue("WeightInKg") : this.dga;
+				return this.IsManaged ? this.GetNullableDoubleValue("WeightInKg") : this._weightInKg;
 			}
 			set {
 				if (!this.IsManaged) {
-					this.dga = value;
+					this._weightInKg = value;
 					this.RaisePropertyChanged("WeightInKg");
 				} else {
 					this.SetNullableDoubleValue("WeightInKg", value);
@@ -120,11 +120,11 @@ namespace Elnobex.SmartFlow.Data.SmartFlow
 		[Preserve]
 		public double? MaxLadenWeightInKg {
 			get {
-				return this.IsManaged ? this.GetNullableDoubleValue("MaxLadenWeightInKg") : this.dgb;
+				return this.IsManaged ? this.GetNullableDoubleValue("MaxLadenWeightInKg") : this._maxLadenWeightInKg;
 			}
 			set {
 				if (!this.IsManaged) {
-					this.dgb = value;
+					this._maxLadenWeightInKg = value;
 					this.RaisePropertyChanged("MaxLadenWeightInKg");
 				} else {
 					this.SetNullableDoubleValue("MaxLadenWeightInKg", value);
@@ -139,11 +139,11 @@ namespace Elnobex.SmartFlow.Data.SmartFlow
 		[Preserve]
 		public string PayloadUom {
 			get {
-				return this.IsManaged ? this.GetStringValue("PayloadUom") : this.dgc;
+				return this.IsManaged ? this.GetStringValue("PayloadUom") : this._payloadUom;
 			}
 			set {
 				if (!this.IsManaged) {
-					this.dgc = value;
+					this._payloadUom = value;
 					this.RaisePropertyChanged("PayloadUom");
 				} else {
 					this.SetStringValue("PayloadUom", value);
@@ -158,11 +158,11 @@ namespace Elnobex.SmartFlow.Data.SmartFlow
 		[Preserve]
 		public double? PayloadValue {
 			get {
-				return this.IsManaged ? this.GetNullableDoubleValue("PayloadValue") : this.dgd;
+				return this.IsManaged ? this.GetNullableDoubleValue("PayloadValue") : this._payloadValue;
 			}
 			set {
 				if (!this.IsManaged) {
-					this.dgd = value;
+					this._payloadValue = value;
 					this.RaisePropertyChanged("PayloadValue");
 				} else {
 					this.SetNullableDoubleValue("PayloadValue", value);
@@ -177,11 +177,11 @@ namespace Elnobex.SmartFlow.Data.SmartFlow
 		[Preserve]
 		public bool IsSecureDoors {
 			get {
-				return this.IsManaged ? this.GetBooleanValue("IsSecureDoors") : this.dge;
+				return this.IsManaged ? this.GetBooleanValue("IsSecureDoors") : this._isSecureDoors;
 			}
 			set {
 				if (!this.IsManaged) {
-					this.dge = value;
+					this._isSecureDoors = value;
 					this.RaisePropertyChanged("IsSecureDoors");
 				} else {
 					this.SetBooleanValue("IsSecureDoors", value);
@@ -196,11 +196,11 @@ namespace Elnobex.SmartFlow.Data.SmartFlow
 		[Preserve]
 		public double? HeightInMetres {
 			get {
-				return this.IsManaged ? this.GetNullableDoubleValue("HeightInMetres") : this.dgf;
+				return this.IsManaged ? this.GetNullableDoubleValue("HeightInMetres") : this._heightInMetres;
 			}
 			set {
 				if (!this.IsManaged) {
-					this.dgf = value;
+					this._heightInMetres = value;
 					this.RaisePropertyChanged("HeightInMetres");
 				} else {
 					this.SetNullableDoubleValue("HeightInMetres", value);
@@ -215,11 +215,11 @@ namespace Elnobex.SmartFlow.Data.SmartFlow
 		[Preserve]
 		public double? WidthInMetres {
 			get {
-				return this.IsManaged ? this.GetNullableDoubleValue("WidthInMetres") : this.dgg;
+				return this.IsManaged ? this.GetNullableDoubleValue("WidthInMetres") : this._widthInMetres;
 			}
 			set {
 				if (!this.IsManaged) {
-					this.dgg = value;
+					this._widthInMetres = value;
 					this.RaisePropertyChanged("WidthInMetres");
 				} else {
 					this.SetNullableDoubleValue("WidthInMetres", value);
@@ -234,11 +234,11 @@ namespace Elnobex.SmartFlow.Data.SmartFlow
 		[Preserve]
 		public double? LengthInMetres {
 			get {
-				return this.IsManaged ? this.GetNullableDoubleValue("LengthInMetres") : this.dgh;
+				return this.IsManaged ? this.GetNullableDoubleValue("LengthInMetres") : this._lengthInMetres;
 			}
 			set {
 				if (!this.IsManaged) {
-					this.dgh = value;
+					this._lengthInMetres = value;
 					this.RaisePropertyChanged("LengthInMetres");
 				} else {
 					this.SetNullableDoubleValue("LengthInMetres", value);
@@ -305,25 +305,25 @@ namespace Elnobex.SmartFlow.Data.SmartFlow
 				var typedInstance = (VehicleProfile)instance;
 				// With skipDefaults, a null string is not written, so the stored default stays in
 				// place.
-				if (!skipDefaults || typedInstance.dfx != default(string)) {
-					typedInstance.Name = typedInstance.dfx;
+				if (!skipDefaults || typedInstance._name != default(string)) {
+					typedInstance.Name = typedInstance._name;
 				}
 				// Nullable fields are always copied, because null is a meaningful value for them.
-				typedInstance.IsTrailer = typedInstance.dfy;
-				typedInstance.MaxAxleLoadInKg = typedInstance.dfz;
-				typedInstance.WeightInKg = typedInstance.dga;
-				typedInstance.MaxLadenWeightInKg = typedInstance.dgb;
-				if (!skipDefaults || typedInstance.dgc != default(string)) {
-					typedInstance.PayloadUom = typedInstance.dgc;
+				typedInstance.IsTrailer = typedInstance._isTrailer;
+				typedInstance.MaxAxleLoadInKg = typedInstance._maxAxleLoadInKg;
+				typedInstance.WeightInKg = typedInstance._weightInKg;
+				typedInstance.MaxLadenWeightInKg = typedInstance._maxLadenWeightInKg;
+				if (!skipDefaults || typedInstance._payloadUom != default(string)) {
+					typedInstance.PayloadUom = typedInstance._payloadUom;
 				}
-				typedInstance.PayloadValue = typedInstance.dgd;
+				typedInstance.PayloadValue = typedInstance._payloadValue;
 				// With skipDefaults, false is not written for IsSecureDoors.
-				if (!skipDefaults || typedInstance.dge != default(bool)) {
-					typedInstance.IsSecureDoors = typedInstance.dge;
+				if (!skipDefaults || typedInstance._isSecureDoors != default(bool)) {
+					typedInstance.IsSecureDoors = typedInstance._isSecureDoors;
 				}
-				typedInstance.HeightInMetres = typedInstance.dgf;
-				typedInstance.WidthInMetres = typedInstance.dgg;
-				typedInstance.LengthInMetres = typedInstance.dgh;
+				typedInstance.HeightInMetres = typedInstance._heightInMetres;
+				typedInstance.WidthInMetres = typedInstance._widthInMetres;
+				typedInstance.LengthInMetres = typedInstance._lengthInMetres;
 			}
 
 			/// <summary>
