@@ -47,25 +47,25 @@ namespace Elnobex.SmartFlow.Droid
         /// </summary>
         private void SetNotificationSettings()
         {
-            var intent = PendingIntent.GetActivity(this, 0, new Intent(this, typeof(MainActivity)), PendingIntentFlags.Immutable);
+            var pendingIntent = PendingIntent.GetActivity(this, 0, new Intent(this, typeof(MainActivity)), PendingIntentFlags.Immutable);
 
             TrackingService.NotificationChannelId = NotificationChannelId;
             TrackingService.NotificationChannelName = AppName;
             TrackingService.NotificationTitle = AppName;
             TrackingService.NotificationText = "Tracking your location";
-            TrackingService.NotificationIntent = intent;
+            TrackingService.NotificationIntent = pendingIntent;
 
             VehiclePlatformService.NotificationChannelId = NotificationChannelId;
             VehiclePlatformService.NotificationChannelName = AppName;
             VehiclePlatformService.NotificationTitle = AppName;
             VehiclePlatformService.NotificationText = "Connected to the vehicle";
-            VehiclePlatformService.NotificationIntent = intent;
+            VehiclePlatformService.NotificationIntent = pendingIntent;
 
             BackgroundTaskServiceAndroid.NotificationChannelId = NotificationChannelId;
             BackgroundTaskServiceAndroid.NotificationChannelName = AppName;
             BackgroundTaskServiceAndroid.NotificationTitle = AppName;
             BackgroundTaskServiceAndroid.NotificationText = "Checking for updates";
-            BackgroundTaskServiceAndroid.NotificationIntent = intent;
+            BackgroundTaskServiceAndroid.NotificationIntent = pendingIntent;
         }
 
         /// <summary>

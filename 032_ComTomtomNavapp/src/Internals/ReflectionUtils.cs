@@ -79,8 +79,8 @@ namespace Com.Tomtom.Navapp.Internals
 		
 			// Creation is split so that the handle is set before the Java constructor finishes,
 			// letting any callback during construction find this managed peer.
-			var __id = _members.InstanceMethods.StartCreateInstance ("()V", GetType (), null);
-			SetHandle (__id.Handle,  JniHandleOwnership.TransferLocalRef);
+			var __r = _members.InstanceMethods.StartCreateInstance ("()V", GetType (), null);
+			SetHandle (__r.Handle,  JniHandleOwnership.TransferLocalRef);
 			_members.InstanceMethods.FinishCreateInstance ("()V", this, null);
 		}
 

@@ -164,8 +164,8 @@ namespace Com.Tomtom.Navapp.Internals
                 __args[2] = new JniArgumentValue(native_logTag);
                 // Passing the runtime type makes a managed subclass construct its own Java wrapper
                 // class rather than the abstract base class.
-                var __id = _members.InstanceMethods.StartCreateInstance("(Landroid/content/Context;Lcom/tomtom/navapp/ErrorCallback;Ljava/lang/String;)V", this.GetType(), __args);
-                SetHandle(__id.Handle, JniHandleOwnership.TransferLocalRef);
+                var __r = _members.InstanceMethods.StartCreateInstance("(Landroid/content/Context;Lcom/tomtom/navapp/ErrorCallback;Ljava/lang/String;)V", this.GetType(), __args);
+                SetHandle(__r.Handle, JniHandleOwnership.TransferLocalRef);
                 _members.InstanceMethods.FinishCreateInstance("(Landroid/content/Context;Lcom/tomtom/navapp/ErrorCallback;Ljava/lang/String;)V", this, __args);
             }
             finally

@@ -67,8 +67,8 @@ namespace Com.Tomtom.Navapp.Internals
 			if (Handle != IntPtr.Zero)
 				return;
 		
-			var __id = _members.InstanceMethods.StartCreateInstance ("()V", GetType (), null);
-			SetHandle (__id.Handle,  JniHandleOwnership.TransferLocalRef);
+			var __r = _members.InstanceMethods.StartCreateInstance ("()V", GetType (), null);
+			SetHandle (__r.Handle,  JniHandleOwnership.TransferLocalRef);
 			_members.InstanceMethods.FinishCreateInstance ("()V", this, null);
 		}
 

@@ -152,10 +152,10 @@ namespace Elnobex.SmartFlow.Droid.VehiclePlatform.Calvarex
                 return string.Empty;
             }
 
-            var cardId = valueAsString.IndexOf("DB", StringComparison.InvariantCulture);
+            var cardIdStart = valueAsString.IndexOf("DB", StringComparison.InvariantCulture);
             // Takes 14 characters starting at "DB". If fewer than 14 characters are left after the
             // match, the value is treated as having no card.
-            return cardId <= -1 || valueAsString.Length - cardId < 14 ? string.Empty : valueAsString.Substring(cardId, 14);
+            return cardIdStart <= -1 || valueAsString.Length - cardIdStart < 14 ? string.Empty : valueAsString.Substring(cardIdStart, 14);
         }
 
         public void OnVehicleClientConnected()
