@@ -106,7 +106,7 @@ namespace Elnobex.Tests.Payment
         {
             for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
             {
-                var file = Path.Combine(dir.FullName, "019_ElnobexMobilePaymentDroid", "example", DataId + ".json");
+                var file = Path.Combine(dir.FullName, "Elnobex.Mobile.Payment.Droid", "example", DataId + ".json");
                 if (File.Exists(file))
                     return file;
             }

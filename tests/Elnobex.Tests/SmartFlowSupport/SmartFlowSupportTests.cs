@@ -162,7 +162,7 @@ namespace Elnobex.Tests.SmartFlowSupport
         {
             for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
             {
-                var file = Path.Combine(dir.FullName, "030_ElnobexSmartFlowDroid", "example", name);
+                var file = Path.Combine(dir.FullName, "Elnobex.SmartFlow.Droid", "example", name);
                 if (File.Exists(file))
                     return file;
             }
