@@ -182,15 +182,8 @@ namespace Elnobex.SmartFlow.BusinessLogic
         {
             var bulkLoadFlowData = workflow.BulkLoadFlowData;
 
-            if (string.IsNullOrWhiteSpace(bulkLoadFlowData.SiloNumber))
-            {
-                await AlertService.DisplayOKAlert(string.Empty, Strings.InvalidSiloNumber);
-
-                return false;
-            }
-
-            // Non-numeric text is rejected before the negative check.
-            if (!decimal.TryParse(bulkLoadFlowData.SiloNumber, out var result))
+            // Blank or non-numeric text is rejected before the negative check.
+            if (string.IsNullOrWhiteSpace(bulkLoadFlowData.SiloNumber) || !decimal.TryParse(bulkLoadFlowData.SiloNumber, out var result))
             {
                 await AlertService.DisplayOKAlert(string.Empty, Strings.InvalidSiloNumber);
 
