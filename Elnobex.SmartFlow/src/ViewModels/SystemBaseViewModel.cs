@@ -106,12 +106,12 @@ namespace Elnobex.SmartFlow.ViewModels
 
         /// <summary>
         /// Checks run in order and stop at the first failure, which has already shown its own
-        /// alert; later checks rely on HostSystem and Preferences set up by earlier ones.
+        /// alert; later checks rely on HostSystem and Preferences set up by earlier ones. Callers
+        /// run PrepareFields and copy the fields to HostSystem first, so that what is tested is
+        /// what is saved.
         /// </summary>
         protected async Task<bool> CheckIsValid(bool newSystem, string originalHostSystemName)
         {
-            PrepareFields();
-
             if (!await CheckAreFieldsValid())
             {
                 return false;
