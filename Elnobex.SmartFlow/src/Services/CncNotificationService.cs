@@ -51,7 +51,6 @@ namespace Elnobex.SmartFlow.Services
         private readonly INotificationReceivedHandler _notificationReceivedHandler;
         private DateTimeOffset _serviceStartDateTime;
         private bool _connectivityChangeEventEnabled;
-        private ReplicatorServiceConfiguration _replicatorServiceConfiguration;
 
         private HostSystem ActiveSystem => _hostSystemProvider?.GetActiveSystem();
 
@@ -183,7 +182,7 @@ namespace Elnobex.SmartFlow.Services
                 $"{OrganisationId}-{GetRequiredDestination()}"
             };
 
-            _replicatorServiceConfiguration = new ReplicatorServiceConfiguration
+            var replicatorServiceConfiguration = new ReplicatorServiceConfiguration
             {
                 ReplicationUri = _hostSystemProvider.ActiveServiceConnection.ReplicationUri ?? string.Empty,
                 DatabaseName = _preferencesWrapper.Get("Replication.Database.Name", DefaultDatabase, ActiveSystemId),
@@ -199,9 +198,9 @@ namespace Elnobex.SmartFlow.Services
             };
 
             _logger.LogMessage(LogLevel.Debug,
-                $"StartReplicator uri={_replicatorServiceConfiguration.ReplicationUri} databaseName={_replicatorServiceConfiguration.DatabaseName} username={_replicatorServiceConfiguration.Username} replicatorType={_replicatorServiceConfiguration.ReplicatorType} continuous={_replicatorServiceConfiguration.Continuous} channels={JsonConvert.SerializeObject(channels)}");
+                $"StartReplicator uri={replicatorServiceConfiguration.ReplicationUri} databaseName={replicatorServiceConfiguration.DatabaseName} username={replicatorServiceConfiguration.Username} replicatorType={replicatorServiceConfiguration.ReplicatorType} continuous={replicatorServiceConfiguration.Continuous} channels={JsonConvert.SerializeObject(channels)}");
 
-            _replicatorService.Start(_replicatorServiceConfiguration);
+            _replicatorService.Start(replicatorServiceConfiguration);
 
             // The notification event is enabled only after Start returns, so a throwing Start
             // leaves it unchanged.
