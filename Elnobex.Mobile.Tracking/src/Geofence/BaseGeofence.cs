@@ -45,10 +45,10 @@ namespace Elnobex.Mobile.Tracking.Geofence
     }
 
     /// <summary>
-    /// Treats the points as a closed ring, because it starts from the last point. This includes the
-    /// closing edge, which a corridor also gets.
+    /// Treats the points as a closed ring, starting from the last point, so the closing edge is
+    /// included; an open path, such as a corridor's, starts from the first point and has none.
     /// </summary>
-    protected bool IsAnyPartWithinDistance(Point point, double accuracyInMeters)
+    protected bool IsAnyPartWithinDistance(Point point, double accuracyInMeters, bool isClosedRing = true)
     {
       if (!Points.Any())
       {
@@ -57,7 +57,7 @@ namespace Elnobex.Mobile.Tracking.Geofence
 
       // Compares squared distances, so no square root is needed.
       var accuracySquared = Math.Pow(accuracyInMeters, 2);
-      var last = Points.Last();
+      var last = isClosedRing ? Points.Last() : Points.First();
       foreach (var current in Points)
       {
         var nearestPoint = ClosestPointOnLineSegment(point, last, current);

@@ -25,7 +25,7 @@ namespace Elnobex.Mobile.Tracking.Geofence
       }
 
       var geofenceLocation = GetPointFor(locationUpdate);
-      return IsAnyPartWithinDistance(geofenceLocation, _radiusInMetres);
+      return IsAnyPartWithinDistance(geofenceLocation, _radiusInMetres, false);
     }
 
     public bool IsLocationPotentiallyIn(LocationUpdate locationUpdate)
@@ -44,7 +44,7 @@ namespace Elnobex.Mobile.Tracking.Geofence
       var geofenceLocation = GetPointFor(locationUpdate);
       // Widening the radius by the accuracy asks whether any part of the fix circle touches the
       // band.
-      if (IsAnyPartWithinDistance(geofenceLocation, _radiusInMetres + locationUpdate.AccuracyInMetres))
+      if (IsAnyPartWithinDistance(geofenceLocation, _radiusInMetres + locationUpdate.AccuracyInMetres, false))
       {
         return true;
       }
@@ -66,7 +66,7 @@ namespace Elnobex.Mobile.Tracking.Geofence
       }
 
       var geofenceLocation = GetPointFor(locationUpdate);
-      if (IsAnyPartWithinDistance(geofenceLocation, _radiusInMetres - locationUpdate.AccuracyInMetres))
+      if (IsAnyPartWithinDistance(geofenceLocation, _radiusInMetres - locationUpdate.AccuracyInMetres, false))
       {
         return true;
       }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Elnobex.Mobile.IocContainer.IoC;
 using Elnobex.Mobile.Logging;
 using Elnobex.Mobile.Tracking;
+using Elnobex.Mobile.Tracking.Geofence;
 using Elnobex.Mobile.Tracking.Models;
 using Xunit;
 
@@ -93,6 +94,18 @@ namespace Elnobex.Tests.Tracking
             Fix(51.52, -0.12, 290);
             Assert.Equal(1, departures);
             Assert.Equal(1, arrivals);
+        }
+
+        [Fact]
+        public void ACorridorDoesNotRunFromTheEndOfItsPathBackToItsStart()
+        {
+            var corridor = new CorridorGeofence(new List<GeofencePoint>
+            {
+                new GeofencePoint(51.5, -0.122), new GeofencePoint(51.5, -0.118), new GeofencePoint(51.504, -0.118)
+            }, 50);
+
+            Assert.True(corridor.IsLocationCentreWithin(new LocationUpdate(51.5, -0.12, Start, true, 10, 0, 0)));
+            Assert.False(corridor.IsLocationCentreWithin(new LocationUpdate(51.502, -0.12, Start, true, 10, 0, 0)));
         }
     }
 }
