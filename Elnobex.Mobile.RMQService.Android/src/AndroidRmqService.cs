@@ -228,8 +228,9 @@ namespace Elnobex.Mobile.RMQService.Android
             _isRunning = false;
 
             // Unsubscribed so the processor, which outlives this service, no longer calls
-            // UpdateNotification on a destroyed instance.
+            // UpdateNotification or forwards its errors through a destroyed instance.
             _rmqProcessor.RmqProcessorStateChangedEvent -= OnRmqProcessorStateChangedEvent;
+            _rmqProcessor.UnexpectedResponseEvent -= RmqProcessorOnUnexpectedResponseEvent;
 
             base.OnDestroy();
         }

@@ -19,8 +19,13 @@ namespace Elnobex.Tests.Queue
 {
     public class AndroidRmqServiceTests
     {
+        private class FailingProcessor : RmqProcessorAndroidImp
+        {
+            public void Fail() => RaiseUnexpectedResponseEvent(null, new InvalidOperationException("refused"));
+        }
+
         [Fact]
-        public void StartingRunsTheServiceInTheForegroundAndStoppingEndsIt()
+        public void StartingRunsTheServiceInTheForegroundAndStoppingEndsIt_AStartedAgainServiceForwardsEachErrorOnce()
         {
             using var session = new HostSession(new HostOptions { AppDataDirectory = Path.Combine(Path.GetTempPath(), "elnobex-phone-" + Guid.NewGuid()) });
             var database = new CouchbaseDataService();
@@ -31,7 +36,8 @@ namespace Elnobex.Tests.Queue
             container.BindToConstant<IHttpClientProvider>(null);
             container.BindToConstant<IArchiveService>(null);
             ServiceLocator.SetContainer(container);
-            container.BindToConstant<IRmqProcessor>(new RmqProcessorAndroidImp());
+            var processor = new FailingProcessor();
+            container.BindToConstant<IRmqProcessor>(processor);
             var rmqService = new RmqServiceAndroidImp();
             container.BindToConstant<IRmqService>(rmqService);
             var controller = new RmqServiceController();
@@ -48,6 +54,16 @@ namespace Elnobex.Tests.Queue
             PhoneHost.WaitForIdle(TimeSpan.FromMilliseconds(200), TimeSpan.FromSeconds(10));
 
             Assert.Empty(PhoneHost.RunningServices);
+
+            controller.StartService();
+            PhoneHost.WaitForIdle(TimeSpan.FromMilliseconds(200), TimeSpan.FromSeconds(10));
+            var errors = 0;
+            rmqService.UnexpectedResponseEvent += (sender, e) => errors++;
+            processor.Fail();
+
+            Assert.Equal(1, errors);
+            controller.StopService();
+            PhoneHost.WaitForIdle(TimeSpan.FromMilliseconds(200), TimeSpan.FromSeconds(10));
             database.Database.Close();
         }
     }
