@@ -24,8 +24,8 @@ namespace Elnobex.Mobile.RMQService.Core
         private readonly ICouchbaseDataService _couchbaseDataService;
         private readonly ILogger _logger;
         /// <summary>
-        /// Zero until first use; it is then seeded from the highest stored id, so numbering
-        /// continues after a restart.
+        /// Raised on each use to the highest stored id, so numbering continues after a restart and
+        /// past the ids that other instances stored.
         /// </summary>
         private int _nextId;
 
@@ -150,23 +150,20 @@ namespace Elnobex.Mobile.RMQService.Core
         {
             lock (LockObject)
             {
-                // Only seeds once; after that the counter lives in memory and ignores ids written
-                // by other means.
-                if (_nextId < 1)
+                // Read on every call, so an id that another instance stored is never given again;
+                // the counter itself is never lowered.
+                var messages = _couchbaseDataService.GetAll<RmqMessage>().ToList();
+
+                var messageIds = new List<int>();
+                foreach (var message in messages)
                 {
-                    var messages = _couchbaseDataService.GetAll<RmqMessage>().ToList();
-
-                    var messageIds = new List<int>();
-                    foreach (var message in messages)
-                    {
-                        // Ids that are not integers count as 0 and so never raise the seed.
-                        messageIds.Add(int.TryParse(message.Id, out var id) ? id : 0);
-                    }
-
-                    // Empty store gives 0, so the first id is "1"; stored ids 3 and 7 give next id
-                    // "8".
-                    _nextId = messageIds.OrderByDescending(m => m).FirstOrDefault();
+                    // Ids that are not integers count as 0 and so never raise the seed.
+                    messageIds.Add(int.TryParse(message.Id, out var id) ? id : 0);
                 }
+
+                // Empty store gives 0, so the first id is "1"; stored ids 3 and 7 give next id
+                // "8".
+                _nextId = Math.Max(_nextId, messageIds.OrderByDescending(m => m).FirstOrDefault());
 
                 return (++_nextId).ToString();
             }

@@ -225,6 +225,19 @@ namespace Elnobex.Tests.Queue
         }
 
         [Fact]
+        public void TwoStoresOnOneDatabaseNeverGiveTheSameId()
+        {
+            var store = OpenStore();
+            var other = new RmqDataStore(_databases.Single(), new TestLogger());
+            store.Add(Message("http://localhost/api/a"));
+            other.Add(Message("http://localhost/api/b"));
+            store.Add(Message("http://localhost/api/c"));
+
+            Assert.Equal(new[] { "1", "2", "3" }, store.GetAllMessages().Select(x => x.Id));
+            Assert.Equal("http://localhost/api/b", store.GetAllMessages()[1].Url);
+        }
+
+        [Fact]
         public void QueuedMessagesAreKeptAcrossARestart()
         {
             var store = OpenStore();
