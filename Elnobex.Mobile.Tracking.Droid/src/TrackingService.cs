@@ -64,8 +64,10 @@ namespace Elnobex.Mobile.Tracking.Droid
         {
             if (intent == null)
             {
-                // A null intent arrives when the system restarts a sticky service. Here it is
-                // ignored and no listener is registered.
+                // A null intent arrives when the system restarts a sticky service; listening starts
+                // again with the parameters that are still set.
+                if (TrackingParms != null)
+                    StartListening();
                 return StartCommandResult.RedeliverIntent;
             }
 
